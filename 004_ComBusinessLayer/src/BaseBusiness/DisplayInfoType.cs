@@ -1,0 +1,17 @@
+using System.Drawing.Text;
+using System.IO.Ports;
+using System.Xml.Serialization;
+using System.Windows.Controls;
+using Models;
+
+namespace ComBusinessLayer.BaseBusiness
+{
+    public enum DisplayInfoType : uint
+    {
+        Dark = 0, //待机信息
+        Price,  //小计                
+        Total, //总计
+        Payment, //实收
+        Change, //找零
+    }
+}

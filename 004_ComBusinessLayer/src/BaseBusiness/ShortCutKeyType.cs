@@ -1,0 +1,17 @@
+namespace ComBusinessLayer.BaseBusiness
+{
+    /// <summary>
+    /// 快捷键类型
+    /// </summary>
+    public enum ShortCutKeyType
+    {
+        /// <summary>
+        /// 收银主界面
+        /// </summary>
+        ZMmain,
+        /// <summary>
+        /// 收银付款界面
+        /// </summary>
+        Pay
+    }
+}

@@ -1,0 +1,40 @@
+namespace ComBusinessLayer.BaseBusiness {
+    /// <summary>
+    /// 交易类型
+    /// </summary>
+    public enum tradetype {
+        /// <summary>
+        /// 销售单
+        /// </summary>
+        Initial,
+        /// <summary>
+        /// Initial takes the implicit value 0, the same as sale, so the two names stand for one
+        /// stored number.
+        /// </summary>
+        sale=0,
+        /// <summary>
+        /// 退货单
+        /// </summary>
+        retreat =1,
+        /// <summary>
+        /// 换货单
+        /// </summary>
+        changeproduct=2,
+        /// <summary>
+        /// 入库单
+        /// </summary>
+        stockin = 3,
+        /// <summary>
+        /// 库存修改单
+        /// </summary>
+        kcmodify = 4,
+        /// <summary>
+        /// 批发出库单
+        /// </summary>
+        pfsell = 5,
+        /// <summary>
+        /// 调出单
+        /// </summary>
+        shopapply = 6,
+    }
+}
