@@ -1,4 +1,4 @@
-using IxroLix.Commands;
+using Models.Commands;
 using IxroLix.UI;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.BaseBusiness.DBBusiness;

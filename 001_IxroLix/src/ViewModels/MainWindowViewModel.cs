@@ -3,7 +3,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
-using IxroLix.Commands;
+using Models.Commands;
 using IxroLix.CommControls;
 using IxroLix.CommControls.CMessageBox;
 using IxroLix.UI;

@@ -10,7 +10,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using IxroLix.CommControls.CMessageBox;
-using IxroLix.Commands;
+using Models.Commands;
 using ComBusinessLayer;
 using System.ComponentModel;
 using System.Windows.Threading;

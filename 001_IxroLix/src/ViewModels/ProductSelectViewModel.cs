@@ -7,7 +7,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using IxroLix.CommControls.CMessageBox;
-using IxroLix.Commands;
+using Models.Commands;
 
 namespace IxroLix.ViewModels
 {

@@ -1,4 +1,4 @@
-using IxroLix.Commands;
+using Models.Commands;
 using IxroLix.CommControls.CMessageBox;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IBaseBusiness;

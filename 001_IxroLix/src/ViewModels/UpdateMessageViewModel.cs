@@ -1,4 +1,4 @@
-using IxroLix.Commands;
+using Models.Commands;
 using IxroLix.Views;
 using Models.DBModels;
 using System;

@@ -1,7 +1,5 @@
 #region using
 using System;
-using MotionBase.CrossDomain;
-using MotionBase;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml.Serialization;
 #endregion
@@ -79,7 +77,7 @@ namespace Models.DBModels
         /// Only replacing the whole object raises a notification from this class. Changing members
         /// of the held object does not.
         /// </summary>
-        public MotionBase.sys_user_Model SysUserModel
+        public sys_user_Model SysUserModel
         {
             get { return m_SysUserModel; }
             set { m_SysUserModel = value; RaisePropertyChanged("SysUserModel"); }
@@ -88,7 +86,7 @@ namespace Models.DBModels
         /// Like SysUserModel, this starts as a new empty object, and only replacing the whole
         /// object raises a notification from this class.
         /// </summary>
-        public MotionBase.sys_store_Model StoreInfo
+        public sys_store_Model StoreInfo
         {
             get { return m_StoreInfo; }
             set { m_StoreInfo = value; RaisePropertyChanged("StoreInfo"); }
@@ -856,8 +854,8 @@ namespace Models.DBModels
         private int m_spid = 0;
         private int m_sid = 0;
         private decimal m_discountamt;
-        private MotionBase.sys_user_Model m_SysUserModel = new MotionBase.sys_user_Model();
-        private MotionBase.sys_store_Model m_StoreInfo = new MotionBase.sys_store_Model();
+        private sys_user_Model m_SysUserModel = new sys_user_Model();
+        private sys_store_Model m_StoreInfo = new sys_store_Model();
         private string m_SystemAutoAccumCount = "1";
         private string m_IsOnlinePayway = "0";
         private string m_CardReaderPort = "0";

@@ -1,5 +1,4 @@
 using System;
-using Models.Common;
 
 namespace Models.DBModels
 {

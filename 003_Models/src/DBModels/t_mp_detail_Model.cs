@@ -1,4 +1,3 @@
-using ModelsBase.Reponsitory;
 using System;
 
 namespace Models.DBModels

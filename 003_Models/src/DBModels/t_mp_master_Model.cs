@@ -1,4 +1,3 @@
-using ModelsBase.Reponsitory;
 using System;
 using System.Collections.Generic;
 

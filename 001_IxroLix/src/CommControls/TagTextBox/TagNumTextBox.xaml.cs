@@ -1,4 +1,4 @@
-using IxroLix.Commands;
+using Models.Commands;
 using Models.DBModels;
 using SeviceLayer;
 using System;

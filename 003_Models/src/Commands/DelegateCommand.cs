@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Input;
 
-namespace IxroLix.Commands
+namespace Models.Commands
 {
     public class DelegateCommand : ICommand
     {
