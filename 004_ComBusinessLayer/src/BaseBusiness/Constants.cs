@@ -15,18 +15,18 @@ namespace ComBusinessLayer.BaseBusiness
         /// These base addresses carry no trailing slash, so a path concatenated onto one needs its
         /// own leading slash.
         /// </summary>
-        public static string SERVER_URL = "http://zm.vendor.example/YzmSvr";
+        public static string SERVER_URL = System.Configuration.ConfigurationManager.AppSettings["SERVER_URL"] ?? "http://zm.vendor.example/YzmSvr";
         /// <summary>
         /// Shares its host and path with PrintSourceURI. The two are separate fields, so moving the
         /// host means editing both.
         /// </summary>
         public static string PosZMURI = "http://yun.vendor.example/index";
 
-        public static string ShouQianBa_URI = "https://api.shouqianba.com";
-        public static string MLYPay_URI = " https://open.ipabc.net:45600";//民联云支付
+        public static string ShouQianBa_URI = System.Configuration.ConfigurationManager.AppSettings["ShouQianBa_URI"] ?? "https://api.shouqianba.com";
+        public static string MLYPay_URI = System.Configuration.ConfigurationManager.AppSettings["MLYPay_URI"] ?? " https://open.ipabc.net:45600";//民联云支付
         public static string ZMLOG_URI = "https://yun.vendor.example/jsp/zmlog.jsp";//获取客户端发送的日志
 
-        public static string DownImgURI = "http://images.vendor.example";
+        public static string DownImgURI = System.Configuration.ConfigurationManager.AppSettings["DownImgURI"] ?? "http://images.vendor.example";
 
         /// <summary>
         /// Ends in an open saleid query parameter, so the sale id is appended directly after the
@@ -44,7 +44,7 @@ namespace ComBusinessLayer.BaseBusiness
         /// Holds host, port and directory but no scheme, unlike the addresses above. It ends in a
         /// slash so a file name can follow directly.
         /// </summary>
-        public static string UpLoadFtpServerURI = "yundb.vendor.example:15671/YunPosDB/ZM/";
+        public static string UpLoadFtpServerURI = System.Configuration.ConfigurationManager.AppSettings["UpLoadFtpServerURI"] ?? "yundb.vendor.example:15671/YunPosDB/ZM/";
         public static string UpLoadUser = "<FTP_USER>";
         public static string UpLoadPwd = "<FTP_PASSWORD>";
         /// <summary>
