@@ -78,8 +78,8 @@ namespace Models.DBModels
                 RaisePropertyChanged("addnum");
             }
         }
-        private int m_decnum = 0;
-        public virtual int decnum
+        private decimal m_decnum = 0;
+        public virtual decimal decnum
         {
             get { return m_decnum; }
             set
