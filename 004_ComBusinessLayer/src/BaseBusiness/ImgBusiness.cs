@@ -12,7 +12,7 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Windows;
-using ThoughtWorks.QRCode.Codec;
+using QRCoder;
 
 namespace ComBusinessLayer.BaseBusiness
 {
@@ -413,14 +413,8 @@ namespace ComBusinessLayer.BaseBusiness
         /// </summary>
         public Bitmap CreateQRCode(string enCodeString)
         {
-            QRCodeEncoder barcodeEncoder = new QRCodeEncoder();
-            barcodeEncoder.QRCodeEncodeMode = QRCodeEncoder.ENCODE_MODE.BYTE;
-            //版本号
-            barcodeEncoder.QRCodeVersion = 0;
-            //纠错等级
-            barcodeEncoder.QRCodeErrorCorrect = QRCodeEncoder.ERROR_CORRECTION.M;
-            barcodeEncoder.QRCodeScale = 8;
-            Bitmap qecodebmp = barcodeEncoder.Encode(enCodeString, Encoding.UTF8);
+            //纠错等级 M，版本自动，每模块 8 像素
+            Bitmap qecodebmp = new QRCode(new QRCodeGenerator().CreateQrCode(enCodeString, QRCodeGenerator.ECCLevel.M, true)).GetGraphic(8);
             return qecodebmp;
         }
 

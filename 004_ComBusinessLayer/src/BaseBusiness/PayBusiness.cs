@@ -10,7 +10,7 @@ namespace ComBusinessLayer.BaseBusiness
     using System.Linq;
     using System.Windows;
     using Newtonsoft.Json;
-    using ThoughtWorks.QRCode.Codec;
+    using QRCoder;
     using ComBusinessLayer;
     using ComBusinessLayer.IBaseBusiness;
     using SeviceLayer.DbService;
@@ -594,11 +594,7 @@ namespace ComBusinessLayer.BaseBusiness
        
         public void CreateQRCode(string QrCode)
         {
-            QRCodeEncoder qrCodeEncoder = new QRCodeEncoder();
-            qrCodeEncoder.QRCodeEncodeMode = QRCodeEncoder.ENCODE_MODE.BYTE;
-            qrCodeEncoder.QRCodeVersion = 0;
-            qrCodeEncoder.QRCodeErrorCorrect = QRCodeEncoder.ERROR_CORRECTION.M;
-            Bitmap Qrcode = qrCodeEncoder.Encode(QrCode, System.Text.Encoding.UTF8);
+            Bitmap Qrcode = new QRCode(new QRCodeGenerator().CreateQrCode(QrCode, QRCodeGenerator.ECCLevel.M, true)).GetGraphic(4);
             string path = Directory.GetCurrentDirectory();
             if (!Directory.Exists(path))
             {

@@ -10,7 +10,6 @@ using Models.PrintModels;
 using SeviceLayer;
 using SeviceLayer.DbService;
 using SeviceLayer.InterfaceService;
-using ThoughtWorks.QRCode.Codec;
 using FontStyle = System.Drawing.FontStyle;
 using FontFamily = System.Windows.Media.FontFamily;
 using MessageBox = System.Windows.MessageBox;

@@ -3,12 +3,8 @@ using Models;
 using Models.DBModels;
 using Models.PrintModels;
 using Newtonsoft.Json;
-using ModelHelper;
 using SeviceLayer;
 using SeviceLayer.DbService;
-using SeviceLayer.HttpService;
-using SeviceLayer.IDbService;
-using SeviceLayer.PlatformServices;
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
@@ -17,8 +13,6 @@ using System.IO.Ports;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
-using Aliyun.OSS;
-using ThoughtWorks.QRCode.Codec;
 using System.Windows.Forms;
 
 namespace ComBusinessLayer.BaseBusiness

@@ -1,13 +1,9 @@
-using Com.Models;
-using Com.Public.Config;
 using ComBusinessLayer; 
 using ComBusinessLayer.IBaseBusiness;
 using Models;
 using Models.DBModels;
 using Models.PrintModels; 
 using Newtonsoft.Json;
-using SQLite;
-using SQLite.Public;
 using System.Collections.Generic;
 
 namespace ComBusinessLayer.BaseBusiness

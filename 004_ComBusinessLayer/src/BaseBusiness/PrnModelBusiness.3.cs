@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using ComBusinessLayer.IBaseBusiness;
-using Models.CommModels;
 using Models.PrintModels;
 
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ComBusinessLayer.IBaseBusiness;
-using SeviceLayer.DataServices;
 using Models.DBModels;
 using Models.PrintModels;
 

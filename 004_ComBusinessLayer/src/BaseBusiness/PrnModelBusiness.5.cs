@@ -1,20 +1,8 @@
-using AliOSSProject;
-using ComBusinessLayer.BasicBusiness;
 using ComBusinessLayer.IBaseBusiness;
-using ComBusinessLayer.Properties;
 using Models.DBModels;
-using Models.EncryptModels;
 using Models.PrintModels;
-using Models.SocketModels.APIResultMessage;
-using Models.SocketModels.APIResultMessage.OnLineManage;
-using Models.SocketModels.APIResultMessage.VipManage;
-using Models.SocketModels.BasicMessage;
-using Models.SocketModels.Message;
 using Newtonsoft.Json;
 using SeviceLayer;
-using SeviceLayer.HttpClientHelper;
-using SeviceLayer.ReadAndWritePropertyHelper;
-using SeviceLayer.SoketUdpService;
 using System;
 using System.Collections.Generic;
 

@@ -1,8 +1,5 @@
-using Com.Aop.Models.BillModel;
 using ComBusinessLayer.IBaseBusiness;
-using Models.AdvModels;
 using Models.DBModels;
-using Models.PayModels;
 using Models.PrintModels;
 using SeviceLayer;
 using System;
@@ -14,11 +11,6 @@ using System.Threading;
 using Newtonsoft.Json;
 using ElecGetWeight.BaseGetWeight;
 using Models;
-using Com.Aop.IBaseBusiness;
-using Com.Aop.Models;
-using HandOverDAL;
-using DBBusiness;
-using Com.Aop.Models.ProModel;
 
 namespace ComBusinessLayer.BaseBusiness
 {
@@ -250,7 +242,7 @@ namespace ComBusinessLayer.BaseBusiness
         {
             // The copy count defaults to "1" when the parameter is absent. A non-numeric value, or
             // one beyond the Int16 range, makes Convert.ToInt16 throw.
-            var printParam = ParamBusiness.GetParameter(CommBusiness.GetSID(), Constants.MallOrderPrnNums, "1");
+            var printParam = DBBusiness.ParamBusiness.GetParameter(CommBusiness.GetSID(), Constants.MallOrderPrnNums, "1");
             var nums = printParam.value;
             PrnSendModel PrnSendParam = new PrnSendModel();
             PrnSendParam.PrnTicketNums = Convert.ToInt16(nums);

@@ -10,16 +10,14 @@ using System.IO;
 using System.Windows;
 using System.Data;
 using System.Data.SQLite;
-using ThoughtWorks.QRCode.Codec.Data;
-using ThoughtWorks.QRCode.Codec;
-using DBBusiness;
+using static ComBusinessLayer.BaseBusiness.DBBusiness;
 
 namespace ComBusinessLayer.BaseBusiness
 {
     /// <summary>
     /// 标签打印业务类
     /// </summary>
-    public class PrnModelBusiness : IPrnModelBusiness
+    public partial class PrnModelBusiness : IPrnModelBusiness
     {
         #region 动态库调用电子标签打印
         /// <summary>

@@ -187,7 +187,7 @@ namespace ComBusinessLayer.BaseBusiness
         /// <param name="iFontSizeNo"></param>
         /// <param name="bPreviewFlag"></param>
         /// <returns></returns>
-        private static int GetItemLen(int iPageWidth, int iFontSizeNo, bool bPreviewFlag)
+        internal static int GetItemLen(int iPageWidth, int iFontSizeNo, bool bPreviewFlag)
         {
             // Returns how many characters fit on one ticket line at font size iFontSizeNo. The
             // starting value 6 is always replaced, because every branch assigns. Preview, and
