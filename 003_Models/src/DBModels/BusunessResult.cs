@@ -4,7 +4,8 @@ namespace Models.DBModels
 {
     /// <summary>
     /// What a business call returns: whether it worked, the message for the user, and the data it
-    /// produced. Data is the first of the data values, ArrayData all of them in the order given.
+    /// produced. Data is the first of the data values, ArrayData all of them in the order given;
+    /// when Data is a number it is also iRetValue.
     /// </summary>
     [Serializable]
     public class BusunessResult
@@ -21,11 +22,19 @@ namespace Models.DBModels
             {
                 Data = data[0];
             }
+            if (Data is int)
+            {
+                iRetValue = (int)Data;
+            }
         }
 
         public bool Success { get; set; }
         public string Message { get; set; }
         public object Data { get; set; }
         public object[] ArrayData { get; set; }
+        /// <summary>
+        /// A status code returned as the data value (e.g. 1 = the member exists), read by callers as a number.
+        /// </summary>
+        public int iRetValue { get; set; }
     }
 }
