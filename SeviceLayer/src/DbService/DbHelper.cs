@@ -43,8 +43,11 @@ namespace SeviceLayer.DbService
                 if (connection == null || connection.State != ConnectionState.Open)
                 {
                     Directory.CreateDirectory(Path.GetDirectoryName(dbPath));
+                    bool isNew = !File.Exists(dbPath);
                     connection = new SQLiteConnection("Data Source=" + dbPath + ";Version=3;DateTimeFormatString=yyyy-MM-dd HH:mm:ss;");
                     connection.Open();
+                    // 新建的库按随程序发布的结构建表
+                    if (isNew) DBSyntaxService.CheckSyntax();
                 }
                 return connection;
             }
