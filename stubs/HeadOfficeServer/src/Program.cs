@@ -130,8 +130,8 @@ namespace HeadOfficeServer
 
         public string this[string key] { get { string v; return F.TryGetValue(key, out v) ? v : ""; } }
         public int Int(string key) { int v; return int.TryParse(this[key], out v) ? v : 0; }
-        public string Sid { get { return this["sid"]; } }
-        public string Spid { get { return this["spid"]; } }
+        public int Sid { get { return Int("sid"); } }
+        public int Spid { get { return Int("spid"); } }
         public JToken Json(string key) { return string.IsNullOrWhiteSpace(this[key]) ? null : JsonConvert.DeserializeObject<JToken>(this[key]); }
     }
 }

@@ -25,6 +25,8 @@ namespace HeadOfficeServer
                     return Found(bills, "没有找到该单据");
                 case "/saleproduct/delSalePro.do":
                     return Ok(db.Has("t_sale_detail") ? db.Exec("delete from t_sale_detail where spid=@p0 and sid=@p1 and productid=@p2 and createtime between @p3 and @p4", r.Spid, r.Sid, r["productid"], r["dts"], r["dte"]) : 0);
+                case "/data/upfile": return r.File == null ? Fail("没有上传文件") : Upload(r);
+                case "/data/queryupfile": return UploadResult(r);
                 case "/data/postransfer.do": return Fail("总部服务器替身不办理旧收银系统的数据迁移");
                 case "/data/delproduct":
                     foreach (string id in r["productids"].Split(',').Where(p => p != "" && Products(r, p).Count > 0))
@@ -62,7 +64,7 @@ namespace HeadOfficeServer
                 case "/saleproduct/getAllStoreStorage.do":
                     return Ok(db.Rows("sys_store", "spid=@p0 order by id", r.Spid).Select(s =>
                     {
-                        s["batchqty"] = Stock(r, (string)s["id"], "productid=@p2", r["productid"]).Sum(k => (double)k["qty"]);
+                        s["batchqty"] = Stock(r, s["id"].ToObject<long>(), "productid=@p2", r["productid"]).Sum(k => (double)k["qty"]);
                         return s;
                     }));
                 case "/saleproduct/proLoseStorage":
@@ -79,10 +81,10 @@ namespace HeadOfficeServer
 
         private List<JObject> Products(Request r, string productid) { return db.Rows("t_bi_product", "spid=@p0 and productid=@p1", r.Spid, productid); }
 
-        private static string Sid(Request r) { return r["querysid"] != "" && r["querysid"] != "0" ? r["querysid"] : r.Sid; }
+        private static int Sid(Request r) { return r.Int("querysid") > 0 ? r.Int("querysid") : r.Sid; }
 
         /// <summary>Stock rows of one store of the chain.</summary>
-        private List<JObject> Stock(Request r, string sid, string where, params object[] args)
+        private List<JObject> Stock(Request r, object sid, string where, params object[] args)
         {
             return db.Rows("t_kc_batch_total", "spid=@p0 and sid=@p1 and " + where, new object[] { r.Spid, sid }.Concat(args).ToArray());
         }
@@ -137,7 +139,7 @@ namespace HeadOfficeServer
         private JObject SaveProduct(Request r)
         {
             var p = (JObject)r.Json("data");
-            if (string.IsNullOrWhiteSpace((string)p["productid"])) p["productid"] = DateTime.Now.ToString("yyMMddHHmmssfff") + r.Spid.PadLeft(5, '0');
+            if (string.IsNullOrWhiteSpace((string)p["productid"])) p["productid"] = DateTime.Now.ToString("yyMMddHHmmssfff") + r["spid"].PadLeft(5, '0');
             if (p["spid"] == null || (int)p["spid"] == 0) p["spid"] = r.Int("spid");
             p["appupdateflag"] = 0;
             long id = db.Save("t_bi_product", p, "spid", "productid");
@@ -153,7 +155,7 @@ namespace HeadOfficeServer
         }
 
         /// <summary>Next free code: prefix followed by a 5-digit number one past the highest in use.</summary>
-        private string NextCode(string table, string column, string spid, string prefix)
+        private string NextCode(string table, string column, int spid, string prefix)
         {
             long last = db.Rows(table, "spid=@p0 and \"" + column + "\" like @p1 and length(\"" + column + "\")=@p2", spid, prefix + "%", prefix.Length + 5)
                 .Select(c => { long n; return long.TryParse(((string)c[column]).Substring(prefix.Length), out n) ? n : 0; }).DefaultIfEmpty(0).Max();

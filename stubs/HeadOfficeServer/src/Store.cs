@@ -77,7 +77,20 @@ namespace HeadOfficeServer
         /// <summary>Rows of a table matching a condition; none when the table was never written.</summary>
         public List<JObject> Rows(string table, string where, params object[] args)
         {
-            return Has(table) ? Query("select * from \"" + table + "\" where " + where, args) : new List<JObject>();
+            while (Has(table))
+                try
+                {
+                    return Query("select * from \"" + table + "\" where " + where, args);
+                }
+                catch (SQLiteException e)
+                {
+                    // a field no row has carried yet: add it empty and ask again
+                    var m = Regex.Match(e.Message, @"no such column: (\w+)");
+                    if (!m.Success || Cols(table).Contains(m.Groups[1].Value)) throw;
+                    Exec("alter table \"" + table + "\" add column \"" + m.Groups[1].Value + "\"");
+                    Cols(table).Add(m.Groups[1].Value);
+                }
+            return new List<JObject>();
         }
 
         /// <summary>
