@@ -67,6 +67,8 @@ namespace Tests.SeviceLayer
             Assert.True(master.IsSelected);
 
             Assert.Null(DbHelper.ExecuteObject<t_sale_master_Model>("select * from t_sale_master"));
+            DbHelper.ExecuteSql("insert into t_sale_master (saleid, billdate) values ('S1', '')");
+            Assert.Equal(default(DateTime), DbHelper.ExecuteObject<t_sale_master_Model>("select * from t_sale_master").billdate);
             Assert.Equal(2d, DbHelper.ExecuteObject<double>("select count(*) from t_sale_detail_PrnPreView"));
             Assert.Equal(new List<string> { "示例商品一", "示例商品二" },
                 DbHelper.ExecuteList<string>("select productname from t_sale_detail_PrnPreView order by id"));

@@ -44,7 +44,7 @@ namespace SeviceLayer.DbService
                 {
                     Directory.CreateDirectory(Path.GetDirectoryName(dbPath));
                     bool isNew = !File.Exists(dbPath);
-                    connection = new SQLiteConnection("Data Source=" + dbPath + ";Version=3;DateTimeFormatString=yyyy-MM-dd HH:mm:ss;");
+                    connection = new SQLiteConnection("Data Source=" + dbPath + ";Version=3;");
                     connection.Open();
                     // 新建的库按随程序发布的结构建表
                     if (isNew) DBSyntaxService.CheckSyntax();
@@ -129,7 +129,12 @@ namespace SeviceLayer.DbService
                     while (reader.Read())
                     {
                         object[] values = new object[reader.FieldCount];
-                        reader.GetValues(values);
+                        for (int i = 0; i < values.Length; i++)
+                        {
+                            // 日期列中不是日期的文本(如空串)按文本取
+                            try { values[i] = reader.GetValue(i); }
+                            catch (FormatException) { values[i] = reader.GetString(i); }
+                        }
                         list.Add(ToModel<T>(i => reader.GetName(i), values));
                     }
                 }
