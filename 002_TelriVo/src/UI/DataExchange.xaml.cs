@@ -51,5 +51,17 @@ namespace TelriVo.UI
                     break;
             }
         }
+
+        private void rbUpdate_Checked(object sender, RoutedEventArgs e)
+        {
+            // 初始勾选发生在 vm 创建之前
+            if (vm != null)
+                vm.increment = 1;
+        }
+
+        private void rbAll_Checked(object sender, RoutedEventArgs e)
+        {
+            vm.increment = 0;
+        }
     }
 }

@@ -23,6 +23,12 @@ namespace TelriVo.UI
             this.ContentRendered += LogLoading_ContentRendered;
         }
 
+        private void BaseWindow_Loaded(object sender, RoutedEventArgs e)
+        {
+            // 开始同步数据，完成后打开收银主界面
+            ((LogLoadingViewModel)this.DataContext).LoadedCommand.Execute(null);
+        }
+
         private void LogLoading_ContentRendered(object sender, EventArgs e)
         {
             // Face recognition starts one second after the first render, on an STA background
