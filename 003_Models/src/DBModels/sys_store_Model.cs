@@ -8,8 +8,8 @@ namespace Models.DBModels
     [Serializable]
     public class sys_store_Model : NotificationObject
     {
-        private long m_id = 0;
-        public virtual long id
+        private int m_id = 0;
+        public virtual int id
         {
             get { return m_id; }
             set
@@ -78,8 +78,8 @@ namespace Models.DBModels
                 RaisePropertyChanged("opername");
             }
         }
-        private decimal m_distprice = 0;
-        public virtual decimal distprice
+        private int m_distprice = 0;
+        public virtual int distprice
         {
             get { return m_distprice; }
             set
@@ -148,8 +148,8 @@ namespace Models.DBModels
                 RaisePropertyChanged("batchflag");
             }
         }
-        private int? m_colorsizeflag;
-        public virtual int? colorsizeflag
+        private int m_colorsizeflag;
+        public virtual int colorsizeflag
         {
             get { return m_colorsizeflag; }
             set
@@ -198,8 +198,8 @@ namespace Models.DBModels
                 RaisePropertyChanged("starvalue");
             }
         }
-        private string m_validtime = "";
-        public virtual string validtime
+        private DateTime m_validtime;
+        public virtual DateTime validtime
         {
             get { return m_validtime; }
             set
@@ -208,8 +208,8 @@ namespace Models.DBModels
                 RaisePropertyChanged("validtime");
             }
         }
-        private string m_clearalltime = "";
-        public virtual string clearalltime
+        private DateTime m_clearalltime;
+        public virtual DateTime clearalltime
         {
             get { return m_clearalltime; }
             set

@@ -4,7 +4,6 @@ using System;
 using System.Data;
 using ComBusinessLayer.BaseBusiness;
 using Models.DBModels;
-using DBBusiness;
 
 namespace ComBusinessLayer.BaseBusiness
 {

@@ -1,5 +1,3 @@
-using SevenNiuLibary.Models;
-using SevenNiuLibary.SQLAccess;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -528,6 +528,200 @@ namespace ComBusinessLayer.BaseBusiness
 
         public static List<t_bi_type_Model> productTypes = null; //商品大类
 
-        public static PaymentPlatForm_Placeholder_Removed_Marker_Never_Used_Do_Not_Compile_Guard_1 PaymentPlatPlaceholderGuard;
+        public static string IsMiniVerion = "0";
+
+        //云平台版本名称(登录时服务器返回)
+        public static string CloudVersionName = "";
+
+        public static int AdvertSetupPlayTime = 0;
+
+        public static List<string> DeleteAdverImg = new List<string>();
+
+        public static bool GlobalHanShuoLabelExeFlag = false;
+
+        public static bool GlobalTestGetMoney = false;
+
+        public static bool InPriceColShow = true;
+
+        public static bool IsTestVersion = false;
+
+        public static bool ServerWeightPrnSet = false;
+
+        public static bool UploadMallOrder = false;
+
+        //MQ清理数据标志,1为待清理
+        public static int RabbitDelALLDataFlag = 0;
+
+        public static int RabbitDelDataFlag = 0;
+
+        public static int RabbitDelSaleDataFlag = 0;
+
+        public static int RabbitDelVIPDataFlag = 0;
+
+        public static string stoken = "";
+
+        public static EnumPaymentPlatForm PaymentPlat = EnumPaymentPlatForm.Nothing;
+
+        public static MallOrderBusiness mallOrderBusuness = new MallOrderBusiness();
+
+        public static JObject RegistByInfo = null;
+
+        public enum MallOrderStatus
+        {
+            NewOrder = 1
+        }
+
+        /// <summary>
+        /// 参数表中的值,没有时为空串
+        /// </summary>
+        private static string GetParamValue(int sid, string code)
+        {
+            t_bi_parameter_Model mModel = DBBusiness.GetParameter(sid, code);
+            return mModel == null || mModel.value == null ? "" : mModel.value;
+        }
+
+        public static string GetLastLoginAccount()
+        {
+            return GetParamValue(0, Constants.LAST_LOGIN_ACCOUNT);
+        }
+
+        public static string GetLastLoginAccountID()
+        {
+            return GetParamValue(0, Constants.LAST_LOGIN_STORE_ID);
+        }
+
+        public static string GetLastLoginSPID()
+        {
+            return GetParamValue(0, Constants.LAST_LOGIN_PARENT_STORE_ID);
+        }
+
+        public static string GetLastRequestTime()
+        {
+            return GetParamValue(0, Constants.LAST_REQUEST_TIME);
+        }
+
+        public static string GetSystemStyle()
+        {
+            string style = GetParamValue(0, Constants.SYSTEM_STYLE);
+            return style == "" ? "1" : style;
+        }
+
+        public static string GetColorSizeFlag()
+        {
+            if (string.IsNullOrWhiteSpace(ColorSizeFlag))
+            {
+                ColorSizeFlag = GetParamValue(GetSID(), Constants.ColorSizeFlag);
+            }
+            return ColorSizeFlag;
+        }
+
+        public static string GetBatchFlag()
+        {
+            if (string.IsNullOrWhiteSpace(BatchFlag))
+            {
+                BatchFlag = GetParamValue(GetSID(), Constants.BatchFlag);
+            }
+            return BatchFlag;
+        }
+
+        public static string GetClearAllTime(int sid)
+        {
+            return GetParamValue(sid, Constants.ClearAllTime);
+        }
+
+        public static string GetOpenDutyFunc(int sid)
+        {
+            OpenDutyFunc = GetParamValue(sid, Constants.OpenDutyFunc);
+            return OpenDutyFunc;
+        }
+
+        public static void SetInputDutyAmountFlag(int flag)
+        {
+            InputDutyAmountFlag = flag;
+        }
+
+        public static string GetMachStopFlag()
+        {
+            MachStopFlag = GetParamValue(GetSID(), Constants.MACH_STOP_FLAG);
+            return MachStopFlag;
+        }
+
+        public static string GetMallOrderAutoFlag()
+        {
+            return GetParamValue(GetSID(), Constants.MallOrderAutoGetFlag);
+        }
+
+        /// <summary>
+        /// 云平台版本: 版本名称中的版本类别在列表中的位置(2服装,4母婴),没有时为0
+        /// </summary>
+        public static int GetCloudVersion()
+        {
+            if (string.IsNullOrWhiteSpace(CloudVersionName))
+            {
+                CloudVersionName = GetParamValue(0, Constants.CloudVersionName);
+            }
+            string[] versions = { "专卖", "超市", "服装", "餐饮", "母婴", "烘焙", "奶茶" };
+            for (int i = versions.Length - 1; i > 0; i--)
+            {
+                if (CloudVersionName.Contains(versions[i]))
+                {
+                    return i;
+                }
+            }
+            return 0;
+        }
+
+        public static string GetLoginUserId()
+        {
+            return systemParam == null || systemParam.SysUserModel == null ? "" : systemParam.SysUserModel.userid;
+        }
+
+        public static string GetLoginUserCode()
+        {
+            return systemParam == null || systemParam.SysUserModel == null ? "" : systemParam.SysUserModel.code;
+        }
+
+        public static string GetMachineName()
+        {
+            return Environment.MachineName;
+        }
+
+        /// <summary>
+        /// 挂单单号: 门店编号+机器编号+yyMMddHHmmss,不占用销售单计数
+        /// </summary>
+        public static string GetSuspendBillNo()
+        {
+            return systemParam.StoreInfo.code + GetMachNo() + DateTime.Now.ToString("yyMMddHHmmss");
+        }
+
+        /// <summary>
+        /// 10位时间戳(秒)
+        /// </summary>
+        public static string GetTenTimestamp()
+        {
+            return DateTimeOffset.Now.ToUnixTimeSeconds().ToString();
+        }
+
+        /// <summary>
+        /// 13位时间戳(毫秒)
+        /// </summary>
+        public static string GetTimeStamp()
+        {
+            return DateTimeOffset.Now.ToUnixTimeMilliseconds().ToString();
+        }
+
+        /// <summary>
+        /// 本机网络是否连通
+        /// </summary>
+        public static bool LocalConnectionStatus()
+        {
+            return NetworkInterface.GetIsNetworkAvailable();
+        }
+
+        public static void SetRegistByInfo(JObject info)
+        {
+            RegistByInfo = info;
+        }
+
     }
 }

@@ -8,8 +8,6 @@ using SeviceLayer.DbService;
 using SeviceLayer;
 using ComBusinessLayer.IBaseBusiness;
 using System.Windows;
-using DBBusiness;
-using static ComBusinessLayer.GlobalVars;
 
 namespace ComBusinessLayer.BaseBusiness
 {
@@ -1038,7 +1036,7 @@ id, sid, spid, userid, code, name, mobile, pwd, stopflag, dsc, inpriceflag, rech
             // above. If the scratch table ends up holding two rows with the same key, the INSERT
             // back into table, which keeps its constraints, fails after the DELETE has already
             // run.
-            UpdateDataBusiness.ReplaceData(tableTmp, "" , updateList);
+            DBBusiness.UpdateDataBusiness.ReplaceData(tableTmp, "" , updateList);
 
             //清空原表
             DbHelper.ExecuteSql(string.Format("DELETE FROM {0} ", table));
@@ -1062,7 +1060,7 @@ id, sid, spid, userid, code, name, mobile, pwd, stopflag, dsc, inpriceflag, rech
 
             // Writes into table directly, with no scratch table and no DELETE, so local rows
             // missing from updateList stay in place. UpdateALL, by contrast, removes them.
-            UpdateDataBusiness.ReplaceData(table, "", updateList);
+            DBBusiness.UpdateDataBusiness.ReplaceData(table, "", updateList);
         }
     }
 }

@@ -1,5 +1,3 @@
-using SevenNiuLibary.Models;
-using SevenNiuLibary.SQLAccess;
 using System.Runtime.CompilerServices;
 using System.Windows;
 

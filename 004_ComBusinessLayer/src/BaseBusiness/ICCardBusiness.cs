@@ -2,7 +2,6 @@ using System;
 using System.Timers;
 using SeviceLayer;
 using ComBusinessLayer.IBaseBusiness;
-using SeviceLayer.GlobalParam;
 using System.Windows.Threading;
 using Models.DBModels;
 using ElecGetWeight;
@@ -12,7 +11,7 @@ namespace ComBusinessLayer.BaseBusiness
 {
     /// <summary>
     /// Reads a contactless card's serial number through the reader functions in
-    /// InterfaceService.iccardcommon. Every failure comes back as an empty string.
+    /// SeviceLayer.InterfaceService.iccardcommon. Every failure comes back as an empty string.
     /// </summary>
     public class ICCardBusiness : IICCardBusiness
     {
@@ -59,7 +58,7 @@ namespace ComBusinessLayer.BaseBusiness
 
                 baud = Int32.Parse(CommBusiness.sysCashBoxScreenParam.ICReaderBaud);    //得到波特率
                 port--;
-                icdev = InterfaceService.iccardcommon.rf_init(port, baud);//初始化通讯端口
+                icdev = SeviceLayer.InterfaceService.iccardcommon.rf_init(port, baud);//初始化通讯端口
 
                 if (icdev < 0)
                 {
@@ -69,7 +68,7 @@ namespace ComBusinessLayer.BaseBusiness
                     return "";
                 }
 
-                st = InterfaceService.iccardcommon.rf_card(icdev, 0, out snr); //寻天线范围内的卡，状态装入st，卡序列号装入snr,天带天线范围内多张卡，自动选择一张卡号最小的卡进行选卡 
+                st = SeviceLayer.InterfaceService.iccardcommon.rf_card(icdev, 0, out snr); //寻天线范围内的卡，状态装入st，卡序列号装入snr,天带天线范围内多张卡，自动选择一张卡号最小的卡进行选卡 
 
                 if (st != 0)//判断是否寻到卡
                 {
@@ -78,7 +77,7 @@ namespace ComBusinessLayer.BaseBusiness
                     return "";
                 }
 
-                InterfaceService.iccardcommon.rf_beep(icdev, 10);//蜂鸣器响
+                SeviceLayer.InterfaceService.iccardcommon.rf_beep(icdev, 10);//蜂鸣器响
 
                 cCardno = getICCardSNR();//获取卡号
 
@@ -103,8 +102,8 @@ namespace ComBusinessLayer.BaseBusiness
         {
             try
             {
-                InterfaceService.iccardcommon.rf_reset(icdev, 10);//结束处理后，进入休眠状态
-                InterfaceService.iccardcommon.rf_exit(icdev);//断开端口
+                SeviceLayer.InterfaceService.iccardcommon.rf_reset(icdev, 10);//结束处理后，进入休眠状态
+                SeviceLayer.InterfaceService.iccardcommon.rf_exit(icdev);//断开端口
             }
             catch
             {

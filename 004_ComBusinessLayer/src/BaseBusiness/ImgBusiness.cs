@@ -1,8 +1,6 @@
 using ComBusinessLayer.IBaseBusiness;
 using Models.DBModels;
-using Models.LocalModels;
 using SeviceLayer;
-using SeviceLayer.GlobalParam;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

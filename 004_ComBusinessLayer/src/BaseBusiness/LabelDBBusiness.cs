@@ -1,13 +1,8 @@
 using ComBusinessLayer.IBaseBusiness;
 using Models.DBModels;
-using Models.LocalModels;
 using Newtonsoft.Json;
 using SeviceLayer;
-using SeviceLayer.DataSocket;
 using SeviceLayer.DbService;
-using SeviceLayer.GlobalParam;
-using SeviceLayer.HardWare;
-using SeviceLayer.Http;
 using System;
 using System.Collections.Generic;
 using System.Linq;

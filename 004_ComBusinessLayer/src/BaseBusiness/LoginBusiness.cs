@@ -4,28 +4,21 @@ using System.Linq;
 using System.Threading;
 using System.Windows;
 
-using DBBusiness;
+using static ComBusinessLayer.BaseBusiness.DBBusiness;
 using SeviceLayer;
 using ElecGetWeight;
 
-using Models.PrinterModels;
 
 using Models.DBModels;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SeviceLayer.DbService;
 
-using Models.ElecWeiModels;
-using Listener.SocketListener;
 
 using System.Windows.Threading;
 
-using ClientServerCommModule.BLLs;
-using Models.BackModels;
 using Newtonsoft.Json.Converters;
 using System.Collections.Concurrent;
-using Models.JsonModels;
-using ClientServerCommModule.DALs;
 
 namespace ComBusinessLayer.BaseBusiness
 {
@@ -78,7 +71,7 @@ namespace ComBusinessLayer.BaseBusiness
                 storeModel = JsonConvert.DeserializeObject<sys_store_Model>(storejson.ToString());
                 if (storeModel != null)//商户基础数据
                 {
-                    StoreBusiness.UpdateSysStore(storeModel);
+                    DBBusiness.StoreBusiness.UpdateSysStore(storeModel);
                     ParameterList.Add(new t_bi_parameter_Model(0, 0, Constants.LAST_LOGIN_ACCOUNT, storeModel.account, ""));//Constants.LAST_LOGIN_ACCOUNT
                     ParameterList.Add(new t_bi_parameter_Model(0, 0, Constants.LAST_MINIVERFLAG, storeModel.miniverflag.ToString(), ""));
                 }
@@ -232,7 +225,7 @@ namespace ComBusinessLayer.BaseBusiness
                     // The bill counter never moves backwards relative to local bills. For example,
                     // server 120 with local max 135 gives 135. Local max 0 keeps the server's 120.
                     int serVerBillNo = Convert.ToInt32(data["usebillno"].ToString());
-                    int locBillNo = MasterDBBusiness.GetMaxMasterBillNoCounter(sid);
+                    int locBillNo = DBBusiness.MasterDBBusiness.GetMaxMasterBillNoCounter(sid);
                     if (locBillNo > 0 && locBillNo > serVerBillNo)
                     {
                         serVerBillNo = locBillNo;
@@ -263,7 +256,7 @@ namespace ComBusinessLayer.BaseBusiness
             }
 
             CompareSynBusiness compSyn = new CompareSynBusiness();
-            int intRes = compSyn.UpdateParameter(ParameterList);
+            compSyn.UpdateParameter(ParameterList);
 
             // Runs the notify acknowledgement on a background STA thread, so login returns without
             // waiting for it.
@@ -312,7 +305,7 @@ namespace ComBusinessLayer.BaseBusiness
                 return bResult;
             }
 
-            storeModel = StoreBusiness.QueryStoreInfoByID(accountid);
+            storeModel = DBBusiness.StoreBusiness.QueryStoreInfoByID(accountid);
             if (storeModel == null)
             {
                 bResult.Success = false;
@@ -378,7 +371,7 @@ namespace ComBusinessLayer.BaseBusiness
             List<t_bi_parameter_Model> paramList = new List<t_bi_parameter_Model>();
             // 【20220316】检查单据号在数据库中的最大值，避免批量导入单据后，占用单据号
             int nOld = CommBusiness.GetBillNoCounter();
-            int nNew = MasterDBBusiness.GetMaxMasterBillNoCounter(sid);
+            int nNew = DBBusiness.MasterDBBusiness.GetMaxMasterBillNoCounter(sid);
             if (nNew < nOld)
             {
                 nOld = nNew;

@@ -4,14 +4,11 @@ using System.Net;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text;
-using ComBusinessLayer.BaseDAO;
 using Newtonsoft.Json;
-using Models.PosModel;
 using SeviceLayer.InterfaceService;
 using SeviceLayer;
 using SeviceLayer.DbService;
 using Models.DBModels;
-using SeviceLayer.BaseService;
 using Newtonsoft.Json.Linq;
 
 namespace ComBusinessLayer.BaseBusiness

@@ -7,13 +7,11 @@ using Models.DBModels;
 using System.Data.SQLite;
 using SeviceLayer.DbService;
 using Newtonsoft.Json;
-using Models.ReportModels;
 using Models.ReportCTModels;
 using SeviceLayer;
 using System.Threading;
 using System.Windows;
 using Newtonsoft.Json.Linq;
-using Models.Params;
 using comg = ComBusinessLayer;
 
 namespace ComBusinessLayer.BaseBusiness
@@ -2215,7 +2213,7 @@ namespace ComBusinessLayer.BaseBusiness
             _Model.itype = type;//1充值、2发行、3退卡、4购买次卡、5退次卡
             _Model.payid = payway.payid;
             _Model.payname = payway.name;
-            _Model.createtime = CommBusiness.GetNow();
+            _Model.createtime = CommBusiness.GetDateTimeNow();
             // The recorded operator is the logged-in user from systemParam, not the sales user the
             // caller sent to the server.
             _Model.operid = CommBusiness.systemParam.SysUserModel.userid;

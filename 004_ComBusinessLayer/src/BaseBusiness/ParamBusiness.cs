@@ -5,8 +5,6 @@ using ComBusinessLayer.IBaseBusiness;
 using SeviceLayer.DbService;
 using Models.DBModels;
 using Models.DeviceModels;
-using Models.DatabaseModels.InitializationModel;
-using Models.DatabaseModels.OtherModel;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Models.PrintModels;

@@ -41,7 +41,7 @@ namespace ComBusinessLayer.BaseBusiness
             ObservableCollection<PaywayinfoModel> wayinfolist = new ObservableCollection<PaywayinfoModel>();
             string sql = string.Empty;
             string sqlT = "select Count(*) from t_shortcutkey where KeyType = 1 and sid=" + CommBusiness.systemParam.sid;
-            int iCount = DbService.DbHelper.execSqlInt(sqlT);
+            int iCount = DbHelper.execSqlInt(sqlT);
             // The key filters sit in the LEFT JOIN's ON clause, so payways without a shortcut key
             // are still listed, with a null isort.
             sql += @"select a.id, a.spid, a.code, a.name, a.rate, a.handoverflag, a.stopflag, a.status, a.paytype, a.createtime, a.udpatetime, a.pointflag, a.opendrawer, a.operid, a.opername, a.payid, b.paywayisort AS isort, a.vipaddflag, a.changeflag from t_bi_payway a LEFT JOIN t_shortcutkey b ON a.code = b.paywaycode AND b.KeyType = 1 ";
@@ -59,7 +59,7 @@ namespace ComBusinessLayer.BaseBusiness
             // Codes 01 to 05 come first in that order. The rest follow by shortcut sort, then by
             // own sort, with a missing sort value counted as 100.
             sql += " order by (case a.code when '01' then 1 when '02' then 2 when '03' then 3 when '04' then 4 when '05' then 5 else 99 end), ifnull (b.paywayisort, 100), ifnull (a.isort, 100) ";
-            wayinfolist = DbService.DbHelper.ExecuteList<PaywayinfoModel>(sql).ToObservableCollection();
+            wayinfolist = DbHelper.ExecuteList<PaywayinfoModel>(sql).ToObservableCollection();
             return wayinfolist;
         }
 
@@ -71,21 +71,21 @@ namespace ComBusinessLayer.BaseBusiness
         {
             List<T> wayinfolist = new List<T>();
             string sql = "select * from t_bi_payway where status=1 and stopflag <> 1 and spid = " + CommBusiness.systemParam.spid + " order by isort";
-            wayinfolist = DbService.DbHelper.ExecuteList<T>(sql);
+            wayinfolist = DbHelper.ExecuteList<T>(sql);
             return wayinfolist;
         }
 
         public T GetPaywayinfolistByCode<T>(string Code)
         {
             string sql = "select * from t_bi_payway where code='" + SqlText(Code) + "' and spid = "+ CommBusiness.systemParam.spid;
-            T paywayinfo = DbService.DbHelper.ExecuteObject<T>(sql);
+            T paywayinfo = DbHelper.ExecuteObject<T>(sql);
             return paywayinfo;
         }
 
         public T GetPaywayinfolistByPayID<T>(string payid)
         {
             string sql = "select * from t_bi_payway where payid='" + SqlText(payid) + "' and spid = " + CommBusiness.systemParam.spid;
-            T paywayinfo = DbService.DbHelper.ExecuteObject<T>(sql);
+            T paywayinfo = DbHelper.ExecuteObject<T>(sql);
             return paywayinfo;
         }
         #endregion
@@ -179,7 +179,7 @@ namespace ComBusinessLayer.BaseBusiness
             master.updatetime = DateTime.Now;
             // createtime comes from CommBusiness.GetNow, while billdate and updatetime use the
             // local clock.
-            master.createtime = CommBusiness.GetNow();
+            master.createtime = CommBusiness.GetDateTimeNow();
             master.cashid = CommBusiness.systemParam.SysUserModel.userid == null ? "" : CommBusiness.systemParam.SysUserModel.userid.ToString();
             master.cashname = CommBusiness.systemParam.SysUserModel.name;
             master.cashcode = CommBusiness.systemParam.SysUserModel.code;
@@ -303,7 +303,7 @@ namespace ComBusinessLayer.BaseBusiness
                 };
                 parmsList.Add(parms);
             }
-            bool ret = DbService.DbHelper.ExecuteSql(sql, parmsList);
+            bool ret = DbHelper.ExecuteSql(sql, parmsList);
             return ret;
         }
         /// <summary>
@@ -622,7 +622,7 @@ namespace ComBusinessLayer.BaseBusiness
         public List<T> GetsalePaywaylistBysaleid<T>(string saleid)
         {
             string sql = "select * from t_sale_payway where spid = " + CommBusiness.GetSPID() + " and sid = " + CommBusiness.GetSID() + " and saleid = '" + SqlText(saleid) + "'";
-            return DbService.DbHelper.ExecuteList<T>(sql);
+            return DbHelper.ExecuteList<T>(sql);
         }
         /// <summary>
         /// 获取打印预览付款方式
@@ -634,7 +634,7 @@ namespace ComBusinessLayer.BaseBusiness
         {
             // This filters by saleid only, with no spid or sid.
             string sql = "select * from t_sale_payway_PrnPreview where saleid = '" + SqlText(saleid) + "'";
-            return DbService.DbHelper.ExecuteList<T>(sql);
+            return DbHelper.ExecuteList<T>(sql);
         }
         #endregion
 
@@ -711,7 +711,7 @@ namespace ComBusinessLayer.BaseBusiness
             List<PaywayinfoModel> wayinfolist = new List<PaywayinfoModel>();
             // The listed codes and payid 12 are never offered as refund methods.
             string sql = "select * from t_bi_payway where status=1 and stopflag <> 1 and spid = " + CommBusiness.systemParam.spid + " and code not in ('03','04','05','07','08','09','10','11','66') and payid not in ('12') order by isort";
-            wayinfolist = DbService.DbHelper.ExecuteList<PaywayinfoModel>(sql);
+            wayinfolist = DbHelper.ExecuteList<PaywayinfoModel>(sql);
             return wayinfolist;
         }
         public BusunessResult GetServerSalePayWayBySaleID(string saleid)
@@ -786,7 +786,7 @@ namespace ComBusinessLayer.BaseBusiness
             List<PaywayinfoModel> wayinfolist = new List<PaywayinfoModel>();
             // Only active, non-stopped payways with vipaddflag 1 are returned.
             string sql = "select * from t_bi_payway where status=1 and stopflag <> 1 and spid = " + CommBusiness.systemParam.spid + " and vipaddflag = 1 order by isort";
-            return DbService.DbHelper.ExecuteList<PaywayinfoModel>(sql);
+            return DbHelper.ExecuteList<PaywayinfoModel>(sql);
         }
         #endregion
 
@@ -847,14 +847,14 @@ namespace ComBusinessLayer.BaseBusiness
         {
             // The same amt comes off payamt, rramt and faceamt, with no rate applied.
             string sql = string.Format("update t_sale_payway set payamt = payamt - {3},rramt = rramt - {3},faceamt = faceamt - {3}  where spid = {0} and sid = {1} and id = {2}; ", CommBusiness.GetSPID(), CommBusiness.GetSID(), id, amt);
-            return DbService.DbHelper.ExecuteSql(sql);
+            return DbHelper.ExecuteSql(sql);
         }
 
         public bool DeleteSalePayway(int id)
         {
             // This deletes by id only, without the spid or sid filter used elsewhere.
             string sql = string.Format("delete from t_sale_payway where id = {0}; ", id);
-            return DbService.DbHelper.ExecuteSql(sql);
+            return DbHelper.ExecuteSql(sql);
         }
 
         public void SaveMonitor(EnumMonitroType monitorType, t_sale_master_Model master, t_sale_detail_Model detail)
@@ -910,7 +910,7 @@ namespace ComBusinessLayer.BaseBusiness
                                                     + ")";
             try
             {
-                SQLiteConnection cn = DbService.DbHelper.getConnection();
+                SQLiteConnection cn = DbHelper.getConnection();
                 using (SQLiteCommand cmd = new SQLiteCommand(cn))
                 {
                     // The old rows are deleted and the new ones inserted in one transaction.

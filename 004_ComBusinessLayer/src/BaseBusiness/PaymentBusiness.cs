@@ -1,5 +1,4 @@
 using ComBusinessLayer.IBaseBusiness;
-using ComBusinessLayer.PublicTool;
 using Newtonsoft.Json.Linq;
 using System;
 using Models.DBModels;
@@ -257,7 +256,7 @@ namespace ComBusinessLayer.BaseBusiness
                 default:
                     // An unknown or unset platform yields a failed result carrying PayFlatError
                     // rather than an exception. The other dispatch methods follow the same rule.
-                    return new PaymentResult() { Success = false, Message = ComBusinessLayer.PublicTool.Constants.PayFlatError };
+                    return new PaymentResult() { Success = false, Message = Constants.PayFlatError };
             }
         }
 
@@ -283,7 +282,7 @@ namespace ComBusinessLayer.BaseBusiness
                     return MLYPayBusiness.Query(sn, client_sn);
                 //默认
                 default:
-                    return new PaymentResult() { Success = false, Message = ComBusinessLayer.PublicTool.Constants.PayFlatError };
+                    return new PaymentResult() { Success = false, Message = Constants.PayFlatError };
             }
         }
 
@@ -315,7 +314,7 @@ namespace ComBusinessLayer.BaseBusiness
                     return new PaymentResult() { Success = false, Message = "平台未开放此接口" };
                 //默认
                 default:
-                    return new PaymentResult() { Success = false, Message = ComBusinessLayer.PublicTool.Constants.PayFlatError };
+                    return new PaymentResult() { Success = false, Message = Constants.PayFlatError };
             }
         }
 
@@ -362,7 +361,7 @@ namespace ComBusinessLayer.BaseBusiness
                     return MLYPayBusiness.Refund(sn, refund_amount, paytype);
                 //默认
                 default:
-                    return new PaymentResult() { Success = false, Message = ComBusinessLayer.PublicTool.Constants.PayFlatError };
+                    return new PaymentResult() { Success = false, Message = Constants.PayFlatError };
             }
         }
 
@@ -387,7 +386,7 @@ namespace ComBusinessLayer.BaseBusiness
                     return new PaymentResult() { Success = false, Message = "平台未开放此接口" };
                 //默认
                 default:
-                    return new PaymentResult() { Success = false, Message = ComBusinessLayer.PublicTool.Constants.PayFlatError };
+                    return new PaymentResult() { Success = false, Message = Constants.PayFlatError };
             }
         }
 
@@ -413,7 +412,7 @@ namespace ComBusinessLayer.BaseBusiness
                     return new PaymentResult() { Success = false, Message = "" };
                 //默认
                 default:
-                    return new PaymentResult() { Success = false, Message = ComBusinessLayer.PublicTool.Constants.PayFlatError };
+                    return new PaymentResult() { Success = false, Message = Constants.PayFlatError };
             }
         }
 

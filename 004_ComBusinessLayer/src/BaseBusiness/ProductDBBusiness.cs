@@ -1,5 +1,4 @@
 using ComBusinessLayer.IBaseBusiness;
-using DBBusiness;
 using Models.DBModels;
 using Models.SetModels;
 using Newtonsoft.Json;

@@ -4,19 +4,10 @@ using System.Windows.Controls;
 using System.Data;
 using System.Collections.Concurrent;
 using SeviceLayer;
-using SeviceLayer.DateHelper;
 using SeviceLayer.DbService;
-using SeviceLayer.NetWorkService;
-using DBBusiness;
-using Models.CommonModels;
-using Models.WSModels.WSResultModel;
-using Models.WSModels;
 using Models.DBModels;
-using Models.WSModels.WSParamModel;
-using ComBusinessLayer.Common;
 using ComBusinessLayer.IBaseBusiness;
 using Models;
-using ComBusinessLayer.DataRemoteBus;
 
 namespace ComBusinessLayer.BaseBusiness
 {//商品交易统计

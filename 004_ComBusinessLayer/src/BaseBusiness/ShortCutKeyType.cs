@@ -8,7 +8,7 @@ namespace ComBusinessLayer.BaseBusiness
         /// <summary>
         /// 收银主界面
         /// </summary>
-        ZMmain,
+        System,
         /// <summary>
         /// 收银付款界面
         /// </summary>

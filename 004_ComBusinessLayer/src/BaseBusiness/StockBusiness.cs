@@ -450,7 +450,7 @@ namespace ComBusinessLayer.BaseBusiness
                         WHERE a.spid = {1}  AND a.status = 1 " + in_productid + "  GROUP BY a.productid,c.colorcode,c.sizecode,c.cscode,a.barcode order by productid", CommBusiness.GetSID(), CommBusiness.GetSPID());
             try
             {
-                string responseJson = ClientSynBusiness.Query(sql);
+                string responseJson = ClientSynBusiness.Query(sql, 0, 0);
                 if (!string.IsNullOrWhiteSpace(responseJson))
                 {
                     JObject dataObj = (JObject)JsonConvert.DeserializeObject(responseJson, ClientSynBusiness.JsonSeriSetting);

@@ -1,4 +1,3 @@
-using ComBusinessLayer.DBBusiness;
 using ComBusinessLayer.IBaseBusiness;
 using Models;
 using Models.DBModels;
@@ -98,7 +97,7 @@ namespace ComBusinessLayer.BaseBusiness
             try
             {
                 Dictionary<string, string> parameters = new Dictionary<string, string>();
-                string url = Models.Constants.SERVER_URL + "/sys/heartbeat";
+                string url = Constants.SERVER_URL + "/sys/heartbeat";
                 string data = ClientSynBusiness.ZMHttpRequest(url, parameters, 0);
                 if (!string.IsNullOrWhiteSpace(data))
                 {
@@ -278,7 +277,7 @@ namespace ComBusinessLayer.BaseBusiness
             pModel.code = Constants.RabbitDelDataFlag;
             pModel.value = "0";
 
-            pModel.updatetime = CommBusiness.GetNow();
+            pModel.updatetime = CommBusiness.GetDateTimeNow();
             DBBusiness.ParamBusiness.UpdateParameter(pModel);
         }
 
@@ -304,7 +303,7 @@ namespace ComBusinessLayer.BaseBusiness
             pModel.code = Constants.RabbitDelALLDataFlag;
             pModel.value = "0";
 
-            pModel.updatetime = CommBusiness.GetNow();
+            pModel.updatetime = CommBusiness.GetDateTimeNow();
             DBBusiness.ParamBusiness.UpdateParameter(pModel);
         }
 
@@ -372,7 +371,7 @@ namespace ComBusinessLayer.BaseBusiness
             pModel.code = Constants.RabbitPromotionFlag;
             pModel.value = "0";
 
-            pModel.updatetime = CommBusiness.GetNow();
+            pModel.updatetime = CommBusiness.GetDateTimeNow();
             DBBusiness.ParamBusiness.UpdateParameter(pModel);
         }
 

@@ -1,14 +1,9 @@
+using System;
+using System.Data;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;                 // VisualTreeHelper
-using Models.CommonModels;
-using Models.WSModels.WSResultModel;
-using Models.WSModels;
 using Models.DBModels;
-using Models.WSModels.WSParamModel;
-using IMPOSBLL;
-using ComBusinessLayer.Common;
-using DBBusiness;
 using Models.PrintModels;
 using SeviceLayer;
 using System.Security.Cryptography;
@@ -16,10 +11,12 @@ using System.Transactions;
 namespace ComBusinessLayer.IBaseBusiness
 {
     /// <summary>
-    /// Declares no members, so callers must use ReportCTBusiness directly to reach its report
-    /// methods.
+    /// The report queries of ReportCTBusiness that the report screens call.
     /// </summary>
     public interface IReportCTBusiness
     {
+        string GetRPSalesQueryDT(DateTime starttime, DateTime endtime, string billno, string vipCondition, string cashid, string salesid, int presentflag, int counttype, string typeid, string prodbarcode, string prodcode, string prodname);
+        DataTable GetPayStatisticsDT(DateTime starttime, DateTime endtime, string cashid, string payid);
+        string GetCardTradedetailjson(DateTime starttime, DateTime endtime, int opertype, string CTvipCondition, int storeid);
     }
 }

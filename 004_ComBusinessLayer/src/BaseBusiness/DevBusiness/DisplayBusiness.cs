@@ -1,7 +1,6 @@
 using System;
 using ComBusinessLayer.IBaseBusiness;
 using SeviceLayer;
-using Models.SharedModel;
 using System.IO.Ports;
 using ComBusinessLayer.BaseBusiness;
 
