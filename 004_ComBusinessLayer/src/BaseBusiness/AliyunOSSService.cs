@@ -5,7 +5,6 @@ using System.Security.Cryptography;
 
 using Aliyun.OSS;
 using Aliyun.OSS.Util;
-using Aliyun.OSS.Common;
 
 
 using SeviceLayer;

@@ -566,6 +566,13 @@ namespace ComBusinessLayer.BaseBusiness
 
         public static JObject RegistByInfo = null;
 
+        //安卓标签模板(文件名及完整路径)
+        public static string sAndroidDeSignRepName = "";
+
+        public static string sAndroidDeSignPath = "";
+
+        public static List<t_supplier_info_Model> CommSupperList = new List<t_supplier_info_Model>();
+
         public enum MallOrderStatus
         {
             NewOrder = 1
@@ -644,6 +651,16 @@ namespace ComBusinessLayer.BaseBusiness
         {
             MachStopFlag = GetParamValue(GetSID(), Constants.MACH_STOP_FLAG);
             return MachStopFlag;
+        }
+
+        public static string GetPrnDishFlag()
+        {
+            return GetParamValue(GetSID(), Constants.PrnDishFlag);
+        }
+
+        public static string GetPrintSourceQrcode()
+        {
+            return GetParamValue(GetSID(), Constants.PrintSourceQrcode);
         }
 
         public static string GetMallOrderAutoFlag()

@@ -201,7 +201,7 @@ namespace ComBusinessLayer.BaseBusiness
         {
             // This goes to CloudQuickPayBusiness with the configured cloud device number,
             // independent of CommBusiness.PaymentPlat.
-            return CloudQuickPayBusiness.WHKCloudPay(CommBusiness.systemParam.CloudPayDevNo, client_sn, total_amount, dynamic_id, "", 1);
+            return CloudQuickPayBusiness.SYLARIOCloudPay(CommBusiness.systemParam.CloudPayDevNo, client_sn, total_amount, dynamic_id, "", 1);
         }
 
         /// <summary>
@@ -213,7 +213,7 @@ namespace ComBusinessLayer.BaseBusiness
         /// <returns></returns>
         public PaymentResult VHKQuery(int CheckType, string sn, string client_sn)
         {
-            return CloudQuickPayBusiness.WHKCloudPayQuery(CommBusiness.systemParam.CloudPayDevNo, client_sn);
+            return CloudQuickPayBusiness.SYLARIOCloudPayQuery(CommBusiness.systemParam.CloudPayDevNo, client_sn);
         }
 
 
@@ -227,7 +227,7 @@ namespace ComBusinessLayer.BaseBusiness
         public PaymentResult VHKCancel(int CheckType, string sn, string client_sn)
         {
             // Unlike pay and query, cancel passes sn rather than the configured device number.
-            return CloudQuickPayBusiness.WHKCloudPayCancel(sn, client_sn);
+            return CloudQuickPayBusiness.SYLARIOCloudPayCancel(sn, client_sn);
         }
 
         /// <summary>
