@@ -177,7 +177,7 @@ namespace ComBusinessLayer.BaseBusiness
             master.status = 1;
             master.billdate = DateTime.Now;
             master.updatetime = DateTime.Now;
-            // createtime comes from CommBusiness.GetNow, while billdate and updatetime use the
+            // createtime comes from CommBusiness.GetDateTimeNow, while billdate and updatetime use the
             // local clock.
             master.createtime = CommBusiness.GetDateTimeNow();
             master.cashid = CommBusiness.systemParam.SysUserModel.userid == null ? "" : CommBusiness.systemParam.SysUserModel.userid.ToString();
