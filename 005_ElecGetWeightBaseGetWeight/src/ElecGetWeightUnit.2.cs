@@ -46,12 +46,12 @@ namespace ElecGetWeight.BaseGetWeight
             return GlobalWeightSuccess;
         }
         /// <summary>
-        /// This stores the scale name only; no port is opened, and the result is always true.
+        /// 初始化电子秤(打开端口)
         /// </summary>
         public bool InitElecDev()
         {
             DIGSCAL_NAME = SYSElecParam.ElecName;
-            return true;
+            return AutoInitElecDev();
         }
         /// <summary>
         /// 初始化电子秤(DLL)
@@ -60,7 +60,7 @@ namespace ElecGetWeight.BaseGetWeight
         public bool DllInitElecDev()
         {
             DIGSCAL_NAME = SYSElecParam.ElecName;
-            return true;
+            return DllAutoInitElecDev();
         }
 
         /// <summary>
@@ -380,6 +380,7 @@ namespace ElecGetWeight.BaseGetWeight
                             if (!serialPort.IsOpen)
                             {
                                 serialPort.Open();//打开串口
+                                ReceiveData();
                             }
                             if (serialPort.IsOpen)
                             {
@@ -413,9 +414,6 @@ namespace ElecGetWeight.BaseGetWeight
                                 // The flag is set once the port is open and the commands are
                                 // written. It is never reset to false on this path.
                                 ib_OpenPort = true;
-                                // Each call that reaches this line adds one more subscription of
-                                // serialPort_DataReceived to the same port object.
-                                serialPort.DataReceived += serialPort_DataReceived;//增加委托
 
                             }
                         }
@@ -733,31 +731,7 @@ namespace ElecGetWeight.BaseGetWeight
                 ib_OpenPort = true;
                 System.Threading.Thread.Sleep(200);
             }
-            // The conversion multiplies ComWeightData.ProductsWeight in place, so the returned
-            // value is also what the next call starts from, unless the receive handler stores a
-            // fresh reading first. The factors treat the stored reading as kilograms: 1.25 becomes
-            // 2.5 for 斤, or 1250 for 克 on 顶尖 models.
-            if (SYSElecParam.ElecName.Contains("顶尖"))
-            {
-                if (SYSElecParam.WeightUnit == "斤")
-                {
-                    ComWeightData.ProductsWeight = ComWeightData.ProductsWeight * 2;
-                }
-                else if (SYSElecParam.WeightUnit == "克")
-                {
-                    ComWeightData.ProductsWeight = ComWeightData.ProductsWeight * 1000;
-                }
-            }
-            else
-            {
-                // Models other than 顶尖 are converted only for 斤; a 克 setting leaves the reading
-                // unchanged here.
-                if (SYSElecParam.WeightUnit == "斤")
-                {
-                    ComWeightData.ProductsWeight = ComWeightData.ProductsWeight * 2;
-                }
-
-            }
+            // The receive handler has already converted the stored reading to WeightUnit.
                 return ComWeightData;
            
         }

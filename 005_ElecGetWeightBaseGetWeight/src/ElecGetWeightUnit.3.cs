@@ -1,4 +1,3 @@
-using ElecGetWeight.BaseClass;
 using ElecGetWeight.IBaseGetWeight;
 using Models.DeviceModels;
 using SeviceLayer;
@@ -42,8 +41,7 @@ namespace ElecGetWeight.BaseGetWeight
 
             byte[] recbuf;
             // Each branch fills the shared DllWeightData in place. A scale name that matches no
-            // case leaves it as the previous call left it, and the unit conversion below still
-            // runs on that value.
+            // case leaves it as the previous call left it.
             switch (SYSElecParam.ElecName)
             {
                 case "顶尖PS1XD":
@@ -494,27 +492,29 @@ namespace ElecGetWeight.BaseGetWeight
 
             // The driver returns kilograms. Converting to 斤 doubles the value, since one 斤 is half
             // a kilogram, so 1.235 kg becomes 2.470. Only 顶尖 scales are multiplied by 1000 for 克;
-            // for any other scale a 克 setting leaves the kilogram figure unchanged.
+            // for any other scale a 克 setting leaves the kilogram figure unchanged. DllWeightData
+            // keeps kilograms; the converted reading is a copy.
+            WeightData UnitWeightData = new WeightData() { ProductsWeight = DllWeightData.ProductsWeight, ProductsTotal = DllWeightData.ProductsTotal, WeightSuccess = DllWeightData.WeightSuccess };
             if (SYSElecParam.ElecName.Contains("顶尖"))
             {
                 if (SYSElecParam.WeightUnit == "斤")
                 {
-                    DllWeightData.ProductsWeight = DllWeightData.ProductsWeight * 2;
+                    UnitWeightData.ProductsWeight = DllWeightData.ProductsWeight * 2;
                 }
                 else if (SYSElecParam.WeightUnit == "克")
                 {
-                    DllWeightData.ProductsWeight = DllWeightData.ProductsWeight * 1000;
+                    UnitWeightData.ProductsWeight = DllWeightData.ProductsWeight * 1000;
                 }
             }
             else
             {
                 if (SYSElecParam.WeightUnit == "斤")
                 {
-                    DllWeightData.ProductsWeight = DllWeightData.ProductsWeight * 2;
+                    UnitWeightData.ProductsWeight = DllWeightData.ProductsWeight * 2;
                 }
             }
 
-            return DllWeightData;
+            return UnitWeightData;
         }
 
         #endregion

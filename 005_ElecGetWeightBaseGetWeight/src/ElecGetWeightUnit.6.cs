@@ -985,7 +985,7 @@ namespace ElecGetWeight.BaseGetWeight
             Boolean bResult = false;
 
             //调用DLL初始化
-            SDK_Initialize(null);
+            SDK_Initialize(IntPtr.Zero);
 
             foreach (ElecDevItem ObjItem in DownElecList)
             {

@@ -6,13 +6,10 @@ using System.Windows.Controls;
 using Models;
 using Models.DBModels;
 using Models.DeviceModels;
-using Models.UIModel;
 using SeviceLayer;
-using SeviceLayer.DataService;
 using SeviceLayer.InterfaceService;
 using System;
 using ElecGetWeight.IBaseGetWeight;
-using ElecGetWeight.JHMASDK;
 
 
 
@@ -1103,7 +1100,7 @@ namespace ElecGetWeight.BaseGetWeight
             sAclasSDK_Info = "";
             // The SDK is initialized once for all scales and finalized after the loop. Task calls
             // for every scale must stay between these two calls.
-            AclasSDK_Initialize(null);
+            AclasSDK_Initialize(IntPtr.Zero);
             foreach (ElecDevItem item in DownElecList)
             {
                 var elec = item;
@@ -1137,7 +1134,7 @@ namespace ElecGetWeight.BaseGetWeight
                     // recorded only in sAclasSDK_Info and the log, and nothing is returned to the
                     // caller.
                     AclasSDK_ExecTaskA(info.Addr, info.Port, info.ProtocolType, 0,
-                        iIsDownTagsInfo, cszDataPath, listener, null);
+                        iIsDownTagsInfo, cszDataPath, listener, IntPtr.Zero);
 
 
                     Log4NetService.NotesToFile(sIpAddr + "已发送下传");

@@ -14,9 +14,7 @@ using ElecGetWeight.IBaseGetWeight;
 using Models.DBModels;
 using Models.DeviceModels;
 using SeviceLayer.DbService;
-using SeviceLayer.ProductService;
 using SeviceLayer;
-using SeviceLayer.DataService;
 
 namespace ElecGetWeight.BaseGetWeight
 {
@@ -218,6 +216,10 @@ namespace ElecGetWeight.BaseGetWeight
         /// </summary>
         [UnmanagedFunctionPointer(CallingConvention.StdCall)]
         public delegate void TASSDK30OnProgressEvent(UInt32 nErrorCode, UInt32 Index, UInt32 Total, System.IntPtr lpUserData);
+        [UnmanagedFunctionPointer(CallingConvention.StdCall)]
+        public delegate void TASSDKOnProgressEvent(UInt32 nErrorCode, UInt32 Index, UInt32 Total, System.IntPtr lpUserData);
+        [UnmanagedFunctionPointer(CallingConvention.StdCall)]
+        public delegate void TASSDKOnProgressEventJalteVo(UInt32 nErrorCode, UInt32 Index, UInt32 Total, System.IntPtr lpUserData);
 
         static private string oldvalues = "";//旧数据
         //参数设置
@@ -226,7 +228,7 @@ namespace ElecGetWeight.BaseGetWeight
         static private Models.DeviceModels.WeightData ComWeightData = new Models.DeviceModels.WeightData();//接收串口数据的模型
         static private Models.DeviceModels.WeightData DllWeightData = new Models.DeviceModels.WeightData();//接收动态数据的模型
 
-        static private ElectronicParam SYSElecParam = new ElectronicParam();
+        private ElectronicParam SYSElecParam = new ElectronicParam();
 
         static private decimal GlobalCurrWeight = 0;
         static private bool GlobalWeightSuccess = false;
@@ -247,7 +249,7 @@ namespace ElecGetWeight.BaseGetWeight
             // to it.
             sAclasSDK_Info = "";
             // The SDK is initialized once for the whole list and finalized after the loop.
-            AclasSDK_Initialize(null);
+            AclasSDK_Initialize(IntPtr.Zero);
             foreach (ElecDevItem dev in DownElecList)//循环每个选中的秤执行下传
             {
                 try
@@ -271,7 +273,7 @@ namespace ElecGetWeight.BaseGetWeight
                             // reported back, not the addr passed in. WaitForTask blocks until the
                             // task ends, so the progress callback still sees this scale's sIpAddr
                             // when it writes its messages.
-                            UInt32 nTaskID = AclasSDK_ExecTaskA(info.Addr, info.Port, info.ProtocolType, 0, nOption, file, CallBack, IntPtr.Zero);
+                            IntPtr nTaskID = AclasSDK_ExecTaskA(info.Addr, info.Port, info.ProtocolType, 0, nOption, file, CallBack, IntPtr.Zero);
                             AclasSDK_WaitForTask(nTaskID);
                             num++;
                         }
@@ -291,7 +293,7 @@ namespace ElecGetWeight.BaseGetWeight
                             if (AclasSDK_GetDevicesInfo(addr, 0, 0, ref info))
                             {
                                 TASSDKOnProgressEvent CallBack = AclasSDK_OnProgressEvent;
-                                UInt32 nTaskID = AclasSDK_ExecTaskA(info.Addr, info.Port, info.ProtocolType, 0, nOption, "HotKey.txt", CallBack, IntPtr.Zero);
+                                IntPtr nTaskID = AclasSDK_ExecTaskA(info.Addr, info.Port, info.ProtocolType, 0, nOption, "HotKey.txt", CallBack, IntPtr.Zero);
                                 AclasSDK_WaitForTask(nTaskID);
                                 num++;
                             }
@@ -339,7 +341,7 @@ namespace ElecGetWeight.BaseGetWeight
             sAclasSDK_Info = "";
             // Unlike the older SDK routine, this one has no hotkey step, so num can reach at most
             // 1 per scale.
-            AclasSDK30_Initialize(null);
+            AclasSDK30_Initialize(IntPtr.Zero);
             foreach (ElecDevItem dev in DownElecList)//循环每个选中的秤执行下传
             {
                 try
@@ -356,7 +358,7 @@ namespace ElecGetWeight.BaseGetWeight
                         if (AclasSDK30_GetDevicesInfo(addr, 0, 0, ref info))
                         {
                             TASSDK30OnProgressEvent CallBack = AclasSDK30_OnProgressEvent;
-                            UInt32 nTaskID = AclasSDK30_ExecTaskA(info.Addr, info.Port, info.ProtocolType, 0, nOption, file, CallBack, IntPtr.Zero);
+                            IntPtr nTaskID = AclasSDK30_ExecTaskA(info.Addr, info.Port, info.ProtocolType, 0, nOption, file, CallBack, IntPtr.Zero);
                             AclasSDK30_WaitForTask(nTaskID);
                             num++;
                         }
@@ -491,6 +493,7 @@ namespace ElecGetWeight.BaseGetWeight
             ElecDownloadRet retobj = new ElecDownloadRet();
             ElecDownloadRet exportObj = new ElecDownloadRet();
             string elecDoc = "";
+            DownProductsList = ProductList;
 
             elecDoc = sTranElecName;
 

@@ -5,9 +5,6 @@ using System.Windows;
 using Models;
 using ElecGetWeight.IBaseGetWeight;
 using System;
-using SevRepositorySpace.SevGoodsRepositorySpace;
-using SevRepositorySpace.SevConfigRepositorySpace;
-using GALSALIACommon;
 
 namespace ElecGetWeight.BaseGetWeight
 {
@@ -452,7 +449,7 @@ namespace ElecGetWeight.BaseGetWeight
         //公司内部方法:【统一采用 W字符串类型】
 
         [DllImport("SyncSDK.dll")]
-        public static extern bool SDK_Initialize(Pointer Adjuct = null);
+        public static extern bool SDK_Initialize(IntPtr Adjuct = default(IntPtr));
 
         [DllImport("SyncSDK.dll")]
         public static extern void SDK_Finalize();
@@ -470,7 +467,7 @@ namespace ElecGetWeight.BaseGetWeight
         UInt32 DataType,
         string FileName,
         TASSDKOnProgressEventJalteVo OnProgress,
-        Pointer lpUserData);
+        IntPtr lpUserData);
 
         [DllImport("SyncSDK.dll")]
         public static extern IntPtr SDK_ExecTaskW(UInt32 Addr,
@@ -478,7 +475,7 @@ namespace ElecGetWeight.BaseGetWeight
             UInt32 DataType,
             string FileName,
             TASSDKOnProgressEventJalteVo OnProgress,
-            Pointer lpUserData);
+            IntPtr lpUserData);
 
         [DllImport("SyncSDK.dll", CallingConvention = CallingConvention.StdCall)]
         public static extern IntPtr SDK_ExecTask(UInt32 Addr,
@@ -486,7 +483,7 @@ namespace ElecGetWeight.BaseGetWeight
             UInt32 DataType,
             string FileName,
             TASSDKOnProgressEventJalteVo OnProgress,
-            Pointer lpUserData);
+            IntPtr lpUserData);
 
         [DllImport("SyncSDK.dll")]
         public static extern void SDK_WaitForTask(IntPtr TaskHandle);
@@ -703,7 +700,7 @@ namespace ElecGetWeight.BaseGetWeight
         /// keep each call on its own library.
         /// </summary>
         [DllImport("AclasSDK_Three.dll", EntryPoint = "AclasSDK_Initialize", CallingConvention = CallingConvention.StdCall)]
-        public static extern bool AclasSDK30_Initialize(Pointer Adjuct = null);
+        public static extern bool AclasSDK30_Initialize(IntPtr Adjuct = default(IntPtr));
 
         [DllImport("AclasSDK_Three.dll", EntryPoint = "AclasSDK_Finalize", CallingConvention = CallingConvention.StdCall)]
         public static extern void AclasSDK30_Finalize();
@@ -740,7 +737,7 @@ namespace ElecGetWeight.BaseGetWeight
                                                 UInt32 DataType,
                                                 string FileName,
                                                 TASSDK30OnProgressEvent OnProgress,
-                                                Pointer lpUserData);
+                                                IntPtr lpUserData);
 
         [DllImport("AclasSDK_Three.dll", EntryPoint = "AclasSDK_ExecTask", CallingConvention = CallingConvention.StdCall)]
         public static extern IntPtr AclasSDK30_ExecTask(UInt32 Addr,
@@ -750,7 +747,7 @@ namespace ElecGetWeight.BaseGetWeight
             UInt32 DataType,
             string FileName,
             TASSDK30OnProgressEvent OnProgress,
-            Pointer lpUserData);
+            IntPtr lpUserData);
 
         [DllImport("AclasSDK_Three.dll", EntryPoint = "AclasSDK_ExecTaskW", CallingConvention = CallingConvention.StdCall)]
         public static extern IntPtr AclasSDK30_ExecTaskW(UInt32 Addr,
@@ -760,7 +757,7 @@ namespace ElecGetWeight.BaseGetWeight
                                                 UInt32 DataType,
                                                 string FileName,
                                                 TASSDK30OnProgressEvent OnProgress,
-                                                Pointer lpUserData);
+                                                IntPtr lpUserData);
 
         [DllImport("AclasSDK_Three.dll", EntryPoint = "AclasSDK_GetLastTaskError", CallingConvention = CallingConvention.StdCall)]
         /// <summary>
@@ -804,7 +801,7 @@ namespace ElecGetWeight.BaseGetWeight
 
 
         [DllImport("AclasSDK.dll")]
-        public static extern bool AclasSDK_Initialize(Pointer Adjuct = null);
+        public static extern bool AclasSDK_Initialize(IntPtr Adjuct = default(IntPtr));
 
         [DllImport("AclasSDK.dll")]
         public static extern void AclasSDK_Finalize();
@@ -824,7 +821,7 @@ namespace ElecGetWeight.BaseGetWeight
                                                 UInt32 DataType,
                                                 string FileName,
                                                 TASSDKOnProgressEvent OnProgress,
-                                                Pointer lpUserData);
+                                                IntPtr lpUserData);
 
         [DllImport("AclasSDK.dll")]
         public static extern void AclasSDK_WaitForTask(IntPtr TaskHandle);

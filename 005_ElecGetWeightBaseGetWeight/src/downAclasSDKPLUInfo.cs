@@ -64,7 +64,7 @@ namespace ElecGetWeight.BaseGetWeight
 
         //  SDK初始化
         [DllImport(LibraryName, EntryPoint = "AclasSDK_Initialize")]
-        public static extern bool AclasSDK_Initialize(Pointer Adjuct = null);
+        public static extern bool AclasSDK_Initialize(IntPtr Adjuct = default(IntPtr));
 
         //  SDK反初始化
         [DllImport(LibraryName, EntryPoint = "AclasSDK_Finalize")]
@@ -77,7 +77,7 @@ namespace ElecGetWeight.BaseGetWeight
         //  异步执行秤通信任务
         [DllImport(LibraryName, EntryPoint = "AclasSDK_ExecTaskA")]
         public static extern IntPtr AclasSDK_ExecTaskA(uint Addr, uint Port, uint ProtocolType, 
-            uint ProcType, uint DataType, string FileName, TASSDKOnProgressEvent OnProgress, Pointer lpUserData);
+            uint ProcType, uint DataType, string FileName, TASSDKOnProgressEvent OnProgress, IntPtr lpUserData);
 
         //  等待任务处理完成
         [DllImport(LibraryName, EntryPoint = "AclasSDK_WaitForTask")]
@@ -135,7 +135,7 @@ namespace ElecGetWeight.BaseGetWeight
                 // The two zeros equal ASSDK_ProcType_Down and ASSDK_DataType_PLU. The task runs in
                 // the background and its handle is not waited on, so the result arrives only
                 // through the progress callback.
-                AclasSDK_ExecTaskA(tassdkDeviceInfo.Addr, tassdkDeviceInfo.Port, tassdkDeviceInfo.ProtocolType, 0, 0, exportFileName, pEvent, null);
+                AclasSDK_ExecTaskA(tassdkDeviceInfo.Addr, tassdkDeviceInfo.Port, tassdkDeviceInfo.ProtocolType, 0, 0, exportFileName, pEvent, IntPtr.Zero);
                 // 2 marks the transfer as started; the callback later changes it to 1, 3 or -1.
                 this.downStatus = 2;
                 Log4NetService.NotesToFile(this.ipaddress + "已发送下传");
