@@ -1,0 +1,57 @@
+using System;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Text;
+using ElecGetWeight.BaseGetWeight;
+using Models.DBModels;
+using Models.DeviceModels;
+using SeviceLayer.DbService;
+using Xunit;
+
+namespace Tests.ElecGetWeight
+{
+    public class LabelScaleTests
+    {
+        public LabelScaleTests()
+        {
+            DbHelper.ExecuteSql("create table if not exists t_bi_ElecDev (id integer primary key autoincrement, weigher_no text, weigher_name text, ipaddress text, port text, des text, model text, subtype integer, part text, groupno text, logpath text, transremark text, downhotkey integer)");
+            DbHelper.ExecuteSql("create table if not exists t_bi_product (productid text, code text, barcode text, name text, sellprice numeric, pricetype integer, validday integer)");
+        }
+
+        [Fact]
+        public void LabelScalesAreAddedListedAndDeleted()
+        {
+            var unit = new ElecGetWeightUnit(new ElectronicParam());
+            unit.DeleteElecDev();
+            var scale = new ElecDevItem("托利多格式1") { weigher_no = "01", weigher_name = "生鲜1号", ipaddress = "127.0.0.1" };
+            Assert.True(unit.InsertElecDev(scale) > 0);
+            var listed = Assert.Single(unit.GetElecDevList<ElecDevItem>());
+            Assert.Equal("127.0.0.1", listed.ipaddress);
+            Assert.Equal(scale.port, listed.port);
+            unit.DeleteElecDev();
+            Assert.Empty(unit.GetElecDevList<ElecDevItem>());
+        }
+
+        [Fact]
+        public void PluTextOfTwoFormatsIsExportedFromLocalProducts()
+        {
+            DbHelper.ExecuteSql("delete from t_bi_product where productid like 'elec-%'");
+            DbHelper.ExecuteSql("insert into t_bi_product (productid, code, barcode, name, sellprice, pricetype, validday) values ('elec-1', '1001', '6900000000011', '苹果', 12.5, 2, 0), ('elec-2', '', '1002', '矿泉水', 2, 1, 30)");
+            var products = new ObservableCollection<t_bi_product_Model>(DbHelper.ExecuteList<t_bi_product_Model>("select * from t_bi_product where productid like 'elec-%' order by productid"));
+            var param = new ElectronicParam { DigitalScaleName = "顶尖格式1", DigitalScaleBarCodeRetention = "7", DigitalScaleBarCodeId = "22" };
+            var unit = new ElecGetWeightUnit(param);
+            unit.DeleteElecDev();
+            Encoding gb2312 = Encoding.GetEncoding("gb2312");
+
+            Assert.True(unit.ElecExportProc(param.DigitalScaleName, products).DownloadSuccess);
+            Assert.Equal("1001\t1001\t苹果\t1250\t4\t22\t7\t2\r\n1002\t1002\t矿泉水\t200\t9\t22\t30\t2\r\n",
+                File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "output.txt", gb2312));
+            Assert.Equal("1\t1001\r\n2\t1002\r\n", File.ReadAllText("HotKey.txt", gb2312));
+
+            param.DigitalScaleName = "托利多格式1";
+            Assert.True(unit.ElecExportProc(param.DigitalScaleName, products).DownloadSuccess);
+            Assert.Equal("1,1001,苹果,12.50,0,7,22\r\n2,1002,矿泉水,2.00,1,30,22\r\n",
+                File.ReadAllText(AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "plu.txt", gb2312));
+        }
+    }
+}

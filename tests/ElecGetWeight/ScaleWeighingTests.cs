@@ -1,0 +1,90 @@
+using System.IO;
+using System.Reflection;
+using ElecGetWeight.BaseGetWeight;
+using Models.DeviceModels;
+using Xunit;
+
+namespace Tests.ElecGetWeight
+{
+    /// <summary>
+    /// Mono cannot open a pseudo-terminal as a serial port on this kernel (the modem-line ioctl fails), so serial
+    /// frames go to the parser the way the port reader hands them on: one decoded chunk per call.
+    /// </summary>
+    public class ScaleWeighingTests
+    {
+        static readonly MethodInfo getBalWeight = typeof(ElecGetWeightUnit).GetMethod("GetBalWeight", BindingFlags.NonPublic | BindingFlags.Instance);
+
+        static ElecGetWeightUnit SerialScale(string name)
+        {
+            // PortType "1" (simulated scale) sets the scale model without opening a port.
+            var scale = new ElecGetWeightUnit(new ElectronicParam { ElecName = name, ElecPort = "COM1", ElecBaud = "9600", PortType = "1", GetWeightStabilizeMode = "0" });
+            scale.InitElecDev();
+            return scale;
+        }
+
+        /// <summary>The first reading the parser returns while the chunk keeps arriving, or null.</summary>
+        static decimal? Read(ElecGetWeightUnit scale, string chunk)
+        {
+            for (int i = 0; i < 4; i++)
+            {
+                object[] args = { chunk, 0m };
+                if ((int)getBalWeight.Invoke(scale, args) > 0)
+                {
+                    return (decimal)args[1];
+                }
+            }
+            return null;
+        }
+
+        [Fact]
+        public void SerialFramesOfTwoFormatsGiveTheWeight()
+        {
+            Assert.Equal(1.25m, Read(SerialScale("顶尖PBX"), "\x01\x02S 01.250kg\x03\x04"));
+            Assert.Equal(2m, Read(SerialScale("衡顶PC秤"), "\r02000"));
+        }
+
+        [Fact]
+        public void UnstableOrMalformedFrameIsRefused()
+        {
+            Assert.Null(Read(SerialScale("顶尖PBX"), "\x01\x02U 01.250kg\x03\x04"));
+            Assert.Null(Read(SerialScale("衡顶PC秤"), "\r0x,0?"));
+        }
+
+        static ElecGetWeightUnit DllScale()
+        {
+            var scale = new ElecGetWeightUnit(new ElectronicParam { ElecName = "容大S1/Y系列", ElecPort = "COM3", ElecBaud = "9600", ElecInitDLL = "1", WeightUnit = "斤" });
+            Assert.True(scale.DllInitElecDev());
+            return scale;
+        }
+
+        [Fact]
+        public void DllScaleWeightIsConvertedOnceOnEveryRead()
+        {
+            var scale = DllScale();
+            File.WriteAllText("pcboxdllv1.scale", "1250 1");
+            WeightData first = scale.ElecGetWeightDll();
+            Assert.True(first.WeightSuccess);
+            Assert.Equal(2.5m, first.ProductsWeight);
+            // the load moves: no fresh stable reading, the last one is returned as it was
+            File.WriteAllText("pcboxdllv1.scale", "1250 0");
+            Assert.Equal(2.5m, scale.ElecGetWeightDll().ProductsWeight);
+            // another view model's unit with its own settings leaves this one's alone
+            new ElecGetWeightUnit(new ElectronicParam { ElecName = "容大S1/Y系列", WeightUnit = "千克" });
+            File.WriteAllText("pcboxdllv1.scale", "1250 1");
+            Assert.Equal(2.5m, scale.ElecGetWeightDll().ProductsWeight);
+            File.Delete("pcboxdllv1.scale");
+            scale.DllAutocloseElecDev();
+        }
+
+        [Fact]
+        public void TareAndZeroAreSentToTheScale()
+        {
+            File.Delete("pcboxdllv1.log");
+            var scale = DllScale();
+            scale.ElecDecTare();
+            scale.ElecZero();
+            Assert.Equal("tare\nzero\n", File.ReadAllText("pcboxdllv1.log"));
+            scale.DllAutocloseElecDev();
+        }
+    }
+}
