@@ -12,12 +12,6 @@ namespace Tests.ElecGetWeight
 {
     public class LabelScaleTests
     {
-        public LabelScaleTests()
-        {
-            DbHelper.ExecuteSql("create table if not exists t_bi_ElecDev (id integer primary key autoincrement, weigher_no text, weigher_name text, ipaddress text, port text, des text, model text, subtype integer, part text, groupno text, logpath text, transremark text, downhotkey integer)");
-            DbHelper.ExecuteSql("create table if not exists t_bi_product (productid text, code text, barcode text, name text, sellprice numeric, pricetype integer, validday integer)");
-        }
-
         [Fact]
         public void LabelScalesAreAddedListedAndDeleted()
         {
