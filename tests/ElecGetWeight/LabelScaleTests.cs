@@ -10,6 +10,7 @@ using Xunit;
 
 namespace Tests.ElecGetWeight
 {
+    [Collection("LocalDb")]
     public class LabelScaleTests
     {
         [Fact]
