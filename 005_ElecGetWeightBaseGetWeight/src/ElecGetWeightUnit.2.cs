@@ -731,7 +731,7 @@ namespace ElecGetWeight.BaseGetWeight
                 ib_OpenPort = true;
                 System.Threading.Thread.Sleep(200);
             }
-            // The receive handler has already converted the stored reading to WeightUnit.
+            // The port reader has already converted the stored reading to WeightUnit.
                 return ComWeightData;
            
         }
