@@ -938,5 +938,266 @@ namespace Models.PrintModels
                 RaisePropertyChanged("XuHaoSortNo");
             }
         }
+        // Receipt items switched on ("1") or off; the receipt layout finds them by name.
+        private string m_PMHBillNo = "0";
+        public virtual string PMHBillNo
+        {
+            get { return m_PMHBillNo; }
+            set
+            {
+                m_PMHBillNo = value;
+                RaisePropertyChanged("PMHBillNo");
+            }
+        }
+        private string m_PMHCashierNo = "0";
+        public virtual string PMHCashierNo
+        {
+            get { return m_PMHCashierNo; }
+            set
+            {
+                m_PMHCashierNo = value;
+                RaisePropertyChanged("PMHCashierNo");
+            }
+        }
+        private string m_PMHHeadLine = "0";
+        public virtual string PMHHeadLine
+        {
+            get { return m_PMHHeadLine; }
+            set
+            {
+                m_PMHHeadLine = value;
+                RaisePropertyChanged("PMHHeadLine");
+            }
+        }
+        private string m_PMMProductUnit = "0";
+        public virtual string PMMProductUnit
+        {
+            get { return m_PMMProductUnit; }
+            set
+            {
+                m_PMMProductUnit = value;
+                RaisePropertyChanged("PMMProductUnit");
+            }
+        }
+        private string m_PMEEndLine = "0";
+        public virtual string PMEEndLine
+        {
+            get { return m_PMEEndLine; }
+            set
+            {
+                m_PMEEndLine = value;
+                RaisePropertyChanged("PMEEndLine");
+            }
+        }
+        private string m_PMETotalNums = "0";
+        public virtual string PMETotalNums
+        {
+            get { return m_PMETotalNums; }
+            set
+            {
+                m_PMETotalNums = value;
+                RaisePropertyChanged("PMETotalNums");
+            }
+        }
+        private string m_PMETotalPackageNums = "0";
+        public virtual string PMETotalPackageNums
+        {
+            get { return m_PMETotalPackageNums; }
+            set
+            {
+                m_PMETotalPackageNums = value;
+                RaisePropertyChanged("PMETotalPackageNums");
+            }
+        }
+        private string m_PMETotalAmount = "0";
+        public virtual string PMETotalAmount
+        {
+            get { return m_PMETotalAmount; }
+            set
+            {
+                m_PMETotalAmount = value;
+                RaisePropertyChanged("PMETotalAmount");
+            }
+        }
+        private string m_PMEMustPay = "0";
+        public virtual string PMEMustPay
+        {
+            get { return m_PMEMustPay; }
+            set
+            {
+                m_PMEMustPay = value;
+                RaisePropertyChanged("PMEMustPay");
+            }
+        }
+        private string m_PMEPayTypeInfo = "0";
+        public virtual string PMEPayTypeInfo
+        {
+            get { return m_PMEPayTypeInfo; }
+            set
+            {
+                m_PMEPayTypeInfo = value;
+                RaisePropertyChanged("PMEPayTypeInfo");
+            }
+        }
+        private string m_PMEVipPayInfo = "0";
+        public virtual string PMEVipPayInfo
+        {
+            get { return m_PMEVipPayInfo; }
+            set
+            {
+                m_PMEVipPayInfo = value;
+                RaisePropertyChanged("PMEVipPayInfo");
+            }
+        }
+        private string m_PMERetPay = "0";
+        public virtual string PMERetPay
+        {
+            get { return m_PMERetPay; }
+            set
+            {
+                m_PMERetPay = value;
+                RaisePropertyChanged("PMERetPay");
+            }
+        }
+        private string m_PMEWxTrade = "0";
+        public virtual string PMEWxTrade
+        {
+            get { return m_PMEWxTrade; }
+            set
+            {
+                m_PMEWxTrade = value;
+                RaisePropertyChanged("PMEWxTrade");
+            }
+        }
+        private string m_PMESettleTime = "0";
+        public virtual string PMESettleTime
+        {
+            get { return m_PMESettleTime; }
+            set
+            {
+                m_PMESettleTime = value;
+                RaisePropertyChanged("PMESettleTime");
+            }
+        }
+        private string m_PMEBillMemo = "0";
+        public virtual string PMEBillMemo
+        {
+            get { return m_PMEBillMemo; }
+            set
+            {
+                m_PMEBillMemo = value;
+                RaisePropertyChanged("PMEBillMemo");
+            }
+        }
+        private string m_PMETradeAssistant = "0";
+        public virtual string PMETradeAssistant
+        {
+            get { return m_PMETradeAssistant; }
+            set
+            {
+                m_PMETradeAssistant = value;
+                RaisePropertyChanged("PMETradeAssistant");
+            }
+        }
+        private string m_PMEVipCardNo = "0";
+        public virtual string PMEVipCardNo
+        {
+            get { return m_PMEVipCardNo; }
+            set
+            {
+                m_PMEVipCardNo = value;
+                RaisePropertyChanged("PMEVipCardNo");
+            }
+        }
+        private string m_PMEVipName = "0";
+        public virtual string PMEVipName
+        {
+            get { return m_PMEVipName; }
+            set
+            {
+                m_PMEVipName = value;
+                RaisePropertyChanged("PMEVipName");
+            }
+        }
+        private string m_PMEVipTel = "0";
+        public virtual string PMEVipTel
+        {
+            get { return m_PMEVipTel; }
+            set
+            {
+                m_PMEVipTel = value;
+                RaisePropertyChanged("PMEVipTel");
+            }
+        }
+        private string m_PMEVipAddress = "0";
+        public virtual string PMEVipAddress
+        {
+            get { return m_PMEVipAddress; }
+            set
+            {
+                m_PMEVipAddress = value;
+                RaisePropertyChanged("PMEVipAddress");
+            }
+        }
+        private string m_PMEVipCardYe = "0";
+        public virtual string PMEVipCardYe
+        {
+            get { return m_PMEVipCardYe; }
+            set
+            {
+                m_PMEVipCardYe = value;
+                RaisePropertyChanged("PMEVipCardYe");
+            }
+        }
+        private string m_PMEVipBCJiFen = "0";
+        public virtual string PMEVipBCJiFen
+        {
+            get { return m_PMEVipBCJiFen; }
+            set
+            {
+                m_PMEVipBCJiFen = value;
+                RaisePropertyChanged("PMEVipBCJiFen");
+            }
+        }
+        private string m_PMEVipLJJiFen = "0";
+        public virtual string PMEVipLJJiFen
+        {
+            get { return m_PMEVipLJJiFen; }
+            set
+            {
+                m_PMEVipLJJiFen = value;
+                RaisePropertyChanged("PMEVipLJJiFen");
+            }
+        }
+        private string m_PMEVipSaleTotal = "0";
+        public virtual string PMEVipSaleTotal
+        {
+            get { return m_PMEVipSaleTotal; }
+            set
+            {
+                m_PMEVipSaleTotal = value;
+                RaisePropertyChanged("PMEVipSaleTotal");
+            }
+        }
+        private string m_PMEVipChange = "0";
+        public virtual string PMEVipChange
+        {
+            get { return m_PMEVipChange; }
+            set
+            {
+                m_PMEVipChange = value;
+                RaisePropertyChanged("PMEVipChange");
+            }
+        }
+        private string m_PMEVipItemTimes = "0";
+        public virtual string PMEVipItemTimes
+        {
+            get { return m_PMEVipItemTimes; }
+            set
+            {
+                m_PMEVipItemTimes = value;
+                RaisePropertyChanged("PMEVipItemTimes");
+            }
+        }
     }
 }
