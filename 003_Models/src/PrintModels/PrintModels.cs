@@ -1883,12 +1883,12 @@ namespace Models.PrintModels
         }
 
         /// <summary>
-        /// Setting 0 suppresses this item while its layout stays stored. Any other value is not
-        /// described here.
+        /// The receipt footer lays out only items at 0; 1 keeps an item off the footer (原价 and 优惠
+        /// of a discounted sale).
         /// </summary>
-        private Nullable<int> m_iPrnCurrentItem = 1;
+        private Nullable<int> m_iPrnCurrentItem = 0;
         /// <summary>
-        /// 输出当前项1 为输出。0为不输出
+        /// 0 尾部输出，1 不在尾部输出
         /// </summary>
         public virtual Nullable<int> iPrnCurrentItem
         {
