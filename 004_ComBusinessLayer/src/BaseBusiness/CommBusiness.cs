@@ -573,6 +573,57 @@ namespace ComBusinessLayer.BaseBusiness
 
         public static List<t_supplier_info_Model> CommSupperList = new List<t_supplier_info_Model>();
 
+        //称重: 当前重量、稳定重量、是否取到重量
+        public static decimal GlobalCurrWeight = 0;
+
+        public static decimal GlobalCurrStableWeight = 0;
+
+        public static bool GlobalWeightSuccess = false;
+
+        public static bool GlobalAutoStartWeightFlag = false;
+
+        public static bool GlobalFirstAutoStartWeightFlag = false;
+
+        public static bool GlobalDorvoDorLabelExeFlag = false;
+
+        //电子价签/标签打印
+        public static bool bCurrShowElecPrn = false;
+
+        public static string sElecLabelRepName = "";
+
+        public static string sElecLabelRepPath = "";
+
+        public static string sElecLabelPrnName = "";
+
+        public static string sAndroidLabelPrnName = "";
+
+        public static List<t_bi_product_Model> NewElecDownProcutLit = new List<t_bi_product_Model>();
+
+        public static string sPosAccount = "";
+
+        public static string sPosPsw = "";
+
+        public static string IsDishMemoVersion = "0";
+
+        public static string SelfVipNotInputNo = "";
+
+        public static string SelfOperCode = "";
+
+        public static string LastLoginAccount = "";
+
+        public static string LastLoginShort = "";
+
+        public static string MachGetMallOrderAuto = null;
+
+        public static bool bLoadingTypeFlag = false;
+
+        public static int iAdverDownNums = 0;
+
+        //需结束的支付插件进程名
+        public static List<string> payPlugins = new List<string>();
+
+        public static List<string> payPlugin_taskkills = new List<string>();
+
         public enum MallOrderStatus
         {
             NewOrder = 1
@@ -600,6 +651,36 @@ namespace ComBusinessLayer.BaseBusiness
         public static string GetLastLoginSPID()
         {
             return GetParamValue(0, Constants.LAST_LOGIN_PARENT_STORE_ID);
+        }
+
+        public static string GetLastLoginShort()
+        {
+            return GetParamValue(0, Constants.LAST_LOGIN_SHORT);
+        }
+
+        public static string GetLastLoginUserId()
+        {
+            return GetParamValue(0, Constants.LAST_LOGIN_USERID);
+        }
+
+        public static string GetLastLoginUserPwd()
+        {
+            return GetParamValue(0, Constants.LAST_LOGIN_USERPWD);
+        }
+
+        public static string GetLastMiniVerFlag()
+        {
+            return GetParamValue(0, Constants.LAST_MINIVERFLAG);
+        }
+
+        public static string GetLastLoginInputCode()
+        {
+            return GetParamValue(0, Constants.LAST_LOGIN_INPUTCODE);
+        }
+
+        public static void SetLastLoginInputCode(string code)
+        {
+            new ParamBusiness().UpdateParameter(new t_bi_parameter_Model(0, 0, Constants.LAST_LOGIN_INPUTCODE, code, Constants.SYS_PARAMETER));
         }
 
         public static string GetLastRequestTime()
@@ -661,6 +742,132 @@ namespace ComBusinessLayer.BaseBusiness
         public static string GetPrintSourceQrcode()
         {
             return GetParamValue(GetSID(), Constants.PrintSourceQrcode);
+        }
+
+        public static string GetMemoFlag()
+        {
+            return GetParamValue(GetSID(), Constants.MemoFlag);
+        }
+
+        public static string GetICDishFlag()
+        {
+            return GetParamValue(GetSID(), Constants.ICDishFlag);
+        }
+
+        public static string GetMachVipMoney()
+        {
+            MachVipMoney = GetParamValue(GetSID(), Constants.MACH_VIP_Money);
+            return MachVipMoney;
+        }
+
+        public static string GetMachVipCharge()
+        {
+            MachVipCharge = GetParamValue(GetSID(), Constants.MACH_VIP_Charge);
+            return MachVipCharge;
+        }
+
+        public static string GetMachGetMallOrderFlag()
+        {
+            MachGetMallOrder = GetParamValue(GetSID(), Constants.MACH_GET_MALL_ORDER);
+            return MachGetMallOrder;
+        }
+
+        public static string GetAndroidAppLabelPrn()
+        {
+            MachGetAndroidLabel = GetParamValue(GetSID(), Constants.MACH_GET_ANDROID_LABEL);
+            return MachGetAndroidLabel;
+        }
+
+        public static string GetMachBalPrint(int sid)
+        {
+            MachGetBalPrint = GetParamValue(sid, Constants.MACH_GET_BALPRINT);
+            return MachGetBalPrint;
+        }
+
+        public static string GetMemberFaceFlag()
+        {
+            MemberFace = GetParamValue(GetSID(), Constants.MemberFace);
+            return MemberFace;
+        }
+
+        public static string GetLastAutoStartWeightFlag(int sid)
+        {
+            return GetParamValue(sid, Constants.LAST_AUTOSTARTWEIGHTFLAG);
+        }
+
+        public static string GetBalPrintUserPsw(int sid)
+        {
+            return GetParamValue(sid, "BalPrintUserPsw");
+        }
+
+        public static string GetPayPluginSetup()
+        {
+            return GetParamValue(GetSID(), Constants.PayPlugIn_Setup);
+        }
+
+        public static string GetSelfOperCode()
+        {
+            return GetParamValue(GetSID(), Constants.SelfOperCode);
+        }
+
+        public static string GetSelfDelProductAuthorFlag()
+        {
+            return GetParamValue(GetSID(), Constants.SelfDelProductAuthor);
+        }
+
+        public static string GetSelfProductAutoModel()
+        {
+            return GetParamValue(GetSID(), Constants.SelfProductAutoModel);
+        }
+
+        //自助机打印设置(PrinterSetViewModel按门店保存)
+        public static string GetOutPackComPort()
+        {
+            return GetParamValue(GetSID(), "OutPackComPort");
+        }
+
+        public static string GetPrinterName()
+        {
+            return GetParamValue(GetSID(), "PrnName");
+        }
+
+        public static string GetPaperWidth()
+        {
+            return GetParamValue(GetSID(), "PrnWordWidth");
+        }
+
+        public static string GetPrnByUSB()
+        {
+            return GetParamValue(GetSID(), "PrnDrvByUSB");
+        }
+
+        public static int GetInputDutyAmountFlag()
+        {
+            return InputDutyAmountFlag;
+        }
+
+        public static DateTime GetSqlMinDatetime()
+        {
+            return MinSqlDateTime;
+        }
+
+        public static void KillExe(List<string> names)
+        {
+            foreach (string name in names)
+            {
+                foreach (System.Diagnostics.Process process in System.Diagnostics.Process.GetProcessesByName(name))
+                {
+                    process.Kill();
+                }
+            }
+        }
+
+        public static void ExcuteDosCommand(string command)
+        {
+            System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo("cmd.exe", "/c " + command);
+            info.CreateNoWindow = true;
+            info.UseShellExecute = false;
+            System.Diagnostics.Process.Start(info).WaitForExit();
         }
 
         public static string GetMallOrderAutoFlag()
