@@ -23,6 +23,14 @@ namespace ComBusinessLayer.BaseBusiness {
         /// <summary>
         /// 微信会员码
         /// </summary>
-        WXMemberCode
+        WXMemberCode,
+        // 各界面的其他叫法: 电子秤条码、付款码、会员码、自编码
+        Elesuppermarket = BarCode,
+        ElecBarCode = BarCode,
+        Digital = BarCode,
+        SelectPay = BarCode,
+        Payment = PayCode,
+        Member = WXMemberCode,
+        Code = ProductCode
     }
 }

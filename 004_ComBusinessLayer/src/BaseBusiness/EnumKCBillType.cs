@@ -12,6 +12,11 @@ namespace ComBusinessLayer.BaseBusiness
         /// <summary>
         /// 库存调整
         /// </summary>
-        Adjust
+        Adjust,
+        /// <summary>
+        /// 报损单(= Modify)
+        /// </summary>
+        引退单 = Modify,
+        库存调整 = Adjust
     }
 }

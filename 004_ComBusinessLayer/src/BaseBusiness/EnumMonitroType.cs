@@ -26,7 +26,7 @@ namespace ComBusinessLayer.BaseBusiness {
         /// <summary>
         /// 删除单据
         /// </summary>
-        BillDelete = 5,
+        CancleBill = 5,
         /// <summary>
         /// 赠送
         /// </summary>
@@ -34,10 +34,12 @@ namespace ComBusinessLayer.BaseBusiness {
         /// <summary>
         /// 登记补货单
         /// </summary>
-        BillRegister = 7,
+        Register = 7,
         /// <summary>
         /// 删除登记单
         /// </summary>
-        DeleteRegister = 8,
+        作废 = 8,
+        删除明细 = ProdDelete,
+        清空购物车 = CancleBill,
     }
 }

@@ -436,7 +436,14 @@ namespace ComBusinessLayer.BaseBusiness
             // "退款失败"
             RefundFail = 12,
             //您有新订单
-            NewOrder = 13
+            NewOrder = 13,
+            支付成功 = PayOK,
+            SUCC = PayOK,
+            Success = PayOK,
+            支付失败 = PayFail,
+            FAIL = PayFail,
+            PCReturnBillOk = RefundOK,
+            PCReturnBillFail = RefundFail
 
         }
 

@@ -12,6 +12,11 @@ namespace ComBusinessLayer.BaseBusiness
         /// <summary>
         /// 收银付款界面
         /// </summary>
-        Pay
+        Pay,
+        ShortCutKeyTpye0 = System,
+        POS = System,
+        Function = System,
+        ShortCutKeyTpye1 = Pay,
+        PAYKeyBoard = Pay
     }
 }

@@ -8,7 +8,9 @@ namespace ComBusinessLayer.BaseBusiness
         /// <summary>
         /// Both values are explicit, so reordering these lines keeps them at 0 and 1.
         /// </summary>
-        SmallChangeSave = 0, //抹零存储
-        SmallChangePay = 1, //抹零支付
+        SaveSmallChange = 0, //抹零存储
+        PaySmallChange = 1, //抹零支付
+        存入 = SaveSmallChange,
+        支付 = PaySmallChange,
     }
 }

@@ -36,5 +36,30 @@ namespace ComBusinessLayer.BaseBusiness {
         /// 调出单
         /// </summary>
         shopapply = 6,
+        // 收银界面的交易模式名
+        Sale = sale,
+        Normal = sale,
+        零售单 = sale,
+        消费 = sale,
+        退货 = retreat,
+        Return = retreat,
+        returntype = retreat,
+        ReturnGoods = retreat,
+        Refund = retreat,
+        退出 = retreat,
+        退单 = retreat,
+        换货 = changeproduct,
+        SaleExchange = changeproduct,
+        FastStockIn = stockin,
+        调价入库 = stockin,
+        FastKCModify = kcmodify,
+        门店报损 = kcmodify,
+        PFSell = pfsell,
+        批发单 = pfsell,
+        ShopAllot = shopapply,
+        门店要货 = shopapply,
+        TakeBill = 7,
+        saleforquantity = 8,
+        礼品交易 = 9,
     }
 }
