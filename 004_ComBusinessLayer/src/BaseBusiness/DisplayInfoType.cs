@@ -13,5 +13,14 @@ namespace ComBusinessLayer.BaseBusiness
         Total, //总计
         Payment, //实收
         Change, //找零
+        // 收银界面的叫法
+        小票单价 = Price,
+        CurrProd = Price,
+        应收金额 = Total,
+        应收 = Total,
+        小票金额 = Total,
+        TotalAmt = Total,
+        Amount = Total,
+        找零 = Change,
     }
 }
