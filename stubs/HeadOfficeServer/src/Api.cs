@@ -129,7 +129,10 @@ namespace HeadOfficeServer
             return Ok(new JObject(groups.Where((g, i) => i < mask.Length && mask[i] == '1' && saved[g] != null).Select(g => new JProperty(g, saved[g]))));
         }
 
-        /// <summary>Rows of a table for the chain (spid), changed after updatetime when given, a page at a time.</summary>
+        /// <summary>
+        /// Rows of a table for the chain (spid) and, where rows belong to a store, for this store;
+        /// changed after updatetime when given; a page at a time.
+        /// </summary>
         private string TableDown(Request r)
         {
             string table = r["tablename"];
@@ -137,8 +140,9 @@ namespace HeadOfficeServer
             int size = r.Int("pagesize") > 0 ? r.Int("pagesize") : 5000, page = Math.Max(r.Int("page"), 1);
             DateTime since;
             string where = (db.Cols(table).Contains("spid") ? "spid=@p0" : "1=1")
+                + (db.Cols(table).Contains("sid") ? " and ifnull(sid,0) in (0,@p4)" : "")
                 + (DateTime.TryParse(r["updatetime"], out since) ? " and updatetime>@p1" : "");
-            return Ok(db.Rows(table, where + " order by id limit @p2 offset @p3", r.Spid, since.ToString("yyyy-MM-dd HH:mm:ss"), size, (page - 1) * size));
+            return Ok(db.Rows(table, where + " order by id limit @p2 offset @p3", r.Spid, since.ToString("yyyy-MM-dd HH:mm:ss"), size, (page - 1) * size, r.Sid));
         }
 
         /// <summary>Key of the rows each uploading table sends, when the caller gives no userkey.</summary>
