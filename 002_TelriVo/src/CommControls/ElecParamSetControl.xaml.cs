@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using TelriVo.Commands;
+using Models.Commands;
 using ComBusinessLayer.BaseBusiness;
 
 using TelriVo.ViewModels;

@@ -7,7 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
 using System.Collections.ObjectModel;
-using TelriVo.Commands;
+using Models.Commands;
 using ComBusinessLayer.BaseBusiness;
 using TelriVo.ViewModels;
 using SeviceLayer.InterfaceService;

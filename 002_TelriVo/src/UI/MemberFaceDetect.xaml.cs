@@ -20,7 +20,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using AForge.Video;
 using AForge.Video.DirectShow;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.Util;
 using WebAPIService;
 using ComBusinessLayer.BaseBusiness;

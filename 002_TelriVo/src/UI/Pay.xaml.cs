@@ -11,7 +11,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using TelriVo.ViewModels;
-using TelriVo.Commands;
+using Models.Commands;
 using ComBusinessLayer.BaseBusiness.Singleton;
 
 namespace TelriVo.UI

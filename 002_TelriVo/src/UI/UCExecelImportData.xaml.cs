@@ -18,7 +18,7 @@ using System.Text;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.CommControls;
 
 namespace TelriVo.UI

@@ -2,7 +2,7 @@ using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.BaseBusiness.DBBusiness;
 using Models.DBModels;
 using TelriVo.CommControls.CMessageBox;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.ViewModels;
 using SeviceLayer;
 using System;

@@ -8,7 +8,7 @@ using SeviceLayer.InterfaceService;
 using Newtonsoft.Json;
 using ComBusinessLayer.BaseBusiness;
 using System.Xml;
-using TelriVo.Commands;
+using Models.Commands;
 using System.Collections.ObjectModel;
 using Newtonsoft.Json.Linq;
 

@@ -6,7 +6,7 @@ using System.Data;
 using System.Runtime.CompilerServices;
 using ComBusinessLayer.BaseBusiness;
 using Models.DBModels;
-using TelriVo.Commands;
+using Models.Commands;
 using SeviceLayer;
 using TelriVo.CommControls.CMessageBox;
 using SeviceLayer.InterfaceService;

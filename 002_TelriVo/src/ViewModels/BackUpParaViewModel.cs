@@ -1,6 +1,6 @@
 using System;
 using TelriVo.CommControls.CMessageBox;
-using TelriVo.Commands;
+using Models.Commands;
 using ComBusinessLayer;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IBaseBusiness; 

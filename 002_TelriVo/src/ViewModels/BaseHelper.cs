@@ -8,7 +8,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using TelriVo.CommControls.TagTextBox;
 using System.Windows.Forms;
-using TelriVo.Commands;
+using Models.Commands;
 using Models.DBModels;
 using ComBusinessLayer.BaseBusiness;
 using SeviceLayer;

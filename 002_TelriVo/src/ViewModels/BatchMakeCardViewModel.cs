@@ -1,6 +1,6 @@
 using ComBusinessLayer.BaseBusiness;
 using System;
-using TelriVo.Commands;
+using Models.Commands;
 using System.ComponentModel;
 using System.Threading;
 using Models;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.UI;
 using TelriVo.Utilities;
 using Models.DBModels;

@@ -1,4 +1,4 @@
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.CommControls;
 using TelriVo.CommControls.CEditControls;
 using TelriVo.CommControls.CMessageBox;

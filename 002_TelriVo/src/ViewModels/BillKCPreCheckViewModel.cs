@@ -4,7 +4,7 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using System.Windows.Controls;
 using System.Windows;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.UI;
 using ComBusinessLayer.BaseBusiness;
 

@@ -11,7 +11,7 @@ using Models.DeviceModels;
 using Models.PrintModels;
 using SeviceLayer;
 using TelriVo.CommControls.CMessageBox;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.UI;
 
 namespace TelriVo.ViewModels

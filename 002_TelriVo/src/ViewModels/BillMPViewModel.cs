@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Collections.ObjectModel;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.Extensions.WindowService;
 using TelriVo.UI;
 using Models.DBModels;

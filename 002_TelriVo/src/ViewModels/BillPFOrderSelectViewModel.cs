@@ -4,7 +4,7 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
-using TelriVo.Commands;
+using Models.Commands;
 using System.Windows.Documents;
 using ComBusinessLayer.BaseBusiness;
 using Models.PrintModels;

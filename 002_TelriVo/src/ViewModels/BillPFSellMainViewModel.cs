@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.CommControls.CMessageBox;
 using TelriVo.Helper;
 using TelriVo.UI;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.CommControls;
 using TelriVo.CommControls.CMessageBox;
 using ComBusinessLayer.BaseBusiness;

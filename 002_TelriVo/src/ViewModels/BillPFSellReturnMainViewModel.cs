@@ -92,27 +92,27 @@ namespace TelriVo.ViewModels
             set { m_ShowSenderList = value; RaisePropertyChanged("ShowSenderList"); }
         }
 
-        public TelriVo.Commands.DelegateCommand OKCommand { get; set; }
-        public TelriVo.Commands.DelegateCommand CloseCommand { get; set; }
-        public TelriVo.Commands.DelegateCommand SelectProdCommand { get; set; }
-        public TelriVo.Commands.DelegateCommand DeleteCommand { get; set; }
-        public TelriVo.Commands.DelegateCommand ConfirmCommand { get; set; }
-        public TelriVo.Commands.DelegateCommand ApplyReplenishCommand { get; set; }
-        public TelriVo.Commands.DelegateCommand PageUpCommand { get; set; }
-        public TelriVo.Commands.DelegateCommand PageDownCommand { get; set; }
-        public TelriVo.Commands.DelegateCommand SelectCustomerCommand { get; set; }
-        public TelriVo.Commands.DelegateCommand SelectPFSellCommand { get; set; }
-        public TelriVo.Commands.DelegateCommand PrintClickCommand { get; set; }
-        public TelriVo.Commands.DelegateCommand PrintClickKeyCommand { get; set; }
-        public TelriVo.Commands.DelegateCommand MoreCommand { get; set; }
-        public TelriVo.Commands.DelegateCommand FirstPageCommand { get; set; }
-        public TelriVo.Commands.DelegateCommand EndPageCommand { get; set; }
-        public TelriVo.Commands.DelegateCommand ScanCommand { get; set; }
-        public TelriVo.Commands.DelegateCommand ImportCommand { get; set; }
-        public TelriVo.Commands.DelegateCommand DownDemoCommand { get; set; }
-        public TelriVo.Commands.DelegateCommand SelectBatchNoCommand { get; set; }
-        public TelriVo.Commands.DelegateCommand UpdateValidDateCommand { get; set; }
-        public TelriVo.Commands.DelegateCommand CustomreLableCbSelectionChangedCommand { get; set; }
+        public Models.Commands.DelegateCommand OKCommand { get; set; }
+        public Models.Commands.DelegateCommand CloseCommand { get; set; }
+        public Models.Commands.DelegateCommand SelectProdCommand { get; set; }
+        public Models.Commands.DelegateCommand DeleteCommand { get; set; }
+        public Models.Commands.DelegateCommand ConfirmCommand { get; set; }
+        public Models.Commands.DelegateCommand ApplyReplenishCommand { get; set; }
+        public Models.Commands.DelegateCommand PageUpCommand { get; set; }
+        public Models.Commands.DelegateCommand PageDownCommand { get; set; }
+        public Models.Commands.DelegateCommand SelectCustomerCommand { get; set; }
+        public Models.Commands.DelegateCommand SelectPFSellCommand { get; set; }
+        public Models.Commands.DelegateCommand PrintClickCommand { get; set; }
+        public Models.Commands.DelegateCommand PrintClickKeyCommand { get; set; }
+        public Models.Commands.DelegateCommand MoreCommand { get; set; }
+        public Models.Commands.DelegateCommand FirstPageCommand { get; set; }
+        public Models.Commands.DelegateCommand EndPageCommand { get; set; }
+        public Models.Commands.DelegateCommand ScanCommand { get; set; }
+        public Models.Commands.DelegateCommand ImportCommand { get; set; }
+        public Models.Commands.DelegateCommand DownDemoCommand { get; set; }
+        public Models.Commands.DelegateCommand SelectBatchNoCommand { get; set; }
+        public Models.Commands.DelegateCommand UpdateValidDateCommand { get; set; }
+        public Models.Commands.DelegateCommand CustomreLableCbSelectionChangedCommand { get; set; }
         List<sys_user_Model> orgSalesManList = new List<sys_user_Model>();
         /// <summary>
         /// Rows per page for BindPFSellDetailList.
@@ -127,26 +127,26 @@ namespace TelriVo.ViewModels
 
         public BillPFSellReturnMainViewModel(Action closeAction, Action OkcloseAction, t_pf_sell_master_Model master, Focus barcodFocus, Focus qtyFocus, List<t_sale_detail_Model> detailList)
         {
-            OKCommand = new TelriVo.Commands.DelegateCommand(this.oKCommand);
-            CloseCommand = new TelriVo.Commands.DelegateCommand(this.closeCommand);
-            SelectProdCommand = new TelriVo.Commands.DelegateCommand(this.selectProdCommand);
-            DeleteCommand = new TelriVo.Commands.DelegateCommand(this.deleteCommand);
-            ConfirmCommand = new TelriVo.Commands.DelegateCommand(this.confirmCommand);
-            PageUpCommand = new TelriVo.Commands.DelegateCommand(this.PageUpcommand);
-            PageDownCommand = new TelriVo.Commands.DelegateCommand(this.PageDowncommand);
-            SelectCustomerCommand = new TelriVo.Commands.DelegateCommand(this.selectCustomerCommand);
-            SelectPFSellCommand = new TelriVo.Commands.DelegateCommand(this.selectPFSellCommand);
-            PrintClickCommand = new TelriVo.Commands.DelegateCommand(this.PrintClickCommandEvent);
-            PrintClickKeyCommand = new TelriVo.Commands.DelegateCommand(this.PrintClickKeyCommandEvent);
-            MoreCommand = new TelriVo.Commands.DelegateCommand(this.moreCommand);
-            FirstPageCommand = new TelriVo.Commands.DelegateCommand(this.firstPageCommand);
-            EndPageCommand = new TelriVo.Commands.DelegateCommand(this.endPageCommand);
-            ScanCommand = new TelriVo.Commands.DelegateCommand(this.scanCommand);
-            ImportCommand = new TelriVo.Commands.DelegateCommand(this.importCommand);
-            DownDemoCommand = new TelriVo.Commands.DelegateCommand(this.downDemoCommand);
-            SelectBatchNoCommand = new TelriVo.Commands.DelegateCommand(this.selectBatchNoCommand);
-            UpdateValidDateCommand = new TelriVo.Commands.DelegateCommand(this.updateValidDateCommand);
-            CustomreLableCbSelectionChangedCommand = new TelriVo.Commands.DelegateCommand(this.customreLableCbSelectionChangedCommand);
+            OKCommand = new Models.Commands.DelegateCommand(this.oKCommand);
+            CloseCommand = new Models.Commands.DelegateCommand(this.closeCommand);
+            SelectProdCommand = new Models.Commands.DelegateCommand(this.selectProdCommand);
+            DeleteCommand = new Models.Commands.DelegateCommand(this.deleteCommand);
+            ConfirmCommand = new Models.Commands.DelegateCommand(this.confirmCommand);
+            PageUpCommand = new Models.Commands.DelegateCommand(this.PageUpcommand);
+            PageDownCommand = new Models.Commands.DelegateCommand(this.PageDowncommand);
+            SelectCustomerCommand = new Models.Commands.DelegateCommand(this.selectCustomerCommand);
+            SelectPFSellCommand = new Models.Commands.DelegateCommand(this.selectPFSellCommand);
+            PrintClickCommand = new Models.Commands.DelegateCommand(this.PrintClickCommandEvent);
+            PrintClickKeyCommand = new Models.Commands.DelegateCommand(this.PrintClickKeyCommandEvent);
+            MoreCommand = new Models.Commands.DelegateCommand(this.moreCommand);
+            FirstPageCommand = new Models.Commands.DelegateCommand(this.firstPageCommand);
+            EndPageCommand = new Models.Commands.DelegateCommand(this.endPageCommand);
+            ScanCommand = new Models.Commands.DelegateCommand(this.scanCommand);
+            ImportCommand = new Models.Commands.DelegateCommand(this.importCommand);
+            DownDemoCommand = new Models.Commands.DelegateCommand(this.downDemoCommand);
+            SelectBatchNoCommand = new Models.Commands.DelegateCommand(this.selectBatchNoCommand);
+            UpdateValidDateCommand = new Models.Commands.DelegateCommand(this.updateValidDateCommand);
+            CustomreLableCbSelectionChangedCommand = new Models.Commands.DelegateCommand(this.customreLableCbSelectionChangedCommand);
             PrintFlagParam = DBBusiness.ParamBusiness.GetParameter(CommBusiness.GetSID(), Constants.BillPFReturnPrintFlag, "0");
             // Only the stored value "1" enables printing. A missing parameter defaults to "0".
             this.PrintFlag = PrintFlagParam.value=="1" ? true : false;

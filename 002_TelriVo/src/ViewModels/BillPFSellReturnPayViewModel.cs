@@ -1,7 +1,7 @@
 using TelriVo;
 using TelriVo.CommControls;
 using TelriVo.CommControls.CMessageBox;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.UpdateTool;
 using TelriVo.Utils;
 using BYSoftFace;

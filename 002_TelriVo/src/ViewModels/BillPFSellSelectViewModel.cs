@@ -1,5 +1,5 @@
 using TelriVo.CommControls.CMessageBox;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.UI;
 using Models.DBModels;
 using System;

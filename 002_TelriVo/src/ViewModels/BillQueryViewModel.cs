@@ -10,7 +10,7 @@ using System.Windows.Threading;
 using Models.DBModels;
 using Models.PrintModels;
 using ComBusinessLayer.BaseBusiness;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.CommControls.CMessageBox;
 using SeviceLayer;
 using System.Collections.ObjectModel;

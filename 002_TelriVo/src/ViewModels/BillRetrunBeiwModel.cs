@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Models.DBModels;
 using System.Collections.ObjectModel;
-using TelriVo.Commands;
+using Models.Commands;
 using SeviceLayer;
 using ComBusinessLayer.BaseBusiness;
 using Models.Pay;

@@ -10,7 +10,7 @@ using Models.DBModels;
 using TelriVo.ViewModels.Base;
 using TelriVo.UI;
 
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.CommControls.CMessageBox;
 using SeviceLayer;
 using ComBusinessLayer;

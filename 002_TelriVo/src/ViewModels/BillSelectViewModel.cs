@@ -7,7 +7,7 @@ using ComBusinessLayer.BusModels.BillModels;
 using ComBusinessLayer.DBService;
 using Models.DBModels;
 using TelriVo.ViewModels.Base;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.CommControls.CMessageBox;
 using SeviceLayer;
 namespace TelriVo.ViewModels

@@ -11,7 +11,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.CommControls.CMessageBox;
 
 namespace TelriVo.ViewModels

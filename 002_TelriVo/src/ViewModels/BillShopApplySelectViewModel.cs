@@ -1,6 +1,6 @@
 using TelriVo.CommControls.CMessageBox;
 using TelriVo.CommControls.CProcess;
-using TelriVo.Commands;
+using Models.Commands;
 using ComBusinessLayer.BaseBusiness;
 using Models.DBModels;
 using SeviceLayer.BaseTablesBusiness;

@@ -152,14 +152,14 @@ namespace TelriVo.ViewModels
             }
         }
 
-        public TelriVo.Commands.DelegateCommand ShopApplyQueryCommand { get; set; }
-        public TelriVo.Commands.DelegateCommand ShopApplyPrintCommand { get; set; }
-        public TelriVo.Commands.DelegateCommand ShopApplyMasterSelectionChangedComand { get; set; }
-        public TelriVo.Commands.DelegateCommand AutoGenApplyCommand { get; set; }
-        public TelriVo.Commands.DelegateCommand NewBillCommand { get; set; }
-        public TelriVo.Commands.DelegateCommand EditBillCommand { get; set; }
-        public TelriVo.Commands.DelegateCommand DeleteBillCommand { get; set; }
-        public TelriVo.Commands.DelegateCommand CloseCommand { get; set; }
+        public Models.Commands.DelegateCommand ShopApplyQueryCommand { get; set; }
+        public Models.Commands.DelegateCommand ShopApplyPrintCommand { get; set; }
+        public Models.Commands.DelegateCommand ShopApplyMasterSelectionChangedComand { get; set; }
+        public Models.Commands.DelegateCommand AutoGenApplyCommand { get; set; }
+        public Models.Commands.DelegateCommand NewBillCommand { get; set; }
+        public Models.Commands.DelegateCommand EditBillCommand { get; set; }
+        public Models.Commands.DelegateCommand DeleteBillCommand { get; set; }
+        public Models.Commands.DelegateCommand CloseCommand { get; set; }
 
         private List<sys_store_Model> StoreList;
         private List<sys_store_Model> StoreListWithALL;
@@ -170,14 +170,14 @@ namespace TelriVo.ViewModels
         /// </summary>
         public BillShopApplyViewModel()
         {
-            ShopApplyQueryCommand = new TelriVo.Commands.DelegateCommand(ShopApplyQuerycommand);
-            ShopApplyPrintCommand = new TelriVo.Commands.DelegateCommand(ShopApplyPrintCommandEvent);
-            ShopApplyMasterSelectionChangedComand = new TelriVo.Commands.DelegateCommand(ShopApplyMasterSelectionChangedcomand);
-            AutoGenApplyCommand   = new TelriVo.Commands.DelegateCommand(AutoGenApplycommand);
-            NewBillCommand        = new TelriVo.Commands.DelegateCommand(NewBillcommand);
-            EditBillCommand       = new TelriVo.Commands.DelegateCommand(EditBillcommand);
-            DeleteBillCommand     = new TelriVo.Commands.DelegateCommand(DeleteBillcommand);
-            CloseCommand          = new TelriVo.Commands.DelegateCommand(Closecommand);
+            ShopApplyQueryCommand = new Models.Commands.DelegateCommand(ShopApplyQuerycommand);
+            ShopApplyPrintCommand = new Models.Commands.DelegateCommand(ShopApplyPrintCommandEvent);
+            ShopApplyMasterSelectionChangedComand = new Models.Commands.DelegateCommand(ShopApplyMasterSelectionChangedcomand);
+            AutoGenApplyCommand   = new Models.Commands.DelegateCommand(AutoGenApplycommand);
+            NewBillCommand        = new Models.Commands.DelegateCommand(NewBillcommand);
+            EditBillCommand       = new Models.Commands.DelegateCommand(EditBillcommand);
+            DeleteBillCommand     = new Models.Commands.DelegateCommand(DeleteBillcommand);
+            CloseCommand          = new Models.Commands.DelegateCommand(Closecommand);
 
             // Store lists are loaded once, when the view model is built. Stores added later appear
             // only after the screen is reopened.

@@ -1,6 +1,6 @@
 namespace TelriVo.ViewModels
 {
-    using TelriVo.Commands;
+    using Models.Commands;
     using TelriVo.CommControls;
     using TelriVo.CommControls.CMessageBox;
     using TelriVo.UI;

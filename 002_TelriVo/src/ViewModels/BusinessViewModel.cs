@@ -1,4 +1,4 @@
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.Update;
 using TelriVo.Views;
 using ComBusinessLayer.BaseBusiness;

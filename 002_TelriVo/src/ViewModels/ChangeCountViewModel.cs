@@ -1,6 +1,6 @@
 using System;
 using Models.DBModels;
-using TelriVo.Commands;
+using Models.Commands;
 using Common.Model.InfraCommManager;
 using ComBusinessLayer.BaseBusiness;
 using TelriVo.CommControls.CMessageBox;

@@ -17,7 +17,7 @@ using System.Windows;
 using System.Linq.Expressions;
 using System.Configuration;
 using BYSoftFace.FaceApi;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.CommControls.CMessageBox;
 
 namespace TelriVo.ViewModels

@@ -1,4 +1,4 @@
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.UI;
 using ComBusinessLayer.BaseBusiness;
 using Lierda.WPFHelper;

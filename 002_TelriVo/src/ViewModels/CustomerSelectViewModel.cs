@@ -10,7 +10,7 @@ using System.Reflection;
 using ComBusinessLayer.StroageBusiness;
 using ComBusinessLayer.BankBusiness;
 using ComBusinessLayer.ShopBusiness;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.CommControls;
 using System.Data;
 

@@ -182,52 +182,52 @@ namespace TelriVo.ViewModels
         /// <summary>
         /// 关闭
         /// </summary>
-        public TelriVo.Commands.DelegateCommand CloseCommand { get; set; }
+        public Models.Commands.DelegateCommand CloseCommand { get; set; }
         /// <summary>
         /// Enter事件
         /// </summary>
-        public TelriVo.Commands.DelegateCommand EnterCommand { get; set; }
+        public Models.Commands.DelegateCommand EnterCommand { get; set; }
         /// <summary>
         /// 按扭 关闭
         /// </summary>
-        public TelriVo.Commands.DelegateCommand BtCloseCommand { get; set; }
+        public Models.Commands.DelegateCommand BtCloseCommand { get; set; }
 
         /// <summary>
         /// 数值改变
         /// </summary>
-        public TelriVo.Commands.DelegateCommand TextChangedCommand { get; set; }
+        public Models.Commands.DelegateCommand TextChangedCommand { get; set; }
         /// <summary>
         /// 获取焦点(单价文本)
         /// </summary>
-        public TelriVo.Commands.DelegateCommand GotFocus1Command { get; set; }
+        public Models.Commands.DelegateCommand GotFocus1Command { get; set; }
         /// <summary>
         /// 获取焦点(折扣文本)
         /// </summary>
-        public TelriVo.Commands.DelegateCommand GotFocus2Command { get; set; }
+        public Models.Commands.DelegateCommand GotFocus2Command { get; set; }
         /// <summary>
         /// 获取焦点(金额文本)
         /// </summary>
-        public TelriVo.Commands.DelegateCommand GotFocus3Command { get; set; }
+        public Models.Commands.DelegateCommand GotFocus3Command { get; set; }
 
         /// <summary>
         /// 点击快捷折扣按扭事件
         /// </summary>
-        public TelriVo.Commands.DelegateCommand FasterZLCommand { get; set; }
+        public Models.Commands.DelegateCommand FasterZLCommand { get; set; }
 
         /// <summary>
         /// 同步到零售价
         /// </summary>
-        public TelriVo.Commands.DelegateCommand ChangesellpriceCommand { get; set; }
+        public Models.Commands.DelegateCommand ChangesellpriceCommand { get; set; }
 
         /// <summary>
         /// 设置Tab顺序
         /// </summary>
-        public TelriVo.Commands.DelegateCommand TabCommand { get; set; }
+        public Models.Commands.DelegateCommand TabCommand { get; set; }
 
         /// <summary>
         /// 编辑 改变折扣按扭状态
         /// </summary>
-        public TelriVo.Commands.DelegateCommand EditDiscountCommand { get; set; }
+        public Models.Commands.DelegateCommand EditDiscountCommand { get; set; }
         #endregion
 
         /// <summary>
@@ -269,19 +269,19 @@ namespace TelriVo.ViewModels
             productid = Currentmodel.productid;
             productname = Currentmodel.productname;
 
-            CloseCommand = new TelriVo.Commands.DelegateCommand(Closecommand);
-            EnterCommand = new TelriVo.Commands.DelegateCommand(Entercommand);
-            BtCloseCommand = new TelriVo.Commands.DelegateCommand(BtClosecommand);
+            CloseCommand = new Models.Commands.DelegateCommand(Closecommand);
+            EnterCommand = new Models.Commands.DelegateCommand(Entercommand);
+            BtCloseCommand = new Models.Commands.DelegateCommand(BtClosecommand);
 
-            TextChangedCommand = new TelriVo.Commands.DelegateCommand(TextChangedcommand);
-            GotFocus1Command = new TelriVo.Commands.DelegateCommand(GotFocus1command);
-            GotFocus2Command = new TelriVo.Commands.DelegateCommand(GotFocus2command);
-            GotFocus3Command = new TelriVo.Commands.DelegateCommand(GotFocus3command);
+            TextChangedCommand = new Models.Commands.DelegateCommand(TextChangedcommand);
+            GotFocus1Command = new Models.Commands.DelegateCommand(GotFocus1command);
+            GotFocus2Command = new Models.Commands.DelegateCommand(GotFocus2command);
+            GotFocus3Command = new Models.Commands.DelegateCommand(GotFocus3command);
 
-            FasterZLCommand = new TelriVo.Commands.DelegateCommand(FasterZLcommand);
-            ChangesellpriceCommand = new TelriVo.Commands.DelegateCommand(Changesellpricecommand);
-            EditDiscountCommand = new TelriVo.Commands.DelegateCommand(editDiscountCommand);
-            TabCommand = new TelriVo.Commands.DelegateCommand(Tabcommand);
+            FasterZLCommand = new Models.Commands.DelegateCommand(FasterZLcommand);
+            ChangesellpriceCommand = new Models.Commands.DelegateCommand(Changesellpricecommand);
+            EditDiscountCommand = new Models.Commands.DelegateCommand(editDiscountCommand);
+            TabCommand = new Models.Commands.DelegateCommand(Tabcommand);
 
             _closeAction = closeAction;
             _OkcloseAction = OkcloseAction;

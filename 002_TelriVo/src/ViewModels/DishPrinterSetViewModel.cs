@@ -94,9 +94,9 @@ namespace TelriVo.ViewModels
         /// <summary>
         /// 命令名称flag
         /// </summary>
-        public TelriVo.Commands.DelegateCommand OKCloseCommand { get; set; }
-        public TelriVo.Commands.DelegateCommand CancelCommand { get; set; }
-        public TelriVo.Commands.DelegateCommand CloseCommand { get; set; }
+        public Models.Commands.DelegateCommand OKCloseCommand { get; set; }
+        public Models.Commands.DelegateCommand CancelCommand { get; set; }
+        public Models.Commands.DelegateCommand CloseCommand { get; set; }
 
         #endregion
 
@@ -135,9 +135,9 @@ namespace TelriVo.ViewModels
             PrinterTypeList = BaseHelper.ToObservableCollection<object>(GetPrinterTypeList());
             DriverPrnNameList = BaseHelper.ToObservableCollection<object>(GetDrvPrnList());
             //命令
-            OKCloseCommand = new TelriVo.Commands.DelegateCommand(OKClosecommand);
-            CancelCommand = new TelriVo.Commands.DelegateCommand(CancelCommandEvent);
-            CloseCommand = new TelriVo.Commands.DelegateCommand(CloseCommandEvent);
+            OKCloseCommand = new Models.Commands.DelegateCommand(OKClosecommand);
+            CancelCommand = new Models.Commands.DelegateCommand(CancelCommandEvent);
+            CloseCommand = new Models.Commands.DelegateCommand(CloseCommandEvent);
             _closeAction = closeAction;
             _OkcloseAction = OkcloseAction;
         }

@@ -52,9 +52,9 @@ namespace TelriVo.ViewModels
 
         public DutyViewModel(Action closeAction, Action OkcloseAction)
         {
-            this.CloseCommand = new TelriVo.Commands.DelegateCommand(this.Closecommand);
-            this.BtCloseCommand = new TelriVo.Commands.DelegateCommand(this.BtClosecommand);
-            this.SelectSalesCommand = new TelriVo.Commands.DelegateCommand(this.selectSalesCommand);
+            this.CloseCommand = new Models.Commands.DelegateCommand(this.Closecommand);
+            this.BtCloseCommand = new Models.Commands.DelegateCommand(this.BtClosecommand);
+            this.SelectSalesCommand = new Models.Commands.DelegateCommand(this.selectSalesCommand);
             this._closeAction = closeAction;
             this._OkcloseAction = OkcloseAction;
 

@@ -1,5 +1,5 @@
 using TelriVo.CommControls.CMessageBox;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.Business;
 using ComBusinessLayer.BaseBusiness;
 using Models.DeviceModels;

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Threading;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.Update.CloudBusiness;
 using ComBusinessLayer.BaseBusiness;
 using ElecGetWeight.DevElecBusiness;

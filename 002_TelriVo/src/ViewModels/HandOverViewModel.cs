@@ -1,6 +1,6 @@
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.BaseBusiness.DBBusiness;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.CommControls;
 using TelriVo.CommControls.CMessageBox;
 using TelriVo.UI;

@@ -1,4 +1,4 @@
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.CommControls.CMessageBox;
 using log4net;
 using Models.DBModels;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TelriVo.Utils;
-using TelriVo.Commands;
+using Models.Commands;
 using System.ComponentModel;
 using ComBusinessLayer.BaseBusiness;
 using SeviceLayer;

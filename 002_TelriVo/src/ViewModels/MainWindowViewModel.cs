@@ -5,7 +5,7 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.CommControls;
 using TelriVo.CommControls.CMessageBox;
 using TelriVo.CommControls.WumberAnimationLoading;

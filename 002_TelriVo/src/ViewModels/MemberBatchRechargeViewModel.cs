@@ -1,5 +1,5 @@
 using TelriVo.ClientBase;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.CommControls.CMessageBox;
 using TelriVo.SeviceLayer;
 using TelriVo.UI;

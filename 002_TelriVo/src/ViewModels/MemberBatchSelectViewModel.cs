@@ -1,5 +1,5 @@
 using TelriVo.ClientBase;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.UI;
 using Models.DBModels;
 using Models.SetModels;

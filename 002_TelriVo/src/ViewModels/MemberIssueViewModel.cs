@@ -9,7 +9,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Collections.ObjectModel;
-using TelriVo.Commands;
+using Models.Commands;
 
 namespace TelriVo.ViewModels
 {

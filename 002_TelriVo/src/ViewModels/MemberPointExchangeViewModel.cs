@@ -1,7 +1,7 @@
 namespace TelriVo.ViewModels
 {
     using TelriVo.CommControls.CMessageBox;
-    using TelriVo.Commands;
+    using Models.Commands;
     using ComBusinessLayer.BaseBusiness;
     using Models.DBModels;
     using Models.PrintModels;

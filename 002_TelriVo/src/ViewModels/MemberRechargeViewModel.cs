@@ -2,7 +2,7 @@ namespace TelriVo.ViewModels
 {
     using TelriVo.CommControls;
     using TelriVo.CommControls.CMessageBox;
-    using TelriVo.Commands;
+    using Models.Commands;
     using ComBusinessLayer.BaseBusiness;
     using ComBusinessLayer.BaseBusiness.DBBusiness;
     using Models;

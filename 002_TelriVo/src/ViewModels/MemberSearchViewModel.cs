@@ -1,6 +1,6 @@
 using TelriVo.CommControls;
 using TelriVo.CommControls.CMessageBox;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.UI;
 using ComBusinessLayer.BaseBusiness;
 using Models;

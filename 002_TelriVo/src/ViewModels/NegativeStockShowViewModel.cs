@@ -1,4 +1,4 @@
-using TelriVo.Commands;
+using Models.Commands;
 using Models.ReportCTModels;
 using System;
 using System.Collections.ObjectModel;

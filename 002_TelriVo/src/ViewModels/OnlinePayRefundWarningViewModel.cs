@@ -1,5 +1,5 @@
 using System;
-using TelriVo.Commands;
+using Models.Commands;
 using System.Windows.Controls;
 using TelriVo.CommControls.CMessageBox;
 

@@ -1,7 +1,7 @@
 using TelriVo.CommControls;
 using TelriVo.CommControls.ChargingCard.Model;
 using TelriVo.CommControls.CMessageBox;
-using TelriVo.Commands;
+using Models.Commands;
 using ComBusinessLayer.BaseBusiness;
 using Microsoft.Win32.SafeHandles;
 using Models.DBModels;

@@ -1,4 +1,4 @@
-using TelriVo.Commands;
+using Models.Commands;
 using ComBusinessLayer.BaseBusiness;
 using Models.DBModels;
 using Models.PrintModels;

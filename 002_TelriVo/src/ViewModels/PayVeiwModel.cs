@@ -12,7 +12,7 @@ using System.Diagnostics;
 using TelriVo.CommControls.CMessageBox;
 using SeviceLayer;
 using SeviceLayer.InterfaceService;
-using TelriVo.Commands;
+using Models.Commands;
 using System.Windows.Controls;
 using Models.ModelExt;
 using SeviceLayer.JobService;

@@ -7,7 +7,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.CommControls.CMessageBox;
 using ComBusinessLayer.BaseBusiness;
 

@@ -952,53 +952,53 @@ namespace TelriVo.ViewModels
             }
         }
 
-        public TelriVo.Commands.DelegateCommand CloseCommand { get; set; }
+        public Models.Commands.DelegateCommand CloseCommand { get; set; }
 
-        public TelriVo.Commands.DelegateCommand OKCloseCommand { get; set; }
+        public Models.Commands.DelegateCommand OKCloseCommand { get; set; }
 
-        public TelriVo.Commands.DelegateCommand OKContinueCommand { get; set; }
+        public Models.Commands.DelegateCommand OKContinueCommand { get; set; }
 
-        public TelriVo.Commands.DelegateCommand RandombarcodeCommand { get; set; }
+        public Models.Commands.DelegateCommand RandombarcodeCommand { get; set; }
 
-        public TelriVo.Commands.DelegateCommand unitListLoadedCommand { get; set; }
+        public Models.Commands.DelegateCommand unitListLoadedCommand { get; set; }
 
-        public TelriVo.Commands.DelegateCommand itemtypeChangeCommand { get; set; }
+        public Models.Commands.DelegateCommand itemtypeChangeCommand { get; set; }
 
-        public TelriVo.Commands.DelegateCommand GridLostFocusCommand { get; set; }
+        public Models.Commands.DelegateCommand GridLostFocusCommand { get; set; }
 
-        public TelriVo.Commands.DelegateCommand ProductSizeGridAddCommand { get; set; }
+        public Models.Commands.DelegateCommand ProductSizeGridAddCommand { get; set; }
 
-        public TelriVo.Commands.DelegateCommand ProductSizeGridDelCommand { get; set; }
+        public Models.Commands.DelegateCommand ProductSizeGridDelCommand { get; set; }
 
-        public TelriVo.Commands.DelegateCommand ProdcutBarCodeGridAddCommand { get; set; }
+        public Models.Commands.DelegateCommand ProdcutBarCodeGridAddCommand { get; set; }
 
-        public TelriVo.Commands.DelegateCommand ProdcutBarCodeGridDelCommand { get; set; }
+        public Models.Commands.DelegateCommand ProdcutBarCodeGridDelCommand { get; set; }
 
-        public TelriVo.Commands.DelegateCommand UpLoadFileCommand { get; set; }
+        public Models.Commands.DelegateCommand UpLoadFileCommand { get; set; }
 
-        public TelriVo.Commands.DelegateCommand selltypeChangeCommand { get; set; }
+        public Models.Commands.DelegateCommand selltypeChangeCommand { get; set; }
 
-        public TelriVo.Commands.DelegateCommand deducttypeChangeCommand { get; set; }
+        public Models.Commands.DelegateCommand deducttypeChangeCommand { get; set; }
 
-        public TelriVo.Commands.DelegateCommand BarcodetLostFoucsCommand { get; set; }
+        public Models.Commands.DelegateCommand BarcodetLostFoucsCommand { get; set; }
 
-        public TelriVo.Commands.DelegateCommand SIMouseEnterCommand { get; set; }
+        public Models.Commands.DelegateCommand SIMouseEnterCommand { get; set; }
 
-        public TelriVo.Commands.DelegateCommand SIMouseLeaveCommand { get; set; }
+        public Models.Commands.DelegateCommand SIMouseLeaveCommand { get; set; }
 
-        public TelriVo.Commands.DelegateCommand SIClickCommand { get; set; }
+        public Models.Commands.DelegateCommand SIClickCommand { get; set; }
 
-        public TelriVo.Commands.DelegateCommand BarcodettextChanged { get; set; }
+        public Models.Commands.DelegateCommand BarcodettextChanged { get; set; }
 
-        public TelriVo.Commands.DelegateCommand SelectColorCommand { get; set; }
+        public Models.Commands.DelegateCommand SelectColorCommand { get; set; }
 
-        public TelriVo.Commands.DelegateCommand SelectSizeCommand { get; set; }
+        public Models.Commands.DelegateCommand SelectSizeCommand { get; set; }
 
-        public TelriVo.Commands.DelegateCommand UnitLableCbTextChangeCommand { get; set; }
+        public Models.Commands.DelegateCommand UnitLableCbTextChangeCommand { get; set; }
 
-        public TelriVo.Commands.DelegateCommand BrandLableCbTextChangeCommand { get; set; }
+        public Models.Commands.DelegateCommand BrandLableCbTextChangeCommand { get; set; }
 
-        public TelriVo.Commands.DelegateCommand pricetypeChangeCommand { get; set; }
+        public Models.Commands.DelegateCommand pricetypeChangeCommand { get; set; }
 
         public Action actSetBarCodeTxtInputFocusExe;
 
@@ -1022,34 +1022,34 @@ namespace TelriVo.ViewModels
         /// <param name="currentSelectProductModels"></param>
         public ProductAddViewModel(Action closeAction, Action OkcloseAction, ObservableCollection<ProductTypeModels> productTreeList, ProductTypeModels currentSelectProductModels, Action actSetBarCodeTxtInputFocus)
         {
-            CloseCommand = new TelriVo.Commands.DelegateCommand(Closecommand);
-            OKCloseCommand = new TelriVo.Commands.DelegateCommand(OKClosecommand);
-            OKContinueCommand = new TelriVo.Commands.DelegateCommand(OKContinuecommand);
-            RandombarcodeCommand = new TelriVo.Commands.DelegateCommand(Randombarcodecommand);
-            itemtypeChangeCommand = new TelriVo.Commands.DelegateCommand(itemtypeChangecommand);
-            GridLostFocusCommand = new TelriVo.Commands.DelegateCommand(GridLostFocuscommand);
+            CloseCommand = new Models.Commands.DelegateCommand(Closecommand);
+            OKCloseCommand = new Models.Commands.DelegateCommand(OKClosecommand);
+            OKContinueCommand = new Models.Commands.DelegateCommand(OKContinuecommand);
+            RandombarcodeCommand = new Models.Commands.DelegateCommand(Randombarcodecommand);
+            itemtypeChangeCommand = new Models.Commands.DelegateCommand(itemtypeChangecommand);
+            GridLostFocusCommand = new Models.Commands.DelegateCommand(GridLostFocuscommand);
 
-            ProductSizeGridAddCommand = new TelriVo.Commands.DelegateCommand(ProductSizeGridAddcommand);
-            ProductSizeGridDelCommand = new TelriVo.Commands.DelegateCommand(ProductSizeGridDelcommand);
+            ProductSizeGridAddCommand = new Models.Commands.DelegateCommand(ProductSizeGridAddcommand);
+            ProductSizeGridDelCommand = new Models.Commands.DelegateCommand(ProductSizeGridDelcommand);
 
-            ProdcutBarCodeGridAddCommand = new TelriVo.Commands.DelegateCommand(ProdcutBarCodeGridAddcommand);
-            ProdcutBarCodeGridDelCommand = new TelriVo.Commands.DelegateCommand(ProdcutBarCodeGridDelcommand);
+            ProdcutBarCodeGridAddCommand = new Models.Commands.DelegateCommand(ProdcutBarCodeGridAddcommand);
+            ProdcutBarCodeGridDelCommand = new Models.Commands.DelegateCommand(ProdcutBarCodeGridDelcommand);
 
-            UpLoadFileCommand = new TelriVo.Commands.DelegateCommand(UpLoadFilecommand);
+            UpLoadFileCommand = new Models.Commands.DelegateCommand(UpLoadFilecommand);
 
-            selltypeChangeCommand = new TelriVo.Commands.DelegateCommand(selltypeChangecommand);
-            deducttypeChangeCommand = new TelriVo.Commands.DelegateCommand(deducttypeChangecommand);
+            selltypeChangeCommand = new Models.Commands.DelegateCommand(selltypeChangecommand);
+            deducttypeChangeCommand = new Models.Commands.DelegateCommand(deducttypeChangecommand);
 
-            SIMouseEnterCommand = new TelriVo.Commands.DelegateCommand(SIMouseEntercommand);
-            SIMouseLeaveCommand = new TelriVo.Commands.DelegateCommand(SIMouseLeavecommand);
-            SIClickCommand = new TelriVo.Commands.DelegateCommand(SIClickcommand);
+            SIMouseEnterCommand = new Models.Commands.DelegateCommand(SIMouseEntercommand);
+            SIMouseLeaveCommand = new Models.Commands.DelegateCommand(SIMouseLeavecommand);
+            SIClickCommand = new Models.Commands.DelegateCommand(SIClickcommand);
 
-            BarcodettextChanged = new TelriVo.Commands.DelegateCommand(Barcodettextchanged);
-            SelectColorCommand = new TelriVo.Commands.DelegateCommand(SelectColorcommand);
-            SelectSizeCommand = new TelriVo.Commands.DelegateCommand(SelectSizecommand);
-            UnitLableCbTextChangeCommand = new TelriVo.Commands.DelegateCommand(unitLableCbTextChangeCommand);
-            BrandLableCbTextChangeCommand = new TelriVo.Commands.DelegateCommand(brandLableCbTextChangeCommand);
-            pricetypeChangeCommand = new TelriVo.Commands.DelegateCommand(pricetypeChangecommand);
+            BarcodettextChanged = new Models.Commands.DelegateCommand(Barcodettextchanged);
+            SelectColorCommand = new Models.Commands.DelegateCommand(SelectColorcommand);
+            SelectSizeCommand = new Models.Commands.DelegateCommand(SelectSizecommand);
+            UnitLableCbTextChangeCommand = new Models.Commands.DelegateCommand(unitLableCbTextChangeCommand);
+            BrandLableCbTextChangeCommand = new Models.Commands.DelegateCommand(brandLableCbTextChangeCommand);
+            pricetypeChangeCommand = new Models.Commands.DelegateCommand(pricetypeChangecommand);
             actSetBarCodeTxtInputFocusExe = actSetBarCodeTxtInputFocus;
             ProductTreeList = productTreeList.DeepClone();
             CurrentSelectPTModels = currentSelectProductModels.DeepClone();
@@ -1092,34 +1092,34 @@ namespace TelriVo.ViewModels
         /// <param name="ModifyNew"></param> 是否时候复制并新增  true是  
         public ProductAddViewModel(Action closeAction, Action OkcloseAction, ObservableCollection<ProductTypeModels> productTreeList, ProductTypeModels currentSelectProductModels, t_bi_product_Model CurrentProductModel, Action actSetBarCodeTxtInputFocus, bool ModifyNew = false)
         {
-            CloseCommand = new TelriVo.Commands.DelegateCommand(Closecommand);
-            OKCloseCommand = new TelriVo.Commands.DelegateCommand(OKClosecommand);
-            OKContinueCommand = new TelriVo.Commands.DelegateCommand(OKContinuecommand);
-            RandombarcodeCommand = new TelriVo.Commands.DelegateCommand(Randombarcodecommand);
-            itemtypeChangeCommand = new TelriVo.Commands.DelegateCommand(itemtypeChangecommand);
-            GridLostFocusCommand = new TelriVo.Commands.DelegateCommand(GridLostFocuscommand);
+            CloseCommand = new Models.Commands.DelegateCommand(Closecommand);
+            OKCloseCommand = new Models.Commands.DelegateCommand(OKClosecommand);
+            OKContinueCommand = new Models.Commands.DelegateCommand(OKContinuecommand);
+            RandombarcodeCommand = new Models.Commands.DelegateCommand(Randombarcodecommand);
+            itemtypeChangeCommand = new Models.Commands.DelegateCommand(itemtypeChangecommand);
+            GridLostFocusCommand = new Models.Commands.DelegateCommand(GridLostFocuscommand);
 
-            ProductSizeGridAddCommand = new TelriVo.Commands.DelegateCommand(ProductSizeGridAddcommand);
-            ProductSizeGridDelCommand = new TelriVo.Commands.DelegateCommand(ProductSizeGridDelcommand);
+            ProductSizeGridAddCommand = new Models.Commands.DelegateCommand(ProductSizeGridAddcommand);
+            ProductSizeGridDelCommand = new Models.Commands.DelegateCommand(ProductSizeGridDelcommand);
 
-            ProdcutBarCodeGridAddCommand = new TelriVo.Commands.DelegateCommand(ProdcutBarCodeGridAddcommand);
-            ProdcutBarCodeGridDelCommand = new TelriVo.Commands.DelegateCommand(ProdcutBarCodeGridDelcommand);
+            ProdcutBarCodeGridAddCommand = new Models.Commands.DelegateCommand(ProdcutBarCodeGridAddcommand);
+            ProdcutBarCodeGridDelCommand = new Models.Commands.DelegateCommand(ProdcutBarCodeGridDelcommand);
 
-            UpLoadFileCommand = new TelriVo.Commands.DelegateCommand(UpLoadFilecommand);
+            UpLoadFileCommand = new Models.Commands.DelegateCommand(UpLoadFilecommand);
 
-            selltypeChangeCommand = new TelriVo.Commands.DelegateCommand(selltypeChangecommand);
-            deducttypeChangeCommand = new TelriVo.Commands.DelegateCommand(deducttypeChangecommand);
+            selltypeChangeCommand = new Models.Commands.DelegateCommand(selltypeChangecommand);
+            deducttypeChangeCommand = new Models.Commands.DelegateCommand(deducttypeChangecommand);
 
-            SIMouseEnterCommand = new TelriVo.Commands.DelegateCommand(SIMouseEntercommand);
-            SIMouseLeaveCommand = new TelriVo.Commands.DelegateCommand(SIMouseLeavecommand);
-            SIClickCommand = new TelriVo.Commands.DelegateCommand(SIClickcommand);
+            SIMouseEnterCommand = new Models.Commands.DelegateCommand(SIMouseEntercommand);
+            SIMouseLeaveCommand = new Models.Commands.DelegateCommand(SIMouseLeavecommand);
+            SIClickCommand = new Models.Commands.DelegateCommand(SIClickcommand);
 
-            SelectColorCommand = new TelriVo.Commands.DelegateCommand(SelectColorcommand);
-            SelectSizeCommand = new TelriVo.Commands.DelegateCommand(SelectSizecommand);
+            SelectColorCommand = new Models.Commands.DelegateCommand(SelectColorcommand);
+            SelectSizeCommand = new Models.Commands.DelegateCommand(SelectSizecommand);
 
-            UnitLableCbTextChangeCommand = new TelriVo.Commands.DelegateCommand(unitLableCbTextChangeCommand);
-            BrandLableCbTextChangeCommand = new TelriVo.Commands.DelegateCommand(brandLableCbTextChangeCommand);
-            pricetypeChangeCommand = new TelriVo.Commands.DelegateCommand(pricetypeChangecommand);
+            UnitLableCbTextChangeCommand = new Models.Commands.DelegateCommand(unitLableCbTextChangeCommand);
+            BrandLableCbTextChangeCommand = new Models.Commands.DelegateCommand(brandLableCbTextChangeCommand);
+            pricetypeChangeCommand = new Models.Commands.DelegateCommand(pricetypeChangecommand);
             actSetBarCodeTxtInputFocusExe = actSetBarCodeTxtInputFocus;
             ProductTreeList = productTreeList.DeepClone();
             CurrentSelectPTModels = currentSelectProductModels.DeepClone();

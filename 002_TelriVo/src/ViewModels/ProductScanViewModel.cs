@@ -1,5 +1,5 @@
 using TelriVo.CommControls.CMessageBox;
-using TelriVo.Commands;
+using Models.Commands;
 using ComBusinessLayer.BaseBusiness;
 using Models.DBModels;
 using Newtonsoft.Json;

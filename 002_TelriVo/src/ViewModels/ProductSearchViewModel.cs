@@ -1,6 +1,6 @@
 using TelriVo.Business;
 using TelriVo.CommControls.CMessageBox;
-using TelriVo.Commands;
+using Models.Commands;
 using ComBusinessLayer.BaseBusiness;
 using Models.DBModels;
 using Newtonsoft.Json;

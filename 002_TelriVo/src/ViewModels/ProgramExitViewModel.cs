@@ -3,7 +3,7 @@ using Models.DBModels;
 using System;
 using System.Windows.Controls;
 using System.Windows;
-using TelriVo.Commands;
+using Models.Commands;
 using ComBusinessLayer;
 using Models;
 using SeviceLayer.InterfaceService;

@@ -3,7 +3,7 @@ using System.Linq;
 
 using System.Collections.ObjectModel;
 using System;
-using TelriVo.Commands;
+using Models.Commands;
 using Models.DBModels;
 using TelriVo.CommControls.CMessageBox;
 using System.Windows.Controls;

@@ -1,6 +1,6 @@
 using TelriVo.CommControls.CMessageBox;
 using TelriVo.Command;
-using TelriVo.Commands;
+using Models.Commands;
 using ComBusinessLayer;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.ClientBusiness;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Collections.ObjectModel;
 using System.Windows;
-using TelriVo.Commands;
+using Models.Commands;
 using ComBusinessLayer.CallBack;
 using Models.CallBack;
 using ComBusinessLayer.BaseBusiness;

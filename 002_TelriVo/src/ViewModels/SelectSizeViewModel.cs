@@ -1,5 +1,5 @@
 using TelriVo.CommControls.CMessageBox;
-using TelriVo.Commands;
+using Models.Commands;
 using Lierda.WPFHelper;
 using Models.DBModels;
 using Models.RequestModels;

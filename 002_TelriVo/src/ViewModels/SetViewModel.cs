@@ -1,6 +1,6 @@
 using AForge.Video;
 using TelriVo;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.CommControls.CMessageBox;
 using TelriVo.UI;
 using ComBusinessLayer.BaseBusiness;

@@ -2,7 +2,7 @@ using SeviceLayer.BaseLib;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
-using TelriVo.Commands;
+using Models.Commands;
 using Models.DBModels;
 using ComBusinessLayer.BaseBusiness;
 

@@ -1,7 +1,7 @@
 using ComBusinessLayer.BaseBusiness;
 using Models.DBModels;
 using System;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.CommControls.CMessageBox;
 using System.Windows.Controls;
 

@@ -1,5 +1,5 @@
 using ComBusinessLayer.BaseBusiness;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.CommControls.CMessageBox;
 using Models.CommonModels;
 using Models.DBModels;

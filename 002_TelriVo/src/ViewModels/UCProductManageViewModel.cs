@@ -12,7 +12,7 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.UI.Controls;
 using ComBusinessLayer.Props;
 using System.Threading;

@@ -1,5 +1,5 @@
 using Models;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.CommControls.CMessageBox;
 using ComBusinessLayer.BaseBusiness;
 using TelriVo.UI;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Net;
 using System.Threading;
 using SeviceLayer.InterfaceService;
-using TelriVo.Commands;
+using Models.Commands;
 using System.IO;
 using System.Windows;
 using Models.DBModels;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using TelriVo.Commands;
+using Models.Commands;
 using Models.DBModels;
 using ComBusinessLayer.BaseBusiness;
 

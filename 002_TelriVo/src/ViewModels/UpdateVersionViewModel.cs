@@ -3,7 +3,7 @@ using Models.DBModels;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Remoting.Messaging;
-using TelriVo.Commands;
+using Models.Commands;
 using System.Diagnostics;
 using System.Reflection;
 using System.Windows;

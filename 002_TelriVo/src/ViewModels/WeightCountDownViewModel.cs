@@ -1,4 +1,4 @@
-using TelriVo.Commands;
+using Models.Commands;
 using BYSoftFace;
 using Models.DBModels;
 using Models.DeviceModels;

@@ -1,4 +1,4 @@
-using TelriVo.Commands;
+using Models.Commands;
 using System;
 
 namespace TelriVo.ViewModels

@@ -14,7 +14,7 @@ using Models.DBModels;
 using Models.MainModels;
 using SeviceLayer;
 using SeviceLayer.InterfaceService;
-using TelriVo.Commands;
+using Models.Commands;
 using TelriVo.Update.UpdateService;
 using System.Windows.Controls;
 using ElecGetWeight;
