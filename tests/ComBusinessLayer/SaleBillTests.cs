@@ -31,11 +31,11 @@ namespace Tests.ComBusinessLayer
             });
             new CompareSynBusiness().UpdatePayway(new List<t_payway_info_Model>
             {
-                new t_payway_info_Model { id = 1, spid = 1, code = "01", payid = "01", name = "现金", rate = 1, status = 1, changeflag = 1 },
+                new t_payway_info_Model { id = 1, spid = 1, code = "01", payid = "01", name = "现金", rate = 1, status = 1, changeflag = 1, handoverflag = 1 },
             });
         }
 
-        private t_sale_master_Model Sell(out ObservableCollection<t_sale_detail_Model> lines, out ObservableCollection<t_sale_payway_Model> pays)
+        internal t_sale_master_Model Sell(out ObservableCollection<t_sale_detail_Model> lines, out ObservableCollection<t_sale_payway_Model> pays)
         {
             t_sale_master_Model master = masterDB.RefreshMaster();
             lines = new ObservableCollection<t_sale_detail_Model>();
