@@ -1393,5 +1393,38 @@ namespace ComBusinessLayer.BaseBusiness
         /// </summary>
         public static string MemberSelectBill = "请选择单据";
         #endregion
+
+        #region 促销
+        /// <summary>
+        /// 明细价格类型(specpriceflag)
+        /// </summary>
+        public enum PriceAdjustType
+        {
+            Promtype = 3,       //按数量特价
+            Discounttype = 4,   //折扣促销
+            Itempromtype = 6    //商品档案促销价
+        }
+
+        /// <summary>
+        /// 促销商品范围(itemtype)
+        /// </summary>
+        public enum TBZRange
+        {
+            SingleProduct = 0,
+            Type = 1,
+            Brand = 2,
+            AllProduct = 3
+        }
+
+        /// <summary>
+        /// 满额促销类型(billtype)
+        /// </summary>
+        public enum PromotionType
+        {
+            BMZSJ = 5,  //买X送X
+            MSZMZ = 6,  //满额送商品
+            MSJE = 7    //满额减金额
+        }
+        #endregion
     }
 }

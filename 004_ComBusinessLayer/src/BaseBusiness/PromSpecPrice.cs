@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ComBusinessLayer.IBaseBusiness;
-using CommBusiness;
 using Models.DBModels;
 using System.Collections.ObjectModel;
 namespace ComBusinessLayer.BaseBusiness

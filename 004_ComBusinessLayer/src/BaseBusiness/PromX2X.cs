@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DBBusiness;
-using BelteTecWeight.ElecGetWeight;
-using ComBusinessLayer.Common;
 using System.Data;
 using Models.DBModels;
 
