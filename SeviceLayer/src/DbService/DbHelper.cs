@@ -43,8 +43,11 @@ namespace SeviceLayer.DbService
                 if (connection == null || connection.State != ConnectionState.Open)
                 {
                     Directory.CreateDirectory(Path.GetDirectoryName(dbPath));
-                    connection = new SQLiteConnection("Data Source=" + dbPath + ";Version=3;DateTimeFormatString=yyyy-MM-dd HH:mm:ss;");
+                    bool isNew = !File.Exists(dbPath);
+                    connection = new SQLiteConnection("Data Source=" + dbPath + ";Version=3;");
                     connection.Open();
+                    // 新建的库按随程序发布的结构建表
+                    if (isNew) DBSyntaxService.CheckSyntax();
                 }
                 return connection;
             }
@@ -126,7 +129,12 @@ namespace SeviceLayer.DbService
                     while (reader.Read())
                     {
                         object[] values = new object[reader.FieldCount];
-                        reader.GetValues(values);
+                        for (int i = 0; i < values.Length; i++)
+                        {
+                            // 日期列中不是日期的文本(如空串)按文本取
+                            try { values[i] = reader.GetValue(i); }
+                            catch (FormatException) { values[i] = reader.GetString(i); }
+                        }
                         list.Add(ToModel<T>(i => reader.GetName(i), values));
                     }
                 }
