@@ -8,10 +8,15 @@ namespace ComBusinessLayer.BaseBusiness
         /// <summary>
         /// 收银主界面
         /// </summary>
-        ZMmain,
+        System,
         /// <summary>
         /// 收银付款界面
         /// </summary>
-        Pay
+        Pay,
+        ShortCutKeyTpye0 = System,
+        POS = System,
+        Function = System,
+        ShortCutKeyTpye1 = Pay,
+        PAYKeyBoard = Pay
     }
 }
