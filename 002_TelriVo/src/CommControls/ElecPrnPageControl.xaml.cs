@@ -1,5 +1,4 @@
 using ComBusinessLayer.BaseBusiness;
-using CoreModel;
 using Models;
 using Models.DBModels;
 using SeviceLayer;

@@ -1,4 +1,3 @@
-using ComBusinessLayer.BASE;
 using System;
 using System.Collections.Generic;
 using System.Linq;

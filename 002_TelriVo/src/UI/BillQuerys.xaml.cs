@@ -8,7 +8,6 @@ using TelriVo.CommControls.TagTextBox;
 using TelriVo.CommControls;
 using Models;
 using ComBusinessLayer.BaseBusiness;
-using TelriVo.Strings;
 using System.Windows.Threading;
 
 namespace TelriVo.UI

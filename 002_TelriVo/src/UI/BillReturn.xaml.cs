@@ -2,8 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Models.DBModels;
 using ComBusinessLayer;
-using Models.UIModels;
-using ComClassLayer;
 using TelriVo.CommControls;
 using TelriVo.ViewModels;
 

@@ -2,8 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using ComBusinessLayer;
 using Models.DBModels;
-using ComClassLayer;
-using Models.UIModels;
 using TelriVo.ViewModels;
 
 

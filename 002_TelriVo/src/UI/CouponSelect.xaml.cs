@@ -1,4 +1,3 @@
-using TelriVo.Helper;
 using TelriVo.ViewModels;
 using Models.DBModels;
 using System;

@@ -1,5 +1,4 @@
 using TelriVo.CommControls;
-using TelriVo.Commons;
 using TelriVo.CommControls.keyboard;
 using TelriVo.ViewModels;
 using Models.DBModels;

@@ -1,5 +1,4 @@
 using TelriVo.CommControls;
-using TelriVo.CommControls.printer;
 using TelriVo.ViewModels;
 using ComBusinessLayer;
 using ElecGetWeight;

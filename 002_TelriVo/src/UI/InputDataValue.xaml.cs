@@ -1,14 +1,9 @@
 using TelriVo.CommControls;
-using TelriVo.CommControls.printer;
-using TelriVo.UI.CommControls.printer;
 using TelriVo.ViewModels;
 using ComBusinessLayer;
 using ElecGetWeight;
 using Models.DBModels;
 using Models.DeviceModels;
-using Models.ResultParam;
-using Models.ShortBalanceModels;
-using Models.SiaQueryModels;
 using Newtonsoft.Json;
 using System;
 using System.Windows;

@@ -1,4 +1,3 @@
-using TelriVo.Commons;
 using TelriVo.ViewModels;
 using System.Windows;
 using System.Windows.Controls;

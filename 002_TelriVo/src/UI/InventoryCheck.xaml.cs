@@ -1,7 +1,5 @@
 using System.Windows;
 using TelriVo.ViewModels;
-using TelriVo.Commons;
-using TelriVo.CommControls.Message;
 
 namespace TelriVo.UI
 {

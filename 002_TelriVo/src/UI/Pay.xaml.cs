@@ -3,7 +3,6 @@ using ComBusinessLayer.IBaseBusiness;
 using log4net;
 using Models.DBModels;
 using SeviceLayer;
-using SeviceLayer.WebApi;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -12,7 +11,6 @@ using System.Windows;
 using System.Windows.Input;
 using TelriVo.ViewModels;
 using Models.Commands;
-using ComBusinessLayer.BaseBusiness.Singleton;
 
 namespace TelriVo.UI
 {

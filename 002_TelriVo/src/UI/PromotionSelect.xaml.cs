@@ -1,7 +1,6 @@
 using TelriVo.ViewModels;
 using Models.DBModels;
 using SeviceLayer;
-using SeviceLayer.WebApi;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,6 +1,5 @@
 using TelriVo.ViewModels;
 using Models.DBModels;
-using Models.DBModels.Base;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,5 +1,5 @@
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.BaseBusiness.DBBusiness;
+using static ComBusinessLayer.BaseBusiness.DBBusiness;
 using Models.DBModels;
 using TelriVo.CommControls.CMessageBox;
 using Models.Commands;

@@ -4,7 +4,7 @@ using TelriVo.CommControls.CMessageBox;
 using TelriVo.CommControls.keyboard;
 using TelriVo.ViewModels;
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.BaseBusiness.DBBusiness;
+using static ComBusinessLayer.BaseBusiness.DBBusiness;
 using Models.DBModels;
 using SeviceLayer;
 using System;
@@ -16,8 +16,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using System.Windows.Input;
 using System.Windows.Media;
-using TelriVo.UI.UI;
-using TelriVo.UI.PrintTable;
 using Lierda.WPFHelper;
 
 namespace TelriVo.UI
@@ -922,7 +920,7 @@ namespace TelriVo.UI
             // is printed.
             mallOrderPrnNumsParam.code = Constants.MallOrderPrnNums;
             mallOrderPrnNumsParam.value = SysMallOrderPrnNums;
-            ParamBusiness.UpdateParameter(mallOrderPrnNumsParam);
+            DBBusiness.ParamBusiness.UpdateParameter(mallOrderPrnNumsParam);
 
             if (CurrentMallOrder == null)
             {
@@ -1339,7 +1337,7 @@ namespace TelriVo.UI
                 // The checkbox updates AutoGetFlag before its command runs, so this stores the new
                 // state. MachGetMallOrderAuto carries it beyond this screen.
                 mallOrderAutoGetParam.value = AutoGetFlag ? "1" : "0";
-                ParamBusiness.UpdateParameter(mallOrderAutoGetParam);
+                DBBusiness.ParamBusiness.UpdateParameter(mallOrderAutoGetParam);
 
                 CommBusiness.MachGetMallOrderAuto = mallOrderAutoGetParam.value;
 

@@ -1,5 +1,3 @@
-using TelriVo.Helper;
-using TelriVo.Sale;
 using Lierda.WPFHelper;
 using Models.DBModels;
 using Models.DeviceModels;

@@ -1,5 +1,3 @@
-using TelriVo.Helper;
-using TelriVo.Sale;
 using TelriVo.ViewModels;
 using Lierda.WPFHelper;
 using Models.DBModels;
@@ -10,9 +8,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Threading;
-using TelriVo.Print;
 using System.Media;
-using TelriVo.AliSale;
 using Models.DeviceModels;
 using TelriVo.CommControls.TagTextBox;
 

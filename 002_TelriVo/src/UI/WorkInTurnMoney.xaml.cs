@@ -1,5 +1,3 @@
-using TelriVo.Helper;
-using TelriVo.Sale;
 using TelriVo.ViewModels;
 using Lierda.WPFHelper;
 using Models.DBModels;

@@ -1,7 +1,5 @@
-using TelriVo.Helper;
 using TelriVo.ViewModels;
 using Lierda.WPFHelper;
-using Models.SalesModels;
 using System.Timers;
 using System.Windows;
 using System.Windows.Controls;

@@ -8,7 +8,7 @@ using Models.DBModels;
 
 namespace TelriVo.UI
 {
-    public partial class text : BaseWindows
+    public partial class text : BaseWindow
     {
         public ObservableCollection<Object> VIPTypeList
         {
