@@ -45,5 +45,14 @@ namespace IxroLix
                 Application.Current.Shutdown();       //退出程序
             }
         }
+
+        /// <summary>
+        /// 打开登录窗口 (kept in Program.MainWindow, which the login and the updater read)
+        /// </summary>
+        private void Application_Startup(object sender, StartupEventArgs e)
+        {
+            Program.MainWindow = new MainWindow();
+            Program.MainWindow.Show();
+        }
     }
 }

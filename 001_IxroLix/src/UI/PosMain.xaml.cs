@@ -77,28 +77,45 @@ namespace IxroLix.UI
 
         private void MainWindow_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-
+            // The tray icon would stay in the notification area after the program ends.
+            if (notifyIcon != null)
+                notifyIcon.Dispose();
         }
         #region 双击小图标事件, 右击小图标事件
         private void m2_Click(object sender, EventArgs e)
         {
-
+            ((PosMainViewModel)DataContext).ButtonExitCommand.Execute(null);
         }
 
         private void m1_Click(object sender, EventArgs e)
         {
-
+            this.Show();
+            this.WindowState = wsl;
+            this.Activate();
         }
 
         private void OnNotifyIconDoubleClick(object sender, EventArgs e)
         {
-
+            m1_Click(sender, e);
         }
 
 
+        /// <summary>
+        /// Minimised, the window goes to the tray; wsl keeps the state to come back to.
+        /// </summary>
         private void Window_StateChanged(object sender, EventArgs e)
         {
-
+            ws = this.WindowState;
+            if (ws == WindowState.Minimized)
+            {
+                this.Hide();
+                if (notifyIcon != null)
+                    notifyIcon.ShowBalloonTip(1000);
+            }
+            else
+            {
+                wsl = ws;
+            }
         }
 
 
@@ -109,7 +126,23 @@ namespace IxroLix.UI
 
         private void windowLabelCtrl_Loaded(object sender, RoutedEventArgs e)
         {
+            wsl = this.WindowState;
+            chkAutoStart.IsChecked = ((PosMainViewModel)DataContext).AutoStartCtrl == "1";
+            try
+            {
+                icon();
+            }
+            catch (Exception ex)
+            {
+                Log4NetService.NotesToFile("托盘图标加载失败:" + ex.Message);
+            }
+        }
 
+        private void chkAutoStart_Click(object sender, RoutedEventArgs e)
+        {
+            PosMainViewModel vm = (PosMainViewModel)DataContext;
+            vm.AutoStartCtrl = chkAutoStart.IsChecked == true ? "1" : "0";
+            vm.AutoStartCommand.Execute(null);
         }
         #region 定时器跳页代码
 
@@ -118,6 +151,12 @@ namespace IxroLix.UI
             // High-resolution wheels can report smaller or larger multiples than one notch, so
             // logic should use the sign, not an exact 120.
             var d = e.Delta;//向上滑动为120，向下滑动为-120 
+            PosMainViewModel vm = (PosMainViewModel)DataContext;
+            if (d > 0)
+                vm.PriorPageCommand.Execute(null);
+            else if (d < 0)
+                vm.NextPageCommand.Execute(null);
+            e.Handled = true;
         }
 
         private void ShowPage(int currentSize)

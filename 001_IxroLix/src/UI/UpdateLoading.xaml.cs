@@ -3,7 +3,6 @@ using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IBaseBusiness;
 using Models;
 using Models.DBModels;
-using Models.SyncModels;
 using Newtonsoft.Json;
 using SeviceLayer;
 using System.Windows;

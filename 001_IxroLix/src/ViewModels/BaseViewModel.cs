@@ -5,6 +5,7 @@ using Models.DBModels;
 using System;
 using System.ComponentModel;
 using System.Windows;
+using DevBusiness = ComBusinessLayer.BaseBusiness.DevBusiness;
 
 
 namespace IxroLix.ViewModels

@@ -1,6 +1,5 @@
 using TelriVo.Update;
 using ComBusinessLayer.BaseBusiness;
-using Models.CommonModels;
 using Models.DBModels;
 using Newtonsoft.Json;
 using SeviceLayer;

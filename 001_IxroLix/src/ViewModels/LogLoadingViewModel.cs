@@ -1,7 +1,6 @@
 using Models.Commands;
 using IxroLix.UI;
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.BaseBusiness.DBBusiness;
 using Models.DBModels;
 using SeviceLayer;
 using System;
@@ -475,7 +474,7 @@ namespace IxroLix.ViewModels
                     }
                     else
                     {
-                        UpdateDataBusiness.ReplaceData<T>(tablename, "", li);
+                        DBBusiness.UpdateDataBusiness.ReplaceData<T>(tablename, "", li);
                     }
                 }
             } while (isok);

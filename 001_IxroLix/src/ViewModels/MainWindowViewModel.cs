@@ -188,7 +188,7 @@ namespace IxroLix.ViewModels
 
         public MainWindowViewModel()
         {
-            CommBusiness.GlobalDorvoDorLabelExeFlag = true;
+            CommBusiness.GlobalHanShuoLabelExeFlag = true;
 
             #region 按钮
             ButtonLoginCommand = new DelegateCommand(buttonLoginCommand);
@@ -558,6 +558,11 @@ namespace IxroLix.ViewModels
 
         private void accountMouseDoubleClickCommand(object obj)
         {
+            InputDataValue inputValue = new InputDataValue(3, checkAccount);
+            if (inputValue.ShowDialog() == true)
+            {
+                this.Account = ((InputDataValueViewModel)inputValue.DataContext).CurrShowValue;
+            }
         }
 
         private int checkAccount(string data)

@@ -1,5 +1,4 @@
 using Models.Commands;
-using IxroLix.Views;
 using ComBusinessLayer.BaseBusiness;
 using SeviceLayer.InterfaceService;
 using System;

@@ -1,5 +1,4 @@
 using Models.Commands;
-using IxroLix.Views;
 using Models.DBModels;
 using System;
 using System.Collections.Generic;

@@ -2,16 +2,16 @@ using System;
 using System.ComponentModel;
 using System.Windows;
 
-namespace IxroLix.CommControls
+namespace IxroLix.UI
 {
-    public class BaseWindows : Window, INotifyPropertyChanged
+    public class BaseWindow : Window, INotifyPropertyChanged
     {
         /// <summary>
         /// 是否全屏
         /// </summary>
         public Boolean IFWinFull = true;
 
-        public BaseWindows()
+        public BaseWindow()
         {
             Loaded += NewWindow_Loaded;
         }
@@ -26,6 +26,19 @@ namespace IxroLix.CommControls
         {
             if (PropertyChanged != null)
                 PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        /// <summary>
+        /// 确定关闭 (DialogResult=true; a window opened with Show has no DialogResult to set)
+        /// </summary>
+        public void OkClose()
+        {
+            try
+            {
+                this.DialogResult = true;
+            }
+            catch { }
+            this.Close();
         }
 
     }
