@@ -584,8 +584,6 @@ namespace ComBusinessLayer.BaseBusiness
 
         public static bool GlobalFirstAutoStartWeightFlag = false;
 
-        public static bool GlobalDorvoDorLabelExeFlag = false;
-
         //电子价签/标签打印
         public static bool bCurrShowElecPrn = false;
 
