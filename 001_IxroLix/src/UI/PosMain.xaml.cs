@@ -106,13 +106,13 @@ namespace IxroLix.UI
         private void Window_StateChanged(object sender, EventArgs e)
         {
             ws = this.WindowState;
-            if (ws == WindowState.Minimized)
+            // Without a tray icon the window stays on the taskbar, or nothing could bring it back.
+            if (ws == WindowState.Minimized && notifyIcon != null)
             {
                 this.Hide();
-                if (notifyIcon != null)
-                    notifyIcon.ShowBalloonTip(1000);
+                notifyIcon.ShowBalloonTip(1000);
             }
-            else
+            else if (ws != WindowState.Minimized)
             {
                 wsl = ws;
             }
