@@ -32,7 +32,7 @@ namespace Tests.IxroLix
             CommBusiness.systemParam.ElecLabelType = "HanShuo";
             CommBusiness.systemParam.ElecLabelAccount = "C001";
             CommBusiness.systemParam.ElecLabelStoreCode = "S05";
-            labelCloud = Constants.SERVER_URL.Replace("/YzmSvr", HeadOfficeServer.LabelCloud.Path);
+            labelCloud = Constants.SERVER_URL.Replace("/YzmSvr", "/prismart/integration");
             Constants.HanShowLabelURI = labelCloud;
         }
 

@@ -40,7 +40,6 @@ namespace HeadOfficeServer
 
         private static void Serve(Api api, HttpListenerContext ctx)
         {
-            if (LabelCloud.Serve(ctx)) return;
             string reply;
             try
             {
