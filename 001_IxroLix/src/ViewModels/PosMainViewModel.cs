@@ -934,7 +934,7 @@ namespace IxroLix.ViewModels
             int result = 0;
             if (AutoStartCtrl == "1")
             {
-                result = CommBusiness.AutoInitStartLabelSendExe();
+                result = CommBusiness.AutoInitStartExe();
                 if (result == (-2))
                 {
                     CMessageBox.Show("“开机自动运行数据监控程序”参数保存失败！请将Windows用户权限设置为管理员，并关闭杀毒软件后再设置！", 0, "");
@@ -943,7 +943,7 @@ namespace IxroLix.ViewModels
             }
             else
             {
-                result = CommBusiness.CancelAutoInitStartLabelSendExe();
+                result = CommBusiness.CancelAutoInitStartExe();
                 if (result == (-2))
                 {
                     CMessageBox.Show("“开机自动运行数据监控程序”参数保存失败！请将Windows用户权限设置为管理员，并关闭杀毒软件后再设置！", 0, "");
