@@ -43,7 +43,7 @@ namespace HeadOfficeServer
             catch (Exception e)
             {
                 db.Forget();
-                return Fail("服务器处理异常:" + e.Message);
+                return Fail(e is Refusal ? e.Message : "服务器处理异常:" + e.Message);
             }
             if (qid != "" && (string)JObject.Parse(reply)["retcode"] == "0")
                 db.Exec("insert or replace into queryresult (id, reply) values (@p0, @p1)", qid, reply);
@@ -87,7 +87,7 @@ namespace HeadOfficeServer
                         if (Store.IsName((string)t["tablename"])) result[(string)t["tablename"]] = UpdateRows((string)t["tablename"], (JArray)t["data"] ?? new JArray(), "", "", r);
                     return Ok(result);
                 case "/sale/query.do": return SqlQuery(r);
-                default: return Sales(path, r) ?? Fail("总部服务器替身没有该接口:" + path);
+                default: return Sales(path, r) ?? Members(path, r) ?? Bills(path, r) ?? Shop(path, r) ?? Fail("总部服务器替身没有该接口:" + path);
             }
         }
 

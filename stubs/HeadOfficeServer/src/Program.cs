@@ -7,6 +7,7 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -130,6 +131,7 @@ namespace HeadOfficeServer
 
         public string this[string key] { get { string v; return F.TryGetValue(key, out v) ? v : ""; } }
         public int Int(string key) { int v; return int.TryParse(this[key], out v) ? v : 0; }
+        public double Num(string key) { double v; return double.TryParse(this[key], NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : 0; }
         public int Sid { get { return Int("sid"); } }
         public int Spid { get { return Int("spid"); } }
         public JToken Json(string key) { return string.IsNullOrWhiteSpace(this[key]) ? null : JsonConvert.DeserializeObject<JToken>(this[key]); }

@@ -41,7 +41,7 @@ namespace HeadOfficeServer
                 case "/data/getProductInfo.do": return Found(Products(r, r["productid"]), "商品不存在", true);
                 case "/sale/updateprice":
                     if (Products(r, r["productid"]).Count == 0) return Fail("商品不存在");
-                    db.Save("t_bi_product", new JObject { ["spid"] = r.Int("spid"), ["productid"] = r["productid"], ["sellprice"] = double.Parse(r["price"]) }, "spid", "productid");
+                    db.Save("t_bi_product", new JObject { ["spid"] = r.Int("spid"), ["productid"] = r["productid"], ["sellprice"] = r.Num("price") }, "spid", "productid");
                     return Ok();
                 case "/pro/getProList.do":
                     string find = "spid=@p0 and status>0 and (name like @p1 or barcode like @p1 or code like @p1 or helpcode like @p1)";
@@ -110,7 +110,7 @@ namespace HeadOfficeServer
                 }
                 if (!known)
                     foreach (JObject line in (JArray)bill["t_sale_detail"] ?? new JArray())
-                        TakeStock(spid, sid, line);
+                        MoveStock(spid, sid, line, -((double?)line["qty"] ?? 0), (double?)line["rramt"] ?? 0);
             }
             catch (Exception e)
             {
@@ -120,15 +120,16 @@ namespace HeadOfficeServer
             return answer;
         }
 
-        private void TakeStock(long spid, long sid, JObject line)
+        /// <summary>Adds delta (taken off when negative) to a product's stock row in a store.</summary>
+        private void MoveStock(long spid, long sid, JObject line, double delta, double amt)
         {
-            double qty = (double?)line["qty"] ?? 0, amt = (double?)line["rramt"] ?? 0;
             var row = db.Rows("t_kc_batch_total", "spid=@p0 and sid=@p1 and productid=@p2 and ifnull(batchno,'')=@p3 and ifnull(colorid,'')=@p4 and ifnull(sizeid,'')=@p5",
                 spid, sid, (string)line["productid"], (string)line["batchno"] ?? "", (string)line["colorid"] ?? "", (string)line["sizeid"] ?? "").FirstOrDefault()
-                ?? new JObject { ["spid"] = spid, ["sid"] = sid, ["productid"] = line["productid"], ["batchno"] = line["batchno"] ?? "", ["colorid"] = line["colorid"] ?? "", ["sizeid"] = line["sizeid"] ?? "", ["qty"] = 0.0, ["outqty"] = 0.0, ["outamt"] = 0.0 };
-            row["qty"] = ((double?)row["qty"] ?? 0) - qty;
-            row["outqty"] = ((double?)row["outqty"] ?? 0) + qty;
-            row["outamt"] = ((double?)row["outamt"] ?? 0) + amt;
+                ?? new JObject { ["spid"] = spid, ["sid"] = sid, ["productid"] = line["productid"], ["batchno"] = line["batchno"] ?? "", ["colorid"] = line["colorid"] ?? "", ["sizeid"] = line["sizeid"] ?? "", ["qty"] = 0.0 };
+            string side = delta < 0 ? "out" : "in";
+            row["qty"] = ((double?)row["qty"] ?? 0) + delta;
+            row[side + "qty"] = ((double?)row[side + "qty"] ?? 0) + Math.Abs(delta);
+            row[side + "amt"] = ((double?)row[side + "amt"] ?? 0) + amt;
             db.Save("t_kc_batch_total", row, "id");
         }
 

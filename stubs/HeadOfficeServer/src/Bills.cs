@@ -1,0 +1,170 @@
+// Stand-in for the head-office server's shop bills: goods requests, transfers, pre-counts, stock
+// corrections, stock-in, stock changes, price changes and wholesale. Each bill is a master row and
+// detail rows (mbillid = billid); a bill is saved with status 0, audited once (status 1, with its
+// effect on stock or prices) and deleted only while unaudited.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace HeadOfficeServer
+{
+    public partial class Api
+    {
+        /// <summary>Bill family → master and detail tables and the prefix of its bill numbers.</summary>
+        private static readonly Dictionary<string, string[]> Families = new Dictionary<string, string[]>
+        {
+            { "apply", new[] { "t_shop_apply_master", "t_shop_apply_detail", "YH" } }, { "allot", new[] { "t_shop_allot_master", "t_shop_allot_detail", "DB" } },
+            { "precheck", new[] { "t_kc_precheck_master", "t_kc_precheck_detail", "YP" } }, { "modify", new[] { "t_kc_modify_master", "t_kc_modify_detail", "TZ" } },
+            { "adjust", new[] { "t_kc_adjust_master", "t_kc_adjust_detail", "BG" } }, { "stockin", new[] { "t_cg_stockin_master", "t_cg_stockin_detail", "RK" } },
+            { "mp", new[] { "t_mp_master", "t_mp_detail", "TJ" } }, { "pfsell", new[] { "t_pf_sell_master", "t_pf_sell_detail", "PF" } },
+        };
+
+        private static readonly Dictionary<string, string> BillPaths = new Dictionary<string, string>
+        {
+            { "/db/getApplyList.do", "apply list" }, { "/db/saveApply.do", "apply save" }, { "/db/auditApply.do", "apply audit" }, { "/frm/delApply.do", "apply delete" },
+            { "/Preinventory/getPreInventoryList.do", "precheck list" }, { "/Preinventory/savePreInventory.do", "precheck save" },
+            { "/Preinventory/auditPreInventory.do", "precheck audit" }, { "/Preinventory/delPreInventory.do", "precheck delete" },
+            { "/frm/getStockAdjustList.do", "modify list" }, { "/frm/saveStockAdjust.do", "modify save" }, { "/frm/signStockAdjust.do", "modify audit" }, { "/frm/delStockAdjust.do", "modify delete" },
+            { "/inventory/adjustment/getList.do", "adjust list" }, { "/inventory/adjustment/add.do", "adjust save" }, { "/inventory/adjustment/sign.do", "adjust audit" }, { "/inventory/adjustment/del.do", "adjust delete" },
+            { "/purchase/stockin/findList.do", "stockin list" }, { "/purchase/stockin/add.do", "stockin save" }, { "/purchase/stockin/adjust.do", "stockin audit" }, { "/purchase/stockin/del.do", "stockin delete" },
+            { "/chain/allocation/findList.do", "allot list" }, { "/db/getAllotList.do", "allot list" }, { "/chain/allocation/add.do", "allot save" },
+            { "/chain/allocation/toExamine.do", "allot audit" }, { "/chain/allocation/del.do", "allot delete" }, { "/db/receive.do", "allot receive" },
+            { "/mp/findList.do", "mp list" }, { "/mp/saveMPMasterInfo.do", "mp save" }, { "/mp/signMPMasterInfo.do", "mp audit" }, { "/mp/delMPMasterInfo.do", "mp delete" },
+            { "/pfSale/findList.do", "pfsell list" }, { "/pfSale/findSellList.do", "pfsell sold" }, { "/pfSale/add.do", "pfsell save" }, { "/pfSale/toExamine.do", "pfsell audit" }, { "/pfSale/delete.do", "pfsell delete" },
+            { "/chain/allocation/getOrderBill.do", "apply audited" },
+        };
+
+        /// <summary>Request fields a bill list is filtered on, where the bill has that field.</summary>
+        private static readonly string[] ListFilters = { "createid", "status", "sendsid", "applysid", "billno", "insid", "outsid", "instatus", "outstatus", "senderid", "billtype", "singflag", "custid" };
+
+        private string Bills(string path, Request r)
+        {
+            string how;
+            if (!BillPaths.TryGetValue(path, out how))
+                return path == "/pfSale/setSettlement.do" || path == "/pfSale/findSettlement.do" ? Settlement(path, r) : path == "/db/getZhPrice.do" ? TransferPrices(r) : null;
+            string[] f = Families[how.Split(' ')[0]];
+            switch (how.Split(' ')[1])
+            {
+                case "list": return Ok(BillList(f, r, ""));
+                case "sold": return Ok(BillList(f, r, "status=1 and ifnull(billtype,1)=1"));
+                case "audited": return Ok(BillList(f, r, "status=1"));
+                case "save": return SaveShopBill(f, r);
+            }
+            var bill = db.Rows(f[0], "spid=@p0 and (billid=@p1 or id=@p2)", r.Spid, r["billid"] != "" ? r["billid"] : ((JObject)r.Json("master"))?["billid"]?.ToString() ?? "", r["id"]).FirstOrDefault();
+            if (bill == null) return Fail("单据不存在");
+            var lines = db.Rows(f[1], "spid=@p0 and mbillid=@p1", r.Spid, bill["billid"]);
+            int status = (int?)bill["status"] ?? 0;
+            switch (how.Split(' ')[1])
+            {
+                case "delete":
+                    if (status != 0) return Fail("单据已审核，不能删除");
+                    if (db.Has(f[1])) db.Exec("delete from \"" + f[1] + "\" where spid=@p0 and mbillid=@p1", r.Spid, bill["billid"]);
+                    db.Exec("delete from \"" + f[0] + "\" where id=@p0", bill["id"]);
+                    return Ok();
+                case "receive":
+                    if (status != 1) return Fail(status == 0 ? "调拨单还没有审核" : "调拨单已收货");
+                    foreach (JObject line in (JArray)r.Json("detail") ?? new JArray(lines))
+                        MoveStock(r.Spid, (long)bill["insid"], line, (double?)line["inqty"] ?? (double?)line["qty"] ?? 0, (double?)line["inamt"] ?? (double?)line["amt"] ?? 0);
+                    return Ok(Keep(f[0], Set(Set(Set(bill, "status", 2), "insignid", r["operid"]), "insigntime", Store.Now)));
+            }
+            if (status != 0) return Fail("单据已审核");
+            foreach (var line in lines) Effect(how.Split(' ')[0], bill, line, r);
+            bill[how.StartsWith("allot") ? "outsigntime" : "signtime"] = Store.Now;
+            bill[how.StartsWith("allot") ? "outsignid" : "signid"] = r["operid"];
+            if (how.StartsWith("mp")) bill["singflag"] = 1;
+            return Ok(Keep(f[0], Set(bill, "status", 1)));
+        }
+
+        /// <summary>What auditing a bill does to each of its lines.</summary>
+        private void Effect(string family, JObject bill, JObject line, Request r)
+        {
+            long sid = (long?)bill["sid"] ?? r.Sid;
+            double qty = (double?)line["qty"] ?? 0, amt = (double?)line["amt"] ?? 0;
+            switch (family)
+            {
+                case "stockin": MoveStock(r.Spid, sid, line, qty + ((double?)line["presentqty"] ?? 0), amt); break;
+                case "modify": case "adjust": MoveStock(r.Spid, sid, line, (double?)line["modifyqty"] ?? qty - ((double?)line["stockqty"] ?? 0), amt); break;
+                case "allot": MoveStock(r.Spid, (long?)bill["outsid"] ?? sid, line, -qty, amt); break;
+                case "pfsell": MoveStock(r.Spid, sid, line, (int?)bill["billtype"] == 2 ? qty : -(qty + ((double?)line["presentqty"] ?? 0)), amt); break;
+                case "mp":
+                    var product = new JObject { ["spid"] = r.Spid, ["productid"] = line["productid"] };
+                    foreach (var price in new[] { "inprice", "sellprice", "minsellprice", "pfprice1", "pfprice2", "pfprice3", "psprice" })
+                        if (line["new" + price] != null) product[price] = line["new" + price];
+                    for (int i = 1; i <= 3; i++)
+                        if (line["newvipprice" + i] != null) product["mprice" + i] = line["newvipprice" + i];
+                    if (Products(r, (string)line["productid"]).Count > 0) db.Save("t_bi_product", product, "spid", "productid");
+                    break;
+            }
+        }
+
+        private List<JObject> BillList(string[] f, Request r, string where)
+        {
+            var args = new List<object> { r.Spid, r["start"], r["end"].Length == 10 ? r["end"] + " 23:59:59" : r["end"] };
+            string cond = "spid=@p0" + (r["start"] != "" ? " and createtime>=@p1" : "") + (r["end"] != "" ? " and createtime<=@p2" : "") + (where != "" ? " and " + where : "");
+            foreach (var key in ListFilters.Where(k => r[k] != "" && r[k] != "-1" && db.Cols(f[0]).Contains(k)))
+            {
+                cond += " and \"" + key + "\"=@p" + args.Count;
+                args.Add(r[key]);
+            }
+            var bills = db.Rows(f[0], cond + " order by id desc", args.ToArray());
+            foreach (var b in bills) b["detailList"] = new JArray(db.Rows(f[1], "spid=@p0 and mbillid=@p1", r.Spid, b["billid"]));
+            return bills;
+        }
+
+        /// <summary>Saves a new bill or an unaudited one again: master, then its lines in place of the old ones.</summary>
+        private string SaveShopBill(string[] f, Request r)
+        {
+            var master = (JObject)r.Json("master");
+            var lines = (JArray)(r.Json("detail") ?? r.Json("orders")) ?? new JArray();
+            if (string.IsNullOrWhiteSpace((string)master["billid"])) master["billid"] = f[2] + DateTime.Now.ToString("yyMMddHHmmssfff") + r["sid"];
+            var old = db.Rows(f[0], "spid=@p0 and billid=@p1", r.Spid, (string)master["billid"]).FirstOrDefault();
+            if (old != null && ((int?)old["status"] ?? 0) != 0) return Fail("单据已审核，不能修改");
+            if (string.IsNullOrWhiteSpace((string)master["billno"])) master["billno"] = master["billid"];
+            if (r["billtype"] != "") master["billtype"] = r.Int("billtype");
+            master["spid"] = r.Spid;
+            if (((int?)master["sid"] ?? 0) == 0) master["sid"] = r.Sid;
+            master["status"] = 0;
+            master["createtime"] = old?["createtime"] ?? Store.Now;
+            master["billamt"] = lines.Sum(l => (double?)l["amt"] ?? 0);
+            if (db.Has(f[1])) db.Exec("delete from \"" + f[1] + "\" where spid=@p0 and mbillid=@p1", r.Spid, (string)master["billid"]);
+            foreach (JObject line in lines)
+            {
+                line["spid"] = r.Spid;
+                line["sid"] = master["sid"];
+                line["mbillid"] = master["billid"];
+                db.Save(f[1], line);
+            }
+            return Ok(Keep(f[0], master));
+        }
+
+        private JObject Keep(string table, JObject bill)
+        {
+            db.Save(table, bill, "spid", "billid");
+            return db.Rows(table, "spid=@p0 and billid=@p1", bill["spid"], bill["billid"])[0];
+        }
+
+        /// <summary>Payments recorded against a wholesale bill, and the bill's settlement state.</summary>
+        private string Settlement(string path, Request r)
+        {
+            var bill = db.Rows("t_pf_sell_master", "spid=@p0 and billid=@p1", r.Spid, r["billid"]).FirstOrDefault();
+            if (bill == null) return Fail("单据不存在");
+            if (path == "/pfSale/setSettlement.do")
+                db.Save("t_pf_settlement", Scoped(r, new JObject
+                {
+                    ["billid"] = r["billid"], ["payamt"] = r.Num("payamt"), ["freeamt"] = r.Num("freeamt"), ["prepaidamt"] = r.Num("prepaidamt"), ["payway"] = r["payway"],
+                    ["handlerid"] = r["handlerid"], ["handlername"] = r["handlername"], ["bankid"] = r["bankid"], ["remark"] = r["remark"], ["createtime"] = Store.Now,
+                }));
+            var paid = db.Rows("t_pf_settlement", "spid=@p0 and billid=@p1", r.Spid, r["billid"]);
+            double billamt = (double?)bill["billamt"] ?? 0, settled = paid.Sum(p => (double)p["payamt"] + (double)p["freeamt"] + (double)p["prepaidamt"]);
+            return Ok(new JObject { ["billid"] = bill["billid"], ["billtype"] = bill["billtype"], ["billamt"] = billamt, ["settledamt"] = settled, ["unsettledamt"] = billamt - settled, ["list"] = new JArray(paid) });
+        }
+
+        /// <summary>Transfer price of each product asked for: its purchase price at the head office.</summary>
+        private string TransferPrices(Request r)
+        {
+            var asked = ((JArray)r.Json("productid") ?? new JArray()).Select(p => (string)p["productid"]);
+            return Ok(asked.Select(id => new JObject { ["productid"] = id, ["zhprice"] = Products(r, id).Select(p => p["inprice"]).FirstOrDefault() ?? 0 }));
+        }
+    }
+}

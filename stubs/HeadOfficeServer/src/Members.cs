@@ -1,0 +1,128 @@
+// Stand-in for the head-office server's member cards: members (t_vip_info) with their stored
+// value and points; every money movement is written to t_vip_money_detail.
+using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace HeadOfficeServer
+{
+    public partial class Api
+    {
+        private string Members(string path, Request r)
+        {
+            switch (path)
+            {
+                case "/vip/query.do":
+                    string cond = r["cond"];
+                    var found = db.Rows("t_vip_info", "spid=@p0 and (vipno=@p1 or mobile=@p1 or rfcardid=@p1 or vipname like @p2) order by id limit @p3 offset @p4",
+                        r.Spid, cond, "%" + cond + "%", r.Int("pagesize") > 0 ? r.Int("pagesize") : 1000, Math.Max(r.Int("page") - 1, 0) * r.Int("pagesize"));
+                    return found.Count == 0 ? Fail("没有找到该会员") : Ok(found, Totals(found[0]));
+                case "/vip/queryvipid.do": return WithVip(r, Show);
+                case "/vip/getvipinfo.do":
+                    var hits = db.Rows("t_vip_info", r["searchtype"] == "1" ? "spid=@p0 and vipid=@p1" : "spid=@p0 and (vipno=@p1 or rfcardid=@p1 or mobile=@p1)", r.Spid, r["seachkey"]);
+                    return hits.Count == 0 ? Fail("没有找到该会员") : Ok(hits, Totals(hits[0]));
+                case "/vip/addvipCheck.do": return Duplicate((JObject)r.Json("data"), r) ?? Ok();
+                case "/vip/addvip.do": return Issue(r);
+                case "/vip/modify.do":
+                    var edit = (JObject)r.Json("data");
+                    foreach (var money in new[] { "nowmoney", "nowpoint", "alladdmoney", "allsalemoney", "cardstatus", "password" }) edit.Remove(money);
+                    r.F["vipid"] = (string)edit["vipid"];
+                    return WithVip(r, m => { m.Merge(edit); return Show(Keep(m)); });
+                case "/vip/add.do": return WithVip(r, m => Normal(m) ?? Show(Move(r, m, "充值", r.Num("payamt") + r.Num("giveamt"), r.Num("point"))));
+                case "/vip/smallchange.do": return WithVip(r, m => Normal(m) ?? Show(Move(r, m, "零钱存入", r.Num("amt"), 0)));
+                case "/vip/pay.do":
+                    return WithVip(r, m => Normal(m) ?? (((double?)m["nowmoney"] ?? 0) < r.Num("payamt") - 0.001 ? Fail("会员余额不足") : Show(Move(r, m, "消费", -r.Num("payamt"), 0))));
+                case "/vip/unpay.do":
+                    return WithVip(r, m =>
+                    {
+                        double paid = -db.Rows("t_vip_money_detail", "spid=@p0 and vipid=@p1 and billno=@p2 and opertype in ('消费','消费撤销')", r.Spid, r["vipid"], r["billno"]).Sum(d => (double)d["amt"]);
+                        return paid < r.Num("payamt") - 0.001 ? Fail("该单据没有可撤销的会员付款") : Show(Move(r, m, "消费撤销", r.Num("payamt"), 0));
+                    });
+                case "/vip/refundAmt.do": return WithVip(r, m => Ok(null, (double?)m["nowmoney"] ?? 0));
+                case "/vip/refund.do":
+                    return WithVip(r, m => Normal(m) ?? Show(Keep(Set(Move(r, m, "退卡", -((double?)m["nowmoney"] ?? 0), 0), "cardstatus", 3))));
+                case "/vip/point.do": return WithVip(r, m => ((double?)m["nowpoint"] ?? 0) + r.Num("point") < 0 ? Fail("会员积分不足") : Show(Move(r, m, "积分调整", 0, r.Num("point"))));
+                case "/vip/changepwd.do": return WithVip(r, m => ((string)m["password"] ?? "") != r["pwd"] ? Fail("原密码不正确") : Show(Keep(Set(m, "password", r["newpwd"]))));
+                case "/vip/lost.do": return WithVip(r, m => (int?)m["cardstatus"] != 1 ? Fail("只有正常的卡可以挂失") : Show(Keep(Set(m, "cardstatus", 2))));
+                case "/vip/unlost.do": return WithVip(r, m => (int?)m["cardstatus"] != 2 ? Fail("该卡没有挂失") : Show(Keep(Set(m, "cardstatus", 1))));
+                case "/vip/invalid.do": return WithVip(r, m => Show(Keep(Set(m, "cardstatus", 3))));
+                case "/vip/reissue.do":
+                    return WithVip(r, m => db.Rows("t_vip_info", "spid=@p0 and vipno=@p1", r.Spid, r["newvipno"]).Count > 0 ? Fail("新卡号已存在")
+                        : Show(Keep(Set(Set(Set(m, "vipno", r["newvipno"]), "rfcardid", r["rfcardid"]), "cardstatus", 1))));
+                case "/vip/updateurl.do": return WithVip(r, m => Show(Keep(Set(m, "imageurl", r["url"]))));
+                case "/vip/queryVipRule.do":
+                    var rule = db.Rows("t_vip_recharge_scope", "spid=@p0 and typeid=@p1 and ifnull(status,1)>0 and ifnull(amt,0)<=@p2 order by amt desc", r.Spid, r["typeid"], r.Num("amt")).FirstOrDefault();
+                    return rule == null ? Fail("没有适用的充值规则") : Ok(new JObject { ["giveamt"] = rule["giveamt"], ["rechargpoint"] = rule["rechargpoint"], ["id"] = rule["id"] });
+                case "/onecard/api/pay.do": case "/onecard/api/unpay.do": case "/onecard/api/queryOneVip.do": case "/onecard/api/add.do":
+                    return Fail("总部服务器替身不连接一卡通系统");
+            }
+            return null;
+        }
+
+        private string WithVip(Request r, Func<JObject, string> work)
+        {
+            var m = db.Rows("t_vip_info", "spid=@p0 and vipid=@p1", r.Spid, r["vipid"]).FirstOrDefault();
+            return m == null ? Fail("会员不存在") : work(m);
+        }
+
+        private static string Normal(JObject m)
+        {
+            int status = (int?)m["cardstatus"] ?? 1;
+            return status == 1 ? null : Fail("会员卡" + (status == 2 ? "已挂失" : status == 3 ? "已作废" : "状态异常") + "，不能办理");
+        }
+
+        private static JObject Set(JObject m, string field, JToken value) { m[field] = value; return m; }
+
+        private JObject Keep(JObject m)
+        {
+            db.Save("t_vip_info", m, "spid", "vipid");
+            return db.Rows("t_vip_info", "spid=@p0 and vipid=@p1", m["spid"], m["vipid"])[0];
+        }
+
+        private string Show(JObject m) { return Ok(m, Totals(m)); }
+
+        private JArray Totals(JObject m) { return new JArray(db.Rows("t_vip_cardnum_total", "spid=@p0 and vipid=@p1", m["spid"], m["vipid"])); }
+
+        /// <summary>Changes the stored value and points of a member and writes the movement to the ledger.</summary>
+        private JObject Move(Request r, JObject m, string kind, double amt, double point)
+        {
+            double before = (double?)m["nowmoney"] ?? 0;
+            m["nowmoney"] = Math.Round(before + amt, 2);
+            m["nowpoint"] = ((double?)m["nowpoint"] ?? 0) + point;
+            if (kind == "充值") m["alladdmoney"] = ((double?)m["alladdmoney"] ?? 0) + amt;
+            if (kind == "消费" || kind == "消费撤销") m["allsalemoney"] = ((double?)m["allsalemoney"] ?? 0) - amt;
+            db.Save("t_vip_money_detail", new JObject
+            {
+                ["spid"] = r.Spid, ["sid"] = r.Sid, ["vipid"] = m["vipid"], ["vipno"] = m["vipno"], ["typeid"] = m["typeid"], ["billno"] = r["billno"], ["opertype"] = kind,
+                ["payid"] = r["payid"], ["payname"] = r["payname"], ["amt"] = amt, ["point"] = point, ["beforeamt"] = before, ["afteramt"] = m["nowmoney"],
+                ["memo"] = r["memo"], ["operid"] = r["operid"], ["createtime"] = Store.Now,
+            });
+            return Keep(m);
+        }
+
+        private string Duplicate(JObject m, Request r)
+        {
+            if (db.Rows("t_vip_info", "spid=@p0 and vipno=@p1", r.Spid, (string)m["vipno"] ?? "").Count > 0) return Fail("会员编号" + m["vipno"] + "已存在");
+            if (!string.IsNullOrWhiteSpace((string)m["mobile"]) && db.Rows("t_vip_info", "spid=@p0 and mobile=@p1", r.Spid, (string)m["mobile"]).Count > 0) return Fail("手机号码" + m["mobile"] + "已存在");
+            return null;
+        }
+
+        /// <summary>Issues a card: the member gets an id, a normal card and the card value `amt` as its balance.</summary>
+        private string Issue(Request r)
+        {
+            var m = (JObject)r.Json("data");
+            string refused = Duplicate(m, r);
+            if (refused != null) return refused;
+            foreach (var money in new[] { "nowmoney", "nowpoint", "alladdmoney", "allsalemoney" }) m[money] = 0.0;
+            m["spid"] = r.Spid;
+            m["issuesid"] = r.Sid;
+            m["vipid"] = DateTime.Now.ToString("yyMMddHHmmssfff") + r["spid"].PadLeft(5, '0');
+            m["cardstatus"] = 1;
+            m["status"] = 1;
+            m["createtime"] = Store.Now;
+            if (!string.IsNullOrWhiteSpace(r["rfcardid"])) m["rfcardid"] = r["rfcardid"];
+            var kept = Keep(m);
+            return Show(r.Num("amt") != 0 ? Move(r, kept, "充值", r.Num("amt"), 0) : kept);
+        }
+    }
+}
