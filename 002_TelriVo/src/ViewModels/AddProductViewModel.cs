@@ -346,7 +346,7 @@ namespace TelriVo.ViewModels
             //sparm4,空
             string sparm4 = sBB;
 
-            string url = "http://goods.example/byGoodsService/byMessage.asmx/GetGoodsinfo?";
+            string url = Constants.GoodsInfoURI;
 
             IDictionary<string, string> dic = new Dictionary<string, string>();
             dic.Add("sdogid", spid);

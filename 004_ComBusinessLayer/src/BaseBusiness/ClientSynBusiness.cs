@@ -1586,7 +1586,7 @@ namespace ComBusinessLayer.BaseBusiness
             dataDic.Add("sparm3", CommBusiness.GetTenTimestamp());
             dataDic.Add("sparm4", "");
             dataDic.Add("barcodetype", "yzm");
-            string surl = "http://zc.normetra.cn/byGoodsService/byMessage.asmx/GetGoodsinfo?";
+            string surl = Constants.GoodsInfoURI;
 
             string result = HttpUtils.httpGet(surl, dataDic);
             if (!string.IsNullOrWhiteSpace(result))
@@ -2334,7 +2334,7 @@ namespace ComBusinessLayer.BaseBusiness
         /// <returns></returns>
         public static string SendLabelHttpRequest(string surl, HanShuoLabelInfo SendLabelInfo)
         {
-            surl = "https://ps-lumina.hanshow.com:8443/prismart/integration";
+            surl = Constants.HanShowLabelURI;
             string jsonString = "";
             string ret = "";
             jsonString = Newtonsoft.Json.JsonConvert.SerializeObject(SendLabelInfo);

@@ -18,7 +18,7 @@ namespace ComBusinessLayer.BaseBusiness
 {
     public class CloudQuickPayBusiness : ICloudQuickPayBusiness
     {
-        public  static string CloudQuickPayURI = "https://api.plutuspay.com";//云闪付URI
+        public  static string CloudQuickPayURI = System.Configuration.ConfigurationManager.AppSettings["CloudQuickPayURI"] ?? "https://api.plutuspay.com";//云闪付URI
         public static string WeiChat = "WXZF";
         public static string Alipay = "ZFBZF";
         private static string TerminalSN = null;

@@ -876,6 +876,21 @@ namespace ComBusinessLayer.BaseBusiness
         }
 
         /// <summary>
+        /// 支付平台: 有收钱吧终端号为收钱吧, 有乐刷网关(lepospayurl1~3)为乐刷, 门店有终端号为民联云支付, 否则无
+        /// </summary>
+        public static void SetPaymentPlat()
+        {
+            if (GetParamValue(0, Constants.WOSAI_TERMINAL_SN) != "")
+                PaymentPlat = EnumPaymentPlatForm.ShouQianBa;
+            else if ((GetParamValue(GetSID(), Constants.LePosPayURL1) + GetParamValue(GetSID(), Constants.LePosPayURL2) + GetParamValue(GetSID(), Constants.LePosPayURL3)).Trim() != "")
+                PaymentPlat = EnumPaymentPlatForm.LeShua;
+            else if (!string.IsNullOrWhiteSpace(systemParam.StoreInfo.terminalsn))
+                PaymentPlat = EnumPaymentPlatForm.MLYPay;
+            else
+                PaymentPlat = EnumPaymentPlatForm.Nothing;
+        }
+
+        /// <summary>
         /// 云平台版本: 版本名称中的版本类别在列表中的位置(2服装,4母婴),没有时为0
         /// </summary>
         public static int GetCloudVersion()

@@ -375,6 +375,7 @@ namespace ComBusinessLayer.BaseBusiness
             salePaywaylistNew = new ObservableCollection<t_sale_payway_Model>();
             decimal PayAmt = 0;
             PayAmt = Master.Dueinamt;
+            res = WxFacePayBusiness.StartFacePay(Master.billno, Convert.ToInt32(PayAmt * 100).ToString(), "");
             Data[0] = res;
             if (res.Success)
             {

@@ -15,7 +15,7 @@ namespace ComBusinessLayer.BaseBusiness
     {
         public static string GetURL()
         {
-            return "http://facepay.example:9000/trade";
+            return WxFacePayURI;
         }
 
         public static string GetKey()
@@ -48,7 +48,7 @@ namespace ComBusinessLayer.BaseBusiness
             return sb.ToString().TrimEnd('&');
         }
 
-        public static string WxFacePayURI = string.Empty;
+        public static string WxFacePayURI = System.Configuration.ConfigurationManager.AppSettings["WxFacePayURI"] ?? "http://facepay.example:9000/trade";
 
         public static String MD5Encrypt(String str)
         {

@@ -43,6 +43,7 @@ namespace HeadOfficeServer
             string reply;
             try
             {
+                if (Outside.Serve(ctx)) return;
                 var req = Read(ctx.Request);
                 string path = ctx.Request.Url.AbsolutePath;
                 if (path.StartsWith("/YzmSvr", StringComparison.OrdinalIgnoreCase)) path = path.Substring(7);
