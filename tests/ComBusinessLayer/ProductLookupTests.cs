@@ -45,5 +45,12 @@ namespace Tests.ComBusinessLayer
             Assert.Null(productBusiness.QueryProductByBarCode("6900000000003"));
             Assert.Empty(productBusiness.QueryProductByCode("A003"));
         }
+
+        [Fact]
+        public void AProductNameGivesItsPinyinInitialsAsHelpCode()
+        {
+            Assert.Equal("KLCOLA", CommBusiness.GetChineseSpell("可乐Cola"));
+            Assert.Equal("ZWY", CommBusiness.GetChineseSpell("猪尾鱼"));
+        }
     }
 }

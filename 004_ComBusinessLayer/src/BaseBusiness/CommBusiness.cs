@@ -870,6 +870,87 @@ namespace ComBusinessLayer.BaseBusiness
             System.Diagnostics.Process.Start(info).WaitForExit();
         }
 
+        public static string ReturnPermissionName(EnumPermission permission)
+        {
+            return permission.ToString();
+        }
+
+        public static byte[] Bitmap2Bytes(System.Drawing.Bitmap bitmap)
+        {
+            using (System.IO.MemoryStream ms = new System.IO.MemoryStream())
+            {
+                bitmap.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
+                return ms.ToArray();
+            }
+        }
+
+        /// <summary>
+        /// 汉字的拼音首字母(GB2312一级汉字按区位段取首字母),其他字符原样保留,如"可乐"为"KL"
+        /// </summary>
+        public static string GetChineseSpell(string text)
+        {
+            int[] areacode = { 45217, 45253, 45761, 46318, 46826, 47010, 47297, 47614, 48119, 48119, 49062, 49324, 49896, 50371, 50614, 50622, 50906, 51387, 51446, 52218, 52698, 52698, 52698, 52980, 53689, 54481, 55290 };
+            StringBuilder spell = new StringBuilder();
+            foreach (char c in text ?? "")
+            {
+                byte[] bytes = Encoding.GetEncoding("GB2312").GetBytes(c.ToString());
+                if (bytes.Length < 2)
+                {
+                    spell.Append(char.ToUpper(c));
+                    continue;
+                }
+                int code = bytes[0] * 256 + bytes[1];
+                for (int i = areacode.Length - 2; i >= 0; i--)
+                {
+                    if (code >= areacode[i] && areacode[i] != areacode[i + 1] && code < areacode[i + 1])
+                    {
+                        spell.Append((char)('A' + i));
+                        break;
+                    }
+                }
+            }
+            return spell.ToString();
+        }
+
+        private const string AutoRunKey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Run";
+
+        /// <summary>
+        /// 开机自动启动本程序;没有写注册表的权限时返回-2
+        /// </summary>
+        public static int AutoInitStartExe()
+        {
+            try
+            {
+                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(AutoRunKey))
+                {
+                    key.SetValue(System.IO.Path.GetFileNameWithoutExtension(System.Windows.Forms.Application.ExecutablePath), System.Windows.Forms.Application.ExecutablePath);
+                }
+                return 1;
+            }
+            catch (Exception ex)
+            {
+                Log4NetService.NotesToFile("AutoInitStartExe异常:" + ex.Message);
+                return -2;
+            }
+        }
+
+        public static int CancelAutoInitStartExe()
+        {
+            try
+            {
+                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(AutoRunKey))
+                {
+                    key.DeleteValue(System.IO.Path.GetFileNameWithoutExtension(System.Windows.Forms.Application.ExecutablePath), false);
+                }
+                return 1;
+            }
+            catch (Exception ex)
+            {
+                Log4NetService.NotesToFile("CancelAutoInitStartExe异常:" + ex.Message);
+                return -2;
+            }
+        }
+
         public static string GetMallOrderAutoFlag()
         {
             return GetParamValue(GetSID(), Constants.MallOrderAutoGetFlag);
