@@ -35,7 +35,7 @@ namespace HeadOfficeServer
             { "/chain/allocation/getOrderBill.do", "apply audited" },
         };
 
-        /// <summary>Request fields a bill list is filtered on, where the bill has that field.</summary>
+        /// <summary>Request fields a bill list is filtered on, where the bill has that field ("", -1 and a store or person 0 mean any).</summary>
         private static readonly string[] ListFilters = { "createid", "status", "sendsid", "applysid", "billno", "insid", "outsid", "instatus", "outstatus", "senderid", "billtype", "singflag", "custid" };
 
         private string Bills(string path, Request r)
@@ -102,7 +102,7 @@ namespace HeadOfficeServer
         {
             var args = new List<object> { r.Spid, r["start"], r["end"].Length == 10 ? r["end"] + " 23:59:59" : r["end"] };
             string cond = "spid=@p0" + (r["start"] != "" ? " and createtime>=@p1" : "") + (r["end"] != "" ? " and createtime<=@p2" : "") + (where != "" ? " and " + where : "");
-            foreach (var key in ListFilters.Where(k => r[k] != "" && r[k] != "-1" && db.Cols(f[0]).Contains(k)))
+            foreach (var key in ListFilters.Where(k => r[k] != "" && r[k] != "-1" && !(r[k] == "0" && k.EndsWith("id")) && db.Cols(f[0]).Contains(k)))
             {
                 cond += " and \"" + key + "\"=@p" + args.Count;
                 args.Add(r[key]);

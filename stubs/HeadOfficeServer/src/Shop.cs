@@ -18,9 +18,9 @@ namespace HeadOfficeServer
                 case "/favourable/query.do":
                     var coupon = db.Rows("t_favourable_flow", "spid=@p0 and fno=@p1", r.Spid, r["fno"]).FirstOrDefault();
                     if (coupon == null) return Fail("优惠券不存在");
-                    return Ok(coupon, ((int?)coupon["itemlimit"] ?? 0) == 1 ? ((string)coupon["limitidlist"] ?? "").Split(',').Where(id => id != "").ToArray() : new string[0]);
+                    return Ok(Limits(coupon), ((int?)coupon["itemlimit"] ?? 0) == 1 ? coupon["limitidlist"] : new JArray());
                 case "/favourable/queryCouponsByMemberInfo.do":
-                    return Ok(db.Rows("t_favourable_flow", "spid=@p0 and memberid=@p1 and ifnull(useflag,0)=0 order by id", r.Spid, r["vipid"]));
+                    return Ok(db.Rows("t_favourable_flow", "spid=@p0 and memberid=@p1 and ifnull(useflag,0)=0 order by id", r.Spid, r["vipid"]).Select(Limits));
                 case "/favourable/verify.do":
                     foreach (JObject use in (JArray)r.Json("data") ?? new JArray())
                     {
@@ -65,6 +65,13 @@ namespace HeadOfficeServer
                     return Ok();
             }
             return null;
+        }
+
+        /// <summary>A coupon's product limit is kept as "id,id" and read by the programs as a list.</summary>
+        private static JObject Limits(JObject coupon)
+        {
+            coupon["limitidlist"] = new JArray(((string)coupon["limitidlist"] ?? "").Split(',').Where(id => id != ""));
+            return coupon;
         }
 
         private System.Collections.Generic.List<JObject> Orders(Request r, string where, params object[] more)
