@@ -341,6 +341,14 @@ namespace TelriVo.ViewModels
 
             IsFuzzyQuery = DBBusiness.GetFuzzyQueryParameter(Program.systemParam.IsListMode);//设置模糊查询
         }
+        /// <summary>
+        /// 后台管理（资料维护、报表、单据）
+        /// </summary>
+        private void Businesscommand(object obj)
+        {
+            new UI.Business().ShowDialog();
+            BaseFocus();
+        }
         private void ServerLoginCommandEvent(object obj)
         {
             #region 检测断网脱机执行
