@@ -1,3 +1,4 @@
+using Commands = Models.Commands;
 using Models.DBModels;
 using System.Collections.Generic;
 using System.Windows;
@@ -23,7 +24,7 @@ namespace NordeTro.UI
         {
             this.InitializeComponent();
             // The window is its own DataContext, so the XAML binds CloseCommand directly.
-            CloseCommand = new NordeTro.Commands.DelegateCommand(this.closeCommand);
+            CloseCommand = new Commands.DelegateCommand(this.closeCommand);
             this.DataContext = this;
             // The list must be set before the window is shown. Tiles are built from it on Loaded,
             // and a null list throws there.

@@ -1,3 +1,4 @@
+using Commands = Models.Commands;
 using NordeTro.ViewModels;
 using ComBusinessLayer.BaseBusiness;
 using log4net;
@@ -69,13 +70,13 @@ namespace NordeTro.UI
         public OperMenu(string saleid = "")
         {
             this.InitializeComponent();
-            CloseCommand = new NordeTro.Commands.DelegateCommand(this.closeCommand);
-            OKCommand = new NordeTro.Commands.DelegateCommand(this.okCommand);
-            SettingCommand = new NordeTro.Commands.DelegateCommand(this.settingCommand);
-            RePrintCommand = new NordeTro.Commands.DelegateCommand(this.rePrintCommand);
-            ShutdownCommand = new NordeTro.Commands.DelegateCommand(this.shutdownCommand);
-            ExitCommand = new NordeTro.Commands.DelegateCommand(this.exitCommand);
-            ProductRegisterCommand = new NordeTro.Commands.DelegateCommand(this.productRegisterCommand);
+            CloseCommand = new Commands.DelegateCommand(this.closeCommand);
+            OKCommand = new Commands.DelegateCommand(this.okCommand);
+            SettingCommand = new Commands.DelegateCommand(this.settingCommand);
+            RePrintCommand = new Commands.DelegateCommand(this.rePrintCommand);
+            ShutdownCommand = new Commands.DelegateCommand(this.shutdownCommand);
+            ExitCommand = new Commands.DelegateCommand(this.exitCommand);
+            ProductRegisterCommand = new Commands.DelegateCommand(this.productRegisterCommand);
             this.DataContext = this;
             this.saleID = saleid;
 

@@ -1,3 +1,4 @@
+using Commands = Models.Commands;
 using System.Windows;
 using System.Windows.Threading;
 
@@ -70,7 +71,7 @@ namespace NordeTro.UI
         public PayOK(decimal payAmt)
         {
             this.InitializeComponent();
-            CloseCommand = new NordeTro.Commands.DelegateCommand(this.closeCommand);//取消
+            CloseCommand = new Commands.DelegateCommand(this.closeCommand);//取消
             // The window is its own DataContext, so PayAmt, AutoCounter and CloseCommand bind
             // directly.
             this.DataContext = this;

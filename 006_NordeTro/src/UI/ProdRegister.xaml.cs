@@ -1,3 +1,4 @@
+using Commands = Models.Commands;
 using System;
 using System.Collections.Generic;
 using System.Linq;

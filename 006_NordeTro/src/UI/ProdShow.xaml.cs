@@ -8,7 +8,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
-using NordeTro.Commands;
+using Models.Commands;
 using SeviceLayer;
 
 namespace NordeTro.UI
@@ -216,10 +216,10 @@ namespace NordeTro.UI
             Program.systemParam.SelfProductRowCount = rowcount; //动态计算行数
 
             //保存参数
-            t_bi_parameter_Model model = new t_bi_parameter_Model(CommBusiness.GetSID(), CommBusiness.GetSID(), "SelfProductRowCount", rowcount.ToString(), "SysParam");
+            t_bi_parameter_Model model = new t_bi_parameter_Model(CommBusiness.GetSID(), CommBusiness.GetSPID(), "SelfProductRowCount", rowcount.ToString(), "SysParam");
             DBBusiness.ParamBusiness.UpdateParameter(model);
 
-            t_bi_parameter_Model model2 = new t_bi_parameter_Model(CommBusiness.GetSID(), CommBusiness.GetSID(), "SelfProductColumnCount", colCount.ToString(), "SysParam");
+            t_bi_parameter_Model model2 = new t_bi_parameter_Model(CommBusiness.GetSID(), CommBusiness.GetSPID(), "SelfProductColumnCount", colCount.ToString(), "SysParam");
             DBBusiness.ParamBusiness.UpdateParameter(model2);
         }
 

@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
-using NordeTro.Commands;
+using Models.Commands;
 using NordeTro.ViewModels;
 using Models.DBModels;
 using ComBusinessLayer.IBaseBusiness;
@@ -91,7 +91,7 @@ namespace NordeTro.UI
             {
 
                     // The dispenser gets a command only when its port is set to something other
-                    // than "NONE". A small bag sends 1.
+                    // than "NONE". Small, medium and large bags send 1, 2 and 3.
                     if (CommBusiness.GetOutPackComPort() != "NONE" )
                     {
                         //小包装
@@ -107,7 +107,7 @@ namespace NordeTro.UI
                         //大包装
                         if (CurrentBag.bagtype == "L")
                         {
-                                OutPutPackageService.SendOutPackCMD(2);
+                                OutPutPackageService.SendOutPackCMD(3);
                         }
                     }
 

@@ -1,3 +1,4 @@
+using Commands = Models.Commands;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IBaseBusiness;
 using Models.DBModels;

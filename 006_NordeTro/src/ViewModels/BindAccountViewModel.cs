@@ -1,4 +1,4 @@
-using NordeTro.Commands;
+using Models.Commands;
 using NordeTro.CommControls.CMessageBox;
 using NordeTro.UI;
 using Models.DBModels;

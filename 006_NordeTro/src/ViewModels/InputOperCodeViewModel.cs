@@ -1,3 +1,4 @@
+using Commands = Models.Commands;
 using NordeTro.CommControls.CMessageBox;
 using ComBusinessLayer.BaseBusiness;
 using System;

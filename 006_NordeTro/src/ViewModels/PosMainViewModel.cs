@@ -19,7 +19,7 @@ using System.Windows;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using NordeTro.CommControls.CMessageBox;
-using NordeTro.Commands;
+using Models.Commands;
 using NordeTro.UI;
 
 namespace NordeTro.ViewModels

@@ -2,7 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Windows;
 using ComBusinessLayer.BaseBusiness;
-using NordeTro.Commands;
+using Models.Commands;
 using System.Drawing.Printing;
 using AForge.Video.DirectShow;
 using Models.DBModels;
@@ -45,7 +45,7 @@ namespace NordeTro.ViewModels
         public virtual string PrnByUSB
         {
             get { return m_PrnByUSB; }
-            set { m_PrnByUSB = value; RaisePropertyChanged("m_PrnByUSB"); }
+            set { m_PrnByUSB = value; RaisePropertyChanged("PrnByUSB"); }
         }
         /// <summary>
         /// These defaults apply only until the constructor loads the stored values.
@@ -55,7 +55,7 @@ namespace NordeTro.ViewModels
         public virtual string OutPackComPort
         {
             get { return m_OutPackComPort; }
-            set { m_OutPackComPort = value; RaisePropertyChanged("m_OutPackComPort"); }
+            set { m_OutPackComPort = value; RaisePropertyChanged("OutPackComPort"); }
         }
         string m_OutPackComPort = "NONE";
 

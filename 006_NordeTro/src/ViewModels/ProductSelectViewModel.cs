@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Collections.ObjectModel;
-using NordeTro.Commands;
+using Models.Commands;
 using Models.DBModels;
 using System.Windows;
 using NordeTro.CommControls.CMessageBox;
@@ -48,7 +48,7 @@ namespace NordeTro.ViewModels
             // product is chosen or it is cancelled.
             if (selectProduct == null)
             {
-                CMessageBox.Show("请选择商品", MessageBoxButton.OK);
+                CMessageBox.Show("请选择商品", CMessageBoxButton.OK);
                 return;
             }           
             BaseOkClose();

@@ -1,4 +1,4 @@
-using NordeTro.Commands;
+using Models.Commands;
 using NordeTro.CommControls.CMessageBox;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.BaseBusiness.DBBusiness;
@@ -310,12 +310,12 @@ namespace NordeTro.ViewModels
             decimal selectMoney = 0;
             foreach (PromotionInfo promotion in promlist)
             {
-                var PromFull2Money = new PromFull2Money(promotion);
-                decimal Money = (decimal)PromFull2Money.GetResult(promotion.CalcAmount);
+                var promFull2Money = new PromFull2Money(promotion);
+                decimal Money = (decimal)promFull2Money.GetResult(promotion.CalcAmount);
                 if (Money > selectMoney)
                 {
                     selectMoney = Money;
-                    SelectPromFull2Money = PromFull2Money;
+                    SelectPromFull2Money = promFull2Money;
                 }
             }
 

@@ -1,3 +1,4 @@
+using Commands = Models.Commands;
 using NordeTro.CommControls.CMessageBox;
 using NordeTro.CommControls.CNumKeyBoard;
 using ComBusinessLayer.BaseBusiness;
