@@ -2,7 +2,6 @@ using NordeTro.CommControls;
 using NordeTro.ViewModels;
 using ComBusinessLayer.BaseBusiness;
 using log4net;
-using Models.CodeDataModels;
 using Models.DBModels;
 using Models.PrintModels;
 using SeviceLayer;

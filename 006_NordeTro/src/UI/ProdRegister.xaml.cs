@@ -11,7 +11,6 @@ using AForge.Video.DirectShow;
 using System.IO;
 using System.Windows.Forms;
 using AForge.Controls;
-using Models.BaseModel;
 using ComBusinessLayer.IBaseBusiness;
 using ComBusinessLayer.BaseBusiness;
 using BYSoftFace.Entity;

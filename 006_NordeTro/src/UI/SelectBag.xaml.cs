@@ -10,7 +10,6 @@ using Models.DBModels;
 using ComBusinessLayer.IBaseBusiness;
 using ComBusinessLayer.BaseBusiness;
 using SeviceLayer.InterfaceService;
-using ComBusinessLayer.BaseBusiness.ImplByUnitWork;
 using SeviceLayer;
 
 namespace NordeTro.UI

@@ -180,12 +180,12 @@ namespace NordeTro.ViewModels
             }
 
             // Expiry is checked only when validflag is 1 and validdate is set and not the default
-            // DateTime. It is compared with CommBusiness.GetNow().
+            // DateTime. It is compared with CommBusiness.GetDateTimeNow().
             if (Member != null && Member.validflag == 1)
             {
                 if (Member.validdate != null && Member.validdate != new DateTime())
                 {
-                    DateTime _now = CommBusiness.GetNow();
+                    DateTime _now = CommBusiness.GetDateTimeNow();
                     if (_now > Member.validdate)
                     {
                         NordeTro.CommControls.CMessageBox.CMessageBox.Show(Constants.MemberValidWarning, 0);

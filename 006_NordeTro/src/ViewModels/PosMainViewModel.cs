@@ -1,9 +1,7 @@
 using AForge.Controls;
 using AForge.Video.DirectShow;
-using BYSoftFace.Business;
-using BYSoftFace.Model;
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.BaseBusiness.DBBusiness;
+using static ComBusinessLayer.BaseBusiness.DBBusiness;
 using Models;
 using Models.DBModels;
 using Models.PrintModels;
@@ -527,7 +525,7 @@ namespace NordeTro.ViewModels
                             if (r.IsSUCCESS)
                             {
 
-                                PlayVoice.PlayWavFile(PlayVoice.WeiZhiFuBillStatus.ZhiFuChengGong);
+                                PlayVoice.PlayWavFile(PlayVoice.WeiZhiFuBillStatus.PayOK);
 
                                 // On a successful face payment, the bill gets one payment line of
                                 // payway code "03" covering the full amount due. The bill and the
@@ -551,7 +549,7 @@ namespace NordeTro.ViewModels
                                 // A failed face payment plays the failure voice and shows the
                                 // returned message. The cart stays as it is, so the shopper can
                                 // choose another payment method.
-                                PlayVoice.PlayWavFile(PlayVoice.WeiZhiFuBillStatus.ZhiFuShiBai);
+                                PlayVoice.PlayWavFile(PlayVoice.WeiZhiFuBillStatus.PayFail);
                                 CMessageBox.Show(retorderinfo);
                             }
                             return;

@@ -6,8 +6,6 @@ using Models.Commands;
 using System.Drawing.Printing;
 using AForge.Video.DirectShow;
 using Models.DBModels;
-using SeviceLayer.DBService.Interface;
-using SeviceLayer.DBService.Service;
 using NordeTro.CommControls.CMessageBox;
 
 namespace NordeTro.ViewModels

@@ -1,14 +1,13 @@
 using Models.Commands;
 using NordeTro.CommControls.CMessageBox;
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.BaseBusiness.DBBusiness;
+using static ComBusinessLayer.BaseBusiness.DBBusiness;
 using ComBusinessLayer.IBaseBusiness;
 using SeviceLayer;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Models.BaseModels;
 using Models.DBModels;
 namespace NordeTro.ViewModels
 {
