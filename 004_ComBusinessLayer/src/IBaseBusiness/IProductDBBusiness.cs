@@ -75,6 +75,7 @@ namespace ComBusinessLayer.IBaseBusiness
         BusunessResult GetStockProductList(string code, int currentpage, int pagesize);
         List<t_bi_product_Model> GetProductList(string type1id, string inputcode, int page, int pagesize);
         BusunessResult UpdateSelfImageURLSign(string productid, string imageurl, string congsign);
+        BusunessResult DeleteSelfImageURLSign(string id);
         ObservableCollection<t_bi_product_image_Model> GetProductImage(string productid);
         List<t_bi_type_Model> QueryTypeAndAllSubType(string typeid);
         void UpdatePriceByMP(List<t_mp_detail_Model> list);

@@ -17,6 +17,7 @@ namespace ComBusinessLayer.IBaseBusiness
     public interface IimgBusiness
     {
         void DownProductImage(List<t_bi_product_Model> list);
+        string DownSelfProductOrgImage(string source);
         void DownDeputyProductImage(List<t_bi_product_Model> list);
         void DeleteAllAdvertImage();
         void DownAdvertImage(List<t_bi_advert_material_Model> list);
