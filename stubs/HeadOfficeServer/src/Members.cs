@@ -1,5 +1,6 @@
 // Stand-in for the head-office server's member cards: members (t_vip_info) with their stored
-// value and points; every money movement is written to t_vip_money_detail.
+// value and points (every movement written to t_vip_money_detail), count cards
+// (t_vip_cardnum_total), goods kept for members (t_vip_leave_item) and point gifts (t_vip_gift_set).
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -53,6 +54,70 @@ namespace HeadOfficeServer
                 case "/vip/queryVipRule.do":
                     var rule = db.Rows("t_vip_recharge_scope", "spid=@p0 and typeid=@p1 and ifnull(status,1)>0 and ifnull(amt,0)<=@p2 order by amt desc", r.Spid, r["typeid"], r.Num("amt")).FirstOrDefault();
                     return rule == null ? Fail("没有适用的充值规则") : Ok(new JObject { ["giveamt"] = rule["giveamt"], ["rechargpoint"] = rule["rechargpoint"], ["id"] = rule["id"] });
+                case "/vip/updateCardnum.do":
+                    return WithVip(r, m => Normal(m) ?? Counts(r, m, (JArray)r.Json("detailList"), (t, l) =>
+                    {
+                        long n = (long?)l["cardnum"] ?? 0;
+                        t["name"] = l["productname"];
+                        t["addnum"] = ((long?)t["addnum"] ?? 0) + n;
+                        t["surplus"] = (long)t["surplus"] + n;
+                        if (((int?)l["validflag"] ?? 0) == 1) t["validdate"] = DateTime.Now.AddDays((int?)l["validday"] ?? 0).ToString("yyyy-MM-dd 23:59:59");
+                        return null;
+                    }, "计次购买"));
+                case "/vip/paynum.do":
+                    return WithVip(r, m => Normal(m) ?? Counts(r, m, (JArray)r.Json("data"), (t, l) =>
+                    {
+                        long n = Times(l);
+                        if ((long)t["surplus"] < n) return "计次商品" + (t["name"] ?? l["productid"]) + "剩余次数不足";
+                        if (string.CompareOrdinal((string)t["validdate"] ?? "9999", Store.Now) < 0) return "计次商品" + (t["name"] ?? l["productid"]) + "已过期";
+                        t["decnum"] = ((double?)t["decnum"] ?? 0) + n;
+                        t["surplus"] = (long)t["surplus"] - n;
+                        return null;
+                    }, null));
+                case "/vip/refundnum.do":
+                    return WithVip(r, m => Counts(r, m, (JArray)r.Json("data"), (t, l) =>
+                    {
+                        long n = Times(l);
+                        if (((double?)t["decnum"] ?? 0) < n) return "计次商品" + (t["name"] ?? l["productid"]) + "没有这么多已用次数";
+                        t["decnum"] = (double)t["decnum"] - n;
+                        t["surplus"] = (long)t["surplus"] + n;
+                        return null;
+                    }, null));
+                case "/vip/refundcardnum.do":
+                    return WithVip(r, m => Counts(r, m, (JArray)r.Json("data"), (t, l) =>
+                    {
+                        long n = Times(l);
+                        if ((long)t["surplus"] < n) return "计次商品" + (t["name"] ?? l["productid"]) + "剩余次数不足";
+                        t["refundnum"] = ((long?)t["refundnum"] ?? 0) + n;
+                        t["surplus"] = (long)t["surplus"] - n;
+                        return null;
+                    }, "计次退款"));
+                case "/vip/delaynum.do": return WithVip(r, m => Counts(r, m, (JArray)r.Json("data"), (t, l) => { t["validdate"] = l["validdate"]; return null; }, null));
+                case "/vip/queryVipDeposit.do": return WithVip(r, m => Ok(Deposits(r)));
+                case "/vip/leavesave.do": return WithVip(r, m => Deposit(r, 1));
+                case "/vip/leaveget.do": return WithVip(r, m => Deposit(r, -1));
+                case "/sale/queryVipPointSet.do": return Ok(db.Rows("t_vip_gift_set", "spid=@p0 and ifnull(status,1)>0 order by id", r.Spid));
+                case "/vip/verifyPoint2product.do": return WithVip(r, m => GiftPoints(r) > ((double?)m["nowpoint"] ?? 0) ? Fail("会员积分不足") : Ok());
+                case "/vip/point2product.do": return WithVip(r, m => GiftPoints(r) > ((double?)m["nowpoint"] ?? 0) ? Fail("会员积分不足") : Show(Move(r, m, "积分兑换", 0, -GiftPoints(r))));
+                case "/vip/queryPoint2product.do":
+                    var who = db.Rows("t_vip_info", "spid=@p0 and (vipno=@p1 or mobile=@p1 or rfcardid=@p1)", r.Spid, r["param"]).FirstOrDefault();
+                    return who == null ? Fail("会员不存在") : Ok(new JObject { ["data"] = who, ["orderdata"] = new JArray(db.Rows("t_vip_gift_set", "spid=@p0 and ifnull(status,1)>0 order by id", r.Spid)) });
+                case "/vip/querypoint2amt.do": return Ok(PointsWorth(r, r["typeid"], r.Num("point")));
+                case "/vip/point2amt.do":
+                    return WithVip(r, m => Normal(m) ?? (((double?)m["nowpoint"] ?? 0) < r.Num("point") ? Fail("会员积分不足")
+                        : Math.Abs(PointsWorth(r, (string)m["typeid"], r.Num("point")) - r.Num("amt")) > 0.001 ? Fail("积分抵现金额不符") : Show(Move(r, m, "积分抵现", r.Num("amt"), -r.Num("point")))));
+                case "/vip/vipReducePoint.do": return WithVip(r, m => Show(Move(r, m, "积分扣回", 0, -r.Num("voucherPoint"))));
+                case "/vip/vipAutoDowngrade.do": return WithVip(r, m => Show(Keep(Set(m, "typeid", r["typeid"]))));
+                case "/vip/overmoney.do":
+                    return WithVip(r, m => Normal(m) ?? (((int?)m["overflag"] ?? 0) != 1 ? Fail("该会员不允许挂账") : Show(Keep(Set(m, "overmoney", ((double?)m["overmoney"] ?? 0) + r.Num("payamt"))))));
+                case "/vip/batchadd.do":
+                    foreach (JObject one in (JArray)r.Json("data") ?? new JArray())
+                    {
+                        var m = db.Rows("t_vip_info", "spid=@p0 and vipid=@p1", r.Spid, (string)one["vipid"]).FirstOrDefault();
+                        if (m == null || Normal(m) != null) throw new Refusal("会员" + one["vipno"] + (m == null ? "不存在" : "的卡不能充值"));
+                        Move(r, m, "充值", r.Num("payamt") + r.Num("giveamt"), r.Num("point"));
+                    }
+                    return Ok();
                 case "/onecard/api/pay.do": case "/onecard/api/unpay.do": case "/onecard/api/queryOneVip.do": case "/onecard/api/add.do":
                     return Fail("总部服务器替身不连接一卡通系统");
             }
@@ -94,10 +159,54 @@ namespace HeadOfficeServer
             db.Save("t_vip_money_detail", new JObject
             {
                 ["spid"] = r.Spid, ["sid"] = r.Sid, ["vipid"] = m["vipid"], ["vipno"] = m["vipno"], ["typeid"] = m["typeid"], ["billno"] = r["billno"], ["opertype"] = kind,
-                ["payid"] = r["payid"], ["payname"] = r["payname"], ["amt"] = amt, ["point"] = point, ["beforeamt"] = before, ["afteramt"] = m["nowmoney"],
+                ["payid"] = r["payid"], ["payname"] = r["payname"], ["payamt"] = r.Num("payamt"), ["amt"] = amt, ["point"] = point, ["beforeamt"] = before, ["afteramt"] = m["nowmoney"],
                 ["memo"] = r["memo"], ["operid"] = r["operid"], ["createtime"] = Store.Now,
             });
             return Keep(m);
+        }
+
+        /// <summary>Applies a change to the member's count-card total of each line's product; a refusal undoes the call.</summary>
+        private string Counts(Request r, JObject m, JArray lines, Func<JObject, JObject, string> change, string kind)
+        {
+            foreach (JObject l in lines ?? new JArray())
+            {
+                var t = db.Rows("t_vip_cardnum_total", "spid=@p0 and vipid=@p1 and productid=@p2", r.Spid, m["vipid"], (string)l["productid"]).FirstOrDefault()
+                    ?? new JObject { ["spid"] = r.Spid, ["vipid"] = m["vipid"], ["productid"] = l["productid"], ["surplus"] = 0 };
+                string refused = change(t, l);
+                if (refused != null) throw new Refusal(refused);
+                db.Save("t_vip_cardnum_total", t, "spid", "vipid", "productid");
+            }
+            return Show(kind == null ? m : Move(r, m, kind, 0, 0));
+        }
+
+        /// <summary>Times of a count-card line (whole times, the models count them in int).</summary>
+        private static long Times(JObject line) { return (long)Math.Round((double?)line["qty"] ?? 0); }
+
+        private JArray Deposits(Request r) { return new JArray(db.Rows("t_vip_leave_item", "spid=@p0 and vipid=@p1 and num>0 order by id", r.Spid, r["vipid"])); }
+
+        /// <summary>Stores (+1) or hands out (-1) goods kept for the member.</summary>
+        private string Deposit(Request r, int way)
+        {
+            foreach (JObject l in (JArray)r.Json("data") ?? new JArray())
+            {
+                var kept = db.Rows("t_vip_leave_item", "spid=@p0 and vipid=@p1 and productid=@p2", r.Spid, r["vipid"], (string)l["productid"]).FirstOrDefault()
+                    ?? new JObject { ["spid"] = r.Spid, ["vipid"] = r["vipid"], ["productid"] = l["productid"], ["code"] = l["code"], ["name"] = l["name"], ["num"] = 0 };
+                long n = (long?)l["inputnum"] ?? (long?)l["num"] ?? 0, left = (long)kept["num"] + way * n;
+                if (left < 0) throw new Refusal("寄存商品" + (kept["name"] ?? l["productid"]) + "数量不足");
+                kept["num"] = left;
+                db.Save("t_vip_leave_item", kept, "spid", "vipid", "productid");
+            }
+            return Ok(Deposits(r));
+        }
+
+        private double GiftPoints(Request r) { return ((JArray)r.Json("data") ?? new JArray()).Sum(g => ((double?)g["point"] ?? 0) * ((double?)g["qty"] ?? 1)); }
+
+        /// <summary>Cash value of points by the member type's rule: every potoamtusepoint points give potoamtgetmoney.</summary>
+        private double PointsWorth(Request r, string typeid, double point)
+        {
+            var type = db.Rows("t_vip_type", "spid=@p0 and typeid=@p1", r.Spid, typeid).FirstOrDefault();
+            double per = type == null ? 0 : (double?)type["potoamtusepoint"] ?? 0;
+            return per <= 0 ? 0 : Math.Floor(point / per) * ((double?)type["potoamtgetmoney"] ?? 0);
         }
 
         private string Duplicate(JObject m, Request r)
