@@ -22,6 +22,10 @@ namespace ComBusinessLayer.BaseBusiness
 
         public static string ShouQianBa_URI = System.Configuration.ConfigurationManager.AppSettings["ShouQianBa_URI"] ?? "https://api.shouqianba.com";
         public static string MLYPay_URI = System.Configuration.ConfigurationManager.AppSettings["MLYPay_URI"] ?? " https://open.ipabc.net:45600";//民联云支付
+        public static string LeShua_URI = System.Configuration.ConfigurationManager.AppSettings["LeShua_URI"] ?? "https://paygate.leshuazf.com/cgi-bin/lepos_pay_gateway.cgi";//乐刷网关(参数lepospayurl1~3都未设置时)
+        public static string WXPay_URI = System.Configuration.ConfigurationManager.AppSettings["WXPay_URI"] ?? "https://api.mch.weixin.qq.com";//微信支付
+        public static string HanShowLabelURI = System.Configuration.ConfigurationManager.AppSettings["HanShowLabelURI"] ?? "https://ps-lumina.hanshow.com:8443/prismart/integration";//电子价签云
+        public static string GoodsInfoURI = System.Configuration.ConfigurationManager.AppSettings["GoodsInfoURI"] ?? "http://zc.normetra.cn/byGoodsService/byMessage.asmx/GetGoodsinfo?";//条码查商品
         public static string ZMLOG_URI = "https://yun.vendor.example/jsp/zmlog.jsp";//获取客户端发送的日志
 
         public static string DownImgURI = System.Configuration.ConfigurationManager.AppSettings["DownImgURI"] ?? "http://images.vendor.example";
@@ -1390,6 +1394,39 @@ namespace ComBusinessLayer.BaseBusiness
         /// 选择单据
         /// </summary>
         public static string MemberSelectBill = "请选择单据";
+        #endregion
+
+        #region 促销
+        /// <summary>
+        /// 明细价格类型(specpriceflag)
+        /// </summary>
+        public enum PriceAdjustType
+        {
+            Promtype = 3,       //按数量特价
+            Discounttype = 4,   //折扣促销
+            Itempromtype = 6    //商品档案促销价
+        }
+
+        /// <summary>
+        /// 促销商品范围(itemtype)
+        /// </summary>
+        public enum TBZRange
+        {
+            SingleProduct = 0,
+            Type = 1,
+            Brand = 2,
+            AllProduct = 3
+        }
+
+        /// <summary>
+        /// 满额促销类型(billtype)
+        /// </summary>
+        public enum PromotionType
+        {
+            BMZSJ = 5,  //买X送X
+            MSZMZ = 6,  //满额送商品
+            MSJE = 7    //满额减金额
+        }
         #endregion
     }
 }
