@@ -18,6 +18,7 @@ namespace HeadOfficeServer
             { "precheck", new[] { "t_kc_precheck_master", "t_kc_precheck_detail", "YP" } }, { "modify", new[] { "t_kc_modify_master", "t_kc_modify_detail", "TZ" } },
             { "adjust", new[] { "t_kc_adjust_master", "t_kc_adjust_detail", "BG" } }, { "stockin", new[] { "t_cg_stockin_master", "t_cg_stockin_detail", "RK" } },
             { "mp", new[] { "t_mp_master", "t_mp_detail", "TJ" } }, { "pfsell", new[] { "t_pf_sell_master", "t_pf_sell_detail", "PF" } },
+            { "pforder", new[] { "t_pf_order_master", "t_pf_order_detail", "DD" } },
         };
 
         private static readonly Dictionary<string, string> BillPaths = new Dictionary<string, string>
@@ -32,7 +33,7 @@ namespace HeadOfficeServer
             { "/chain/allocation/toExamine.do", "allot audit" }, { "/chain/allocation/del.do", "allot delete" }, { "/db/receive.do", "allot receive" },
             { "/mp/findList.do", "mp list" }, { "/mp/saveMPMasterInfo.do", "mp save" }, { "/mp/signMPMasterInfo.do", "mp audit" }, { "/mp/delMPMasterInfo.do", "mp delete" },
             { "/pfSale/findList.do", "pfsell list" }, { "/pfSale/findSellList.do", "pfsell sold" }, { "/pfSale/add.do", "pfsell save" }, { "/pfSale/toExamine.do", "pfsell audit" }, { "/pfSale/delete.do", "pfsell delete" },
-            { "/chain/allocation/getOrderBill.do", "apply audited" },
+            { "/chain/allocation/getOrderBill.do", "apply audited" }, { "/pfSale/findOrderList.do", "pforder list" },
         };
 
         /// <summary>Request fields a bill list is filtered on, where the bill has that field ("", -1 and a store or person 0 mean any).</summary>
@@ -42,7 +43,7 @@ namespace HeadOfficeServer
         {
             string how;
             if (!BillPaths.TryGetValue(path, out how))
-                return path == "/pfSale/setSettlement.do" || path == "/pfSale/findSettlement.do" ? Settlement(path, r) : path == "/db/getZhPrice.do" ? TransferPrices(r) : null;
+                return path == "/pfSale/setSettlement.do" || path == "/pfSale/findSettlement.do" ? Settlement(path, r) : path == "/db/getZhPrice.do" ? TransferPrices(r) : path == "/db/genApply.do" ? Replenish(r) : null;
             string[] f = Families[how.Split(' ')[0]];
             switch (how.Split(' ')[1])
             {
@@ -158,6 +159,37 @@ namespace HeadOfficeServer
             var paid = db.Rows("t_pf_settlement", "spid=@p0 and billid=@p1", r.Spid, r["billid"]);
             double billamt = (double?)bill["billamt"] ?? 0, settled = paid.Sum(p => (double)p["payamt"] + (double)p["freeamt"] + (double)p["prepaidamt"]);
             return Ok(new JObject { ["billid"] = bill["billid"], ["billtype"] = bill["billtype"], ["billamt"] = billamt, ["settledamt"] = settled, ["unsettledamt"] = billamt - settled, ["list"] = new JArray(paid) });
+        }
+
+        /// <summary>
+        /// Suggested goods-request lines for a store: opertype 1, products whose stock is under
+        /// their minimum, up to their maximum (or minimum); 2, what sold between dts and dte per
+        /// day times cgdays, less the stock.
+        /// </summary>
+        private string Replenish(Request r)
+        {
+            var ask = (JObject)r.Json("data");
+            long sid = (long?)ask["sid"] ?? r.Sid;
+            var stock = Stock(r, sid, "1=1").GroupBy(k => (string)k["productid"]).ToDictionary(g => g.Key, g => g.Sum(k => (double)k["qty"]));
+            Func<JObject, double> have = p => { double q; return stock.TryGetValue((string)p["productid"], out q) ? q : 0; };
+            var products = db.Rows("t_bi_product", "spid=@p0 and status>0 and (@p1='' or typeid=@p1) and (@p2='' or vendorid=@p2) order by id", r.Spid, (string)ask["typeid"] ?? "", (string)ask["supid"] ?? "");
+            if ((string)ask["opertype"] == "1")
+                return Ok(products.Where(p => ((double?)p["minstock"] ?? 0) > have(p)).Select(p => new JObject
+                {
+                    ["productid"] = p["productid"], ["barcode"] = p["barcode"], ["name"] = p["name"], ["size"] = p["size"], ["unit"] = p["unit"], ["sellprice"] = p["sellprice"],
+                    ["appqty"] = Math.Max((double?)p["maxstock"] ?? 0, (double?)p["minstock"] ?? 0) - have(p),
+                }));
+            DateTime from, to;
+            DateTime.TryParse((string)ask["dts"], out from);
+            if (!DateTime.TryParse((string)ask["dte"], out to)) to = DateTime.Now;
+            double days = Math.Max(1, Math.Ceiling((to - from).TotalDays)), cover = (double?)ask["cgdays"] ?? 0;
+            var sold = db.Has("t_sale_detail") ? db.Query("select productid, sum(qty) qty from t_sale_detail where spid=@p0 and sid=@p1 and createtime between @p2 and @p3 group by productid",
+                r.Spid, sid, from.ToString("yyyy-MM-dd HH:mm:ss"), to.ToString("yyyy-MM-dd HH:mm:ss")).ToDictionary(d => (string)d["productid"], d => (double)d["qty"]) : new Dictionary<string, double>();
+            return Ok(products.Where(p => sold.ContainsKey((string)p["productid"])).Select(p => new JObject
+            {
+                ["productid"] = p["productid"], ["productcode"] = p["barcode"], ["productname"] = p["name"], ["productsize"] = p["size"], ["productunit"] = p["unit"],
+                ["price"] = p["inprice"], ["saleqty"] = sold[(string)p["productid"]], ["qty"] = Math.Max(0, Math.Ceiling(sold[(string)p["productid"]] / days * cover - have(p))),
+            }));
         }
 
         /// <summary>Transfer price of each product asked for: its purchase price at the head office.</summary>
