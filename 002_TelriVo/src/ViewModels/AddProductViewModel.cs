@@ -282,8 +282,8 @@ namespace TelriVo.ViewModels
                 Product.vendorid = "00000000000000000000";
                 Product.vendorname = "店内自采";
 
-                this.Product.createtime = CommBusiness.GetNow();
-                this.Product.updatetime = CommBusiness.GetNow();
+                this.Product.createtime = CommBusiness.GetDateTimeNow();
+                this.Product.updatetime = CommBusiness.GetDateTimeNow();
                 this.Product.operid = Program.systemParam.SysUserModel.userid;
                 this.Product.opername = Program.systemParam.SysUserModel.name;
                 this.Product.itemstatus = 0;

@@ -5,16 +5,12 @@ using ComBusinessLayer;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IBaseBusiness; 
 using Models.DBModels;
-using Models.ServiceModels;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Models.ViewModels;
-using TelriVo.VIews;
 using Newtonsoft.Json;
-using SeviceLayer.Config;
-using ModuleDllInterface;
 using SeviceLayer;
+using BaseBusiness = ComBusinessLayer.BaseBusiness;
 
 namespace TelriVo.ViewModels
 {

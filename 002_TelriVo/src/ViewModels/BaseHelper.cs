@@ -12,8 +12,6 @@ using Models.Commands;
 using Models.DBModels;
 using ComBusinessLayer.BaseBusiness;
 using SeviceLayer;
-using Models.ServiceModels;
-using Models.ViewModels;
 using Newtonsoft.Json.Linq;
 using TelriVo.CommControls.CMessageBox;
 using Newtonsoft.Json;

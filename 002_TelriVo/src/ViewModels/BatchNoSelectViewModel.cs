@@ -1,6 +1,7 @@
 using TelriVo.CommControls.CMessageBox;
 using ComBusinessLayer.BaseBusiness;
 using Models;
+using Models.Commands;
 using Models.DBModels;
 using System;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Models.Commands;
 using TelriVo.UI;
-using TelriVo.Utilities;
 using Models.DBModels;
 using TelriVo.CommControls.CMessageBox;
 using Models.PrintModels;

@@ -446,7 +446,7 @@ namespace TelriVo.ViewModels
             {
                 createid = Program.systemParam.SysUserModel.userid,
                 createname = Program.systemParam.SysUserModel.name,
-                createtime = CommBusiness.GetNow()
+                createtime = CommBusiness.GetDateTimeNow()
             };
             // New adjustment bills start as stock-take (3) with outtype 1; loss bills use billtype
             // 1.
@@ -537,7 +537,7 @@ namespace TelriVo.ViewModels
             {
                 KCModifyMaster.createid = Program.systemParam.SysUserModel.userid;
                 KCModifyMaster.createname = Program.systemParam.SysUserModel.name;
-                KCModifyMaster.createtime = CommBusiness.GetNow();
+                KCModifyMaster.createtime = CommBusiness.GetDateTimeNow();
                 if (string.IsNullOrWhiteSpace(KCModifyMaster.signid) && CMessageBox.Show("是否审核？", billTypeName, CMessageBoxButton.YesNO) == CMessageBoxResult.Yes)
                 {
                     PermissionResult result = null;
@@ -559,7 +559,7 @@ namespace TelriVo.ViewModels
                     }
                     KCModifyMaster.signid = Program.systemParam.SysUserModel.userid;
                     KCModifyMaster.signname = Program.systemParam.SysUserModel.name;
-                    KCModifyMaster.signtime = CommBusiness.GetNow();
+                    KCModifyMaster.signtime = CommBusiness.GetDateTimeNow();
 
                     // status 1 marks the bill approved; the receipt below is printed only for such
                     // bills.

@@ -1,9 +1,7 @@
 using Models.Commands;
 using TelriVo.CommControls.CMessageBox;
-using TelriVo.Common;
 using TelriVo.UI;
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.BillBusiness;
 using Models;
 using Models.DBModels;
 using Models.PrintModels;

@@ -1,6 +1,5 @@
 using Models.Commands;
 using TelriVo.CommControls;
-using TelriVo.CommControls.CEditControls;
 using TelriVo.CommControls.CMessageBox;
 using TelriVo.UI;
 using ComBusinessLayer.BaseBusiness;
@@ -362,7 +361,7 @@ namespace TelriVo.ViewModels
             {
                 createid = Program.systemParam.SysUserModel.userid,
                 createname = Program.systemParam.SysUserModel.name,
-                createtime = CommBusiness.GetNow()
+                createtime = CommBusiness.GetDateTimeNow()
             };
             KCPreCheckDetailList = new ObservableCollection<t_kc_precheck_detail_Model>();
             winTitle = "新增预盘单";
@@ -395,7 +394,7 @@ namespace TelriVo.ViewModels
                 KCPreCheckMaster.sid = CommBusiness.GetSID();
                 KCPreCheckMaster.createid = Program.systemParam.SysUserModel.userid;
                 KCPreCheckMaster.createname = Program.systemParam.SysUserModel.name;
-                KCPreCheckMaster.createtime = CommBusiness.GetNow();
+                KCPreCheckMaster.createtime = CommBusiness.GetDateTimeNow();
 
                 if (string.IsNullOrWhiteSpace(KCPreCheckMaster.signid))
                 {
@@ -408,7 +407,7 @@ namespace TelriVo.ViewModels
                         }
                         KCPreCheckMaster.signid = Program.systemParam.SysUserModel.userid;
                         KCPreCheckMaster.signname = Program.systemParam.SysUserModel.name;
-                        KCPreCheckMaster.signtime = CommBusiness.GetNow();
+                        KCPreCheckMaster.signtime = CommBusiness.GetDateTimeNow();
                         // Status 1 marks the bill as audited at save time. The receipt below is
                         // printed only when the print option is "1" and this status is 1.
                         KCPreCheckMaster.status = 1;
@@ -1494,7 +1493,7 @@ namespace TelriVo.ViewModels
             }
 
             // A blank path means the dialog was cancelled, and nothing is copied.
-            string pathUrl = InterfaceService.ExcelService.OpenExportFileDialog("预盘单明细导入模板");
+            string pathUrl = SeviceLayer.InterfaceService.ExcelService.OpenExportFileDialog("预盘单明细导入模板");
 
             string appPath = AppDomain.CurrentDomain.BaseDirectory;  //获得当前程序运行目录
             // The file name depends on the colour and size flag, matching the code column that

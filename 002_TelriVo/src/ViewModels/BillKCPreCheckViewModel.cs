@@ -9,10 +9,7 @@ using TelriVo.UI;
 using ComBusinessLayer.BaseBusiness;
 
 using Models.DBModels;
-using Models.LocalModels;
-using Models.SeviceReqModels;
 using Models.PrintModels;
-using ComBusinessLayer.ClientBusiness;
 using TelriVo.CommControls.CMessageBox;
 
 

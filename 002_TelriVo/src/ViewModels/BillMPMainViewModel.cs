@@ -318,7 +318,7 @@ namespace TelriVo.ViewModels
                 mdvip1 = 1,
                 createid = Program.systemParam.SysUserModel.userid,
                 createname = Program.systemParam.SysUserModel.name,
-                createtime = CommBusiness.GetNow()
+                createtime = CommBusiness.GetDateTimeNow()
             };
             MPDetailList = new ObservableCollection<t_mp_detail_Model>();
             winTitle = "新增调价单";
@@ -359,7 +359,7 @@ namespace TelriVo.ViewModels
             {
                 MPMaster.createid = Program.systemParam.SysUserModel.userid;
                 MPMaster.createname = Program.systemParam.SysUserModel.name;
-                MPMaster.createtime = CommBusiness.GetNow();
+                MPMaster.createtime = CommBusiness.GetDateTimeNow();
 
                 //保存的时候如果单据未审核是否需要先审核
                 if (string.IsNullOrWhiteSpace(MPMaster.signid))
@@ -375,7 +375,7 @@ namespace TelriVo.ViewModels
                         }
                         MPMaster.signid = Program.systemParam.SysUserModel.userid;
                         MPMaster.signname = Program.systemParam.SysUserModel.name;
-                        MPMaster.signtime = CommBusiness.GetNow();
+                        MPMaster.signtime = CommBusiness.GetDateTimeNow();
                         MPMaster.singflag = 1;
                     }
                 }

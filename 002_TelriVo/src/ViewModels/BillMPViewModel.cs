@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Collections.ObjectModel;
 using Models.Commands;
-using TelriVo.Extensions.WindowService;
 using TelriVo.UI;
 using Models.DBModels;
 using ComBusinessLayer.BaseBusiness;

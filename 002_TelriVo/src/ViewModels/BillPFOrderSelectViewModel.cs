@@ -9,13 +9,9 @@ using System.Windows.Documents;
 using ComBusinessLayer.BaseBusiness;
 using Models.PrintModels;
 using Models.DBModels;
-using Models.ReportModels;
 using TelriVo.UI;
 using TelriVo.CommControls.CMessageBox;
-using TelriVo.Extensions.WindowService;
-using TelriVo.UI.Report;
 using View = System.Windows.FrameworkElement;
-using TelriVo.UI.SysSet;
 
 namespace TelriVo.ViewModels
 {

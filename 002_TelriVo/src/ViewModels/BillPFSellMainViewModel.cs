@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using Models.Commands;
 using TelriVo.CommControls.CMessageBox;
-using TelriVo.Helper;
 using TelriVo.UI;
 using ComBusinessLayer.BaseBusiness;
 using Microsoft.Win32;
@@ -399,7 +398,7 @@ namespace TelriVo.ViewModels
             {
                 createid = Program.systemParam.SysUserModel.userid,
                 createname = Program.systemParam.SysUserModel.name,
-                createtime = CommBusiness.GetNow()
+                createtime = CommBusiness.GetDateTimeNow()
             };
             // The constructor fills this fresh collection after NewMaster returns, so lines passed
             // in are not lost.
@@ -420,7 +419,7 @@ namespace TelriVo.ViewModels
         {
             if (!Program.systemParam.IsOnline)
             {
-                CMessageBox.Show(Constants.OfflineExecutionWaning, CMessageBoxIcon.Warning, "");
+                CMessageBox.Show(Constants.OfflineExecutionWaning, (int)CMessageBoxImage.Warning, "");
                 return;
             }
             // Blank placeholder lines are removed before validation. Otherwise they would trigger
@@ -440,7 +439,7 @@ namespace TelriVo.ViewModels
                 PFSellMaster.bsid = CommBusiness.GetSID();
                 PFSellMaster.createid = Program.systemParam.SysUserModel.userid;
                 PFSellMaster.createname = Program.systemParam.SysUserModel.name;
-                PFSellMaster.createtime = CommBusiness.GetNow();
+                PFSellMaster.createtime = CommBusiness.GetDateTimeNow();
                 if (string.IsNullOrWhiteSpace(PFSellMaster.signid) && CMessageBox.Show("是否审核？", "批发销售单", CMessageBoxButton.YesNO) == CMessageBoxResult.Yes)
                 {
                     PermissionResult result =
@@ -454,7 +453,7 @@ namespace TelriVo.ViewModels
 
                     PFSellMaster.signid = Program.systemParam.SysUserModel.userid;
                     PFSellMaster.signname = Program.systemParam.SysUserModel.name;
-                    PFSellMaster.signtime = CommBusiness.GetNow();
+                    PFSellMaster.signtime = CommBusiness.GetDateTimeNow();
                     // status 1 marks the bill as approved. Printing and opening settlement below
                     // both depend on it.
                     PFSellMaster.status = 1;
@@ -802,7 +801,7 @@ namespace TelriVo.ViewModels
         {
             if (!Program.systemParam.IsOnline)
             {
-                CMessageBox.Show(Constants.OfflineExecutionWaning, CMessageBoxIcon.Warning, "");
+                CMessageBox.Show(Constants.OfflineExecutionWaning, (int)CMessageBoxImage.Warning, "");
                 return;
             }
             PermissionResult result =

@@ -157,15 +157,15 @@ namespace TelriVo.ViewModels
             FocusQty = qtyFocus;
 
             CustomerList = productBusiness.GetCustomerList("");
-            ShowCustList = BaseHelper.ToObservableCollection(CustomerList);
+            ShowCustList = BaseHelper.ToObservableCollection<object>(CustomerList);
             orgSalesManList = sysUserBusiness.GetSalesManList(true).ToList();
-            SalesManList = BaseHelper.ToObservableCollection(orgSalesManList);
+            SalesManList = BaseHelper.ToObservableCollection<object>(orgSalesManList);
             //	常用发货方式用于组合第一个空值
             SenderList = shopBillBusiness.GetSenderList();
             // The blank entry gives the sender combo an empty choice, and it matches a blank
             // senderid.
             SenderList.Add(new t_bi_otherdata_Model { code = "", name = "" });
-            ShowSenderList = BaseHelper.ToObservableCollection(SenderList);
+            ShowSenderList = BaseHelper.ToObservableCollection<object>(SenderList);
             // A master without detail lines means editing an existing bill, and edits go to the
             // DeepClone results. With detail lines, a new bill is built from them, taking the
             // customer, salesman and reference bill from master when one is given.
@@ -265,7 +265,7 @@ namespace TelriVo.ViewModels
             {
                 createid = Program.systemParam.SysUserModel.userid,
                 createname = Program.systemParam.SysUserModel.name,
-                createtime = CommBusiness.GetNow(),
+                createtime = CommBusiness.GetDateTimeNow(),
             };
 
             PFSellDetailList = new ObservableCollection<t_pf_sell_detail_Model>();
@@ -279,7 +279,7 @@ namespace TelriVo.ViewModels
         {
             if (false == Program.systemParam.IsOnline)
             {
-                CMessageBox.Show(Constants.OfflineExecutionWaning, MessageBoxButton.OK, "");
+                CMessageBox.Show(Constants.OfflineExecutionWaning, CMessageBoxButton.OK, "");
                 return;
             }
             // Empty placeholder rows are removed before CheckSave, so they are neither validated
@@ -294,7 +294,7 @@ namespace TelriVo.ViewModels
                 PFSellMaster.bsid = CommBusiness.GetSID();
                 PFSellMaster.createid = Program.systemParam.SysUserModel.userid;
                 PFSellMaster.createname = Program.systemParam.SysUserModel.name;
-                PFSellMaster.createtime = CommBusiness.GetNow();
+                PFSellMaster.createtime = CommBusiness.GetDateTimeNow();
                 // The approval question is asked only for a new, unsigned bill. Answering Yes sets
                 // status 1, which is also what enables printing and settlement below.
                 if (string.IsNullOrWhiteSpace(PFSellMaster.signid)){
@@ -303,7 +303,7 @@ namespace TelriVo.ViewModels
                     {
                         PFSellMaster.signid = Program.systemParam.SysUserModel.userid;
                         PFSellMaster.signname = Program.systemParam.SysUserModel.name;
-                        PFSellMaster.signtime = CommBusiness.GetNow();
+                        PFSellMaster.signtime = CommBusiness.GetDateTimeNow();
                         PFSellMaster.status = 1;
                     }
                 }
@@ -351,7 +351,7 @@ namespace TelriVo.ViewModels
             BusunessResult result_Save = shopBillBusiness.SavePFSellReturn(PFSellMaster, PFSellDetailList.ToList());
             if (result_Save.Success == false)
             {
-                CMessageBox.Show(result_Save.Message, MessageBoxButton.OK, "");
+                CMessageBox.Show(result_Save.Message, CMessageBoxButton.OK, "");
             }
             else
             {
@@ -392,7 +392,7 @@ namespace TelriVo.ViewModels
                 }
                 else
                 {
-                    CMessageBox.ShowOK(Constants.SaveSuccessfully, "", MessageBoxButton.OK);
+                    CMessageBox.ShowOK(Constants.SaveSuccessfully, "");
                 }
                 BaseOkClose();
             }
@@ -402,7 +402,7 @@ namespace TelriVo.ViewModels
             // A customer is required before adding goods, the same rule as scanning.
             if (string.IsNullOrWhiteSpace(PFSellMaster.custid))
             {
-                CMessageBox.Show("请选择客户", MessageBoxButton.OK, "");
+                CMessageBox.Show("请选择客户", CMessageBoxButton.OK, "");
                 return;
             }
             ProductSelect productSelect = new ProductSelect(false, "", null);
@@ -593,7 +593,7 @@ namespace TelriVo.ViewModels
             var selectItem = PFSellDetailList.FirstOrDefault(c => c.IsSelected == true);
             if (selectItem == null)
             {
-                CMessageBox.Show(Constants.SelectItemFirst, MessageBoxButton.OK, "");
+                CMessageBox.Show(Constants.SelectItemFirst, CMessageBoxButton.OK, "");
                 return;
             }
             var result = CMessageBox.Show("是否删除已勾选商品？", "批发退货单", CMessageBoxButton.YesNO);
@@ -622,7 +622,7 @@ namespace TelriVo.ViewModels
         {
             if (false == Program.systemParam.IsOnline)
             {
-                CMessageBox.Show(Constants.OfflineExecutionWaning, MessageBoxButton.OK, "");
+                CMessageBox.Show(Constants.OfflineExecutionWaning, CMessageBoxButton.OK, "");
                 return;
             }
             DeleteEmptyRow();
@@ -698,13 +698,13 @@ namespace TelriVo.ViewModels
             BusunessResult result_Save = shopBillBusiness.SavePFSellReturn(PFSellMaster, PFSellDetailList.ToList());
             if (result_Save.Success == false)
             {
-                CMessageBox.Show(result_Save.Message, MessageBoxButton.OK, "");
+                CMessageBox.Show(result_Save.Message, CMessageBoxButton.OK, "");
                 return;
             }
             BusunessResult result_SIGN = shopBillBusiness.AuditPFSellReturn(PFSellMaster.billid);
             if (result_SIGN.Success == false)
             {
-                CMessageBox.Show(result_SIGN.Message, MessageBoxButton.OK, "");
+                CMessageBox.Show(result_SIGN.Message, CMessageBoxButton.OK, "");
                 return;
             }
             else
@@ -743,7 +743,7 @@ namespace TelriVo.ViewModels
                 }
                 else
                 {
-                    CMessageBox.ShowOK(Constants.OperSuccessfully, "", MessageBoxButton.OK);
+                    CMessageBox.ShowOK(Constants.OperSuccessfully, "");
                 }
 
                 // The audit is logged with the bill number before the window closes.
@@ -760,13 +760,13 @@ namespace TelriVo.ViewModels
         {
             if (string.IsNullOrWhiteSpace(PFSellMaster.custid))
             {
-                CMessageBox.Show("请选择客户", MessageBoxButton.OK, "");
+                CMessageBox.Show("请选择客户", CMessageBoxButton.OK, "");
                 return -1;
             }
             var error = PFSellDetailList.FirstOrDefault(c => c.qty < 0);
             if (error != null)
             {
-                CMessageBox.Show("商品[" + error.productname + "]\r\n退货数量不能小于0", MessageBoxButton.OK, "");
+                CMessageBox.Show("商品[" + error.productname + "]\r\n退货数量不能小于0", CMessageBoxButton.OK, "");
                 return -1;
             }
             error = PFSellDetailList.FirstOrDefault(c => c.qty == 0);
@@ -780,19 +780,19 @@ namespace TelriVo.ViewModels
             error = PFSellDetailList.FirstOrDefault(c => c.qty > Constants.MaxPriceNumber);
             if (error != null)
             {
-                CMessageBox.Show("商品[" + error.productname + "]\r\n退货数量不能超过" + Constants.MaxPriceNumber, MessageBoxButton.OK, "");
+                CMessageBox.Show("商品[" + error.productname + "]\r\n退货数量不能超过" + Constants.MaxPriceNumber, CMessageBoxButton.OK, "");
                 return -1;
             }
             error = PFSellDetailList.FirstOrDefault(c => c.presentqty > Constants.MaxPriceNumber);
             if (error != null)
             {
-                CMessageBox.Show("商品[" + error.productname + "]\r\n赠送数量不能超过" + Constants.MaxPriceNumber, MessageBoxButton.OK, "");
+                CMessageBox.Show("商品[" + error.productname + "]\r\n赠送数量不能超过" + Constants.MaxPriceNumber, CMessageBoxButton.OK, "");
                 return -1;
             }
             error = PFSellDetailList.FirstOrDefault(c => c.price > Constants.MaxPriceNumber);
             if (error != null)
             {
-                CMessageBox.Show("商品[" + error.productname + "]\r\n单价不能超过" + Constants.MaxPriceNumber, MessageBoxButton.OK, "");
+                CMessageBox.Show("商品[" + error.productname + "]\r\n单价不能超过" + Constants.MaxPriceNumber, CMessageBoxButton.OK, "");
                 return -1;
             }
             // Batch number and production date must be entered together, but only when both
@@ -802,13 +802,13 @@ namespace TelriVo.ViewModels
                 error = PFSellDetailList.FirstOrDefault(c => c.birthdate != null && c.birthdate != default(DateTime) && string.IsNullOrWhiteSpace(c.batchno));
                 if (error != null)
                 {
-                    CMessageBox.Show("商品[" + error.productname + "]\r\n输入了生产日期，必须输入生产批次", MessageBoxButton.OK, "");
+                    CMessageBox.Show("商品[" + error.productname + "]\r\n输入了生产日期，必须输入生产批次", CMessageBoxButton.OK, "");
                     return -1;
                 }
                 error = PFSellDetailList.FirstOrDefault(c => (c.birthdate == null || c.birthdate == default(DateTime)) && !string.IsNullOrWhiteSpace(c.batchno));
                 if (error != null)
                 {
-                    CMessageBox.Show("商品[" + error.productname + "]\r\n输入了生产批次，必须输入生产日期", MessageBoxButton.OK, "");
+                    CMessageBox.Show("商品[" + error.productname + "]\r\n输入了生产批次，必须输入生产日期", CMessageBoxButton.OK, "");
                     return -1;
                 }
             }
@@ -1011,7 +1011,7 @@ namespace TelriVo.ViewModels
         {
             if (string.IsNullOrWhiteSpace(PFSellMaster.custid))
             {
-                CMessageBox.Show("请选择客户", MessageBoxButton.OK, "");
+                CMessageBox.Show("请选择客户", CMessageBoxButton.OK, "");
                 return;
             }
             ProductScan productSelect = new ProductScan(new ProductScanHander(scanFinal), 1);
@@ -1256,7 +1256,7 @@ namespace TelriVo.ViewModels
             {
                 demofilename = "pfxs.xls";
             }
-            string savePath = InterfaceService.ExcelService.OpenExportFileDialog("退货单明细导入模板");
+            string savePath = SeviceLayer.InterfaceService.ExcelService.OpenExportFileDialog("退货单明细导入模板");
             string fromPath = System.AppDomain.CurrentDomain.BaseDirectory + "ImportModel\\" + demofilename;
             // Nothing is copied when the save dialog is cancelled. An existing target file is
             // overwritten.
@@ -1281,7 +1281,7 @@ namespace TelriVo.ViewModels
             SelectedItem = p;
             if (string.IsNullOrWhiteSpace(SelectedItem.productid))
             {
-                CMessageBox.Show("请先选择商品", MessageBoxButton.OK, "");
+                CMessageBox.Show("请先选择商品", CMessageBoxButton.OK, "");
                 return;
             }
             BatchNoSelect BatchNoSelect = new BatchNoSelect(SelectedItem.productid, null);
@@ -1347,7 +1347,7 @@ namespace TelriVo.ViewModels
             BusunessResult result_Pay = shopBillBusiness.FindPFReturnSettlement(PFSellMaster.billid);
             if (result_Pay.Success == false)
             {
-                CMessageBox.Show("结算失败:" + result_Pay.Message, MessageBoxButton.OK, "");
+                CMessageBox.Show("结算失败:" + result_Pay.Message, CMessageBoxButton.OK, "");
                 return;
             }
             var dicResult = (Dictionary<object, object>)result_Pay.Data;

@@ -2,8 +2,6 @@ using TelriVo;
 using TelriVo.CommControls;
 using TelriVo.CommControls.CMessageBox;
 using Models.Commands;
-using TelriVo.UpdateTool;
-using TelriVo.Utils;
 using BYSoftFace;
 using ComBusinessLayer.BaseBusiness;
 using 
@@ -17,7 +15,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using ZMComm.Configs;
 
 namespace TelriVo.ViewModels
 {
@@ -248,11 +245,11 @@ namespace TelriVo.ViewModels
             _closeAction = closeAction;
             _OkcloseAction = OkcloseAction;
             orgOperUserList = sysUserBusiness.GetUserListWithAll().ToList();
-            this.OperUserList = BaseHelper.ToObservableCollection(orgOperUserList);
+            this.OperUserList = BaseHelper.ToObservableCollection<object>(orgOperUserList);
            
             OperUser.userid = CommBusiness.systemParam.SysUserModel.userid;
             orgBankList = DBBusiness.GetBankList();
-            this.BankList = BaseHelper.ToObservableCollection(orgBankList);
+            this.BankList = BaseHelper.ToObservableCollection<object>(orgBankList);
 
             var oper = orgBankList.FirstOrDefault(c => c.code == "01");
             if (oper != null)

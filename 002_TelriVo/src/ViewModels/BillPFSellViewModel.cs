@@ -1,7 +1,6 @@
 using Models.Commands;
 using TelriVo.CommControls.CMessageBox;
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.BaseFunc.PingJieFunclib;
 using Models.DBModels;
 using System;
 using System.Collections.Generic;
@@ -532,7 +531,7 @@ namespace TelriVo.ViewModels
                 CMessageBox.Show(deleteResult.Message, CMessageBoxButton.OK, "");
                 return;
             }
-            CMessageBox.ShowOK(ComBusinessLayer.BaseBusiness.Constants.OperSuccessfully,"",CMessageBoxButton.OK);
+            CMessageBox.ShowOK(ComBusinessLayer.BaseBusiness.Constants.OperSuccessfully,"");
             // This must stay before the re-query, because the re-query can replace
             // SelectedPFSellMaster and the log would then name another bill.
             ClientSynBusiness.SynSysLog("PC批发销售单", "删除批发销售单 单据号:[" + SelectedPFSellMaster.billno + "]");

@@ -6,18 +6,15 @@ using System.Collections.ObjectModel;
 using Models.Commands;
 using SeviceLayer;
 using ComBusinessLayer.BaseBusiness;
-using Models.Pay;
 using System.ComponentModel;
 using System.Threading;
 using TelriVo.CommControls.CMessageBox;
+using TelriVo.CommControls;
 using TelriVo.UI;
-using MachineAdapter;
-using Models.LeShua;
 using ComBusinessLayer;
 using Models.PrintModels;
 using System.Windows.Input;
 using System.Windows.Controls;
-using ComServiceLayer.BaseBusiness;
 using System.Windows;
 
 namespace TelriVo.ViewModels
@@ -438,9 +435,9 @@ namespace TelriVo.ViewModels
                 ComBusinessLayer.BaseBusiness.PaymentResult res = paymentBusiness.RefundQuery(payResult1.PaymentNo, payResult1.OrderNo);
                 // A Paying status keeps the loop polling, and so does an unsuccessful query. Any
                 // other status from a successful query ends the loop.
-                if (res.Success && res.LeShuaOrderStatus != (int)QueryOrderStatus.Paying)
+                if (res.Success && res.LeShuaOrderStatus != (int)EnumLeShuaQStatus.Paying)
                 {
-                    if (res.LeShuaOrderStatus == (int)QueryOrderStatus.PayFailed)
+                    if (res.LeShuaOrderStatus == (int)EnumLeShuaQStatus.PayFail)
                     {
                         e.Cancel = true;
                         CMessageBox.Show(Constants.RefundFail + res.Message);

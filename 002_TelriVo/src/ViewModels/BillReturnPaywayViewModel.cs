@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.BusModels.BillModels;
-using ComBusinessLayer.DBService;
 
 using Models.DBModels;
-using TelriVo.ViewModels.Base;
 using TelriVo.UI;
 
 using Models.Commands;

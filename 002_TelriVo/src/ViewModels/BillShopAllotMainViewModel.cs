@@ -461,7 +461,7 @@ namespace TelriVo.ViewModels
                 outsid = CommBusiness.GetSID(),
                 createid = Program.systemParam.SysUserModel.userid,
                 createname = Program.systemParam.SysUserModel.name,
-                createtime = CommBusiness.GetNow()
+                createtime = CommBusiness.GetDateTimeNow()
             };
             this.ShopAllotDetailList = new ObservableCollection<t_shop_allot_detail_Model>();
             this.winTitle = "新增调拔单";
@@ -475,7 +475,7 @@ namespace TelriVo.ViewModels
         private void oKCommand(object obj)
         {
             if (!Program.systemParam.IsOnline) {
-                CMessageBox.CMessageBox.Show(Constants.OfflineExecutionWaning, 0, "");
+                CommControls.CMessageBox.CMessageBox.Show(Constants.OfflineExecutionWaning, 0, "");
                 return;
             }
             // Placeholder rows from addCommand have no code or name. Removing them first keeps
@@ -494,14 +494,14 @@ namespace TelriVo.ViewModels
                 this.ShopAllotMaster.sid = CommBusiness.GetSID();
                 this.ShopAllotMaster.createid = Program.systemParam.SysUserModel.userid;
                 this.ShopAllotMaster.createname = Program.systemParam.SysUserModel.name;
-                this.ShopAllotMaster.createtime = CommBusiness.GetNow();
+                this.ShopAllotMaster.createtime = CommBusiness.GetDateTimeNow();
                 // If the current store receives, approval fills the in-sign fields and sets status
                 // 2 after a permission check. Refusing that permission abandons the whole save.
                 // Otherwise the out-sign fields are filled and status becomes 1. The question is
                 // skipped once that side already has a signer.
                 if (this.ShopAllotMaster.insid == CommBusiness.GetSID())
                 {
-                    if (string.IsNullOrWhiteSpace(this.ShopAllotMaster.insignid) && CMessageBox.CMessageBox.Show("是否审核？", "调拨单", CMessageBox.CMessageBoxButton.YesNO) == CMessageBox.CMessageBoxResult.Yes)
+                    if (string.IsNullOrWhiteSpace(this.ShopAllotMaster.insignid) && CommControls.CMessageBox.CMessageBox.Show("是否审核？", "调拨单", CommControls.CMessageBox.CMessageBoxButton.YesNO) == CommControls.CMessageBox.CMessageBoxResult.Yes)
                     {
                         PermissionResult permissionRet = CommViewModel.CheckPermission(EnumPermission.审核调拨单, null, true);
                         if (!permissionRet.permission)
@@ -510,15 +510,15 @@ namespace TelriVo.ViewModels
                         }
                         this.ShopAllotMaster.insignid = Program.systemParam.SysUserModel.userid;
                         this.ShopAllotMaster.insignname = Program.systemParam.SysUserModel.name;
-                        this.ShopAllotMaster.insigntime = CommBusiness.GetNow();
+                        this.ShopAllotMaster.insigntime = CommBusiness.GetDateTimeNow();
                         this.ShopAllotMaster.status = 2;
                     }
                 }
-                else if (string.IsNullOrWhiteSpace(this.ShopAllotMaster.outsignid) && CMessageBox.CMessageBox.Show("是否审核？", "调拨单", CMessageBox.CMessageBoxButton.YesNO) == CMessageBox.CMessageBoxResult.Yes)
+                else if (string.IsNullOrWhiteSpace(this.ShopAllotMaster.outsignid) && CommControls.CMessageBox.CMessageBox.Show("是否审核？", "调拨单", CommControls.CMessageBox.CMessageBoxButton.YesNO) == CommControls.CMessageBox.CMessageBoxResult.Yes)
                 {
                     this.ShopAllotMaster.outsignid = Program.systemParam.SysUserModel.userid;
                     this.ShopAllotMaster.outsignname = Program.systemParam.SysUserModel.name;
-                    this.ShopAllotMaster.outsigntime = CommBusiness.GetNow();
+                    this.ShopAllotMaster.outsigntime = CommBusiness.GetDateTimeNow();
                     this.ShopAllotMaster.status = 1;
                 }
             }
@@ -533,7 +533,7 @@ namespace TelriVo.ViewModels
             BusunessResult result = this.shopBillBusiness.SaveShopAllot(this.ShopAllotMaster, this.ShopAllotDetailList.ToList());
             if (!result.Success)
             {
-                CMessageBox.CMessageBox.Show(result.Message, 0, "");
+                CommControls.CMessageBox.CMessageBox.Show(result.Message, 0, "");
                 return;
             }
             // The print setting is read back from DBBusiness, not from PrintPT. A blank setting
@@ -563,7 +563,7 @@ namespace TelriVo.ViewModels
                     PrnModelBusiness.PrnBillBusinessInfo(ticketList, Program.sysPrnParam, sendModel);
                 }
             }
-            CMessageBox.CMessageBox.ShowOK(Constants.SaveSuccessfully, "", 0);
+            CommControls.CMessageBox.CMessageBox.ShowOK(Constants.SaveSuccessfully, "", 0);
             this.BaseOkClose();
         }
 
@@ -616,18 +616,18 @@ namespace TelriVo.ViewModels
             int? itemtype = model.itemtype;
             if (itemtype.GetValueOrDefault() == 5 && itemtype.HasValue)
             {
-                CMessageBox.CMessageBox.Show("商品[" + model.name + "]\r\n为自动组合商品，不允许调拔", 0, "");
+                CommControls.CMessageBox.CMessageBox.Show("商品[" + model.name + "]\r\n为自动组合商品，不允许调拔", 0, "");
                 return -1;
             }
             if (this.productBusiness.IsAutoSplitDetailProduct(model))
             {
-                CMessageBox.CMessageBox.Show("商品[" + model.name + "]\r\n为自动拆分明细商品，不允许调拔", 0, "");
+                CommControls.CMessageBox.CMessageBox.Show("商品[" + model.name + "]\r\n为自动拆分明细商品，不允许调拔", 0, "");
                 return -1;
             }
             int? stockflag = model.stockflag;
             if (stockflag.GetValueOrDefault() != 1 || !stockflag.HasValue)
             {
-                CMessageBox.CMessageBox.Show("商品[" + model.name + "]\r\n未管理库存，不允许调拔", 0, "");
+                CommControls.CMessageBox.CMessageBox.Show("商品[" + model.name + "]\r\n未管理库存，不允许调拔", 0, "");
                 return -1;
             }
             return 1;
@@ -806,10 +806,10 @@ namespace TelriVo.ViewModels
             t_shop_allot_detail_Model selectItem = this.ShopAllotDetailList.FirstOrDefault((t_shop_allot_detail_Model c) => c.IsSelected);
             if (selectItem == null)
             {
-                CMessageBox.CMessageBox.Show(Constants.SelectItemFirst, 0, "");
+                CommControls.CMessageBox.CMessageBox.Show(Constants.SelectItemFirst, 0, "");
                 return;
             }
-            if (CMessageBox.CMessageBox.Show("是否删除已勾选商品？", "调拔单", CMessageBox.CMessageBoxButton.YesNO) != CMessageBox.CMessageBoxResult.Yes)
+            if (CommControls.CMessageBox.CMessageBox.Show("是否删除已勾选商品？", "调拔单", CommControls.CMessageBox.CMessageBoxButton.YesNO) != CommControls.CMessageBox.CMessageBoxResult.Yes)
             {
                 return;
             }
@@ -837,7 +837,7 @@ namespace TelriVo.ViewModels
         {
             if (!Program.systemParam.IsOnline)
             {
-                CMessageBox.CMessageBox.Show(Constants.OfflineExecutionWaning, 0, "");
+                CommControls.CMessageBox.CMessageBox.Show(Constants.OfflineExecutionWaning, 0, "");
                 return;
             }
             // Permission is checked before anything else, even for a new bill that is then handed
@@ -850,7 +850,7 @@ namespace TelriVo.ViewModels
             this.DeleteEmptyRow();
             if (this.ShopAllotDetailList == null || this.ShopAllotDetailList.Count <= 0)
             {
-                if (CMessageBox.CMessageBox.Show("单据无明细，是否继续？", "调拔单", CMessageBox.CMessageBoxButton.YesNO) != CMessageBox.CMessageBoxResult.Yes)
+                if (CommControls.CMessageBox.CMessageBox.Show("单据无明细，是否继续？", "调拔单", CommControls.CMessageBox.CMessageBoxButton.YesNO) != CommControls.CMessageBox.CMessageBoxResult.Yes)
                 {
                     return;
                 }
@@ -866,7 +866,7 @@ namespace TelriVo.ViewModels
                 this.oKCommand(null);
                 return;
             }
-            if (CMessageBox.CMessageBox.Show("是否审核？", "调拔单", CMessageBox.CMessageBoxButton.YesNO) != CMessageBox.CMessageBoxResult.Yes)
+            if (CommControls.CMessageBox.CMessageBox.Show("是否审核？", "调拔单", CommControls.CMessageBox.CMessageBoxButton.YesNO) != CommControls.CMessageBox.CMessageBoxResult.Yes)
             {
                 return;
             }
@@ -876,14 +876,14 @@ namespace TelriVo.ViewModels
             {
                 this.ShopAllotMaster.insignid = Program.systemParam.SysUserModel.userid;
                 this.ShopAllotMaster.insignname = Program.systemParam.SysUserModel.name;
-                this.ShopAllotMaster.insigntime = CommBusiness.GetNow();
+                this.ShopAllotMaster.insigntime = CommBusiness.GetDateTimeNow();
                 this.ShopAllotMaster.status = 2;
             }
             else
             {
                 this.ShopAllotMaster.outsignid = Program.systemParam.SysUserModel.userid;
                 this.ShopAllotMaster.outsignname = Program.systemParam.SysUserModel.name;
-                this.ShopAllotMaster.outsigntime = CommBusiness.GetNow();
+                this.ShopAllotMaster.outsigntime = CommBusiness.GetDateTimeNow();
                 this.ShopAllotMaster.status = 1;
             }
             foreach (t_shop_allot_detail_Model shopAllotDetailList in this.ShopAllotDetailList)
@@ -896,13 +896,13 @@ namespace TelriVo.ViewModels
             BusunessResult result = this.shopBillBusiness.SaveShopAllot(this.ShopAllotMaster, this.ShopAllotDetailList.ToList());
             if (!result.Success)
             {
-                CMessageBox.CMessageBox.Show(result.Message, 0, "");
+                CommControls.CMessageBox.CMessageBox.Show(result.Message, 0, "");
                 return;
             }
             BusunessResult auditResult = this.shopBillBusiness.AuditShopAllot(this.ShopAllotMaster.billid);
             if (!auditResult.Success)
             {
-                CMessageBox.CMessageBox.Show(auditResult.Message, 0, "");
+                CommControls.CMessageBox.CMessageBox.Show(auditResult.Message, 0, "");
                 return;
             }
             string billCfg = DBBusiness.GetBillShopAllotParam();
@@ -927,7 +927,7 @@ namespace TelriVo.ViewModels
                     PrnModelBusiness.PrnBillBusinessInfo(ticketList, Program.sysPrnParam, sendModel);
                 }
             }
-            CMessageBox.CMessageBox.ShowOK(Constants.OperSuccessfully, "", 0);
+            CommControls.CMessageBox.CMessageBox.ShowOK(Constants.OperSuccessfully, "", 0);
             // The log entry is written only after both the save and the audit succeeded.
             ClientSynBusiness.SynSysLog("PC调拔单", "审核调拔单 单据号:[" + this.ShopAllotMaster.billno + "]");
             this.BaseOkClose();
@@ -943,11 +943,11 @@ namespace TelriVo.ViewModels
             t_shop_allot_detail_Model detail = this.ShopAllotDetailList.FirstOrDefault((t_shop_allot_detail_Model c) => c.qty < 0m);
             if (detail != null)
             {
-                CMessageBox.CMessageBox.Show("商品[" + detail.productname + "]\r\n调拔数量不能小于0", 0, "");
+                CommControls.CMessageBox.CMessageBox.Show("商品[" + detail.productname + "]\r\n调拔数量不能小于0", 0, "");
                 return -1;
             }
             detail = this.ShopAllotDetailList.FirstOrDefault((t_shop_allot_detail_Model c) => c.qty == 0m);
-            if (detail != null && CMessageBox.CMessageBox.Show("商品[" + detail.productname + "]\r\n调拔数量为0，是否继续", "调拔单", CMessageBox.CMessageBoxButton.YesNO) != CMessageBox.CMessageBoxResult.Yes)
+            if (detail != null && CommControls.CMessageBox.CMessageBox.Show("商品[" + detail.productname + "]\r\n调拔数量为0，是否继续", "调拔单", CommControls.CMessageBox.CMessageBoxButton.YesNO) != CommControls.CMessageBox.CMessageBoxResult.Yes)
             {
                 return -1;
             }
@@ -956,13 +956,13 @@ namespace TelriVo.ViewModels
             detail = this.ShopAllotDetailList.FirstOrDefault((t_shop_allot_detail_Model c) => c.qty > Constants.MaxPriceNumber);
             if (detail != null)
             {
-                CMessageBox.CMessageBox.Show("商品[" + detail.productname + "]\r\n调拔数量不能超过" + Constants.MaxPriceNumber, 0, "");
+                CommControls.CMessageBox.CMessageBox.Show("商品[" + detail.productname + "]\r\n调拔数量不能超过" + Constants.MaxPriceNumber, 0, "");
                 return -1;
             }
             detail = this.ShopAllotDetailList.FirstOrDefault((t_shop_allot_detail_Model c) => c.price > Constants.MaxPriceNumber);
             if (detail != null)
             {
-                CMessageBox.CMessageBox.Show("商品[" + detail.productname + "]\r\n单价不能超过" + Constants.MaxPriceNumber, 0, "");
+                CommControls.CMessageBox.CMessageBox.Show("商品[" + detail.productname + "]\r\n单价不能超过" + Constants.MaxPriceNumber, 0, "");
                 return -1;
             }
             // Batch checks apply only when BatchFlag and datedatemeanwhile are both "1". A
@@ -973,20 +973,20 @@ namespace TelriVo.ViewModels
                 detail = this.ShopAllotDetailList.FirstOrDefault((t_shop_allot_detail_Model c) => c.birthdate.HasValue && ((!c.birthdate.HasValue || c.birthdate.GetValueOrDefault() != default(DateTime)) && string.IsNullOrWhiteSpace(c.batchno)));
                 if (detail != null)
                 {
-                    CMessageBox.CMessageBox.Show("商品[" + detail.productname + "]\r\n输入了生产日期，必须输入生产批次", 0, "");
+                    CommControls.CMessageBox.CMessageBox.Show("商品[" + detail.productname + "]\r\n输入了生产日期，必须输入生产批次", 0, "");
                     return -1;
                 }
                 detail = this.ShopAllotDetailList.FirstOrDefault((t_shop_allot_detail_Model c) => (!c.birthdate.HasValue || c.birthdate.GetValueOrDefault() == default(DateTime)) && !string.IsNullOrWhiteSpace(c.batchno));
                 if (detail != null)
                 {
-                    CMessageBox.CMessageBox.Show("商品[" + detail.productname + "]\r\n输入了生产批次，必须输入生产日期", 0, "");
+                    CommControls.CMessageBox.CMessageBox.Show("商品[" + detail.productname + "]\r\n输入了生产批次，必须输入生产日期", 0, "");
                     return -1;
                 }
             }
             // An id of 0 means no store has been chosen.
             if (this.ShopAllotMaster.insid == 0)
             {
-                CMessageBox.CMessageBox.Show("请选择调入门店", 0, "");
+                CommControls.CMessageBox.CMessageBox.Show("请选择调入门店", 0, "");
                 return -1;
             }
             // Store names are refreshed from StoreList even when a later check fails. An id not
@@ -998,7 +998,7 @@ namespace TelriVo.ViewModels
             }
             if (this.ShopAllotMaster.outsid == 0)
             {
-                CMessageBox.CMessageBox.Show("请选择调出门店", 0, "");
+                CommControls.CMessageBox.CMessageBox.Show("请选择调出门店", 0, "");
                 return -1;
             }
             sys_store_Model outstore = this.StoreList.FirstOrDefault((sys_store_Model c) => c.id == this.ShopAllotMaster.outsid);
@@ -1008,7 +1008,7 @@ namespace TelriVo.ViewModels
             }
             if (this.ShopAllotMaster.insid == this.ShopAllotMaster.outsid)
             {
-                CMessageBox.CMessageBox.Show("调入门店不能等于调出门店", 0, "");
+                CommControls.CMessageBox.CMessageBox.Show("调入门店不能等于调出门店", 0, "");
                 return -1;
             }
             return 1;
@@ -1493,7 +1493,7 @@ namespace TelriVo.ViewModels
             this.SelectedItem = selectedmodel;
             if (string.IsNullOrWhiteSpace(this.SelectedItem.productid))
             {
-                CMessageBox.CMessageBox.Show("请先选择商品", 0, "");
+                CommControls.CMessageBox.CMessageBox.Show("请先选择商品", 0, "");
                 return;
             }
             BatchNoSelect batchSelect = new BatchNoSelect(this.SelectedItem.productid, null);

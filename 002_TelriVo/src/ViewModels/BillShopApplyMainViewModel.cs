@@ -303,7 +303,7 @@ namespace TelriVo.ViewModels
             {
                 createid = Program.systemParam.SysUserModel.userid,
                 createname = Program.systemParam.SysUserModel.name,
-                createtime = CommBusiness.GetNow(),
+                createtime = CommBusiness.GetDateTimeNow(),
                 sendsid = CommBusiness.GetSPID()
             };
             // applysid is preset only when sid differs from spid. Otherwise it stays 0 and the
@@ -364,7 +364,7 @@ namespace TelriVo.ViewModels
                 ApplyMaster.sendsid = CommBusiness.GetSPID();
                 ApplyMaster.createid = Program.systemParam.SysUserModel.userid;
                 ApplyMaster.createname = Program.systemParam.SysUserModel.name;
-                ApplyMaster.createtime = CommBusiness.GetNow();
+                ApplyMaster.createtime = CommBusiness.GetDateTimeNow();
                 if (string.IsNullOrWhiteSpace(ApplyMaster.signid) && CMessageBox.Show("是否审核？", "要货申请单", CMessageBoxButton.YesNO) == CMessageBoxResult.Yes)
                 {
                     // If the user answers Yes but lacks permission, the whole save is abandoned,
@@ -376,7 +376,7 @@ namespace TelriVo.ViewModels
                     }
                     ApplyMaster.signid = Program.systemParam.SysUserModel.userid;
                     ApplyMaster.signname = Program.systemParam.SysUserModel.name;
-                    ApplyMaster.signtime = CommBusiness.GetNow();
+                    ApplyMaster.signtime = CommBusiness.GetDateTimeNow();
                     // Status 1 is what the print branch after saving tests.
                     ApplyMaster.status = 1;
                 }
@@ -1407,7 +1407,7 @@ namespace TelriVo.ViewModels
             {
                 modelname = "yhsq.xls";
             }
-            string filePath = InterfaceService.ExcelService.OpenExportFileDialog("要货单明细导入模板");
+            string filePath = SeviceLayer.InterfaceService.ExcelService.OpenExportFileDialog("要货单明细导入模板");
             // The template is chosen by the colour/size flag and read from ImportModel under the
             // application folder. It overwrites the chosen target, and a blank path from the
             // dialog does nothing.

@@ -2,8 +2,6 @@ using TelriVo.CommControls.CMessageBox;
 using Models.Commands;
 using ComBusinessLayer.BaseBusiness;
 using Models.DBModels;
-using SeviceLayer.BaseTablesBusiness;
-using SeviceLayer.ShopBillBusiness;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -470,7 +468,7 @@ namespace TelriVo.ViewModels
 
         /// <summary>
         /// New request header. The applying store is the current SID, the sending store is the
-        /// SPID, and creator and time come from the logged-in user and CommBusiness.GetNow().
+        /// SPID, and creator and time come from the logged-in user and CommBusiness.GetDateTimeNow().
         /// </summary>
         private t_shop_apply_master_Model NewApplyMaster()
         {
@@ -478,7 +476,7 @@ namespace TelriVo.ViewModels
             {
                 createid = Program.systemParam.SysUserModel.userid,
                 createname = Program.systemParam.SysUserModel.name,
-                createtime = ComBusinessLayer.BaseBusiness.CommBusiness.GetNow(),
+                createtime = ComBusinessLayer.BaseBusiness.CommBusiness.GetDateTimeNow(),
                 applysid = ComBusinessLayer.BaseBusiness.CommBusiness.GetSID(),
                 sendsid = ComBusinessLayer.BaseBusiness.CommBusiness.GetSPID()
             };

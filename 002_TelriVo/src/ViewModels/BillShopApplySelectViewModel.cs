@@ -1,10 +1,7 @@
 using TelriVo.CommControls.CMessageBox;
-using TelriVo.CommControls.CProcess;
 using Models.Commands;
 using ComBusinessLayer.BaseBusiness;
 using Models.DBModels;
-using SeviceLayer.BaseTablesBusiness;
-using SeviceLayer.ShopBillBusiness;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -842,7 +842,7 @@ namespace TelriVo.ViewModels
             this.TempMasterID++;
             // A fresh master starts with the current user and time as its creator. These are set
             // again when the bill is first saved.
-            this.StockInMaster = new t_cg_stockin_master_Model { createid = Program.systemParam.SysUserModel.userid, createname = Program.systemParam.SysUserModel.name, createtime = CommBusiness.GetNow() };
+            this.StockInMaster = new t_cg_stockin_master_Model { createid = Program.systemParam.SysUserModel.userid, createname = Program.systemParam.SysUserModel.name, createtime = CommBusiness.GetDateTimeNow() };
             this.StockInDetailList = new ObservableCollection<t_cg_stockin_detail_Model>();
             this.winTitle = "新增入库单";
         }
@@ -869,7 +869,7 @@ namespace TelriVo.ViewModels
                         this.StockInMaster.bsid = CommBusiness.GetSID();
                         this.StockInMaster.createid = Program.systemParam.SysUserModel.userid;
                         this.StockInMaster.createname = Program.systemParam.SysUserModel.name;
-                        this.StockInMaster.createtime = CommBusiness.GetNow();
+                        this.StockInMaster.createtime = CommBusiness.GetDateTimeNow();
                         // The approval prompt appears only for a bill that has no signer yet. If
                         // the user says yes but lacks the stock-in permission, the whole save is
                         // abandoned, not just the approval.
@@ -882,7 +882,7 @@ namespace TelriVo.ViewModels
                             }
                             this.StockInMaster.signid = Program.systemParam.SysUserModel.userid;
                             this.StockInMaster.signname = Program.systemParam.SysUserModel.name;
-                            this.StockInMaster.signtime = CommBusiness.GetNow();
+                            this.StockInMaster.signtime = CommBusiness.GetDateTimeNow();
                             // Status 1 marks the bill as approved. It is also what enables
                             // printing after the save.
                             this.StockInMaster.status = 1;

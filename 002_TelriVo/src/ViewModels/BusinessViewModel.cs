@@ -1,16 +1,9 @@
 using Models.Commands;
 using TelriVo.Update;
-using TelriVo.Views;
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.LocalBusinessLayer;
 using Models;
 using Models.DBModels;
 using Models.MainModels;
-using Models.Models;
-using SeviceLayer.ApiService;
-using SeviceLayer.HttpHelperClient;
-using SeviceLayer.HttpHelperClient.HttpModelService;
-using SeviceLayer.Log4Net_helper;
 using System;
 using System.Collections.ObjectModel;
 using System.Data;

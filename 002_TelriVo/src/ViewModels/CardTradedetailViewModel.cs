@@ -1,7 +1,6 @@
 using TelriVo.CommControls.CMessageBox;
 using Models.Commands;
 using TelriVo.ViewModels;
-using Common.Logging;
 using ComBusinessLayer.BaseBusiness;
 using Models.DBModels;
 using Models.PrintModels;

@@ -1,7 +1,6 @@
 using System;
 using Models.DBModels;
 using Models.Commands;
-using Common.Model.InfraCommManager;
 using ComBusinessLayer.BaseBusiness;
 using TelriVo.CommControls.CMessageBox;
 using System.Windows;

@@ -6,8 +6,6 @@ using TelriVo.ViewModels;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
-using SeviceLayer.SeviceContract;
-using ComBusinessLayer.BusinessFacade;
 namespace TelriVo.ViewModels
 {
     /// <summary>
@@ -18,10 +16,10 @@ namespace TelriVo.ViewModels
         ChangeSaleProduct thisWin;
         public ChangeSaleProductViewModel(Action close, Action okclose, ChangeSaleProduct win)
         {
-            CloseCommand = new Commands.DelegateCommand(Closecommand);
-            OKCommand = new Commands.DelegateCommand(oKCommand);
-            SearchOldProductCommand = new Commands.DelegateCommand(searchOldProductCommand);
-            SearchNewProductCommand = new Commands.DelegateCommand(searchNewProductCommand);
+            CloseCommand = new Models.Commands.DelegateCommand(Closecommand);
+            OKCommand = new Models.Commands.DelegateCommand(oKCommand);
+            SearchOldProductCommand = new Models.Commands.DelegateCommand(searchOldProductCommand);
+            SearchNewProductCommand = new Models.Commands.DelegateCommand(searchNewProductCommand);
             _closeAction = close;
             _OkcloseAction = okclose;
             thisWin = win;
@@ -56,10 +54,10 @@ namespace TelriVo.ViewModels
             }
         }
 
-        public Commands.DelegateCommand OKCommand { get; set; }
-        public Commands.DelegateCommand CloseCommand { get; set; }
-        public Commands.DelegateCommand SearchOldProductCommand { get; set; }
-        public Commands.DelegateCommand SearchNewProductCommand { get; set; }
+        public Models.Commands.DelegateCommand OKCommand { get; set; }
+        public Models.Commands.DelegateCommand CloseCommand { get; set; }
+        public Models.Commands.DelegateCommand SearchOldProductCommand { get; set; }
+        public Models.Commands.DelegateCommand SearchNewProductCommand { get; set; }
 
 
         private void Closecommand(object obj)

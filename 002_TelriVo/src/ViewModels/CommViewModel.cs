@@ -16,7 +16,6 @@ using System.Threading;
 using System.Windows;
 using System.Linq.Expressions;
 using System.Configuration;
-using BYSoftFace.FaceApi;
 using Models.Commands;
 using TelriVo.CommControls.CMessageBox;
 
@@ -105,7 +104,7 @@ namespace TelriVo.ViewModels
                 // accepted.
                 if (member.nowmoney < payamt)
                 {
-                    CMessageBox.Show(Constants.MemberNowMoneyNotEnough,MessageBoxType.Warning);
+                    CMessageBox.Show(Constants.MemberNowMoneyNotEnough,(int)CMessageBoxImage.Warning);
                    
                     return false;
                 }
@@ -126,7 +125,7 @@ namespace TelriVo.ViewModels
             var resultMode = bus.MemberPay(member.vipid, member.vipno, payway.payid, payway.name, payamt, member.nowmoney, billno, 1);
             if (!resultMode.Success)
             {
-                CMessageBox.Show(resultMode.Message,MessageBoxType.Warning);
+                CMessageBox.Show(resultMode.Message,(int)CMessageBoxImage.Warning);
                 return false;
             }
             // In the shown code this is set only here, after a successful payment. It then holds
@@ -170,7 +169,7 @@ namespace TelriVo.ViewModels
                     var business = new PaymentBusiness();
                     if (business.GetEnumPaymentPlatForm() != EnumPaymentPlatForm.WY01)
                     {
-                        CMessageBox.Show(Constants.RefundCannotUseAliPay,MessageBoxType.Warning);
+                        CMessageBox.Show(Constants.RefundCannotUseAliPay,(int)CMessageBoxImage.Warning);
                         
                         return false;
                     }
@@ -247,7 +246,7 @@ namespace TelriVo.ViewModels
                         // The overlay is cleared before the SDK is exited. A failure in either
                         // step is logged without details and not rethrown.
                         CommBusiness.VDMUtilClear();
-                        InterfaceService.VDMUtil.exitWfSDK();
+                        SeviceLayer.InterfaceService.VDMUtil.exitWfSDK();
                     }
                     catch
                     {
@@ -477,13 +476,13 @@ namespace TelriVo.ViewModels
                     }
                     catch (Exception ex)
                     {
-                        CMessageBox.Show(Constants.StartLabelEXEFail + ex.Message,MessageBoxType.Warning);
+                        CMessageBox.Show(Constants.StartLabelEXEFail + ex.Message,(int)CMessageBoxImage.Warning);
                         
                     }
                 }
                 else
                 {
-                    CMessageBox.Show(Constants.StartLabelEXEFail + WmpOsprnPath + " 不存在",MessageBoxType.Warning);
+                    CMessageBox.Show(Constants.StartLabelEXEFail + WmpOsprnPath + " 不存在",(int)CMessageBoxImage.Warning);
                     return;
                 }
             }
@@ -528,13 +527,13 @@ namespace TelriVo.ViewModels
                     }
                     catch (Exception ex)
                     {
-                        CMessageBox.Show(Constants.StartLabelEXEFail + ex.Message,MessageBoxType.Warning);
+                        CMessageBox.Show(Constants.StartLabelEXEFail + ex.Message,(int)CMessageBoxImage.Warning);
                       
                     }
                 }
                 else
                 {
-                    CMessageBox.Show(Constants.StartLabelEXEFail + WmpOsprnPath + " 不存在",MessageBoxType.Warning);
+                    CMessageBox.Show(Constants.StartLabelEXEFail + WmpOsprnPath + " 不存在",(int)CMessageBoxImage.Warning);
                    
                     return;
                 }
@@ -578,13 +577,13 @@ namespace TelriVo.ViewModels
                     }
                     catch (Exception ex)
                     {
-                        CMessageBox.Show(Constants.StartLabelEXEFail + ex.Message,MessageBoxType.Warning);
+                        CMessageBox.Show(Constants.StartLabelEXEFail + ex.Message,(int)CMessageBoxImage.Warning);
                         
                     }
                 }
                 else
                 {
-                    CMessageBox.Show(Constants.StartLabelEXEFail + WmpOsprnPath + " 不存在",MessageBoxType.Warning);
+                    CMessageBox.Show(Constants.StartLabelEXEFail + WmpOsprnPath + " 不存在",(int)CMessageBoxImage.Warning);
                     
                     return;
                 }

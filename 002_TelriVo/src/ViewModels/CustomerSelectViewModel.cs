@@ -1,5 +1,4 @@
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.ProductBusiness;
 using Models.DBModels;
 using SeviceLayer;
 using System;
@@ -7,9 +6,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Reflection;
-using ComBusinessLayer.StroageBusiness;
-using ComBusinessLayer.BankBusiness;
-using ComBusinessLayer.ShopBusiness;
 using Models.Commands;
 using TelriVo.CommControls;
 using System.Data;

@@ -2,7 +2,6 @@ using Models.Commands;
 using TelriVo.CommControls;
 using TelriVo.CommControls.CMessageBox;
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.ProductBusiness;
 using Models.DBModels;
 using SeviceLayer;
 using System;

@@ -1,9 +1,7 @@
 namespace TelriVo.ViewModels
 {
     using TelriVo.CommControls.CMessageBox;
-    using TelriVo.CommControls.TXScale;
     using TelriVo.ViewModels;
-    using TelriVo.Views;
     using ComBusinessLayer.BaseBusiness;
     using Models.DBModels;
     using SeviceLayer;
@@ -11,7 +9,6 @@ namespace TelriVo.ViewModels
     using System.Linq;
     using System.Windows;
     using System.Windows.Controls;
-    using TelriVo.CommUtility;
 
     public partial class DicEventService
     {

@@ -4,7 +4,6 @@ using System;
 using ComBusinessLayer.BaseBusiness;
 using System.Windows;
 using TelriVo.CommControls.CMessageBox;
-using ObjectExtensions;
 using System.Collections.Generic;
 
 namespace TelriVo.ViewModels

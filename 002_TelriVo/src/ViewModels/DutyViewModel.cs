@@ -65,7 +65,7 @@ namespace TelriVo.ViewModels
 
             //获取导购员
             orgSalesClerkList = sysUserBusiness.GetSalesClerklist().ToList();
-            SalesClerklist = BaseHelper.ToObservableCollection(orgSalesClerkList);
+            SalesClerklist = BaseHelper.ToObservableCollection<object>(orgSalesClerkList);
             sys_user_Model salesClerk = new sys_user_Model();
             salesClerk.userid = "";
             salesClerk.name = "";
@@ -149,19 +149,19 @@ namespace TelriVo.ViewModels
             }
         }
 
-        public Commands.DelegateCommand CloseCommand
+        public Models.Commands.DelegateCommand CloseCommand
         {
             get;
             set;
         }
 
-        public Commands.DelegateCommand BtCloseCommand
+        public Models.Commands.DelegateCommand BtCloseCommand
         {
             get;
             set;
         }
 
-        public Commands.DelegateCommand SelectSalesCommand
+        public Models.Commands.DelegateCommand SelectSalesCommand
         {
             get;
             set;

@@ -1,7 +1,6 @@
 using TelriVo.CommControls.CMessageBox;
 using Models.Commands;
 using ComBusinessLayer.BaseBusiness;
-using Models.BaseModels;
 using Models.DBModels;
 using System;
 using System.Collections.ObjectModel;
@@ -181,7 +180,7 @@ namespace TelriVo.ViewModels
                     Master.payment += this.amt;
                     payway.wxtrade = result.OrderNo;
                     payway.wxclientid = result.ClientSN;
-                    salePaywaylist = payBusiness.InsertSalePaywayList(salePaywaylist, payway, Master.saleid);
+                    salePaywaylist = payBusiness.InsertSalePaywayList(salePaywaylist, payway, Master.saleid, 0);
 
                     // Stopped before the OK close so a later tick cannot add the same payment
                     // twice.
@@ -221,7 +220,7 @@ namespace TelriVo.ViewModels
                         Master.payment += this.amt;
                         payway.wxtrade = result.OrderNo;
                         payway.wxclientid = result.ClientSN;
-                        salePaywaylist = payBusiness.InsertSalePaywayList(salePaywaylist, payway, Master.saleid);
+                        salePaywaylist = payBusiness.InsertSalePaywayList(salePaywaylist, payway, Master.saleid, 0);
 
                         dispatcherTimer.Stop();
                         PlayVoice.PlayWavFile(PlayVoice.WeiZhiFuBillStatus.SUCC);

@@ -3,7 +3,6 @@ using Models.Commands;
 using TelriVo.UI;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IBaseBusiness;
-using Models.Common;
 using Models.DBModels;
 using Models.DeviceModels;
 using Models.MainModels;
@@ -430,7 +429,7 @@ namespace TelriVo.ViewModels
             {
                 // Runs before the restore below, so the path shown is the temporary output.txt
                 // path.
-                CMessageBox.ShowOK("文档导出成功，路径 " + CommBusiness.sysElecParam.DigitalScaleDefaultExport, "", MessageBoxButton.OK_OnlyIKnow);
+                CMessageBox.ShowOK("文档导出成功，路径 " + CommBusiness.sysElecParam.DigitalScaleDefaultExport, "");
             }
             else
             {
@@ -470,7 +469,7 @@ namespace TelriVo.ViewModels
             {
                 // The early return must restore the name first, since nothing else will.
                 CommBusiness.sysElecParam.DigitalScaleName = PreviewElecName;
-                CMessageBox.ShowOK("您还未选择要下传的商品！", "", MessageBoxButton.OK_OnlyIKnow);
+                CMessageBox.ShowOK("您还未选择要下传的商品！", "");
                 return;
             }
 
@@ -487,7 +486,7 @@ namespace TelriVo.ViewModels
             {
                 // After this message the method carries on with an empty list, so the device
                 // dialog still opens with no devices.
-                CMessageBox.ShowOK(Constants.GetElecDownListError + ": " + ex.Message, "", MessageBoxButton.OK_OnlyIKnow);
+                CMessageBox.ShowOK(Constants.GetElecDownListError + ": " + ex.Message, "");
             }
 
             foreach (var item in eleDownDevItemList)
@@ -526,25 +525,25 @@ namespace TelriVo.ViewModels
             switch (iFlag)
             {
                 case -1://只能两位
-                    CMessageBox.ShowOK("条码标识只能设置两位！", "", MessageBoxButton.OK_OnlyIKnow);
+                    CMessageBox.ShowOK("条码标识只能设置两位！", "");
                     break;
                 case -2:
-                    CMessageBox.ShowOK("条码标识不能设置为微信支付条码前缀！", "", MessageBoxButton.OK_OnlyIKnow);
+                    CMessageBox.ShowOK("条码标识不能设置为微信支付条码前缀！", "");
                     break;
                 case -3:
-                    CMessageBox.ShowOK("条码标识不能设置为支付宝付条码前缀！", "", MessageBoxButton.OK_OnlyIKnow);
+                    CMessageBox.ShowOK("条码标识不能设置为支付宝付条码前缀！", "");
                     break;
                 case -4:
-                    CMessageBox.ShowOK("条码标识不能设置为银联条码前缀！", "", MessageBoxButton.OK_OnlyIKnow);
+                    CMessageBox.ShowOK("条码标识不能设置为银联条码前缀！", "");
                     break;
                 case -5:
-                    CMessageBox.ShowOK("条码标识不能设置为百度钱包条码前缀！", "", MessageBoxButton.OK_OnlyIKnow);
+                    CMessageBox.ShowOK("条码标识不能设置为百度钱包条码前缀！", "");
                     break;
                 case -6:
-                    CMessageBox.ShowOK("条码标识只能设置数字！", "", MessageBoxButton.OK_OnlyIKnow);
+                    CMessageBox.ShowOK("条码标识只能设置数字！", "");
                     break;
                 case -7:
-                    CMessageBox.ShowOK("条码标识不能设置为微会员条码前缀！", "", MessageBoxButton.OK_OnlyIKnow);
+                    CMessageBox.ShowOK("条码标识不能设置为微会员条码前缀！", "");
                     break;
                 default:
                     break;
@@ -715,7 +714,7 @@ namespace TelriVo.ViewModels
 
                 #endregion
                 // Shown without waiting for the upload, whose outcome is not reported here.
-                CMessageBox.ShowOK("保存成功！", "", MessageBoxButton.OK_OnlyIKnow);
+                CMessageBox.ShowOK("保存成功！", "");
             }
             catch (Exception ex)
             {

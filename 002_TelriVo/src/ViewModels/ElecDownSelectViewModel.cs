@@ -1,6 +1,5 @@
 using TelriVo.CommControls.CMessageBox;
 using Models.Commands;
-using TelriVo.Business;
 using ComBusinessLayer.BaseBusiness;
 using Models.DeviceModels;
 using Newtonsoft.Json;
@@ -18,7 +17,6 @@ using TelriVo.UI;
 using System.Windows.Forms;
 using System.Drawing.Imaging;
 using Models.DBModels;
-using Lierda.WPFHelper.ControlHelper;
 using System.Timers;
 
 namespace TelriVo.ViewModels

@@ -1,6 +1,5 @@
 using TelriVo.CommControls.CMessageBox;
 using Models.Commands;
-using TelriVo.Business;
 using ComBusinessLayer.BaseBusiness;
 using Models.DeviceModels;
 using Newtonsoft.Json;

@@ -1,5 +1,5 @@
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.BaseBusiness.DBBusiness;
+using static ComBusinessLayer.BaseBusiness.DBBusiness;
 using Models.Commands;
 using TelriVo.CommControls;
 using TelriVo.CommControls.CMessageBox;
@@ -241,19 +241,19 @@ namespace TelriVo.ViewModels
 
             // Each print option is read with its default ("1" for PrintFlag and PrintNums, "0" for
             // the rest), and only the exact string "1" turns a flag on.
-            handOverTypePrintFlagParam = ParamBusiness.GetParameter(CommBusiness.GetSID(), Constants.HandOverTypePrintFlag, "0");
+            handOverTypePrintFlagParam = DBBusiness.ParamBusiness.GetParameter(CommBusiness.GetSID(), Constants.HandOverTypePrintFlag, "0");
             TypePrintFlag = handOverTypePrintFlagParam.value == "1" ? true : false;
-            handOverPrintFlagParam = ParamBusiness.GetParameter(CommBusiness.GetSID(), Constants.HandOverPrintFlag, "1");
+            handOverPrintFlagParam = DBBusiness.ParamBusiness.GetParameter(CommBusiness.GetSID(), Constants.HandOverPrintFlag, "1");
             PrintFlag =  handOverPrintFlagParam.value == "1" ? true : false;
-            handOverPrintNumsParam = ParamBusiness.GetParameter(CommBusiness.GetSID(), Constants.HandOverPrintNums, "1");
+            handOverPrintNumsParam = DBBusiness.ParamBusiness.GetParameter(CommBusiness.GetSID(), Constants.HandOverPrintNums, "1");
             // int.Parse throws if the stored copy count is not a whole number, which stops the
             // screen from opening.
             PrintNums = int.Parse(handOverPrintNumsParam.value);
-            handOverCardNumPrintFlagParam = ParamBusiness.GetParameter(CommBusiness.GetSID(), Constants.HandOverCardNumPrintFlag, "0");
+            handOverCardNumPrintFlagParam = DBBusiness.ParamBusiness.GetParameter(CommBusiness.GetSID(), Constants.HandOverCardNumPrintFlag, "0");
             CardNumPrintFlag = handOverCardNumPrintFlagParam.value == "1" ? true : false;
-            handOverSaleAmtPrintFlagParam = ParamBusiness.GetParameter(CommBusiness.GetSID(), Constants.HandOverSaleAmtPrintFlag, "0");
+            handOverSaleAmtPrintFlagParam = DBBusiness.ParamBusiness.GetParameter(CommBusiness.GetSID(), Constants.HandOverSaleAmtPrintFlag, "0");
             SaleAmtPrintFlag = handOverSaleAmtPrintFlagParam.value == "1" ? true : false;
-            handOverSalesSummaryPrintFlagParam = ParamBusiness.GetParameter(CommBusiness.GetSID(), Constants.HandOverSalesSummaryPrintFlag, "0");
+            handOverSalesSummaryPrintFlagParam = DBBusiness.ParamBusiness.GetParameter(CommBusiness.GetSID(), Constants.HandOverSalesSummaryPrintFlag, "0");
             SalesSummaryPrintFlag = handOverSalesSummaryPrintFlagParam.value == "1" ? true : false;
             JKDInfo = HandOverBusiness.InitJKD();
             JKDFlowSummaryList = HandOverBusiness
@@ -331,7 +331,7 @@ namespace TelriVo.ViewModels
             }
             // The shift's creation time is set only once handover is confirmed, just before it is
             // saved.
-            JKDInfo.createtime = CommBusiness.GetNow();
+            JKDInfo.createtime = CommBusiness.GetDateTimeNow();
             BusunessResult busunessResult = HandOverBusiness.SaveJKDInfo(JKDInfo, JKDFlowList);
             if (!busunessResult.Success)
             {
@@ -341,9 +341,9 @@ namespace TelriVo.ViewModels
             // The print switch and copy count are stored only after a successful save, so a
             // cancelled or failed handover leaves the stored values unchanged.
             handOverPrintFlagParam.value = PrintFlag ? "1" : "0";
-            ParamBusiness.UpdateParameter(handOverPrintFlagParam);
+            DBBusiness.ParamBusiness.UpdateParameter(handOverPrintFlagParam);
             handOverPrintNumsParam.value = PrintNums.ToString();
-            ParamBusiness.UpdateParameter(handOverPrintNumsParam);
+            DBBusiness.ParamBusiness.UpdateParameter(handOverPrintNumsParam);
             if (Program.systemParam.IsOnline)
             {
                 ClientSynBusiness.UploadHandOver();
@@ -430,21 +430,21 @@ namespace TelriVo.ViewModels
         {
             GetJKDPrintInfo(JKDInfo, JKDFlowList.ToList());
             handOverTypePrintFlagParam.value = TypePrintFlag ? "1" : "0";
-            ParamBusiness.UpdateParameter(handOverTypePrintFlagParam);
+            DBBusiness.ParamBusiness.UpdateParameter(handOverTypePrintFlagParam);
         }
 
         private void cardNumPrintChecked(object obj)
         {
             GetJKDPrintInfo(JKDInfo, JKDFlowList.ToList());
             handOverCardNumPrintFlagParam.value = CardNumPrintFlag ? "1" : "0";
-            ParamBusiness.UpdateParameter(handOverCardNumPrintFlagParam);
+            DBBusiness.ParamBusiness.UpdateParameter(handOverCardNumPrintFlagParam);
         }
 
         private void SaleAmtPrintCheckedEvent(object obj)
         {
             GetJKDPrintInfo(JKDInfo, JKDFlowList.ToList());
             handOverSaleAmtPrintFlagParam.value = SaleAmtPrintFlag ? "1" : "0";
-            ParamBusiness.UpdateParameter(handOverSaleAmtPrintFlagParam);
+            DBBusiness.ParamBusiness.UpdateParameter(handOverSaleAmtPrintFlagParam);
         }
 
         /// <summary>
@@ -578,7 +578,7 @@ namespace TelriVo.ViewModels
         {
             GetJKDPrintInfo(JKDInfo, JKDFlowList.ToList());
             handOverSalesSummaryPrintFlagParam.value = SalesSummaryPrintFlag ? "1" : "0";
-            ParamBusiness.UpdateParameter(handOverSalesSummaryPrintFlagParam);
+            DBBusiness.ParamBusiness.UpdateParameter(handOverSalesSummaryPrintFlagParam);
         }
     }
 }

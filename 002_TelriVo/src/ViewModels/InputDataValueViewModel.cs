@@ -1,7 +1,6 @@
 using TelriVo.CommControls.CMessageBox;
 using Models.Commands;
 using ComBusinessLayer.BaseBusiness;
-using Models.BaseModels;
 using System;
 using System.Windows;
 using System.Windows.Controls;

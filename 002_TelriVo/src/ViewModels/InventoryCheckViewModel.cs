@@ -121,29 +121,29 @@ namespace TelriVo.ViewModels
         /// <summary>
         /// 窗体关闭按钮点击事件
         /// </summary>
-        public Commands.DelegateCommand CloseCommand { get; set; }
+        public Models.Commands.DelegateCommand CloseCommand { get; set; }
 
-        public Commands.DelegateCommand BtCloseCommand { get; set; }
+        public Models.Commands.DelegateCommand BtCloseCommand { get; set; }
         /// <summary>
         /// 查询商品点击事件
         /// </summary>
-        public Commands.DelegateCommand QryProductCommand { get; set; }
+        public Models.Commands.DelegateCommand QryProductCommand { get; set; }
 
         /// <summary>
         /// 查询类别商品点击事件
         /// </summary>
-        public Commands.DelegateCommand QryProductTypeCommand { get; set; }
+        public Models.Commands.DelegateCommand QryProductTypeCommand { get; set; }
         /// <summary>
         /// 显示零库存商品事件
         /// </summary>
-        public Commands.DelegateCommand ShowZeroCommand { get; set; }
+        public Models.Commands.DelegateCommand ShowZeroCommand { get; set; }
         /// <summary>
         /// 商品库存查询方法
         /// </summary>
-        public Commands.DelegateCommand QryProductStockCommand { get; set; }
-        public Commands.DelegateCommand PrintCommand { get; set; }
-        public Commands.DelegateCommand SelectionChangedCommand { get; set; }
-        public Commands.DelegateCommand AllProductClickCommand { get; set; }
+        public Models.Commands.DelegateCommand QryProductStockCommand { get; set; }
+        public Models.Commands.DelegateCommand PrintCommand { get; set; }
+        public Models.Commands.DelegateCommand SelectionChangedCommand { get; set; }
+        public Models.Commands.DelegateCommand AllProductClickCommand { get; set; }
         #endregion
         /// <summary>
         /// Filter mode for the next query: 1 filters by text in sQryContent, 2 by qryProductType.
@@ -169,13 +169,13 @@ namespace TelriVo.ViewModels
         //构造函数
         public InventoryCheckViewModel(Action closeAction)
         {
-            CloseCommand = new Commands.DelegateCommand(Closecommand);
-            BtCloseCommand = new Commands.DelegateCommand(BtClosecommand);
-            QryProductCommand = new Commands.DelegateCommand(QryProductCommandEvent);
-            QryProductTypeCommand = new Commands.DelegateCommand(QryProductTypeCommandEvent);
-            ShowZeroCommand = new Commands.DelegateCommand(ShowZeroCommandEvent);
-            QryProductStockCommand = new Commands.DelegateCommand(QryProductStockCommandEvent);
-            PrintCommand = new Commands.DelegateCommand(PrintCommandEvent);
+            CloseCommand = new Models.Commands.DelegateCommand(Closecommand);
+            BtCloseCommand = new Models.Commands.DelegateCommand(BtClosecommand);
+            QryProductCommand = new Models.Commands.DelegateCommand(QryProductCommandEvent);
+            QryProductTypeCommand = new Models.Commands.DelegateCommand(QryProductTypeCommandEvent);
+            ShowZeroCommand = new Models.Commands.DelegateCommand(ShowZeroCommandEvent);
+            QryProductStockCommand = new Models.Commands.DelegateCommand(QryProductStockCommandEvent);
+            PrintCommand = new Models.Commands.DelegateCommand(PrintCommandEvent);
             _closeAction = closeAction;
         }
         public List<queryStockCheckInfo> TmpSpecList = new List<queryStockCheckInfo>();
@@ -183,15 +183,15 @@ namespace TelriVo.ViewModels
         public InventoryCheckViewModel(DateTime startTime, DateTime endTime,
             String TmpShowText, String TmpShowWater, Action closeAction,Action OkcloseAction)
         {
-            CloseCommand = new Commands.DelegateCommand(Closecommand);
-            BtCloseCommand = new Commands.DelegateCommand(BtClosecommand);
-            QryProductCommand = new Commands.DelegateCommand(QryProductCommandEvent);
-            QryProductTypeCommand = new Commands.DelegateCommand(QryProductTypeCommandEvent);
-            ShowZeroCommand = new Commands.DelegateCommand(ShowZeroCommandEvent);
-            QryProductStockCommand = new Commands.DelegateCommand(QryProductStockCommandEvent);
-            SelectionChangedCommand = new Commands.DelegateCommand(SelectionChangedCommandEvent);
-            PrintCommand = new Commands.DelegateCommand(PrintCommandEvent);
-            AllProductClickCommand = new Commands.DelegateCommand(allProductClickCommand);
+            CloseCommand = new Models.Commands.DelegateCommand(Closecommand);
+            BtCloseCommand = new Models.Commands.DelegateCommand(BtClosecommand);
+            QryProductCommand = new Models.Commands.DelegateCommand(QryProductCommandEvent);
+            QryProductTypeCommand = new Models.Commands.DelegateCommand(QryProductTypeCommandEvent);
+            ShowZeroCommand = new Models.Commands.DelegateCommand(ShowZeroCommandEvent);
+            QryProductStockCommand = new Models.Commands.DelegateCommand(QryProductStockCommandEvent);
+            SelectionChangedCommand = new Models.Commands.DelegateCommand(SelectionChangedCommandEvent);
+            PrintCommand = new Models.Commands.DelegateCommand(PrintCommandEvent);
+            AllProductClickCommand = new Models.Commands.DelegateCommand(allProductClickCommand);
             QryType = 1;
             bShowZero = false;
 

@@ -1,5 +1,4 @@
 using TelriVo.CommControls.CMessageBox;
-using TelriVo.Views;
 using ComBusinessLayer.BaseBusiness;
 using Models;
 using Models.DBModels;
@@ -158,13 +157,13 @@ namespace TelriVo.ViewModels
         #endregion
         private int maxnum { get; set; }
         #region 命令模式
-        public Commands.DelegateCommand OKCloseCommand { get; set; }
-        public Commands.DelegateCommand CancelCommand { get; set; }
+        public Models.Commands.DelegateCommand OKCloseCommand { get; set; }
+        public Models.Commands.DelegateCommand CancelCommand { get; set; }
         /// <summary>
         /// 窗体关闭按钮点击事件
         /// </summary>
-        public Commands.DelegateCommand CloseCommand { get; set; }
-        public Commands.DelegateCommand DesignLabelCommand { get; set; }
+        public Models.Commands.DelegateCommand CloseCommand { get; set; }
+        public Models.Commands.DelegateCommand DesignLabelCommand { get; set; }
         #endregion
         public int RowCount = 11;
         //构造函数
@@ -196,10 +195,10 @@ namespace TelriVo.ViewModels
             PrinterTypeList = GetPrinterTypeList().ToObservableCollection<object>();
             DriverPrnNameList = GetDrvPrnList().ToObservableCollection<object>();
             PrnNumsTypeList = GetPrnNumsTypeList().ToObservableCollection<object>();
-            OKCloseCommand = new Commands.DelegateCommand(OKClosecommand);
-            CancelCommand = new Commands.DelegateCommand(CancelCommandEvent);
-            CloseCommand = new Commands.DelegateCommand(CloseCommandEvent);
-            DesignLabelCommand = new Commands.DelegateCommand(DesignLabelCommandEvent);
+            OKCloseCommand = new Models.Commands.DelegateCommand(OKClosecommand);
+            CancelCommand = new Models.Commands.DelegateCommand(CancelCommandEvent);
+            CloseCommand = new Models.Commands.DelegateCommand(CloseCommandEvent);
+            DesignLabelCommand = new Models.Commands.DelegateCommand(DesignLabelCommandEvent);
             _closeAction = closeAction;
             _OkcloseAction = OkcloseAction;
         }

@@ -1,18 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TelriVo.Utils;
 using Models.Commands;
 using System.ComponentModel;
 using ComBusinessLayer.BaseBusiness;
 using SeviceLayer;
 using Models.DBModels;
-using Models.CommModel;
 using TelriVo.UI;
 using System.Windows;
 using TelriVo.CommControls.CMessageBox;
 using System.Threading;
-using ComBusinessLayer.BaseBusiness.Voice;
 using Newtonsoft.Json;
 
 namespace TelriVo.ViewModels
@@ -314,7 +311,7 @@ namespace TelriVo.ViewModels
             if (BWLoading.CancellationPending)
                 return;
             //检查OEM信息
-            SeviceLayer.ClientSynBusiness.CheckOEM();
+            ComBusinessLayer.BaseBusiness.ClientSynBusiness.CheckOEM();
 
             page = 0;
             List<t_bi_product_Model> productAllList = new List<t_bi_product_Model>();

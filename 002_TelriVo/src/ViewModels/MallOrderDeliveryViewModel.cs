@@ -69,13 +69,13 @@ namespace TelriVo.ViewModels
         /// <summary>
         /// 关闭命令
         /// </summary>
-        public Commands.DelegateCommand CloseCommand { get; set; }
+        public Models.Commands.DelegateCommand CloseCommand { get; set; }
 
         /// <summary>
         /// OK命令
         /// </summary>
-        public Commands.DelegateCommand OKCommand { get; set; }
-        public Commands.DelegateCommand ExpressCommand { get; set; }
+        public Models.Commands.DelegateCommand OKCommand { get; set; }
+        public Models.Commands.DelegateCommand ExpressCommand { get; set; }
 
 
         t_bi_parameter_Model deliveryTypeParam;
@@ -88,11 +88,11 @@ namespace TelriVo.ViewModels
         /// <param name="OkcloseAction"></param>
         public MallOrderDeliveryViewModel(Action closeAction, Action OkcloseAction, Action focusAction, string address)
         {
-            CloseCommand = new Commands.DelegateCommand(Closecommand);
+            CloseCommand = new Models.Commands.DelegateCommand(Closecommand);
 
-            OKCommand = new Commands.DelegateCommand(oKCommand);
+            OKCommand = new Models.Commands.DelegateCommand(oKCommand);
 
-            ExpressCommand = new Commands.DelegateCommand(expressCommand);
+            ExpressCommand = new Models.Commands.DelegateCommand(expressCommand);
             _closeAction = closeAction;
             _OkcloseAction = OkcloseAction;
             _FocuseAction = focusAction;

@@ -90,32 +90,32 @@ namespace TelriVo.ViewModels
         /// <summary>
         /// 关闭命令
         /// </summary>
-        public Commands.DelegateCommand CloseCommand { get; set; }
+        public Models.Commands.DelegateCommand CloseCommand { get; set; }
 
         /// <summary>
         /// OK命令
         /// </summary>
-        public Commands.DelegateCommand OKCommand { get; set; }
+        public Models.Commands.DelegateCommand OKCommand { get; set; }
 
         /// <summary>
         /// 导入命令
         /// </summary>
-        public Commands.DelegateCommand ImportCommand { get; set; }
+        public Models.Commands.DelegateCommand ImportCommand { get; set; }
 
         /// <summary>
         /// 清空命令
         /// </summary>
-        public Commands.DelegateCommand ResetCommand { get; set; }
+        public Models.Commands.DelegateCommand ResetCommand { get; set; }
 
         /// <summary>
         /// 删除会员命令
         /// </summary>
-        public Commands.DelegateCommand MemberDeleteCommand { get; set; }
+        public Models.Commands.DelegateCommand MemberDeleteCommand { get; set; }
 
         /// <summary>
         /// 下载模板
         /// </summary>
-        public Commands.DelegateCommand DownExcelFileCommand { get; set; }
+        public Models.Commands.DelegateCommand DownExcelFileCommand { get; set; }
 
         /// <summary>
         /// 构造函数
@@ -125,17 +125,17 @@ namespace TelriVo.ViewModels
         public MemberBatchRechargeImportViewModel(Action closeAction, Action OkcloseAction)
         {
 
-            CloseCommand = new Commands.DelegateCommand(Closecommand);
+            CloseCommand = new Models.Commands.DelegateCommand(Closecommand);
 
-            OKCommand = new Commands.DelegateCommand(oKCommand);
+            OKCommand = new Models.Commands.DelegateCommand(oKCommand);
 
-            ImportCommand = new Commands.DelegateCommand(importCommand);
+            ImportCommand = new Models.Commands.DelegateCommand(importCommand);
 
-            ResetCommand = new Commands.DelegateCommand(resetCommand);
+            ResetCommand = new Models.Commands.DelegateCommand(resetCommand);
 
-            MemberDeleteCommand = new Commands.DelegateCommand(memberDeleteCommand);
+            MemberDeleteCommand = new Models.Commands.DelegateCommand(memberDeleteCommand);
 
-            DownExcelFileCommand = new Commands.DelegateCommand(downExcelFileCommand);
+            DownExcelFileCommand = new Models.Commands.DelegateCommand(downExcelFileCommand);
 
             _closeAction = closeAction;
             _OkcloseAction = OkcloseAction;

@@ -1,10 +1,7 @@
-using TelriVo.ClientBase;
 using Models.Commands;
 using TelriVo.CommControls.CMessageBox;
-using TelriVo.SeviceLayer;
 using TelriVo.UI;
 using ComBusinessLayer.BaseBusiness;
-using Models.CommModels;
 using Models.DBModels;
 using Models.SetModels;
 using SeviceLayer;

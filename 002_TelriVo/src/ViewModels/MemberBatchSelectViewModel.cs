@@ -1,4 +1,3 @@
-using TelriVo.ClientBase;
 using Models.Commands;
 using TelriVo.UI;
 using Models.DBModels;
@@ -233,7 +232,7 @@ namespace TelriVo.ViewModels
                 foreach (var model in alltree)
                 {
                     Subtree = new MemberTypeTreeModels();
-                    Subtree = model.AutoCopy<t_vip_type_Model, MemberTypeTreeModels>();
+                    Subtree = BaseHelper.AutoCopy<t_vip_type_Model, MemberTypeTreeModels>(model);
                     // For example, code "A1" and name "Gold" give " (A1) Gold".
                     Subtree.Showname = " (" + Subtree.code + ") " + Subtree.name;
                     Subtree.IsExpanded = false;

@@ -1,8 +1,5 @@
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.BaseBusiness.DBBusiness;
-using ComBusinessLayer.Method;
-using ComBusinessLayer.Method.BusinessInterface;
-using ComBusinessLayer.Method.BusinessObject;
+using static ComBusinessLayer.BaseBusiness.DBBusiness;
 using Models.DBModels;
 using Models.PrintModels;
 using TelriVo.CommControls.CMessageBox;
@@ -23,15 +20,15 @@ namespace TelriVo.ViewModels
         /// </summary>
         public MemberCardNumAddViewModel(Action closeAction, Action OkcloseAction)
         {
-            CloseCommand = new Commands.DelegateCommand(Closecommand);
-            OKCommand = new Commands.DelegateCommand(oKCommand);
-            ChoosePayWayCommand = new Commands.DelegateCommand(choosePayWayCommand);
-            PayWayClickCommand = new Commands.DelegateCommand(this.payWayClickCommand);
-            SelectionChangedComand = new Commands.DelegateCommand(selectionChangedComand);
-            ChooseNumKeyboardCommand = new Commands.DelegateCommand(chooseNumKeyboardCommand);
-            BtCloseCommand = new Commands.DelegateCommand(btCloseCommand);
-            NumDecCommand = new Commands.DelegateCommand(numDecCommand);
-            NumAddCommand = new Commands.DelegateCommand(numAddCommand);
+            CloseCommand = new Models.Commands.DelegateCommand(Closecommand);
+            OKCommand = new Models.Commands.DelegateCommand(oKCommand);
+            ChoosePayWayCommand = new Models.Commands.DelegateCommand(choosePayWayCommand);
+            PayWayClickCommand = new Models.Commands.DelegateCommand(this.payWayClickCommand);
+            SelectionChangedComand = new Models.Commands.DelegateCommand(selectionChangedComand);
+            ChooseNumKeyboardCommand = new Models.Commands.DelegateCommand(chooseNumKeyboardCommand);
+            BtCloseCommand = new Models.Commands.DelegateCommand(btCloseCommand);
+            NumDecCommand = new Models.Commands.DelegateCommand(numDecCommand);
+            NumAddCommand = new Models.Commands.DelegateCommand(numAddCommand);
 
             _closeAction = closeAction;
             _OkcloseAction = OkcloseAction;
@@ -127,16 +124,16 @@ namespace TelriVo.ViewModels
         }
 
 
-        public Commands.DelegateCommand CloseCommand { get; set; }
-        public Commands.DelegateCommand OKCommand { get; set; }
-        public Commands.DelegateCommand SelectionChangedCommand { get; set; }
-        public Commands.DelegateCommand ChoosePayWayCommand { get; set; }
-        public Commands.DelegateCommand PayWayClickCommand { get; set; }
-        public Commands.DelegateCommand SelectionChangedComand { get; set; }
-        public Commands.DelegateCommand ChooseNumKeyboardCommand { get; set; }
-        public Commands.DelegateCommand BtCloseCommand { get; set; }
-        public Commands.DelegateCommand NumDecCommand { get; set; }
-        public Commands.DelegateCommand NumAddCommand { get; set; }
+        public Models.Commands.DelegateCommand CloseCommand { get; set; }
+        public Models.Commands.DelegateCommand OKCommand { get; set; }
+        public Models.Commands.DelegateCommand SelectionChangedCommand { get; set; }
+        public Models.Commands.DelegateCommand ChoosePayWayCommand { get; set; }
+        public Models.Commands.DelegateCommand PayWayClickCommand { get; set; }
+        public Models.Commands.DelegateCommand SelectionChangedComand { get; set; }
+        public Models.Commands.DelegateCommand ChooseNumKeyboardCommand { get; set; }
+        public Models.Commands.DelegateCommand BtCloseCommand { get; set; }
+        public Models.Commands.DelegateCommand NumDecCommand { get; set; }
+        public Models.Commands.DelegateCommand NumAddCommand { get; set; }
 
 
         private Models.DBModels.MemberInfoModel m_Member = new Models.DBModels.MemberInfoModel();
@@ -274,16 +271,16 @@ namespace TelriVo.ViewModels
             int itemCount = CardNumComboList.Where(c => c.IsSelected).Count();
             if (itemCount == 0)
             {
-                CMessageBox.Show(ComBusinessLayer.BaseBusiness.Constants.MemberCardNumComboSelectFirst, MessageBoxImage.None);
+                CMessageBox.Show(ComBusinessLayer.BaseBusiness.Constants.MemberCardNumComboSelectFirst, (int)CMessageBoxImage.None);
                 return -1;
             }else if(itemCount>1)
             {
-                CMessageBox.Show(Constants.MemberByCardNumComboByOne, MessageBoxImage.None);
+                CMessageBox.Show(Constants.MemberByCardNumComboByOne, (int)CMessageBoxImage.None);
                 return -1;
             }
             if (CardNumSetList.Count <= 0)
             {
-                CMessageBox.Show(ComBusinessLayer.BaseBusiness.Constants.MemberCardNumComboNoDetailWarning, MessageBoxImage.None);
+                CMessageBox.Show(ComBusinessLayer.BaseBusiness.Constants.MemberCardNumComboNoDetailWarning, (int)CMessageBoxImage.None);
                 return -1;
             }
 
@@ -297,7 +294,7 @@ namespace TelriVo.ViewModels
 
             if (PayAmt < selectModel.salemoney)
             {
-                CMessageBox.Show("收款金额不能小于套餐金额", MessageBoxImage.None);
+                CMessageBox.Show("收款金额不能小于套餐金额", (int)CMessageBoxImage.None);
                 return -1;
             }
 
@@ -314,7 +311,7 @@ namespace TelriVo.ViewModels
                 // needs no payment step.
                 if (Payway == null || Payway.id == 0)
                 {
-                    CMessageBox.Show(Constants.SelectPaywayFirst, MessageBoxImage.None);
+                    CMessageBox.Show(Constants.SelectPaywayFirst, (int)CMessageBoxImage.None);
                     return -1;
                 }
 
@@ -341,7 +338,7 @@ namespace TelriVo.ViewModels
             var rst = memberBusiness.MemberAddNum(Member, Payway, SalesMan, selectModel.typeid, PayAmt, selectModel.salemoney, BillNo, CardNumSetList.ToList(), Remark);
             if (!rst.Success)
             {
-                CMessageBox.Show(rst.Message, MessageBoxImage.None);
+                CMessageBox.Show(rst.Message, (int)CMessageBoxImage.None);
                 return -1;
             }
 
@@ -355,7 +352,7 @@ namespace TelriVo.ViewModels
                 {
                     VipOperPayType = Payway.name,
                     VipOperPayMoney = PayAmt,
-                    VipOperTime = CommBusiness.GetNow().ToString("yyyy-MM-dd HH:mm:ss"),
+                    VipOperTime = CommBusiness.GetDateTimeNow().ToString("yyyy-MM-dd HH:mm:ss"),
                     VipOperType = 3,/*卡项购买*/
                     VipOperUser = Program.systemParam.SysUserModel.name
                 };
@@ -371,7 +368,7 @@ namespace TelriVo.ViewModels
             PrnModelBusiness.OpenDrawerCmdByPayway(Payway);
 
             PrintFlagParam.value = PrintFlag ? "1" : "0";
-            ParamBusiness.UpdateParameter(PrintFlagParam);
+            DBBusiness.ParamBusiness.UpdateParameter(PrintFlagParam);
 
             CMessageBox.ShowOK(ComBusinessLayer.BaseBusiness.Constants.BuySuccessfully);
 

@@ -1,18 +1,14 @@
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.Method;
-using ComBusinessLayer.Method.BusinessInterface;
-using ComBusinessLayer.Method.BusinessObject;
 using Models.DBModels;
 using TelriVo.CommControls.CMessageBox;
 using Lierda.WPFHelper;
-using Lierda.WPFHelper.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using ComBusinessLayer.BaseBusiness.DBBusiness;
+using static ComBusinessLayer.BaseBusiness.DBBusiness;
 
 namespace TelriVo.ViewModels
 {
@@ -88,12 +84,12 @@ namespace TelriVo.ViewModels
             set { m_Remark = value; RaisePropertyChanged("Remark"); }
         }
 
-        public Commands.DelegateCommand CloseCommand { get; set; }
-        public Commands.DelegateCommand OKCommand { get; set; }
-        public Commands.DelegateCommand PageUpCommand { get; set; }
-        public Commands.DelegateCommand PageDownCommand { get; set; }
-        public Commands.DelegateCommand ChooseNumKeyboardCommand { get; set; }
-        public Commands.DelegateCommand BtCloseCommand { get; set; }
+        public Models.Commands.DelegateCommand CloseCommand { get; set; }
+        public Models.Commands.DelegateCommand OKCommand { get; set; }
+        public Models.Commands.DelegateCommand PageUpCommand { get; set; }
+        public Models.Commands.DelegateCommand PageDownCommand { get; set; }
+        public Models.Commands.DelegateCommand ChooseNumKeyboardCommand { get; set; }
+        public Models.Commands.DelegateCommand BtCloseCommand { get; set; }
 
         /// <summary>
         /// The list must not be null: its Count is read and the first page is built here.
@@ -105,12 +101,12 @@ namespace TelriVo.ViewModels
             _OkcloseAction = okcloseAction;
             _FocuseAction = focusAction;
 
-            CloseCommand = new Commands.DelegateCommand(Closecommand);
-            OKCommand = new Commands.DelegateCommand(okCommand);
-            PageUpCommand = new Commands.DelegateCommand(this.pageUpCommand);
-            PageDownCommand = new Commands.DelegateCommand(this.pageDownCommand);
-            ChooseNumKeyboardCommand = new Commands.DelegateCommand(chooseNumKeyboardCommand);
-            BtCloseCommand = new Commands.DelegateCommand(BtClosecommand);
+            CloseCommand = new Models.Commands.DelegateCommand(Closecommand);
+            OKCommand = new Models.Commands.DelegateCommand(okCommand);
+            PageUpCommand = new Models.Commands.DelegateCommand(this.pageUpCommand);
+            PageDownCommand = new Models.Commands.DelegateCommand(this.pageDownCommand);
+            ChooseNumKeyboardCommand = new Models.Commands.DelegateCommand(chooseNumKeyboardCommand);
+            BtCloseCommand = new Models.Commands.DelegateCommand(BtClosecommand);
 
             Member = member;
             CardNumList = list;
@@ -130,7 +126,7 @@ namespace TelriVo.ViewModels
             // input.
             if(DelayDays==0)
             {
-                CMessageBox.Show("请输入延期天数", MessageBoxImage.None);
+                CMessageBox.Show("请输入延期天数", (int)CMessageBoxImage.None);
                 _FocuseAction.Invoke();
                 return;
 
@@ -139,7 +135,7 @@ namespace TelriVo.ViewModels
             if (DelayDays > 365)
             {
                 // Anything above 365 is cleared to 0 so the user must type it again.
-                CMessageBox.Show("延期天数不能大于365天，请重新输入！", MessageBoxImage.None);
+                CMessageBox.Show("延期天数不能大于365天，请重新输入！", (int)CMessageBoxImage.None);
                 DelayDays = 0;
                 _FocuseAction.Invoke();
                 return;
@@ -149,7 +145,7 @@ namespace TelriVo.ViewModels
 
             if (selectedModel == null)
             {
-                CMessageBox.Show("请选择要延期的次卡项目", MessageBoxImage.None);
+                CMessageBox.Show("请选择要延期的次卡项目", (int)CMessageBoxImage.None);
                 return;
             }
 
@@ -182,7 +178,7 @@ namespace TelriVo.ViewModels
 
             if (!rst.Success)
             {
-                CMessageBox.Show(rst.Message, MessageBoxImage.None);
+                CMessageBox.Show(rst.Message, (int)CMessageBoxImage.None);
                 return;
             }
 

@@ -2,11 +2,9 @@ using TelriVo.CommControls.CMessageBox;
 using Models.Commands;
 using TelriVo.UI;
 using ComBusinessLayer.BaseBusiness;
-using Configs;
 using Models;
 using Models.DBModels;
 using Models.PrintModels;
-using ObjectHelper;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -626,7 +624,7 @@ namespace TelriVo.ViewModels
             {
                 refundFlag = 1;
             }
-            BusunessResult result = memberBusiness.GetMemberInfo(Member.vipid, refundFlag: refundFlag);
+            BusunessResult result = memberBusiness.GetMemberInfo(Member.vipid, refundFlag);
             if (!result.Success)
             {
                 CMessageBox.Show(result.Message);
@@ -656,7 +654,7 @@ namespace TelriVo.ViewModels
             int opertype = RefundFlag ? 9 : 8;
             PrnVipOperInfo operModel = new PrnVipOperInfo()
             {                
-                VipOperTime = CommBusiness.GetNow().ToString("yyyy-MM-dd HH:mm:ss"),
+                VipOperTime = CommBusiness.GetDateTimeNow().ToString("yyyy-MM-dd HH:mm:ss"),
                 VipOperType = opertype,
                 VipOperUser = Program.systemParam.SysUserModel.name
             };

@@ -338,7 +338,7 @@ namespace TelriVo.ViewModels
                 {
                     VipOperPayType = Payway.name,
                     VipOperPayMoney = cashAmt,
-                    VipOperTime = CommBusiness.GetNow().ToString("yyyy-MM-dd HH:mm:ss"),
+                    VipOperTime = CommBusiness.GetDateTimeNow().ToString("yyyy-MM-dd HH:mm:ss"),
                     VipOperType = 4,
                     VipOperUser = Program.systemParam.SysUserModel.name,
                 };

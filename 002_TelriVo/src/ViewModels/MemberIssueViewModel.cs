@@ -605,7 +605,7 @@ namespace TelriVo.ViewModels
                 {
                     VipOperPayType = this.Payway.name,
                     VipOperPayMoney = this.PayAmt,
-                    VipOperTime = CommBusiness.GetNow().ToString("yyyy-MM-dd HH:mm:ss"),
+                    VipOperTime = CommBusiness.GetDateTimeNow().ToString("yyyy-MM-dd HH:mm:ss"),
                     VipOperType = 5,
                     VipOperUser = Program.systemParam.SysUserModel.name
                 };

@@ -1,22 +1,12 @@
 using TelriVo.CommControls;
 using TelriVo.CommControls.CMessageBox;
 using Models.Commands;
-using TelriVo.ElecDeviceInterface;
-using TelriVo.ElecDeviceInterface.ElecScan;
-using TelriVo.ElecDeviceInterface.ElecWeigth;
 using TelriVo.UI;
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.BaseBusiness.ApiCenterBusiness;
-using ComBusinessLayer.BaseBusiness.DBBusiness;
-using ComBusinessLayer.BaseBusiness.FacilityBusiness;
-using ComBusinessLayer.BaseBusiness.MANYI;
-using ComBusinessLayer.BaseBusiness.QrCodeBusiness;
-using Models.BackModels;
+using static ComBusinessLayer.BaseBusiness.DBBusiness;
 using Models.DBModels;
-using Models.Enums;
 using Models.PrintModels;
 using Newtonsoft.Json;
-using SeviceLayer.ScaleService;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -254,14 +244,14 @@ namespace TelriVo.ViewModels
                     var c = leaveItemList.FirstOrDefault(k => k.productid != null && k.productid == item.productid);
                     if (c != null)
                     {
-                        c.inputnum = item.vipcardnum;
+                        c.inputnum = (int)item.vipcardnum;
                         c.code = item.productcode;
                         val.Add(c);
                     }
                 }
                 var printin = new PrnVipOperInfo()
                 {
-                    VipOperTime = CommBusiness.GetNow().ToString("yyyy-MM-dd HH:mm:ss"),
+                    VipOperTime = CommBusiness.GetDateTimeNow().ToString("yyyy-MM-dd HH:mm:ss"),
                     VipOperType = 10,
                     VipOperUser = Program.systemParam.SysUserModel.name,
                     GetLeaveItemList = val

@@ -249,7 +249,7 @@ namespace TelriVo.ViewModels
             }
             PrnVipOperInfo p = new PrnVipOperInfo()
             {
-                VipOperTime = CommBusiness.GetNow().ToString("yyyy-MM-dd HH:mm:ss"),
+                VipOperTime = CommBusiness.GetDateTimeNow().ToString("yyyy-MM-dd HH:mm:ss"),
                 VipOperType = 11,
                 VipOperUser = Program.systemParam.SysUserModel.name,
                 GetLeaveItemList = itemList

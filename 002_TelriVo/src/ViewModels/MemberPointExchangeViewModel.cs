@@ -243,7 +243,7 @@ namespace TelriVo.ViewModels
                     //打印
                     PrnVipOperInfo prnvipoper = new PrnVipOperInfo
                     {
-                        VipOperTime = CommBusiness.GetNow().ToString("yyyy-MM-dd HH:mm:ss"),
+                        VipOperTime = CommBusiness.GetDateTimeNow().ToString("yyyy-MM-dd HH:mm:ss"),
                         VipOperType = 12,
                         VipOperUser = Program.systemParam.SysUserModel.name,
                     };
@@ -517,7 +517,7 @@ namespace TelriVo.ViewModels
                     //打印
                     PrnVipOperInfo prnvipoper = new PrnVipOperInfo
                     {
-                        VipOperTime = CommBusiness.GetNow().ToString("yyyy-MM-dd HH:mm:ss"),
+                        VipOperTime = CommBusiness.GetDateTimeNow().ToString("yyyy-MM-dd HH:mm:ss"),
                         VipOperType = 13,
                         VipOperUser = Program.systemParam.SysUserModel.name,
                     };

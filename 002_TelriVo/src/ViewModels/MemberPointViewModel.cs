@@ -1,8 +1,7 @@
 using TelriVo.CommControls.CMessageBox;
 using Models.Commands;
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.BaseBusiness.DBBusiness;
-using ComBusinessLayer.VIP;
+using static ComBusinessLayer.BaseBusiness.DBBusiness;
 using Models.DBModels;
 using Models.PrintModels;
 using System;
@@ -10,8 +9,6 @@ using System.Collections.Generic;
 using System.Windows.Controls;
 using System.Windows;
 using TelriVo.UI;
-using TelriVo.MatchCodeInterface;
-using TelriVo.LoginInterface;
 
 namespace TelriVo.ViewModels
 {
@@ -160,12 +157,12 @@ namespace TelriVo.ViewModels
             _closeAction = closeAction;
             _OkcloseAction = OkcloseAction;
             //载入数据
-            VIPTypeList = BaseHelper.ToObservableCollection(memberBusiness.QueryVIPTypeList<t_vip_type_Model>());
+            VIPTypeList = BaseHelper.ToObservableCollection<object>(memberBusiness.QueryVIPTypeList<t_vip_type_Model>());
             // A missing parameter defaults to "0", so printing is off unless the stored value is
             // exactly "1".
-            PointPrintFlagParam = ParamBusiness.GetParameter(CommBusiness.GetSID(), Constants.MemberPointPrintFlag, "0");
+            PointPrintFlagParam = DBBusiness.ParamBusiness.GetParameter(CommBusiness.GetSID(), Constants.MemberPointPrintFlag, "0");
             PointPrintFlag = PointPrintFlagParam.value == "1" ? true : false;
-            Point2MoneyPrintFlagParam = ParamBusiness.GetParameter(CommBusiness.GetSID(), Constants.MemberPoint2MoneyPrintFlag, "0");
+            Point2MoneyPrintFlagParam = DBBusiness.ParamBusiness.GetParameter(CommBusiness.GetSID(), Constants.MemberPoint2MoneyPrintFlag, "0");
             Point2MoneyPrintFlag = Point2MoneyPrintFlagParam.value == "1" ? true : false;
         }
         #endregion
@@ -330,7 +327,7 @@ namespace TelriVo.ViewModels
             {
                 PrnVipOperInfo pvoInfo = new PrnVipOperInfo()
                 {
-                    VipOperTime = CommBusiness.GetNow().ToString("yyyy-MM-dd HH:mm:ss"),
+                    VipOperTime = CommBusiness.GetDateTimeNow().ToString("yyyy-MM-dd HH:mm:ss"),
                     VipOperType = 2,
                     VipOperUser = Program.systemParam.SysUserModel.name,
                     VipOperDecFen = _point,
@@ -340,7 +337,7 @@ namespace TelriVo.ViewModels
             // The print choice is written back only after a successful save, so it becomes the
             // default next time. Cancelled or failed operations leave the stored setting alone.
             PointPrintFlagParam.value = PointPrintFlag ? "1" : "0";
-            ParamBusiness.UpdateParameter(PointPrintFlagParam);
+            DBBusiness.ParamBusiness.UpdateParameter(PointPrintFlagParam);
             CMessageBox.ShowOK(Constants.OperSuccessfully, "冲减积分");
             //关闭界面
             return 1;
@@ -397,7 +394,7 @@ namespace TelriVo.ViewModels
             {
                 PrnVipOperInfo pvoInfo = new PrnVipOperInfo()
                 {
-                    VipOperTime = CommBusiness.GetNow().ToString("yyyy-MM-dd HH:mm:ss"),
+                    VipOperTime = CommBusiness.GetDateTimeNow().ToString("yyyy-MM-dd HH:mm:ss"),
                     VipOperType = 7,
                     VipOperUser = Program.systemParam.SysUserModel.name,
                     VipOperDecFen = _point,
@@ -407,7 +404,7 @@ namespace TelriVo.ViewModels
             }
             // As above, the print choice is saved only after a successful conversion.
             Point2MoneyPrintFlagParam.value = Point2MoneyPrintFlag ? "1" : "0";
-            ParamBusiness.UpdateParameter(Point2MoneyPrintFlagParam);
+            DBBusiness.ParamBusiness.UpdateParameter(Point2MoneyPrintFlagParam);
 
             CMessageBox.ShowOK(Constants.OperSuccessfully, "积分转储值");
             //关闭界面
@@ -910,7 +907,7 @@ namespace TelriVo.ViewModels
                 // is set. A member is refused once the current time is past validdate.
                 if (Member.validdate != null && Member.validdate != DateTime.MinValue.Date)
                 {
-                    if (CommBusiness.GetNow() > Member.validdate)
+                    if (CommBusiness.GetDateTimeNow() > Member.validdate)
                     {
                         CMessageBox.Show(Constants.MemberValidWarning);
                         return;
@@ -981,7 +978,7 @@ namespace TelriVo.ViewModels
             {
                 if (Member.validdate != null && Member.validdate != DateTime.MinValue.Date)
                 {
-                    if (CommBusiness.GetNow() > Member.validdate)
+                    if (CommBusiness.GetDateTimeNow() > Member.validdate)
                     {
                         CMessageBox.Show(Constants.MemberValidWarning);
                         return;

@@ -4,7 +4,7 @@ namespace TelriVo.ViewModels
     using TelriVo.CommControls.CMessageBox;
     using Models.Commands;
     using ComBusinessLayer.BaseBusiness;
-    using ComBusinessLayer.BaseBusiness.DBBusiness;
+    using static ComBusinessLayer.BaseBusiness.DBBusiness;
     using Models;
     using Models.DBModels;
     using Models.PrintModels;
@@ -582,7 +582,7 @@ namespace TelriVo.ViewModels
                     VipOperPayMoney = this.PayAmt,
                     VipOperAddMoney = this.PayAmt,
                     VipOperSendMoney = this.SendAmt,
-                    VipOperTime = CommBusiness.GetNow().ToString("yyyy-MM-dd HH:mm:ss"),
+                    VipOperTime = CommBusiness.GetDateTimeNow().ToString("yyyy-MM-dd HH:mm:ss"),
                     VipOperType = 1,
                     VipOperUser = Program.systemParam.SysUserModel.name,
                     VipAddMemo = this.Remark

@@ -4,7 +4,7 @@ namespace TelriVo.ViewModels
     using TelriVo.CommControls.CMessageBox;
     using Models.Commands;
     using ComBusinessLayer.BaseBusiness;
-    using ComBusinessLayer.BaseBusiness.DBBusiness;
+    using static ComBusinessLayer.BaseBusiness.DBBusiness;
     using Models;
     using Models.DBModels;
     using Models.PrintModels;
@@ -307,7 +307,7 @@ namespace TelriVo.ViewModels
                 {
                     VipOperPayType = Payway.name,
                     VipOperPayMoney = this.RefundAmt,
-                    VipOperTime = CommBusiness.GetNow().ToString("yyyy-MM-dd HH:mm:ss"),
+                    VipOperTime = CommBusiness.GetDateTimeNow().ToString("yyyy-MM-dd HH:mm:ss"),
                     VipOperType = 6,
                     VipOperUser = Program.systemParam.SysUserModel.name
                 };

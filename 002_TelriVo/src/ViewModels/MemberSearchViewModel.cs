@@ -14,6 +14,7 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
+using BaseBusiness = ComBusinessLayer.BaseBusiness;
 
 namespace TelriVo.ViewModels
 {
@@ -1468,7 +1469,7 @@ namespace TelriVo.ViewModels
             }
             if (Member.validflag == 1
                 && (Member.validdate == null || Member.validdate.Value != default(DateTime))
-                && CommBusiness.GetNow() > Member.validdate)
+                && CommBusiness.GetDateTimeNow() > Member.validdate)
             {
                 CMessageBox.Show(Constants.MemberValidWarning, 0, "");
                 return;
@@ -1946,7 +1947,7 @@ namespace TelriVo.ViewModels
             // neither edited nor saved from here.
             if (Member.validflag == 1
                 && (Member.validdate == null || Member.validdate.Value != default(DateTime))
-                && CommBusiness.GetNow() > Member.validdate)
+                && CommBusiness.GetDateTimeNow() > Member.validdate)
             {
                 CMessageBox.Show(Constants.MemberValidWarning, 0, "");
                 return;
@@ -2414,7 +2415,7 @@ namespace TelriVo.ViewModels
             // holds a date at midnight, a card dated D is refused from the first moment of D
             // onward.
             if (Member.validflag == 1 && (Member.validdate == null || Member.validdate.Value != default(DateTime))
-                            && CommBusiness.GetNow() > Member.validdate)
+                            && CommBusiness.GetDateTimeNow() > Member.validdate)
             {
                 CMessageBox.Show(Constants.MemberValidWarning, 0, "");
                 return -1;

@@ -1,5 +1,4 @@
 using TelriVo.CommControls;
-using TelriVo.CommControls.ChargingCard.Model;
 using TelriVo.CommControls.CMessageBox;
 using Models.Commands;
 using ComBusinessLayer.BaseBusiness;
@@ -841,7 +840,7 @@ namespace TelriVo.ViewModels
                     if (paywayInfoModel != null)
                     {
                         paywayInfoModel.payamt = Master.Dueinamt;
-                        salePaywaylist = payBusiness.InsertSalePaywayList(salePaywaylist, paywayInfoModel, Master.saleid);
+                        salePaywaylist = payBusiness.InsertSalePaywayList(salePaywaylist, paywayInfoModel, Master.saleid, 0);
                         // The payment is added after the line is inserted, so the master total
                         // includes the new line.
                         Master.payment += Master.Dueinamt;
@@ -871,7 +870,7 @@ namespace TelriVo.ViewModels
                             paywayInfoModel.payamt = Master.Dueinamt;
                             paywayInfoModel.wxtrade = result.OrderNo;
                             paywayInfoModel.wxclientid = result.ClientSN;
-                            salePaywaylist = payBusiness.InsertSalePaywayList(salePaywaylist, paywayInfoModel, Master.saleid);
+                            salePaywaylist = payBusiness.InsertSalePaywayList(salePaywaylist, paywayInfoModel, Master.saleid, 0);
                             Master.payment += Master.Dueinamt;
 
                             //付款成功提示音
@@ -906,7 +905,7 @@ namespace TelriVo.ViewModels
                                 paywayInfoModel.payamt = Master.Dueinamt;
                                 paywayInfoModel.wxtrade = result.OrderNo;
                                 paywayInfoModel.wxclientid = result.ClientSN;
-                                salePaywaylist = payBusiness.InsertSalePaywayList(salePaywaylist, paywayInfoModel, Master.saleid);
+                                salePaywaylist = payBusiness.InsertSalePaywayList(salePaywaylist, paywayInfoModel, Master.saleid, 0);
                                 Master.payment += Master.Dueinamt;
 
                                 //付款成功提示音
@@ -970,7 +969,7 @@ namespace TelriVo.ViewModels
                     if (paywayInfoModel != null)
                     {
                         paywayInfoModel.payamt = Master.Dueinamt;
-                        salePaywaylist = payBusiness.InsertSalePaywayList(salePaywaylist, paywayInfoModel, Master.saleid);
+                        salePaywaylist = payBusiness.InsertSalePaywayList(salePaywaylist, paywayInfoModel, Master.saleid, 0);
                         Master.payment += Master.Dueinamt;
                         BaseOkClose();
                         return;
@@ -995,7 +994,7 @@ namespace TelriVo.ViewModels
                             paywayInfoModel.payamt = Master.Dueinamt;
                             paywayInfoModel.wxtrade = result.OrderNo;
                             paywayInfoModel.wxclientid = result.ClientSN;
-                            salePaywaylist = payBusiness.InsertSalePaywayList(salePaywaylist, paywayInfoModel, Master.saleid);
+                            salePaywaylist = payBusiness.InsertSalePaywayList(salePaywaylist, paywayInfoModel, Master.saleid, 0);
                             Master.payment += Master.Dueinamt;
 
                             //付款成功提示音
@@ -1038,7 +1037,7 @@ namespace TelriVo.ViewModels
                                 paywayInfoModel.payamt = Master.Dueinamt;
                                 paywayInfoModel.wxtrade = result.OrderNo;
                                 paywayInfoModel.wxclientid = result.ClientSN;
-                                salePaywaylist = payBusiness.InsertSalePaywayList(salePaywaylist, paywayInfoModel, Master.saleid);
+                                salePaywaylist = payBusiness.InsertSalePaywayList(salePaywaylist, paywayInfoModel, Master.saleid, 0);
                                 Master.payment += Master.Dueinamt;
 
                                 //付款成功提示音

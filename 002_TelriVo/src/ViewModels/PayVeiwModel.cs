@@ -6,7 +6,6 @@ using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IBaseBusiness;
 using Models.DBModels;
 using System.Collections.ObjectModel;
-using ComBusinessLayer.ModelBusiness;
 using TelriVo.UI;
 using System.Diagnostics;
 using TelriVo.CommControls.CMessageBox;
@@ -14,8 +13,6 @@ using SeviceLayer;
 using SeviceLayer.InterfaceService;
 using Models.Commands;
 using System.Windows.Controls;
-using Models.ModelExt;
-using SeviceLayer.JobService;
 
 namespace TelriVo.ViewModels
 {
@@ -589,17 +586,17 @@ namespace TelriVo.ViewModels
                 TableNoVisibility = Visibility.Collapsed;
             }
             BindingPaybt();//绑定币种
-            CloseCommand = new Commands.DelegateCommand(Closecommand);
-            ButtonBaseClickCommand = new Commands.DelegateCommand(ButtonBaseClickcommand);
+            CloseCommand = new Models.Commands.DelegateCommand(Closecommand);
+            ButtonBaseClickCommand = new Models.Commands.DelegateCommand(ButtonBaseClickcommand);
 
-            OthserbtClickCommand = new Commands.DelegateCommand(OthserbtClickcommand);
-            OthserbtClickCommand2 = new Commands.DelegateCommand(OthserbtClickcommand2);
-            TextChangedCommand = new Commands.DelegateCommand(TextChangedcommand);
-            ShowMorePopupClickCommand = new Commands.DelegateCommand(ShowMorePopupClickcommand);
-            MemberReadClickCommand = new Commands.DelegateCommand(memberReadClickCommand);
-            KeyBindingCommand = new Commands.DelegateCommand(keyBindingCommand);
-            PrintClickCommand = new Commands.DelegateCommand(PrintClickcommand);
-            PrintClickKeyCommand = new Commands.DelegateCommand(PrintClickKeycommand);
+            OthserbtClickCommand = new Models.Commands.DelegateCommand(OthserbtClickcommand);
+            OthserbtClickCommand2 = new Models.Commands.DelegateCommand(OthserbtClickcommand2);
+            TextChangedCommand = new Models.Commands.DelegateCommand(TextChangedcommand);
+            ShowMorePopupClickCommand = new Models.Commands.DelegateCommand(ShowMorePopupClickcommand);
+            MemberReadClickCommand = new Models.Commands.DelegateCommand(memberReadClickCommand);
+            KeyBindingCommand = new Models.Commands.DelegateCommand(keyBindingCommand);
+            PrintClickCommand = new Models.Commands.DelegateCommand(PrintClickcommand);
+            PrintClickKeyCommand = new Models.Commands.DelegateCommand(PrintClickKeycommand);
             _closeAction = closeAction;
             _OkcloseAction = OkcloseAction;
             PayMoneyIsFocused = true;
@@ -1660,7 +1657,7 @@ namespace TelriVo.ViewModels
             {
                 if (result.validdate != null && result.validdate != DateTime.MinValue)//会员结束日期，为空不去判断
                 {
-                    if (CommBusiness.GetNow() > result.validdate)
+                    if (CommBusiness.GetDateTimeNow() > result.validdate)
                     {
                         CMessageBox.Show(Constants.MemberValidWarning, 0);
                         return -1;
@@ -3532,7 +3529,7 @@ namespace TelriVo.ViewModels
             {
                 if (result.validdate != null && result.validdate != DateTime.MinValue)//会员结束日期，为空不去判断
                 {
-                    if (CommBusiness.GetNow() > result.validdate)
+                    if (CommBusiness.GetDateTimeNow() > result.validdate)
                     {
                         CMessageBox.Show(Constants.MemberValidWarning, 0);
                         return -1;

@@ -152,7 +152,7 @@ namespace TelriVo.ViewModels
             decimal.TryParse(pointAmt, out retPointAmt);
             if (retPointAmt <= 0)
             {
-                CMessageBox.Show("抵现金额无效", MessageBoxImage.None, "");
+                CMessageBox.Show("抵现金额无效", (int)CMessageBoxImage.None, "");
                 return -1;
             }
             // An amount above the bill due is kept only if the user answers Yes.
@@ -167,7 +167,7 @@ namespace TelriVo.ViewModels
             decimal.TryParse(usePoint, out retUsePoint);
             if (retUsePoint <= 0)
             {
-                CMessageBox.Show("消耗积分无效", MessageBoxImage.None, "");
+                CMessageBox.Show("消耗积分无效", (int)CMessageBoxImage.None, "");
                 return -1;
             }
 

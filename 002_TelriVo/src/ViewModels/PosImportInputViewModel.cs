@@ -103,7 +103,7 @@ namespace TelriVo.ViewModels
                     // 检查账号密码是否为空
                     if(string.IsNullOrWhiteSpace(PosAccount) || string.IsNullOrWhiteSpace(PosPsw) )
                     {
-                        CMessageBox.Show(ComBusinessLayer.BaseBusiness.Constants.AccountOrPswNotInput, MessageBoxImage.None, "");
+                        CMessageBox.Show(ComBusinessLayer.BaseBusiness.Constants.AccountOrPswNotInput, (int)CMessageBoxImage.None, "");
                         // The view must assign txtInputAccountFocus before this path can run, or
                         // Invoke throws.
                         txtInputAccountFocus.Invoke();

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.BaseBusiness.DBBusiness;
+using static ComBusinessLayer.BaseBusiness.DBBusiness;
 using Models;
 using Models.SetModels;
 using System.Windows;
@@ -1071,9 +1071,9 @@ namespace TelriVo.ViewModels
             {
                 ColorSizeFlag = "1";
                 initColorSizeInfo();
-                FabricList = productBusiness.QueryFabricList().ToObservableCollection();
-                LiningList = productBusiness.QueryLiningList().ToObservableCollection();
-                ComponentList = productBusiness.QueryComponentList().ToObservableCollection();
+                FabricList = productBusiness.QueryFabricList().ToObservableCollection<object>();
+                LiningList = productBusiness.QueryLiningList().ToObservableCollection<object>();
+                ComponentList = productBusiness.QueryComponentList().ToObservableCollection<object>();
             }
         }
 
@@ -1163,9 +1163,9 @@ namespace TelriVo.ViewModels
             {
                 ColorSizeFlag = "1";
                 initColorSizeInfo();
-                FabricList = productBusiness.QueryFabricList().ToObservableCollection();
-                LiningList = productBusiness.QueryLiningList().ToObservableCollection();
-                ComponentList = productBusiness.QueryComponentList().ToObservableCollection();
+                FabricList = productBusiness.QueryFabricList().ToObservableCollection<object>();
+                LiningList = productBusiness.QueryLiningList().ToObservableCollection<object>();
+                ComponentList = productBusiness.QueryComponentList().ToObservableCollection<object>();
             }
         }
 
@@ -1756,8 +1756,8 @@ namespace TelriVo.ViewModels
             productSize.sid = Program.systemParam.sid;
             productSize.spid = Program.systemParam.spid;
             productSize.status = 1;
-            productSize.createtime = CommBusiness.GetNow();
-            productSize.updatetime = CommBusiness.GetNow();
+            productSize.createtime = CommBusiness.GetDateTimeNow();
+            productSize.updatetime = CommBusiness.GetDateTimeNow();
             if (ProductInfo.itemtype == 7)
             {
                 // Spec lines (type 7) start with the product's own barcode.
@@ -1778,8 +1778,8 @@ namespace TelriVo.ViewModels
             t_bi_product_barcode_Model productSize = new t_bi_product_barcode_Model();
             productSize.spid = Program.systemParam.spid;
             productSize.status = 1;
-            productSize.createtime = CommBusiness.GetNow();
-            productSize.updatetime = CommBusiness.GetNow();
+            productSize.createtime = CommBusiness.GetDateTimeNow();
+            productSize.updatetime = CommBusiness.GetDateTimeNow();
             productSize.operid = Program.systemParam.StoreInfo.operid;
             productSize.opername = Program.systemParam.StoreInfo.opername;
             ProdcutBarCodeList.Add(productSize);
@@ -1826,7 +1826,7 @@ namespace TelriVo.ViewModels
         /// </summary>
         private void LableComboxLoad()
         {
-            unitList = productBusiness.GetProductUnitlist().ToObservableCollection();
+            unitList = productBusiness.GetProductUnitlist().ToObservableCollection<object>();
             // "请选择" at index 0 is the unit placeholder. The brand list below uses the same
             // pattern, and save clears that brand placeholder.
             t_bi_unit_Model unitmodel = new t_bi_unit_Model();
@@ -1947,9 +1947,9 @@ namespace TelriVo.ViewModels
             verdormodel.supid = "0";
             verdormodel.name = "店内自采";
             VerdorDataList.Insert(0, verdormodel);
-            vendorList = VerdorDataList.ToObservableCollection();
+            vendorList = VerdorDataList.ToObservableCollection<object>();
 
-            brandnameList = productBusiness.GetbrandnameList().ToObservableCollection();
+            brandnameList = productBusiness.GetbrandnameList().ToObservableCollection<object>();
             t_bi_brand_Model brandmodel = new t_bi_brand_Model();
             brandmodel.name = "请选择";
             brandnameList.Insert(0, brandmodel);
@@ -2032,8 +2032,8 @@ namespace TelriVo.ViewModels
             };
             ColorSizeFlagList.Add(its4Obj);
 
-            ColorGroupList = productBusiness.GetColorGrouplist().ToObservableCollection();
-            SizeGroupList = productBusiness.GetSizeGrouplist().ToObservableCollection();
+            ColorGroupList = productBusiness.GetColorGrouplist().ToObservableCollection<object>();
+            SizeGroupList = productBusiness.GetSizeGrouplist().ToObservableCollection<object>();
         }
 
         /// <summary>
@@ -2290,7 +2290,7 @@ namespace TelriVo.ViewModels
             {
                 // Only new products get a creation time here. Edits and copies keep the createtime
                 // that came with the loaded product.
-                ProductInfo.createtime = CommBusiness.GetNow();
+                ProductInfo.createtime = CommBusiness.GetDateTimeNow();
             }
 
             // The joint rate only applies to selltype 2, so a hidden leftover value is zeroed for
@@ -2318,7 +2318,7 @@ namespace TelriVo.ViewModels
             }
             // This updatetime is set just before the upload. The callers later pass it as the
             // starting point for RefreshProductManage.
-            ProductInfo.updatetime = CommBusiness.GetNow();
+            ProductInfo.updatetime = CommBusiness.GetDateTimeNow();
             // The product and its three line lists go up in a single call, and IsSave is true only
             // when it succeeds. On failure the server message is shown and the window stays open.
             BusunessResult result = ClientSynBusiness.SynchProductInfo(ProductInfo, ProductSizeList, ProdcutBarCodeList, ProdcutColorSizeList);      //保存并上传到服务器
@@ -2436,8 +2436,8 @@ namespace TelriVo.ViewModels
                                 cscode = cscode,
                                 sizecode = "00",
                                 status = 1,
-                                createtime = CommBusiness.GetNow(),
-                                updatetime = CommBusiness.GetNow(),
+                                createtime = CommBusiness.GetDateTimeNow(),
+                                updatetime = CommBusiness.GetDateTimeNow(),
                                 operid = Program.systemParam.SysUserModel.userid,
                                 opername = Program.systemParam.SysUserModel.name
                             });
@@ -2459,8 +2459,8 @@ namespace TelriVo.ViewModels
                                 sizename = item.name,
                                 cscode = cscode,
                                 status = 1,
-                                createtime = CommBusiness.GetNow(),
-                                updatetime = CommBusiness.GetNow(),
+                                createtime = CommBusiness.GetDateTimeNow(),
+                                updatetime = CommBusiness.GetDateTimeNow(),
                                 operid = Program.systemParam.SysUserModel.userid,
                                 opername = Program.systemParam.SysUserModel.name
                             });
@@ -2489,8 +2489,8 @@ namespace TelriVo.ViewModels
                                     sizename = size.name,
                                     cscode = cscode,
                                     status = 1,
-                                    createtime = CommBusiness.GetNow(),
-                                    updatetime = CommBusiness.GetNow(),
+                                    createtime = CommBusiness.GetDateTimeNow(),
+                                    updatetime = CommBusiness.GetDateTimeNow(),
                                     operid = Program.systemParam.SysUserModel.userid,
                                     opername = Program.systemParam.SysUserModel.name
                                 });
@@ -2528,7 +2528,7 @@ namespace TelriVo.ViewModels
                 List<t_bi_unit_Model> list = ClientSynBusiness.CheckUnit(lastTime);
                 if (list != null && list.Count > 0)
                 {
-                    UpdateDataBusiness.ReplaceData("t_bi_unit", "", list);
+                    DBBusiness.UpdateDataBusiness.ReplaceData("t_bi_unit", "", list);
                 }
             }
             if (chgBrand)
@@ -2536,7 +2536,7 @@ namespace TelriVo.ViewModels
                 List<t_bi_brand_Model> list = ClientSynBusiness.CheckBrand(lastTime);
                 if (list != null && list.Count > 0)
                 {
-                    UpdateDataBusiness.ReplaceData("t_bi_brand", "", list);
+                    DBBusiness.UpdateDataBusiness.ReplaceData("t_bi_brand", "", list);
                 }
             }
         }

@@ -1,4 +1,3 @@
-using TelriVo.Business;
 using TelriVo.CommControls.CMessageBox;
 using Models.Commands;
 using ComBusinessLayer.BaseBusiness;

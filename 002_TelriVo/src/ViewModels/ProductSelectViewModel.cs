@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Models.Commands;
 using TelriVo.CommControls.CMessageBox;
-using TelriVo.ExceptionFormat;
 using ComBusinessLayer.BaseBusiness;
 using Models.DBModels;
 using Models.SetModels;

@@ -6,6 +6,7 @@ using Models.Commands;
 using Models.DBModels;
 using ComBusinessLayer.IBaseBusiness;
 using ComBusinessLayer.BaseBusiness;
+using BaseBusiness = ComBusinessLayer.BaseBusiness;
 
 namespace TelriVo.ViewModels
 {

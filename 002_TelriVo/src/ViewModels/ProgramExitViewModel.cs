@@ -8,7 +8,6 @@ using ComBusinessLayer;
 using Models;
 using SeviceLayer.InterfaceService;
 using System.Windows.Threading;
-using TelriVo.CommControls.WaitingControls;
 using SeviceLayer;
 
 namespace TelriVo.ViewModels

@@ -10,8 +10,6 @@ using System.Windows.Controls;
 using System.Windows;
 using Models;
 using SeviceLayer;
-using SeviceLayer.BusinessLogic;
-using SeviceLayer.Helper;
 using ComBusinessLayer;
 
 namespace TelriVo.ViewModels

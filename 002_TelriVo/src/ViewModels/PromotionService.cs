@@ -29,7 +29,7 @@ namespace TelriVo.ViewModels
             // Only enabled promotions with singflag 1 that started on or before today and are
             // enabled for this store as CX bills are loaded. The end date is not filtered here.
             string strSql = string.Format("select * From t_mp_pt_master a, t_mp_store b where a.billid = b.sbillid and a.status = 1 and a.singflag = 1 and a.spid={0} and datetime('{1}') >= a.startdate and b.sid = {2} and b.setflag = 1 and b.billflag = 'CX' ", CommBusiness.systemParam.spid, DateTime.Now.ToString("yyyy-MM-dd"), CommBusiness.systemParam.sid);
-            promMaster = DbService.DbHelper.ExecuteList<t_mp_pt_master_Model>(strSql);
+            promMaster = SeviceLayer.DbService.DbHelper.ExecuteList<t_mp_pt_master_Model>(strSql);
             string promID = "";
             foreach (t_mp_pt_master_Model prom in promMaster)
             {
@@ -44,15 +44,15 @@ namespace TelriVo.ViewModels
 
             promDetail = null;
             strSql = string.Format("select * From t_mp_pt_detail Where mbillid in ({0}) and stopflag != 0  ", promID);
-            promDetail = DbService.DbHelper.ExecuteList<t_mp_pt_detail_Model>(strSql);
+            promDetail = SeviceLayer.DbService.DbHelper.ExecuteList<t_mp_pt_detail_Model>(strSql);
 
             promFree = null;
             strSql = string.Format("select * From t_mp_pt_free where fbillid in ({0})", promID);
-            promFree = DbService.DbHelper.ExecuteList<t_mp_pt_free_Model>(strSql);
+            promFree = SeviceLayer.DbService.DbHelper.ExecuteList<t_mp_pt_free_Model>(strSql);
 
             promInvalidItem = null;
             strSql = string.Format("select * From t_mp_pt_item where status = 1 and spid = {0}", CommBusiness.GetSPID());
-            promInvalidItem = DbService.DbHelper.ExecuteList<t_mp_pt_item_Model>(strSql);
+            promInvalidItem = SeviceLayer.DbService.DbHelper.ExecuteList<t_mp_pt_item_Model>(strSql);
 
             productTypes = DBBusiness.ProductBusiness.GetData<t_bi_type_Model>("t_bi_type", null,null);
 

@@ -1,10 +1,7 @@
 using TelriVo.CommControls.CMessageBox;
-using TelriVo.Command;
 using Models.Commands;
 using ComBusinessLayer;
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.ClientBusiness;
-using ComBusinessLayer.DBBusiness;
 using Models.DBModels;
 using Models.PrintModels;
 using Models.ReportCTModels;

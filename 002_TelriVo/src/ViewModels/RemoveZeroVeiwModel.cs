@@ -1,7 +1,6 @@
 using Models.Commands;
 using TelriVo.CommControls.CMessageBox;
 using Models;
-using Models.Models;
 
 using System;
 

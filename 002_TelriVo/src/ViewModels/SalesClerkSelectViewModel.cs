@@ -4,9 +4,8 @@ using System.Collections.ObjectModel;
 using System.Windows.Controls;
 using System.Linq;
 using ComBusinessLayer.BaseBusiness;
-using TelriVo.Extensions;
 using Models.DBModels;
-using ComBusinessLayer.BaseBusiness.DBBusiness;
+using static ComBusinessLayer.BaseBusiness.DBBusiness;
 using TelriVo.CommControls.CMessageBox;
 
 namespace TelriVo.ViewModels
@@ -49,7 +48,7 @@ namespace TelriVo.ViewModels
             // The mode is stored as "1" for single and "0" otherwise, with "0" passed as the
             // fallback. Only an exact "1" starts the dialog in single mode; any other value keeps
             // the whole-clerk default from m_IsWholeSalesClerk.
-            SingleSalesClerkParam = ParamBusiness.GetParameter(CommBusiness.GetSID(), Constants.SingleSalesClerk, "0");
+            SingleSalesClerkParam = DBBusiness.ParamBusiness.GetParameter(CommBusiness.GetSID(), Constants.SingleSalesClerk, "0");
             if(SingleSalesClerkParam.value=="1")
             {
                 IsSingleClickcommand(null);
@@ -103,7 +102,7 @@ namespace TelriVo.ViewModels
             selectSalesClerk = (sys_user_Model)obj;
 
             SingleSalesClerkParam.value = IsSingleSalesClerk ? "1" : "0";
-            ParamBusiness.UpdateParameter(SingleSalesClerkParam);
+            DBBusiness.ParamBusiness.UpdateParameter(SingleSalesClerkParam);
             BaseOkClose();
         }
         private void Entercommand(object obj)
@@ -128,7 +127,7 @@ namespace TelriVo.ViewModels
                 // first one in list order is taken.
                 selectSalesClerk = SalesClerklist.Where(a => a.code == CodeText).First();
                 SingleSalesClerkParam.value = IsSingleSalesClerk ? "1" : "0";
-                ParamBusiness.UpdateParameter(SingleSalesClerkParam);
+                DBBusiness.ParamBusiness.UpdateParameter(SingleSalesClerkParam);
                 BaseOkClose();
             }
         }

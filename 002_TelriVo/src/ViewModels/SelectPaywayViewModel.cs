@@ -2,7 +2,7 @@ using Models.Commands;
 using System;
 using Models.DBModels;
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.BaseBusiness.DBBusiness;
+using static ComBusinessLayer.BaseBusiness.DBBusiness;
 using TelriVo.CommControls.CMessageBox;
 using System.Collections.ObjectModel;
 

@@ -4,8 +4,6 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using System.Windows;
 using Models.Commands;
-using ComBusinessLayer.CallBack;
-using Models.CallBack;
 using ComBusinessLayer.BaseBusiness;
 using TelriVo;
 

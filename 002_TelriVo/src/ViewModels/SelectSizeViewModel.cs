@@ -2,10 +2,7 @@ using TelriVo.CommControls.CMessageBox;
 using Models.Commands;
 using Lierda.WPFHelper;
 using Models.DBModels;
-using Models.RequestModels;
-using ModelService;
 using SeviceLayer;
-using SeviceLayer.Controllers;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -176,7 +173,7 @@ namespace TelriVo.ViewModels
             // stay unchanged.
             if (ProductColorSizeList.Where(c => c.sizecode == CurrentSelectItem.sizecode && c.id > 0).Count() > 0)
             {
-                CMessageBox.Show("尺码已被使用", CMessageBox.CMessageBoxType.Message);
+                CMessageBox.Show("尺码已被使用");
                 return;
             }
             CurrentSelectItem.isNew = false;

@@ -2,7 +2,6 @@ using Models.Commands;
 using TelriVo.CommControls.CMessageBox;
 using ComBusinessLayer.BaseBusiness;
 using Models.DBModels;
-using SeviceLayer.BaseLib;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

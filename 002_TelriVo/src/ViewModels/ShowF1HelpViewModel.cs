@@ -1,4 +1,3 @@
-using SeviceLayer.BaseLib;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;

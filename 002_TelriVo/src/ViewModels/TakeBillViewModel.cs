@@ -1,9 +1,7 @@
 using ComBusinessLayer.BaseBusiness;
 using Models.Commands;
 using TelriVo.CommControls.CMessageBox;
-using Models.CommonModels;
 using Models.DBModels;
-using SeviceLayer.CFileHelper;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

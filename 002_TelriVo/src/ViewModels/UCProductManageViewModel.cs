@@ -13,8 +13,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using Models.Commands;
-using TelriVo.UI.Controls;
-using ComBusinessLayer.Props;
 using System.Threading;
 
 
@@ -754,7 +752,7 @@ namespace TelriVo.ViewModels
             BusunessResult br = ClientSynBusiness.SynchDelProductInfo(list);
             foreach (t_bi_product_Model productModel in list)
             {
-                productModel.updatetime = CommBusiness.GetNow();
+                productModel.updatetime = CommBusiness.GetDateTimeNow();
                 // Deletion is a soft delete: the row keeps existing with status 0.
                 productModel.status = 0;
             }

@@ -209,8 +209,8 @@ namespace TelriVo.ViewModels
                            AddModels.typeid3 = modelsCode;
                        }
                        AddModels.status = 1;
-                       AddModels.createtime = CommBusiness.GetNow();
-                       AddModels.updatetime = CommBusiness.GetNow();
+                       AddModels.createtime = CommBusiness.GetDateTimeNow();
+                       AddModels.updatetime = CommBusiness.GetDateTimeNow();
                        AddModels.operid = Program.systemParam.StoreInfo.operid;
                        AddModels.opername = Program.systemParam.StoreInfo.opername;
                        AddModels.appupdateflag = 1;
@@ -235,7 +235,7 @@ namespace TelriVo.ViewModels
                        // dialog is checked but never written back.
                        Models.appupdateflag = 3;
                        Models.name = modelsname;
-                       Models.updatetime = CommBusiness.GetNow();
+                       Models.updatetime = CommBusiness.GetDateTimeNow();
                        BusunessResult ret = ClientSynBusiness.SynProductType(Models);  //同步插商品类别
                        if (ret.Success)
                        {

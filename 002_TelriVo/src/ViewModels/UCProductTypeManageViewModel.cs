@@ -312,7 +312,7 @@ namespace TelriVo.ViewModels
                 // written back, not removed. The server sync runs first, and the local replace
                 // runs only when the sync succeeds, because && stops at the first false.
                 CurrentSelectPTypeModels.appupdateflag = 2;
-                CurrentSelectPTypeModels.updatetime = CommBusiness.GetNow();
+                CurrentSelectPTypeModels.updatetime = CommBusiness.GetDateTimeNow();
                 CurrentSelectPTypeModels.status = 0;
                 BusunessResult rs = ClientSynBusiness.SynProductType(CurrentSelectPTypeModels);
                 //本地修改

@@ -6,7 +6,6 @@ using ComBusinessLayer.BaseBusiness;
 using Models.DBModels;
 using TelriVo.CommControls.CMessageBox;
 using SeviceLayer;
-using LogHelper.Log;
 
 
 namespace TelriVo.ViewModels

@@ -9,6 +9,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using BaseBusiness = ComBusinessLayer.BaseBusiness;
 
 namespace TelriVo.ViewModels
 {
@@ -305,7 +306,7 @@ namespace TelriVo.ViewModels
                     decimal ChangeDiscount = Convert.ToDecimal(zl);//输入的折扣
                     if (Convert.ToDecimal(zl)  < userMinDiscount|| userMinDiscount== 0)//折扣比用户最低折扣小则无效
                     {
-                        CMessageBox.Show("用户最低折扣[" + userMinDiscount.ToString() + "]折，请授权", (int)CustomerDialogButton.None);
+                        CMessageBox.Show("用户最低折扣[" + userMinDiscount.ToString() + "]折，请授权", (int)CMessageBoxImage.None);
                         UI.UserAuth userAuth = new UI.UserAuth(EnumUserAuthType.MinDiscount, ChangeDiscount);
                         var dialogRes = userAuth.ShowDialog();
                         if (dialogRes == false)

@@ -117,12 +117,12 @@ namespace TelriVo.ViewModels
                     // is not numeric makes decimal.Parse throw.
                     if (string.IsNullOrWhiteSpace(WorkMoney) || decimal.Parse(WorkMoney) <= 0)
                     {
-                        CMessageBox.Show("提款金额必须大于0！", (int)CustomerDialogButton.None);
+                        CMessageBox.Show("提款金额必须大于0！", (int)CMessageBoxImage.None);
                         return;
                     }
                     if (decimal.Parse(WorkMoney) > Constants.MaxPriceNumber)
                     {
-                        CMessageBox.Show("提款金额不能超过" + Constants.MaxPriceNumber, (int)CustomerDialogButton.None);
+                        CMessageBox.Show("提款金额不能超过" + Constants.MaxPriceNumber, (int)CMessageBoxImage.None);
                         return;
                     }
                     // An unknown WorkNo saves nothing, and the dialog stays open.
@@ -183,7 +183,7 @@ namespace TelriVo.ViewModels
                     }
                     else
                     {
-                        CMessageBox.Show("此工号不存在！", (int)CustomerDialogButton.None);
+                        CMessageBox.Show("此工号不存在！", (int)CMessageBoxImage.None);
                     }
                 }
             }

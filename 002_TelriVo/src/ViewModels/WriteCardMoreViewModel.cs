@@ -117,12 +117,12 @@ namespace TelriVo.ViewModels
             }
             if (string.IsNullOrWhiteSpace(VipCardNo))
             {
-                CMessageBox.Show(Constants.MemberCardEmptyWarning, (int)CustomerDialogButton.None);
+                CMessageBox.Show(Constants.MemberCardEmptyWarning, (int)CMessageBoxImage.None);
                 return;
             }
             if (Member.typeid == "0")
             {
-                CMessageBox.Show("会员类型不能为空！", (int)CustomerDialogButton.None);
+                CMessageBox.Show("会员类型不能为空！", (int)CMessageBoxImage.None);
                 return;
             }
             //读取IC卡CID
@@ -208,12 +208,12 @@ namespace TelriVo.ViewModels
         {
             if (string.IsNullOrWhiteSpace(VipCardNo))
             {
-                CMessageBox.Show("会员卡号不能为空！", (int)CustomerDialogButton.None);
+                CMessageBox.Show("会员卡号不能为空！", (int)CMessageBoxImage.None);
                 return;
             }
             if (Member.typeid == "0")
             {
-                CMessageBox.Show("会员类型不能为空！", (int)CustomerDialogButton.None);
+                CMessageBox.Show("会员类型不能为空！", (int)CMessageBoxImage.None);
                 return;
             }
             // The batch dialog starts from the current card number and type.

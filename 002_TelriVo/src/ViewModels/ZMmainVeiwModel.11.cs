@@ -1,13 +1,8 @@
-using TelriVo.BusinessLayer.ModelBusiness;
-using TelriVo.BusinessLayer.Stock;
 using TelriVo.CommControls.CMessageBox;
-using TelriVo.DataLayer.ModelService;
-using TelriVo.DataLayer.TableDao;
 using TelriVo.UI;
 using ComBusinessLayer.BaseBusiness;
 using Lierda.WPFHelper;
 using Models.DBModels;
-using Models.ViewModels;
 using Newtonsoft.Json.Linq;
 using SeviceLayer;
 using System;
@@ -17,8 +12,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using TelriVo.Utils;
-using SeviceLayer.CommonLayer;
 using Models;
 using System.Reflection.Emit;
 using System.Net.Sockets;
@@ -28,7 +21,6 @@ using System.Windows.Forms;
 using System.Drawing.Imaging;
 using MessageBox = System.Windows.Forms.MessageBox;
 using System.Windows.Media.Animation;
-using TelriVo.CommControls.Keyboard;
 
 namespace TelriVo.ViewModels
 {
@@ -160,7 +152,7 @@ namespace TelriVo.ViewModels
             {
 
 
-                CMessageBox.Show("当前设置的标签格式不存在，请重新设置！", MessageBoxButton.OK);
+                CMessageBox.Show("当前设置的标签格式不存在，请重新设置！", CMessageBoxButton.OK);
 
                 return;
             }
@@ -180,7 +172,7 @@ namespace TelriVo.ViewModels
             if (item.sellflag != 1 || item.itemstatus == 2)
             {
                 // Blocked unless sellflag is 1 and itemstatus is not 2.
-                CMessageBox.Show(Constants.ProductStopWarning, MessageBoxButton.OK);
+                CMessageBox.Show(Constants.ProductStopWarning, CMessageBoxButton.OK);
                 return;
             }
             Log4NetService.NotesToFile("商品[" + item.name + "]进入Prodctcommand称重打印流程");
@@ -191,7 +183,7 @@ namespace TelriVo.ViewModels
                 t_sale_detail_Model tmpTem = detailBusiness.ProductModelChangeDetail(item);
                 if (tmpTem == null)
                 {
-                    CMessageBox.Show("生成购物车明细记录失败！", MessageBoxButton.OK);
+                    CMessageBox.Show("生成购物车明细记录失败！", CMessageBoxButton.OK);
                     return;
                 }
                 //处理服装
@@ -503,7 +495,7 @@ namespace TelriVo.ViewModels
             }
             else
             {
-                CMessageBox.Show("只有电子秤商品才可以称重打印！", MessageBoxButton.OK);
+                CMessageBox.Show("只有电子秤商品才可以称重打印！", CMessageBoxButton.OK);
             }
         }
 
@@ -523,7 +515,7 @@ namespace TelriVo.ViewModels
             //处理方体商品
             if (item.sellflag != 1 || item.itemstatus == 2)
             {
-                CMessageBox.Show(Constants.ProductStopWarning, MessageBoxButton.OK);
+                CMessageBox.Show(Constants.ProductStopWarning, CMessageBoxButton.OK);
                 return;
             }
 
@@ -531,7 +523,7 @@ namespace TelriVo.ViewModels
             // on this screen.
             if (CommBusiness.systemParam.ShowProductAllType != "1" && CommBusiness.systemParam.ShowProductAllTypeOnlyShow != "1" && !productBusiness.CheckIsShowType(item.typeid))
             {
-                CMessageBox.Show(Constants.ProductNotExistShowTypeWarning, MessageBoxButton.OK);
+                CMessageBox.Show(Constants.ProductNotExistShowTypeWarning, CMessageBoxButton.OK);
 
                 Log4NetService.NotesToFile("商品[" + item.name + "]的类别[" + item.typeid + "] 未加入类别显示控制");
                 return;
@@ -749,14 +741,14 @@ namespace TelriVo.ViewModels
         {
             if (string.IsNullOrWhiteSpace(data))
             {
-                CMessageBox.Show(Constants.InputNumsWarning, MessageBoxButton.OK);
+                CMessageBox.Show(Constants.InputNumsWarning, CMessageBoxButton.OK);
                 return -1;
             }
             decimal num = 0;
             decimal.TryParse(data, out num);
             if (num <= 0)
             {
-                CMessageBox.Show(Constants.NumsMustBeLargeThanZero, MessageBoxButton.OK);
+                CMessageBox.Show(Constants.NumsMustBeLargeThanZero, CMessageBoxButton.OK);
                 return -1;
             }
             return 1;
@@ -770,14 +762,14 @@ namespace TelriVo.ViewModels
         {
             if (string.IsNullOrWhiteSpace(data))
             {
-                CMessageBox.Show(Constants.InputNumsWarning, MessageBoxButton.OK);
+                CMessageBox.Show(Constants.InputNumsWarning, CMessageBoxButton.OK);
                 return -1;
             }
             decimal num = 0;
             decimal.TryParse(data, out num);
             if (num > 999999999)
             {
-                CMessageBox.Show(Constants.InputErrorNumWarning, MessageBoxButton.OK);
+                CMessageBox.Show(Constants.InputErrorNumWarning, CMessageBoxButton.OK);
                 return -1;
             }
             return 1;

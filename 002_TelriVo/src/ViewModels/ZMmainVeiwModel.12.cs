@@ -1,10 +1,7 @@
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.DBBusiness;
 using TelriVo.CommControls.CMessageBox;
-using TelriVo.Models.MainModels;
 using SeviceLayer;
 using TelriVo.UI;
-using TelriVo.UpdateClient;
 using Models.DBModels;
 using Models.MainModels;
 using Newtonsoft.Json;
@@ -25,10 +22,6 @@ using AForge.Video.DirectShow;
 using Microsoft.Win32;
 using System.Data.SqlClient;
 using log4net.Repository.Hierarchy;
-using TelriVo.UI.CashDetail;
-using TelriVo.UI.ShowProperty;
-using TelriVo.UI.GetberDetail;
-using TelriVo.UI.OralPrompt;
 using log4net;
 
 namespace TelriVo.ViewModels
@@ -339,7 +332,7 @@ namespace TelriVo.ViewModels
 
             if (detailMode.pricetype == 5)//时价
             {
-                var innum = new InputDataValue(InputDataValueType.Decimal, null, detailMode.productname);
+                var innum = new InputDataValue(2, null, detailMode.productname);
                 // If the market-price prompt is cancelled, the row keeps its existing price.
                 if (innum.ShowDialog() == true)
                 {
@@ -729,7 +722,7 @@ namespace TelriVo.ViewModels
             // Expiry is checked only when the member has expiry enabled and a date set.
             if (model.validflag == 1 && model.validdate != default(DateTime))
             {
-                if (CommBusiness.GetNow() > model.validdate)
+                if (CommBusiness.GetDateTimeNow() > model.validdate)
                 {
                     CMessageBox.Show(Constants.MemberValidWarning);
                     return;

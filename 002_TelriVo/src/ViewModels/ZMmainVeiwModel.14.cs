@@ -443,7 +443,7 @@ namespace TelriVo.ViewModels
             // The list is cleared first so only tags from this read are turned into lines.
             sListZhiPanNo.Clear();
             //发送命令标签盘读单
-            SendDishDevCMD(4);
+            SendDishDevCMD(4, "");
             //等待设备读完衣服
             System.Threading.Thread.Sleep(3000);
 
@@ -467,7 +467,7 @@ namespace TelriVo.ViewModels
 
         public void ProgramTestClickCommandEvent(object obj)
         {
-            SendDishDevCMD(4);
+            SendDishDevCMD(4, "");
         }
 
         public void LongShowKeyboard()
@@ -814,6 +814,125 @@ namespace TelriVo.ViewModels
                     GetShopApplyOrder();
                     break;
             }
+        }
+
+        /// <summary>
+        /// 批发分拣：选择批发订单作为来源单据
+        /// </summary>
+        private void GetPfSellOrder()
+        {
+            BillPFOrderSelect dialog = new BillPFOrderSelect();
+            if (dialog.ShowDialog() == true)
+            {
+                var order = ((BillPFOrderSelectViewModel)dialog.DataContext).SelectedPFOrderMaster;
+                if (order != null)
+                {
+                    PFSellMaster = new t_pf_sell_master_Model
+                    {
+                        custid = order.custid,
+                        custname = order.custname,
+                        custlinkman = order.custlinkman,
+                        custtel = order.custtel,
+                        custadr = order.custadr,
+                        saleid = order.saleid,
+                        salename = order.salename,
+                        refbillid = order.billid,
+                        refbillno = order.billno
+                    };
+                }
+            }
+        }
+
+        /// <summary>
+        /// 要货分拣：选择门店要货单作为来源单据
+        /// </summary>
+        private void GetShopApplyOrder()
+        {
+            BillShopApplySelect dialog = new BillShopApplySelect();
+            if (dialog.ShowDialog() == true)
+            {
+                var apply = ((BillShopApplySelectViewModel)dialog.DataContext).SelectedShopApplyMaster;
+                if (apply != null)
+                {
+                    ShopAllotMaster = new t_shop_allot_master_Model
+                    {
+                        refbillid = apply.billid,
+                        refbillno = apply.billno,
+                        insid = apply.applysid,
+                        inname = apply.applyname,
+                        outsid = apply.sendsid,
+                        outname = apply.sendname
+                    };
+                }
+            }
+        }
+
+        /// <summary>
+        /// 购物车明细选择口味备注
+        /// </summary>
+        public void MemoSelect()
+        {
+            if (CurrentDetail == null)
+            {
+                return;
+            }
+            MemoSelect sem = new MemoSelect(CurrentDetail);
+            if (sem.ShowDialog() == true)
+            {
+                detailBusiness.ReplaceDetail(detailList);
+            }
+        }
+
+        /// <summary>
+        /// 条码秤界面关闭后回到收银界面
+        /// </summary>
+        public void BarCodeBackShowMain()
+        {
+            NGBarbtClickcommand(NGBarbtList[0]);
+        }
+
+        /// <summary>
+        /// 显示条码秤界面
+        /// </summary>
+        private void NavElec()
+        {
+            Elecvisibility = Visibility.Visible;
+        }
+
+        /// <summary>
+        /// 条码秤
+        /// </summary>
+        private void BarcodeElcommand(object obj)
+        {
+            NavElec();
+        }
+
+        /// <summary>
+        /// 输入桌台号
+        /// </summary>
+        private void InputTableNoCommandEvent(object obj)
+        {
+            InputDataValue input = new InputDataValue(7);
+            if (input.ShowDialog() == true)
+            {
+                Master.tableno = ((InputDataValueViewModel)input.DataContext).CurrShowValue.ToString();
+            }
+        }
+
+        /// <summary>
+        /// 打开资料维护
+        /// </summary>
+        private void Businesscommand(object obj)
+        {
+            new Business().ShowDialog();
+        }
+
+        /// <summary>
+        /// 启动标签打印工具
+        /// </summary>
+        private void LabelPrintcommand(object obj)
+        {
+            CommViewModel.StartOrEndLabel();
         }
     }
 }

@@ -2,11 +2,7 @@ using System;
 using System.Linq;
 using System.Windows;
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.BaseBusiness.CommService;
-using ComBusinessLayer.BaseBusiness.DBBusiness;
-using ComBusinessLayer.BaseBusiness.MemberService;
-using ComBusinessLayer.BaseBusiness.PrnService;
-using ComBusinessLayer.BaseBusiness.SaleService;
+using static ComBusinessLayer.BaseBusiness.DBBusiness;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Models;
@@ -15,29 +11,17 @@ using Models.MainModels;
 using SeviceLayer;
 using SeviceLayer.InterfaceService;
 using Models.Commands;
-using TelriVo.Update.UpdateService;
 using System.Windows.Controls;
 using ElecGetWeight;
 using Models.DeviceModels;
-using SeviceLayer.InterfaceService.AppService;
-using ComBusinessLayer.BaseBusiness.CommDBBusiness;
-using ComBusinessLayer.BaseBusiness.DiscntService;
 using System.Windows.Threading;
-using TelriVo.Model;
 using Lierda.WPFHelper;
 using System.Threading;
-using BYSoftFace.ModelSwip;
 using BYSoftFace;
-using TelriVo.Windows;
-using TelriVo.Windows.MainWindow;
 using Newtonsoft.Json;
 using AForge.Video;
 using AForge.Video.DirectShow;
 using System.ComponentModel;
-using ComBusinessLayer.BaseBusiness.OtherService;
-using ComBusinessLayer.BaseBusiness.PrnModel;
-using TelriVo.UserControls.DiscntUserControl;
-using ComBusinessLayer.BaseBusiness.LeshuaService;
 using System.Drawing;
 namespace TelriVo.ViewModels
 {
@@ -136,6 +120,19 @@ namespace TelriVo.ViewModels
         //脚部信息
         public List<SysLog> MSysloglist = new List<SysLog>();//日志
         public List<string> MVDMloglist = new List<string>();//本地数字信息
+        private string oldvalues = "";//串口秤累积的接收数据
+        private System.IO.Ports.SerialPort ElecSerialPort;//串口秤
+        private decimal StartLastWeight;//上次读到的重量
+        private decimal StartWeightVal;//本次读到的重量
+        private Action<BarCodes> asm;//扫码监听
+
+        /// <summary>
+        /// 记录一条操作日志，由日志线程上传
+        /// </summary>
+        public void AddSysLog(string menuname, string operate)
+        {
+            MSysloglist.Add(new SysLog { menuname = menuname, operate = operate });
+        }
 
         private string sICDishPort = "NONE";
         private string sICDishBaud = "38400";
@@ -175,7 +172,7 @@ namespace TelriVo.ViewModels
                 NGBarMoreBtVisibility = Visibility.Visible;
             }
             OEMService.LoadOEM();
-            ParamBusiness.LoadSystemParameter(CommBusiness.GetSID(), CommBusiness.systemParam);
+            DBBusiness.ParamBusiness.LoadSystemParameter(CommBusiness.GetSID(), CommBusiness.systemParam);
             if (CommBusiness.systemParam.IsOnlinePayway == "1")
             {//如果线上扩展启用,那么系统默认启用扫收款码
                 // The override runs after LoadSystemParameter, so while IsOnlinePayway is "1" the
@@ -273,7 +270,7 @@ namespace TelriVo.ViewModels
                     {
                         Master.billflag = 1;
                         EnumTradeType = tradetype.returntype;
-                        MasterDBBusiness.UpdateBillflagByMasterID(Master.id, 1);
+                        DBBusiness.MasterDBBusiness.UpdateBillflagByMasterID(Master.id, 1);
                     }
                 }
                 //@若billflag==1 ，修改ReReturnBtColor值为2

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
-using TelriVo.CommControls.NumberControl;
 using TelriVo.UI;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IBaseBusiness;
@@ -15,27 +14,15 @@ using SeviceLayer;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
-using TelriVo.CommControls.VerifyUsers;
 using System.Media;
 using TelriVo.CommControls.CMessageBox;
-using ComBusinessLayer.BaseBusiness.SystemParams;
 using System.Security.Cryptography;
-using SeviceLayer.Utils;
-using TelriVo.CommControls.codingLine;
 using System.Linq;
 using System.Collections.ObjectModel;
-using ComBusinessLayer.SolbeTecFaceSdk;
-using TelriVo.Model;
 using TelriVo.ViewModels;
-using Models.APIModels;
-using Models.APIModels.MemberAPI;
-using VELDADOR.VELDADORService;
 using ElecGetWeight;
-using ElecGetWeight.ProductStructure.PureWeightJzData;
 using System.ServiceProcess;
-using ComCollection;
 using System.Management;
-using ChinaPay.B2C.Security.Verifytionsign_sdk_net;
 
 namespace TelriVo.ViewModels
 {
@@ -181,7 +168,7 @@ namespace TelriVo.ViewModels
                         // On a value that does not parse, TryParse leaves d at zero, not the
                         // initial five.
                         decimal.TryParse(upDateValue, out d);
-                        DeputyEvaluateStoreInfo.starvalue = d;
+                        DeputyEvaluateStoreInfo.starvalue = d.ToString();
                         //通知评价器刷新
                         if (Program.DepScreen != null)
                         {
@@ -249,7 +236,7 @@ namespace TelriVo.ViewModels
                 // missing product is only logged, and printing still runs.
                 for (int i = 1; i <= lp.qty; i++)
                 {
-                    bool b = PrnModelBusiness.DllPrintLabelRep(CommBusiness.sAndroidLabelPrnName, "", labProduct);
+                    PrnModelBusiness.DllPrintLabelRep(CommBusiness.sAndroidLabelPrnName, "", labProduct);
                 }
             }
 

@@ -1,36 +1,21 @@
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.BusinessLayer;
 using Models.DBModels;
 using Models.MainModels;
 using TelriVo.CommControls.CMessageBox;
 using TelriVo.UI;
-using TelriVo.Util;
 using Newtonsoft.Json;
 using SeviceLayer.InterfaceService;
-using SeviceLayer.WebApi;
 using System;
 using System.Configuration;
 using System.Windows;
 using System.Net.NetworkInformation;
 using System.Reflection;
-using TelriVo.ComClass;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using System.Windows.Threading;
-using ComBusinessLayer.BaseBusiness.ThirdPartyPay.YY;
-using TelriVo.UI.UC;
-using TelriVo.Business;
-using TelriVo.Scan;
 using System.Security.Cryptography;
 using SeviceLayer;
-using SeviceLayer.NoteHelper;
-using ZtzToolKit;
-using ComBusinessLayer.BaseBusiness.ThirdPartyPay.ChaoJiPay;
-using ComBusinessLayer.BaseBusiness.ThirdPartyPay.Weixin;
-using ComBusinessLayer.LabelModels;
-using ZtzToolKit.HardWareHelper;
-using Lierda.WPFHelper.Controls;
 
 namespace TelriVo.ViewModels
 {

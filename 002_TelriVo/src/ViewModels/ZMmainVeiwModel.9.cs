@@ -1,6 +1,5 @@
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.BaseBusiness.DBBusiness;
-using ComBusinessLayer.DBBusiness;
+using static ComBusinessLayer.BaseBusiness.DBBusiness;
 using Models;
 using Models.DBModels;
 using Models.ReportCTModels;
@@ -14,17 +13,11 @@ using System.Windows;
 using TelriVo.UI;
 using TelriVo.CommControls;
 using System.Xaml;
-using SeviceLayer.FlashCursor;
 using Newtonsoft.Json;
 using System.Windows.Forms;
 using System.Timers;
 using System.ComponentModel;
-using SeviceLayer.ObjectCopier ;
-using ComBusinessLayer.Class.ShowWindow ;
 using Lierda.WPFHelper;
-using ComBusinessLayer.SwingCardService;
-using TelriVo.ComBusinessLayer;
-using ComBusinessLayer.BaseBusiness.ModelConvertHelper;
 
 namespace TelriVo.ViewModels
 {
@@ -53,7 +46,7 @@ namespace TelriVo.ViewModels
             {
                 if (CommBusiness.systemParam.MakeTableNoMode == "自动生成")
                 {
-                    int maxTableNo = MasterDBBusiness.GetMaxTableNo(Program.systemParam.sid, DateTime.Now);
+                    int maxTableNo = ComBusinessLayer.BaseBusiness.MasterDBBusiness.GetMaxTableNo(Program.systemParam.sid, DateTime.Now);
                     Master.tableno = maxTableNo.ToString();
                 }
                 else
@@ -73,7 +66,7 @@ namespace TelriVo.ViewModels
 
                 if (string.IsNullOrWhiteSpace(Master.tableno))
                 {
-                    CMessageBox.CMessageBox.Show("您还未输入桌台号！");
+                    CommControls.CMessageBox.CMessageBox.Show("您还未输入桌台号！");
                     return;
                 }
                 else
@@ -81,7 +74,7 @@ namespace TelriVo.ViewModels
                     // More than 6 characters is refused, so "1234567" stops the payment.
                     if (Master.tableno.Length > 6)
                     {
-                        CMessageBox.CMessageBox.Show("桌台号不能超过6位！");
+                        CommControls.CMessageBox.CMessageBox.Show("桌台号不能超过6位！");
                         return;
                     }
                 }
@@ -105,7 +98,7 @@ namespace TelriVo.ViewModels
             // number has already been refreshed.
             if (Program.systemParam.IsOnlinePayway == "1" && PayType == 1)
             {
-                CMessageBox.CMessageBox.Show("微信已关闭二维码支付通道,请选择“支付宝支付”，或者设置为“扫码支付”");
+                CommControls.CMessageBox.CMessageBox.Show("微信已关闭二维码支付通道,请选择“支付宝支付”，或者设置为“扫码支付”");
                 return;
             }
 
@@ -117,7 +110,7 @@ namespace TelriVo.ViewModels
                 // type except cash (3), whatever the amount.
                 if (this.EnumTradeType == tradetype.换货 && Master.amt < 0 || this.PayButtonStyle == "2")
                 {
-                    CMessageBox.CMessageBox.Show(Constants.RefundModelWechatWarning);
+                    CommControls.CMessageBox.CMessageBox.Show(Constants.RefundModelWechatWarning);
                     return;
                 }
             }
@@ -207,7 +200,7 @@ namespace TelriVo.ViewModels
                 if (overStockBusunessResult != null)
                 {
                     //CBR CanSaleProduct 判断商品是否可销售
-                    BusunessResult<NegativeStockModel> br = StockBusiness.CanSaleProduct(overStockBusunessResult);
+                    BusunessResult br = DBBusiness.StockBusiness.CanSaleProduct(overStockBusunessResult);
 
                     List<NegativeStockModel> negativeStockModelList = new List<NegativeStockModel>();
                     negativeStockModelList = br.Data as List<NegativeStockModel>;
@@ -248,7 +241,7 @@ namespace TelriVo.ViewModels
                     // and only passes TestGetMoneyVisible into the pay window.
                     if (CommBusiness.GlobalTestGetMoney)
                     {
-                        CMessageBox.CMessageBox.Show(Constants.GlobalTestGetMoneyWarning);
+                        CommControls.CMessageBox.CMessageBox.Show(Constants.GlobalTestGetMoneyWarning);
                         return;
                     }
                     // Emptiness is checked on the screen list, not on payDetailList after clone
@@ -353,7 +346,7 @@ namespace TelriVo.ViewModels
                     }
                     else
                     {
-                        CMessageBox.CMessageBox.Show(Constants.SelectProductFirst);
+                        CommControls.CMessageBox.CMessageBox.Show(Constants.SelectProductFirst);
                     }
                     #endregion 微信支付
                     break;
@@ -361,7 +354,7 @@ namespace TelriVo.ViewModels
                     #region 支付宝支付
                     if (CommBusiness.GlobalTestGetMoney)
                     {
-                        CMessageBox.CMessageBox.Show(Constants.GlobalTestGetMoneyWarning);
+                        CommControls.CMessageBox.CMessageBox.Show(Constants.GlobalTestGetMoneyWarning);
                         return;
                     }
                     if (detailList.Count() > 0)
@@ -460,7 +453,7 @@ namespace TelriVo.ViewModels
                     }
                     else
                     {
-                        CMessageBox.CMessageBox.Show(Constants.SelectProductFirst);
+                        CommControls.CMessageBox.CMessageBox.Show(Constants.SelectProductFirst);
                     }
                     #endregion 支付宝支付
                     break;
@@ -532,14 +525,14 @@ namespace TelriVo.ViewModels
                     }
                     else
                     {
-                        CMessageBox.CMessageBox.Show(Constants.SelectProductFirst);
+                        CommControls.CMessageBox.CMessageBox.Show(Constants.SelectProductFirst);
                     }
                     break;
                 case 9:
                     #region 即扫支付
                     if (CommBusiness.GlobalTestGetMoney)
                     {
-                        CMessageBox.CMessageBox.Show(Constants.GlobalTestGetMoneyWarning);
+                        CommControls.CMessageBox.CMessageBox.Show(Constants.GlobalTestGetMoneyWarning);
                         return;
                     }
                     string tradeno = "";
@@ -601,13 +594,13 @@ namespace TelriVo.ViewModels
                             }
                             else
                             {
-                                CMessageBox.CMessageBox.Show(payinfo);
+                                CommControls.CMessageBox.CMessageBox.Show(payinfo);
                             }
                         }
                     }
                     else
                     {
-                        CMessageBox.CMessageBox.Show(Constants.SelectProductFirst);
+                        CommControls.CMessageBox.CMessageBox.Show(Constants.SelectProductFirst);
                     }
                     #endregion 闪扫支付
                     break;
@@ -674,7 +667,7 @@ namespace TelriVo.ViewModels
                         //第一步 判断储卡余额
                         if (MemberInfo.isvipmoney == 1 && MemberInfo.nowmoney <= 0)
                         {
-                            CMessageBox.CMessageBox.Show(Constants.MemberNowMoneyNotEnoughWarning);
+                            CommControls.CMessageBox.CMessageBox.Show(Constants.MemberNowMoneyNotEnoughWarning);
                             return;
                         }
                         if (MemberInfo.nowmoney <= 0)
@@ -689,13 +682,13 @@ namespace TelriVo.ViewModels
                             // against 48 due is refused for quick settlement.
                             if (overPay != salelimitamount)
                             {
-                                CMessageBox.CMessageBox.Show("储卡限制消费" + salelimitamount + "，不等于支付金额" + overPay + "，不能快速结算");
+                                CommControls.CMessageBox.CMessageBox.Show("储卡限制消费" + salelimitamount + "，不等于支付金额" + overPay + "，不能快速结算");
                                 return;
                             }
                         }
                         else if (salelimitamount == -99999)
                         {
-                            CMessageBox.CMessageBox.Show("已限制最低消费[" + MemberInfo.salelimitamt + "]元才能使用储值卡付款！", 3, "请收取【现金】！");
+                            CommControls.CMessageBox.CMessageBox.Show("已限制最低消费[" + MemberInfo.salelimitamt + "]元才能使用储值卡付款！", 3, "请收取【现金】！");
                             return;
                         }
                         //第三步 支付金额是否可以最大极限小于储卡余额
@@ -712,7 +705,7 @@ namespace TelriVo.ViewModels
                         // here.
                         if (MemberInfo.nowmoney - overPay < 0)
                         {
-                            CMessageBox.CMessageBox.Show("储卡余额：" + MemberInfo.nowmoney + ",不足本次消费");
+                            CommControls.CMessageBox.CMessageBox.Show("储卡余额：" + MemberInfo.nowmoney + ",不足本次消费");
                             return;
                         }
                         //会员储值密码是否需要确认
@@ -729,7 +722,7 @@ namespace TelriVo.ViewModels
                     PaywayinfoModel vipCard = payBusiness.GetPaywayinfolistByCode<PaywayinfoModel>("02");
                     if (vipCard == null)
                     {
-                        CMessageBox.CMessageBox.Show("储值卡币种丢失，请交换数据");
+                        CommControls.CMessageBox.CMessageBox.Show("储值卡币种丢失，请交换数据");
                         Log4NetService.NotesToFile("储值卡币种丢失，请交换数据");
                         return;
                     }
@@ -744,7 +737,7 @@ namespace TelriVo.ViewModels
                     BusunessResult br = memberBusiness.MemberPay(vipCard.vipid, vipCard.vipno, vipCard.payid, vipCard.name, overPay, MemberInfo.nowmoney, master.billno, 1);
                     if (br.Success == false)
                     {
-                        CMessageBox.CMessageBox.Show(br.Message);
+                        CommControls.CMessageBox.CMessageBox.Show(br.Message);
                         return;
                     }
                     // The stored-value payway row is added only after MemberPay succeeds. A failed

@@ -1,9 +1,5 @@
 using TelriVo.UI;
-using DralaLio;
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.ExternalBusiness;
-using ComBusinessLayer.ExternalBusiness.Vipcard;
-using ElecGetWeight.UtilityHelper;
 using Models;
 using Models.DBModels;
 using Models.DeviceModels;
@@ -18,22 +14,11 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using Models.RabbitMqRecive;
-using Update;
 using Models.MainModels;
-using Models.MainModels.ProductList;
-using Models.MainModels.ExternalPayInfo;
-using Models.PageControlModels;
 using System.Drawing.Drawing2D;
 using System.ComponentModel;
 using System.IO.Ports;
-using TelriVo.UpDate;
-using TelriVo.TemplatSelector;
-using SeviceLayer.RtoolHelper;
-using ComBusinessLayer.ExternalBusiness.DDN3299Business.Model;
-using TelriVo.DebugForm;
 using Lierda.WPFHelper;
-using TelriVo.Helpers;
 
 namespace TelriVo.ViewModels
 {
@@ -794,7 +779,7 @@ namespace TelriVo.ViewModels
             set
             {
                 m_NGBarbtList = value;
-                RaisePropertyChanged("BindetailList");
+                RaisePropertyChanged("NGBarbtList");
             }
         }
 
@@ -1144,7 +1129,7 @@ namespace TelriVo.ViewModels
 
         //手工选货，左侧商品，显示键盘：关键字检索-
 
-        private Boolean m_IsFuzzyQuery = Program.systemParam == null ? false : Program.systemParam.Fuzzyquery == "1";
+        private Boolean m_IsFuzzyQuery = Program.systemParam == null ? false : Program.systemParam.FuzzyQueryParaNew == "1";
 
 
         private Boolean m_IsWholeSalesClerk;
@@ -1215,7 +1200,7 @@ namespace TelriVo.ViewModels
         /// <summary>
         /// Starts at the time the view model is created.
         /// </summary>
-        private string m_LastRabbitReceiveDate = DataBaseHelper.GetNowDate();
+        private string m_LastRabbitReceiveDate = CommBusiness.GetDateTimeNow().ToString("yyyy-MM-dd HH:mm:ss");
 
         /// <summary>
         /// Parsed when the view model is built. A missing key fails at ToString with

@@ -58,8 +58,8 @@ namespace Models.DBModels
                 RaisePropertyChanged("sizename");
             }
         }
-        private int m_stockQty = 0;
-        public virtual int stockQty
+        private decimal m_stockQty = 0;
+        public virtual decimal stockQty
         {
             get { return m_stockQty; }
             set

@@ -288,6 +288,16 @@ namespace Models.DBModels
                 RaisePropertyChanged("remark");
             }
         }
+        private int m_isort = 0;
+        public virtual int isort
+        {
+            get { return m_isort; }
+            set
+            {
+                m_isort = value;
+                RaisePropertyChanged("isort");
+            }
+        }
         private bool m_IsSelected = false;
         public virtual bool IsSelected
         {

@@ -47,6 +47,15 @@ namespace ComBusinessLayer.IBaseBusiness
         BusunessResult GetPFOrderList(DateTime startDate, DateTime endDate, string custid, string code);
         List<PrnTicketInfo> GetBillShopApplyPrnInfo(t_shop_apply_master_Model info, List<t_shop_apply_detail_Model> list);
         List<PrnTicketInfo> GetBillShopAllotPrnInfo(t_shop_allot_master_Model info, List<t_shop_allot_detail_Model> list);
+        List<PrnTicketInfo> GetBillStockInPrnInfo(t_cg_stockin_master_Model info, List<t_cg_stockin_detail_Model> list);
+        BusunessResult LabelGetStockInBillList(DateTime startDate, DateTime endDate, string billno);
+        BusunessResult GetStockInList(DateTime startDate, DateTime endDate, string createid, int status);
+        BusunessResult SaveStockIn(t_cg_stockin_master_Model master, List<t_cg_stockin_detail_Model> detailList);
+        BusunessResult AuditStockIn(string billid);
+        BusunessResult DeleteStockIn(string billid);
+        BusunessResult SaveShopAllot(t_shop_allot_master_Model master, List<t_shop_allot_detail_Model> detailList);
+        BusunessResult AuditShopAllot(string billid);
+        decimal GetAllotPrice(t_bi_product_Model product);
         List<PrnTicketInfo> GetBillKCPreCheckPrnInfo(t_kc_precheck_master_Model info, List<t_kc_precheck_detail_Model> list);
         List<PrnTicketInfo> GetBillKCModifyPrnInfo(t_kc_modify_master_Model info, List<t_kc_modify_detail_Model> list);
         List<PrnTicketInfo> GetBillMPPrnInfo(t_mp_master_Model info, List<t_mp_detail_Model> list);

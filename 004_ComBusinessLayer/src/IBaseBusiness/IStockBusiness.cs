@@ -15,6 +15,7 @@ namespace ComBusinessLayer.IBaseBusiness
     {
         BusunessResult QueryProductBatchStockList(string productid, string batchno = null);
         BusunessResult QueryStockList(string productid, int sid = 0);
+        BusunessResult QueryALLStockList(string productid);
         BusunessResult QueryStockCheck(DateTime startTime, DateTime endTime, int page, int type, int zerostock);
         BusunessResult QueryBatchStockList(string productid, string sid = "");
         BusunessResult GetServerItemStock(string productid);
