@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using ComBusinessLayer.BaseBusiness;
 using Models.DBModels;
@@ -37,6 +38,8 @@ namespace Tests.ComBusinessLayer
             Assert.Equal(10m, shift.halfdraw);
             Assert.Equal(28m, Assert.Single(lines).payableamt);
             Assert.Equal(18m, shift.payableamt);
+            Assert.Contains(HandOverBusiness.GetPrintInfo(shift, new List<t_sale_jkd_detail_Model>(lines), null, null, null, false),
+                l => l.StartsWith("应交金额") && l.TrimEnd().EndsWith(" 18.00"));
 
             shift.createtime = CommBusiness.GetDateTimeNow();
             Assert.True(HandOverBusiness.SaveJKDInfo(shift, lines).Success);

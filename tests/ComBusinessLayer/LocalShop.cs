@@ -27,6 +27,7 @@ namespace Tests.ComBusinessLayer
             CommBusiness.SPID = Store.spid;
             CommBusiness.MachNo = "01";
             CommBusiness.systemParam = new SystemParam { StoreInfo = Store, SysUserModel = User, sid = Store.id, spid = Store.spid };
+            CommBusiness.sysPrnParam = new global::Models.PrintModels.PrinterParam { PrnWordWidth = "32" };
         }
     }
 }

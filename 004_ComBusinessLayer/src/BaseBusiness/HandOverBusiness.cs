@@ -58,11 +58,24 @@ namespace ComBusinessLayer.BaseBusiness
         public static void SetJKDData(t_sale_jkd_Model info, ObservableCollection<t_sale_jkd_detail_Model> list)
         {
             list.Clear();
+            foreach (t_sale_jkd_detail_Model item in GetJKDFlowSummaryData(info))
+            {
+                list.Add(item);
+            }
+            info.payableamt = list.Sum(c => c.payableamt) - info.halfdraw;
+        }
+
+        /// <summary>
+        /// 班次内销售按付款方式汇总
+        /// </summary>
+        public static List<t_sale_jkd_detail_Model> GetJKDFlowSummaryData(t_sale_jkd_Model info)
+        {
             string sql = @"select b.payid as paywayid, b.payname as payway, sum(b.rramt) as saleamt, ifnull(max(c.handoverflag),0) as handoverflag
 from t_sale_master a join t_sale_payway b on a.saleid = b.saleid left join t_bi_payway c on c.payid = b.payid and c.spid = a.spid
 where a.status = 1 and a.sid = @sid and a.spid = @spid and a.cashid = @operid and a.billdate >= @from and a.billdate <= @to
 group by b.payid, b.payname order by b.payid";
-            foreach (t_sale_jkd_detail_Model item in DbHelper.ExecuteList<t_sale_jkd_detail_Model>(sql, ShiftParam(info)))
+            List<t_sale_jkd_detail_Model> list = DbHelper.ExecuteList<t_sale_jkd_detail_Model>(sql, ShiftParam(info));
+            foreach (t_sale_jkd_detail_Model item in list)
             {
                 item.sid = info.sid;
                 item.spid = info.spid;
@@ -71,9 +84,109 @@ group by b.payid, b.payname order by b.payid";
                 item.itype = 1;
                 item.itypedesc = "销售";
                 item.payableamt = item.handoverflag == 1 ? item.saleamt : 0;
-                list.Add(item);
             }
-            info.payableamt = list.Sum(c => c.payableamt) - info.halfdraw;
+            return list;
+        }
+
+        /// <summary>
+        /// 班次内每张销售单的单号和金额
+        /// </summary>
+        public static List<string> GetJKDSaleAmtData(t_sale_jkd_Model info)
+        {
+            int width = int.Parse(CommBusiness.sysPrnParam.PrnWordWidth);
+            return DBBusiness.MasterDBBusiness.GetJKDSaleData(info).OrderBy(c => c.billdate)
+                .Select(c => Line(c.billno, c.amt.ToString("#0.00"), width)).ToList();
+        }
+
+        private static string Line(string label, string value, int width)
+        {
+            return StringExtensions.SubStringByCharRight(label ?? "", width - 12, " ") + StringExtensions.SubStringByCharLeft(value ?? "", 12, " ") + "\r\n";
+        }
+
+        /// <summary>
+        /// 交班小票的行(每行以\r\n结束): 抬头、班次、销售统计、付款方式、应交/实交,再按需加货组、次卡、单笔销售和商品汇总
+        /// </summary>
+        public static List<string> GetPrintInfo(t_sale_jkd_Model info, List<t_sale_jkd_detail_Model> flowList, List<t_sale_detail_Model> typeList,
+            List<t_vip_cardnum_detail_Model> cardNumList, List<string> saleAmtList, bool salesSummary)
+        {
+            int width = int.Parse(CommBusiness.sysPrnParam.PrnWordWidth);
+            string rule = StringExtensions.SubStringByCharRight("", width, "-") + "\r\n";
+            List<string> lines = new List<string>();
+            lines.Add(StringExtensions.SubStringByCharCenter(CommBusiness.systemParam.StoreInfo.name, width, " ", 1) + "\r\n");
+            lines.Add(StringExtensions.SubStringByCharCenter("交班单", width, " ", 1) + "\r\n");
+            lines.Add("收银员：" + info.opercode + " " + info.opername + "\r\n");
+            lines.Add("机号：" + info.machno + "\r\n");
+            lines.Add("上班时间：" + info.logintime.ToString("yyyy-MM-dd HH:mm:ss") + "\r\n");
+            lines.Add("交班时间：" + info.logouttime.ToString("yyyy-MM-dd HH:mm:ss") + "\r\n");
+            lines.Add(rule);
+            lines.Add(Line("销售笔数", info.salecnt.ToString(), width));
+            lines.Add(Line("退货笔数", info.returncnt.ToString(), width));
+            lines.Add(Line("退货金额", info.returnamt.ToString("#0.00"), width));
+            lines.Add(Line("优惠金额", info.discountamt.ToString("#0.00"), width));
+            lines.Add(Line("销售金额", info.saleamt.ToString("#0.00"), width));
+            lines.Add(Line("备用金", info.dutyamt.ToString("#0.00"), width));
+            lines.Add(Line("中途提款", info.halfdraw.ToString("#0.00"), width));
+            lines.Add(rule);
+            foreach (t_sale_jkd_detail_Model item in flowList ?? new List<t_sale_jkd_detail_Model>())
+            {
+                lines.Add(Line(item.payway, item.saleamt.ToString("#0.00"), width));
+            }
+            lines.Add(rule);
+            lines.Add(Line("应交金额", (info.payableamt ?? 0).ToString("#0.00"), width));
+            if (CommBusiness.systemParam.TurnWorkMoney == "1")
+            {
+                lines.Add(Line("实交金额", info.payamt.ToString("#0.00"), width));
+            }
+            if (typeList != null && typeList.Count > 0)
+            {
+                lines.Add(rule);
+                typeList.ForEach(c => lines.Add(Line(c.typename + " x" + c.qty.ToString("#0.###"), c.saleductamt.ToString("#0.00"), width)));
+            }
+            if (cardNumList != null && cardNumList.Count > 0)
+            {
+                lines.Add(rule);
+                cardNumList.ForEach(c => lines.Add(Line(c.productname, c.decnum.ToString("#0.###"), width)));
+            }
+            if (saleAmtList != null && saleAmtList.Count > 0)
+            {
+                lines.Add(rule);
+                lines.AddRange(saleAmtList);
+            }
+            if (salesSummary)
+            {
+                lines.Add(rule);
+                DBBusiness.DetailBusiness.GetJKDPrintProductData(info).ForEach(c => lines.Add(Line(c.productname + " x" + c.qty.ToString("#0.###"), c.rramt.ToString("#0.00"), width)));
+            }
+            lines.Add(rule);
+            lines.Add("打印时间：" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\r\n");
+            return lines;
+        }
+
+        /// <summary>
+        /// 交班时录入实交金额界面上显示的摘要
+        /// </summary>
+        public static string GetHandOver2ShowInfo(t_sale_jkd_Model info)
+        {
+            int width = int.Parse(CommBusiness.sysPrnParam.PrnWordWidth);
+            return Line("销售金额", info.saleamt.ToString("#0.00"), width) + Line("中途提款", info.halfdraw.ToString("#0.00"), width)
+                + Line("应交金额", (info.payableamt ?? 0).ToString("#0.00"), width);
+        }
+
+        /// <summary>
+        /// 库存查询结果的打印行: 品名规格、库存,末行为合计
+        /// </summary>
+        public static List<string> GetQueryStockPrintInfo(List<queryStockCheckInfo> list, queryStockCheckSummaryInfo summary)
+        {
+            int width = int.Parse(CommBusiness.sysPrnParam.PrnWordWidth);
+            string rule = StringExtensions.SubStringByCharRight("", width, "-") + "\r\n";
+            List<string> lines = new List<string>();
+            lines.Add(StringExtensions.SubStringByCharCenter("库存查询", width, " ", 1) + "\r\n");
+            lines.Add(rule);
+            list.ForEach(c => lines.Add(Line(c.namesize ?? c.name, c.dckc.ToString("#0.000"), width)));
+            lines.Add(rule);
+            lines.Add(Line("合计", list.Sum(c => c.dckc).ToString("#0.000"), width));
+            lines.Add("打印时间：" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\r\n");
+            return lines;
         }
 
         /// <summary>
