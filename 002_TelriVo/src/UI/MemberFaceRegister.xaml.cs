@@ -15,8 +15,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
 using System.Windows.Media.Imaging;
-using FaceService = TelriVo.ViewModels.FaceService;
-using FaceHelper = TelriVo.ViewModels.FaceService.FaceHelper;
+using FaceService = TelriVo.FaceService;
+using static TelriVo.FaceService;
 
 namespace TelriVo.UI
 {
