@@ -1,14 +1,13 @@
-using NordeTro.Commands;
+using Models.Commands;
 using NordeTro.CommControls.CMessageBox;
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.BaseBusiness.DBBusiness;
+using static ComBusinessLayer.BaseBusiness.DBBusiness;
 using ComBusinessLayer.IBaseBusiness;
 using SeviceLayer;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Models.BaseModels;
 using Models.DBModels;
 namespace NordeTro.ViewModels
 {
@@ -310,12 +309,12 @@ namespace NordeTro.ViewModels
             decimal selectMoney = 0;
             foreach (PromotionInfo promotion in promlist)
             {
-                var PromFull2Money = new PromFull2Money(promotion);
-                decimal Money = (decimal)PromFull2Money.GetResult(promotion.CalcAmount);
+                var promFull2Money = new PromFull2Money(promotion);
+                decimal Money = (decimal)promFull2Money.GetResult(promotion.CalcAmount);
                 if (Money > selectMoney)
                 {
                     selectMoney = Money;
-                    SelectPromFull2Money = PromFull2Money;
+                    SelectPromFull2Money = promFull2Money;
                 }
             }
 
