@@ -920,14 +920,6 @@ namespace TelriVo.ViewModels
         }
 
         /// <summary>
-        /// 打开资料维护
-        /// </summary>
-        private void Businesscommand(object obj)
-        {
-            new Business().ShowDialog();
-        }
-
-        /// <summary>
         /// 启动标签打印工具
         /// </summary>
         private void LabelPrintcommand(object obj)

@@ -800,6 +800,38 @@ namespace ComBusinessLayer.BaseBusiness
             return GetParamValue(sid, "BalPrintUserPsw");
         }
 
+        /// <summary>
+        /// 登录后自动启动称重
+        /// </summary>
+        public static string GetAutoLoginElecPrnExeFlag(int sid)
+        {
+            return GetParamValue(sid, "AutoLoginElecPrnExe");
+        }
+
+        /// <summary>
+        /// 门店可否新增会员：统一使用总部会员(vipflag 为 1)时为 0
+        /// </summary>
+        public static int GetVipAddFlag()
+        {
+            return systemParam.StoreInfo.vipflag == 1 ? 0 : 1;
+        }
+
+        /// <summary>
+        /// 打开称重端口开始读重(串口)
+        /// </summary>
+        public static void StartAutoElc()
+        {
+            new ElecGetWeightUnit(sysElecParam).InitElecDev();
+        }
+
+        /// <summary>
+        /// 打开称重端口开始读重(DLL)
+        /// </summary>
+        public static void DllStartAutoElc()
+        {
+            new ElecGetWeightUnit(sysElecParam).DllInitElecDev();
+        }
+
         public static string GetPayPluginSetup()
         {
             return GetParamValue(GetSID(), Constants.PayPlugIn_Setup);
