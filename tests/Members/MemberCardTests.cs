@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using ComBusinessLayer.BaseBusiness;
+using Models.DBModels;
+using Newtonsoft.Json;
+using Tests.ComBusinessLayer;
+using Tests.Server;
+using Xunit;
+
+namespace Tests.Members
+{
+    /// <summary>
+    /// The member tab's jobs that reach the head-office stand-in without the WPF wait window:
+    /// finding a member, changing the password, replacing the card and the refund amount. The till
+    /// has no IC card reader (the screen parameters' default).
+    /// </summary>
+    [Collection("LocalDb")]
+    public class MemberCardTests : IClassFixture<HeadOffice>
+    {
+        private readonly MemberBusiness members = new MemberBusiness();
+
+        public MemberCardTests()
+        {
+            LocalShop.Open();
+            HeadOffice.SignIn();
+            CommBusiness.sysCashBoxScreenParam = new global::Models.PrintModels.CashBoxParam();
+        }
+
+        private MemberInfoModel AtTheServer(string vipid, string vipno, string mobile, decimal nowmoney)
+        {
+            var row = new { spid = 1, vipid, vipno, mobile, vipname = "会员" + vipno, cardstatus = 1, nowmoney, password = "111" };
+            ClientSynBusiness.TableUpdate("t_vip_info", JsonConvert.SerializeObject(new[] { row }), "", "vipid");
+            return (MemberInfoModel)members.GetMemberInfo(vipid).Data;
+        }
+
+        [Fact]
+        public void TheMemberTabFindsAMemberByPhone()
+        {
+            AtTheServer("V600", "600", "13900000600", 0m);
+
+            BusunessResult found = members.GetMemberList("13900000600", "1", "50", false, false);
+
+            Assert.True(found.Success, found.Message);
+            Assert.Equal("600", ((List<MemberInfoModel>)found.Data)[0].vipno);
+        }
+
+        [Fact]
+        public void APasswordChangesOnlyWithTheOldPassword()
+        {
+            MemberInfoModel member = AtTheServer("V610", "610", "13900000610", 0m);
+
+            Assert.Equal("原密码不正确", members.MemberChangePwd(member, "999", "222").Message);
+            Assert.True(members.MemberChangePwd(member, "111", "222").Success);
+            Assert.True(members.MemberChangePwd(member, "222", "333").Success);
+        }
+
+        [Fact]
+        public void AReplacedCardMovesTheMemberToTheNewNumberOnce()
+        {
+            MemberInfoModel member = AtTheServer("V620", "620", "13900000620", 0m);
+            MemberInfoModel other = AtTheServer("V621", "621", "13900000621", 0m);
+
+            Assert.True(members.MemberReissue(member, "N620", "").Success);
+            Assert.Equal("N620", ((MemberInfoModel)members.GetMemberInfo("V620").Data).vipno);
+            Assert.Equal("新卡号已存在", members.MemberReissue(other, "N620", "").Message);
+        }
+
+        [Fact]
+        public void TheRefundScreenOffersTheWholeBalance()
+        {
+            MemberInfoModel member = AtTheServer("V630", "630", "13900000630", 42.5m);
+
+            BusunessResult refund = members.GetMemberRefundAmount(member);
+
+            Assert.True(refund.Success, refund.Message);
+            Assert.Equal(42.5m, (decimal)refund.Data);
+        }
+    }
+}
