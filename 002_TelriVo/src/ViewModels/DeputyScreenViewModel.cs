@@ -14,6 +14,7 @@ namespace TelriVo.ViewModels
         /// <param name="_close"></param>
         public DeputyScreenViewModel(Action _close)
         {
+            CloseCommand = new DelegateCommand(CloseCommandEvent);
 
         }
 

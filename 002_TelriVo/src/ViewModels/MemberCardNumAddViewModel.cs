@@ -24,6 +24,7 @@ namespace TelriVo.ViewModels
             OKCommand = new Models.Commands.DelegateCommand(oKCommand);
             ChoosePayWayCommand = new Models.Commands.DelegateCommand(choosePayWayCommand);
             PayWayClickCommand = new Models.Commands.DelegateCommand(this.payWayClickCommand);
+            SelectionChangedCommand = new Models.Commands.DelegateCommand(selectionChangedComand);
             SelectionChangedComand = new Models.Commands.DelegateCommand(selectionChangedComand);
             ChooseNumKeyboardCommand = new Models.Commands.DelegateCommand(chooseNumKeyboardCommand);
             BtCloseCommand = new Models.Commands.DelegateCommand(btCloseCommand);

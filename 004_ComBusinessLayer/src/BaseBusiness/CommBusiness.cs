@@ -832,6 +832,28 @@ namespace ComBusinessLayer.BaseBusiness
             new ElecGetWeightUnit(sysElecParam).DllInitElecDev();
         }
 
+        /// <summary>
+        /// 清空视频叠加器上的文字(未设置叠加器时不做)
+        /// </summary>
+        public static void VDMUtilClear()
+        {
+            if (sysCashBoxScreenParam != null && sysCashBoxScreenParam.VDMDevType.ToLower() != "none")
+            {
+                VDMUtil.WFOSD_clearOsd();
+            }
+        }
+
+        /// <summary>
+        /// 往视频叠加器上叠加一行文字(未设置叠加器时不做)
+        /// </summary>
+        public static void VDMUtilSendInfo(string title, string info)
+        {
+            if (sysCashBoxScreenParam != null && sysCashBoxScreenParam.VDMDevType.ToLower() != "none")
+            {
+                VDMUtil.WFOSD_addOsdString(title, info);
+            }
+        }
+
         public static string GetPayPluginSetup()
         {
             return GetParamValue(GetSID(), Constants.PayPlugIn_Setup);

@@ -36,5 +36,11 @@ namespace SeviceLayer.InterfaceService
 
         [DllImport(DllName)]
         public static extern int exitWfSDK();
+
+        [DllImport(DllName)]
+        public static extern int WFOSD_clearOsd();
+
+        [DllImport(DllName, CharSet = CharSet.Ansi)]
+        public static extern int WFOSD_addOsdString(string title, string text);
     }
 }
