@@ -983,22 +983,6 @@ namespace ComBusinessLayer.BaseBusiness
             }
         }
 
-        /// <summary>
-        /// 登录后启动称重(串口方式),按电子秤参数打开秤
-        /// </summary>
-        public static void StartAutoElc()
-        {
-            new ElecGetWeightUnit(sysElecParam).InitElecDev();
-        }
-
-        /// <summary>
-        /// 登录后启动称重(动态库方式)
-        /// </summary>
-        public static void DllStartAutoElc()
-        {
-            new ElecGetWeightUnit(sysElecParam).DllInitElecDev();
-        }
-
         public static string GetMallOrderAutoFlag()
         {
             return GetParamValue(GetSID(), Constants.MallOrderAutoGetFlag);
