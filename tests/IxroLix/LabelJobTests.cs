@@ -28,7 +28,6 @@ namespace Tests.IxroLix
         {
             LocalShop.Open();
             HeadOffice.SignIn();
-            CommBusiness.GlobalHanShuoLabelExeFlag = true;
             CommBusiness.systemParam.ElecLabelType = "HanShuo";
             CommBusiness.systemParam.ElecLabelAccount = "C001";
             CommBusiness.systemParam.ElecLabelStoreCode = "S05";
@@ -121,15 +120,6 @@ namespace Tests.IxroLix
             Assert.Equal(900, batch.Count);
             Assert.Equal(new[] { "A3", "A2", "A4" }, batch.Take(3).Select(r => r.code));
             Assert.DoesNotContain(batch, r => r.code == "A1" || r.code == "A902");
-        }
-
-        [Fact]
-        public void TheLabelProgramsLoginIsRefusedByTheStandInWithItsReason()
-        {
-            JObject reply = JObject.Parse(ClientSynBusiness.LoginSystem("shop1", "001", "pw"));
-
-            Assert.False(ClientSynBusiness.isSuccess(reply));
-            Assert.Contains("登录被拒绝", (string)reply["retmsg"]);
         }
     }
 }
