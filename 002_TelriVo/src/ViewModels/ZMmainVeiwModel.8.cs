@@ -1,36 +1,21 @@
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.BusinessLayer;
 using Models.DBModels;
 using Models.MainModels;
 using TelriVo.CommControls.CMessageBox;
 using TelriVo.UI;
-using TelriVo.Util;
 using Newtonsoft.Json;
 using SeviceLayer.InterfaceService;
-using SeviceLayer.WebApi;
 using System;
 using System.Configuration;
 using System.Windows;
 using System.Net.NetworkInformation;
 using System.Reflection;
-using TelriVo.ComClass;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using System.Windows.Threading;
-using ComBusinessLayer.BaseBusiness.ThirdPartyPay.YY;
-using TelriVo.UI.UC;
-using TelriVo.Business;
-using TelriVo.Scan;
 using System.Security.Cryptography;
 using SeviceLayer;
-using SeviceLayer.NoteHelper;
-using ZtzToolKit;
-using ComBusinessLayer.BaseBusiness.ThirdPartyPay.ChaoJiPay;
-using ComBusinessLayer.BaseBusiness.ThirdPartyPay.Weixin;
-using ComBusinessLayer.LabelModels;
-using ZtzToolKit.HardWareHelper;
-using Lierda.WPFHelper.Controls;
 
 namespace TelriVo.ViewModels
 {
@@ -340,6 +325,14 @@ namespace TelriVo.ViewModels
             ReturnBtVisisber = Visibility.Collapsed;
 
             IsFuzzyQuery = DBBusiness.GetFuzzyQueryParameter(Program.systemParam.IsListMode);//设置模糊查询
+        }
+        /// <summary>
+        /// 后台管理（资料维护、报表、单据）
+        /// </summary>
+        private void Businesscommand(object obj)
+        {
+            new UI.Business().ShowDialog();
+            BaseFocus();
         }
         private void ServerLoginCommandEvent(object obj)
         {
