@@ -73,7 +73,8 @@ namespace TelriVo
                 CMessageBox.Show(Constants.OpenSettingMemberFaceWarning);
                 return -1;
             }
-            DateTime endDate = Program.systemParam.StoreInfo.faceenddate;
+            string faceEndDate = Program.systemParam.StoreInfo.faceenddate;
+            DateTime endDate = string.IsNullOrWhiteSpace(faceEndDate) ? default(DateTime) : Convert.ToDateTime(faceEndDate);
             // Expiry applies only to this app ID, and a default date means there is no end date.
             // The end day itself still counts as valid.
             if (Program.systemParam.StoreInfo.faceappid == Constants.SolbeTecFaceAppID)

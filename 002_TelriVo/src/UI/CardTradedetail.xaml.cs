@@ -1,7 +1,5 @@
 using TelriVo.UI;
 using TelriVo.ViewModels;
-using ComBusinessLayer.Local.CRUD;
-using ComBusinessLayer.Sale;
 using Models.DBModels;
 using System.Windows;
 using System.Windows.Controls;

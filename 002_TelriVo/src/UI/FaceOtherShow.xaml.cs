@@ -5,11 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using TelriVo.CommControls;
-using TelriVo.CommControls.Message;
-using TelriVo.Commons;
 using Models.DBModels;
-using Models.ExchangeModel;
-using LD.Comm.WPFMessageBox;
 using ComBusinessLayer.BaseBusiness;
 
 namespace TelriVo.UI

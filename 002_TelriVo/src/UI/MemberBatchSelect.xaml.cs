@@ -1,8 +1,5 @@
 using TelriVo.CommControls;
-using TelriVo.CommControls.CustomPopup;
 using TelriVo.ViewModels;
-using Lib.Frame.Common;
-using Models.PublicModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;

@@ -1,6 +1,4 @@
 using TelriVo.CommControls.keyboard;
-using TelriVo.SeviceReference;
-using TelriVo.UI.MessageBoxUI;
 using TelriVo.ViewModels;
 using ComBusinessLayer;
 using log4net;

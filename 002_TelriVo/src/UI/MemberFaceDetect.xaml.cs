@@ -21,12 +21,9 @@ using System.Windows.Media.Imaging;
 using AForge.Video;
 using AForge.Video.DirectShow;
 using Models.Commands;
-using TelriVo.Util;
-using WebAPIService;
 using ComBusinessLayer.BaseBusiness;
 using TelriVo.ViewModels;
 using SeviceLayer.InterfaceService;
-using ComBusinessLayer.DBBusiness;
 using TelriVo.CommControls.CMessageBox;
 
 namespace TelriVo.UI
@@ -580,7 +577,7 @@ namespace TelriVo.UI
             // Confirming is refused until a face lookup or card read has set Member.
             if (Member == null)
             {
-                CMessageBox.Show(Constants.MemberSearchFirst, (int)CMessageIconTypeEnum.IDOK, "");
+                CMessageBox.Show(Constants.MemberSearchFirst, (int)CMessageBoxImage.Information, "");
                 return;
             }
             // The owner reads Member after a true dialog result.

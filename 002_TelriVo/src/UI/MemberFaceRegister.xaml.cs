@@ -17,6 +17,7 @@ using System.Windows.Interop;
 using System.Windows.Media.Imaging;
 using FaceService = TelriVo.FaceService;
 using static TelriVo.FaceService;
+using Commands = Models.Commands;
 
 namespace TelriVo.UI
 {

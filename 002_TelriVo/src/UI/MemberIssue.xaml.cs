@@ -1,5 +1,3 @@
-using TelriVo.SeviceReference;
-using TelriVo.UI.MessageBoxUI;
 using TelriVo.ViewModels;
 using ComBusinessLayer;
 using log4net;
@@ -10,7 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using TelriVo.CommControls.keyboard;
-using Pos.Pubilc;
 
 namespace TelriVo.UI
 {

@@ -1,4 +1,3 @@
-using TelriVo.SeviceReference;
 using TelriVo.ViewModels;
 using ComBusinessLayer;
 using log4net;

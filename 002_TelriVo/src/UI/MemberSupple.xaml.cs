@@ -1,5 +1,4 @@
 using TelriVo.ViewModels;
-using SeviceLayer.Utils;
 using System.Windows;
 
 namespace TelriVo.UI

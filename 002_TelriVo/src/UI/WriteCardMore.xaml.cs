@@ -1,9 +1,6 @@
 using TelriVo.CommControls.TagTextBox;
-using TelriVo.Helper;
 using TelriVo.ViewModels;
-using ComBusinessLayer.ComResult;
 using Lierda.WPFHelper;
-using Models.ReadCard;
 using System.ComponentModel;
 using System.Timers;
 using System.Windows;
