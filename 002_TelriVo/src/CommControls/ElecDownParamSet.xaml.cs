@@ -9,7 +9,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
-using TelriVo.Business;
 using TelriVo.CommControls.CMessageBox;
 using TelriVo.CommControls.SaleDetailLisbox;
 using TelriVo.CommControls.TagTextBox;
@@ -18,11 +17,9 @@ using TelriVo.ViewModels;
 using ComBusinessLayer.BaseBusiness;
 using Models.DBModels;
 using Models.DeviceModels;
-using SeviceLayer.CommFunClass;
 using SeviceLayer.DbService;
 using log4net;
 using System.Text.RegularExpressions;
-using SyveLin.Common;
 using TelriVo;
 
 namespace TelriVo.CommControls
@@ -174,10 +171,11 @@ namespace TelriVo.CommControls
             if (!DesignerProperties.GetIsInDesignMode(this))
             {
                 InitializeComponent();
+                SetBinding(CurrElecDownParamProperty, new System.Windows.Data.Binding("CurrElecDownParam"));
 
                 vm = new ElecDownParamSetViewModel(new Action(iniElecBarCode));
 
-                // The root element binds CurrElecDownParam to the data context, so this assignment
+                // CurrElecDownParam is bound to the data context just above, so this assignment
                 // is what gives the dependency property vm's parameter object. The parameters
                 // loaded next go into that same object.
                 this.DataContext = vm;

@@ -11,25 +11,16 @@ using ComBusinessLayer.BaseBusiness;
 using TelriVo.ViewModels;
 using SeviceLayer.InterfaceService;
 using Models.DBModels;
-using ComBusinessLayer.BaseBusiness.OfflineBusiness;
 using TelriVo.UI;
 using ComBusinessLayer.IBaseBusiness;
 using System.Drawing.Printing;
 using System.Windows.Automation.Provider;
 using TelriVo.CommControls.CMessageBox;
-using ComBusinessLayer.DBBusiness;
 using System.Data;
 using TelriVo.CommControls.TreeViewCheckBox;
-using Models.Msg.Response;
-using TelriVo.Command;
-using ComBusinessLayer.BaseBusiness.OfflineBusiness.OfflineElec;
-using SeviceLayer.CommonMethodService;
 using TelriVo.CommControls;
 using System.Windows.Threading;
-using TelriVo.Services;
-using TelriVo.CommControls.CUpdate;
 using ElecGetWeight;
-using ElecGetWeight.ElecModel;
 using Models.DeviceModels;
 
 

@@ -10,6 +10,7 @@ using ComBusinessLayer.IBaseBusiness;
 using System.Collections.ObjectModel;
 using TelriVo.CommControls.CMessageBox;
 using TelriVo.UI;
+using Commands = Models.Commands;
 
 namespace TelriVo.CommControls
 {

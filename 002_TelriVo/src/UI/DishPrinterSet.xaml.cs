@@ -1,7 +1,5 @@
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.CommBusiness.ModelBusiness;
 using Models.DBModels;
-using Models.WebApiRes;
 using SeviceLayer;
 using System.Windows;
 using System.Windows.Controls;

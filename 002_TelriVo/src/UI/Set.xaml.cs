@@ -12,7 +12,6 @@ using ComBusinessLayer.BaseBusiness;
 using System.ComponentModel;
 using TelriVo.CommControls;
 using TelriVo.CommControls.TagTextBox;
-using Models.QueryParams.scan;
 using TelriVo.CommControls.KeyboardAll;
 using System.Diagnostics;
 using System.Threading;

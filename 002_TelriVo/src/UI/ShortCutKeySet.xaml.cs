@@ -182,6 +182,8 @@ namespace TelriVo.UI
                 e.Handled = true;
                 return;
             }
+            // The tab index is bound to shortcutkeyType; the list of that type is reloaded here.
+            lsvm.SelectionChangedCommand.Execute(null);
         }
 
         private void ComboBox_PreviewKeyDown(object sender, KeyEventArgs e)

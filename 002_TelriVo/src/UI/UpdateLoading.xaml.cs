@@ -3,10 +3,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using TelriVo.commclasses;
-using commClass;
-using Models.SysModels;
-using CommModel.Interface;
 
 #endregion using
 

@@ -5,7 +5,6 @@ using Models.DBModels;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using CommModel.Interface;
 
 #endregion using
 

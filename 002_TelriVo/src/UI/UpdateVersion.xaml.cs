@@ -1,6 +1,5 @@
 #region using
 
-using TelriVo.commclasses;
 using System.Windows;
 using System.Windows.Controls;
 
