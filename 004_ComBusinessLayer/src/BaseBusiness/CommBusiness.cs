@@ -800,6 +800,60 @@ namespace ComBusinessLayer.BaseBusiness
             return GetParamValue(sid, "BalPrintUserPsw");
         }
 
+        /// <summary>
+        /// 登录后自动启动称重
+        /// </summary>
+        public static string GetAutoLoginElecPrnExeFlag(int sid)
+        {
+            return GetParamValue(sid, "AutoLoginElecPrnExe");
+        }
+
+        /// <summary>
+        /// 门店可否新增会员：统一使用总部会员(vipflag 为 1)时为 0
+        /// </summary>
+        public static int GetVipAddFlag()
+        {
+            return systemParam.StoreInfo.vipflag == 1 ? 0 : 1;
+        }
+
+        /// <summary>
+        /// 打开称重端口开始读重(串口)
+        /// </summary>
+        public static void StartAutoElc()
+        {
+            new ElecGetWeightUnit(sysElecParam).InitElecDev();
+        }
+
+        /// <summary>
+        /// 打开称重端口开始读重(DLL)
+        /// </summary>
+        public static void DllStartAutoElc()
+        {
+            new ElecGetWeightUnit(sysElecParam).DllInitElecDev();
+        }
+
+        /// <summary>
+        /// 清空视频叠加器上的文字(未设置叠加器时不做)
+        /// </summary>
+        public static void VDMUtilClear()
+        {
+            if (sysCashBoxScreenParam != null && sysCashBoxScreenParam.VDMDevType.ToLower() != "none")
+            {
+                VDMUtil.WFOSD_clearOsd();
+            }
+        }
+
+        /// <summary>
+        /// 往视频叠加器上叠加一行文字(未设置叠加器时不做)
+        /// </summary>
+        public static void VDMUtilSendInfo(string title, string info)
+        {
+            if (sysCashBoxScreenParam != null && sysCashBoxScreenParam.VDMDevType.ToLower() != "none")
+            {
+                VDMUtil.WFOSD_addOsdString(title, info);
+            }
+        }
+
         public static string GetPayPluginSetup()
         {
             return GetParamValue(GetSID(), Constants.PayPlugIn_Setup);
