@@ -205,7 +205,7 @@ namespace TelriVo.CommControls
             // Replaces the global parameter object, so values read from Program.systemParam after
             // this point come from the reloaded copy.
             Program.systemParam = currParaBan.InitParameter(CommBusiness.systemParam.StoreInfo, CommBusiness.systemParam.SysUserModel);
-            CMessageBox.ShowOK("保存成功！", "", 0);
+            CMessageBox.CMessageBox.ShowOK("保存成功！", "", 0);
         }
         /// <summary>
         /// 删除菜式打印机设置
@@ -217,7 +217,7 @@ namespace TelriVo.CommControls
             CurritemModel = SelectedPrinter.DeepClone();
             DBBusiness.DelPrintInfo(CurritemModel);
             PrinterCDDList = DBBusiness.GetPrintInfoList((long)Program.systemParam.sid);
-            CMessageBox.ShowOK("删除成功！", "", 0);
+            CMessageBox.CMessageBox.ShowOK("删除成功！", "", 0);
         }
 
         private void PrinterDishSet_Loaded(object sender, RoutedEventArgs e)

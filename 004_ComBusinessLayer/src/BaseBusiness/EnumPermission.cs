@@ -491,6 +491,7 @@ namespace ComBusinessLayer.BaseBusiness {
         库存调账 = SignKCAdjust,
         SP33 = SignBillMP,
         WeightPrint = ElecWeightPrn,
+        LabelSign = LabelPrint,
         _90 = RegisterBill,
         ClearCart = ResetSaleInfo,
         要货申请 = LookShopApply,
