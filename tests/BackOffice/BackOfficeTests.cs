@@ -1,0 +1,168 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using ComBusinessLayer.BaseBusiness;
+using Models.DBModels;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using NPOI.HSSF.UserModel;
+using SeviceLayer.DbService;
+using SeviceLayer.InterfaceService;
+using Tests.ComBusinessLayer;
+using Tests.Server;
+using Xunit;
+
+namespace Tests.BackOffice
+{
+    /// <summary>
+    /// The back-office window's jobs (bill lists, audits, transfer receipt, price change, Excel
+    /// import, reports) through the calls its pages make, against the head-office stand-in and the
+    /// local database. Bill saves show the WPF wait window, so the bills they would make are put at
+    /// the server by the generic table upload.
+    /// </summary>
+    [Collection("LocalDb")]
+    public class BackOfficeTests : IClassFixture<HeadOffice>
+    {
+        private readonly ShopBillBusiness bills = new ShopBillBusiness();
+
+        public BackOfficeTests()
+        {
+            LocalShop.Open();
+            HeadOffice.SignIn();
+        }
+
+        private static void AtTheServer(string table, object row, string key)
+        {
+            ClientSynBusiness.TableUpdate(table, JsonConvert.SerializeObject(new[] { row }), "", key);
+        }
+
+        private static string Now
+        {
+            get { return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"); }
+        }
+
+        private static decimal Stock(string productid)
+        {
+            return ((List<t_kc_batch_total_Model>)new StockBusiness().QueryProductBatchStockList(productid).Data).Sum(s => s.qty);
+        }
+
+        [Fact]
+        public void AStockInIsListedWithItsLinesAndAuditedOnceIntoStock()
+        {
+            AtTheServer("t_cg_stockin_master", new { spid = 1, sid = 5, billid = "RK100", billno = "RK100", supid = "S1", status = 0, createtime = Now }, "billid");
+            AtTheServer("t_cg_stockin_detail", new { spid = 1, sid = 5, mbillid = "RK100", productid = "P100", qty = 5m, presentqty = 1m, price = 2m, amt = 10m }, "mbillid");
+
+            var listed = ((List<t_cg_stockin_master_Model>)bills.GetStockInList(DateTime.Today, DateTime.Today.AddDays(1).AddSeconds(-1), "0", -1).Data).Single(b => b.billid == "RK100");
+
+            Assert.Equal(5m, listed.DetailList.Single().qty);
+            Assert.True(bills.AuditStockIn("RK100").Success);
+            Assert.False(bills.AuditStockIn("RK100").Success);
+            Assert.Equal(6m, Stock("P100"));
+        }
+
+        [Fact]
+        public void ATransferIsReceivedOnlyAfterItsAuditAndOnlyOnce()
+        {
+            var master = new t_shop_allot_master_Model { spid = 1, sid = 1, billid = "DB200", billno = "DB200", outsid = 1, insid = 5, status = 0 };
+            var lines = new List<t_shop_allot_detail_Model> { new t_shop_allot_detail_Model { spid = 1, sid = 1, mbillid = "DB200", productid = "P200", qty = 4m, inqty = 4m, price = 1m, amt = 4m } };
+            AtTheServer("t_shop_allot_master", new { master.spid, master.sid, master.billid, master.billno, master.outsid, master.insid, master.status, createtime = Now }, "billid");
+            AtTheServer("t_shop_allot_detail", new { spid = 1, sid = 1, mbillid = "DB200", productid = "P200", qty = 4m, price = 1m, amt = 4m }, "mbillid");
+
+            Assert.Equal("调拨单还没有审核", bills.ReceiveAllot(master, lines).Message);
+            Assert.True(bills.AuditShopAllot("DB200").Success);
+            Assert.True(bills.ReceiveAllot(master, lines).Success);
+            Assert.False(bills.ReceiveAllot(master, lines).Success);
+            Assert.Equal(4m, Stock("P200"));
+        }
+
+        [Fact]
+        public void AnAuditedPriceChangeSetsTheProductsNewPrices()
+        {
+            AtTheServer("t_bi_product", new { spid = 1, productid = "P300", barcode = "6900300", name = "调价品", sellprice = 5m, mprice1 = 4.5m, status = 1 }, "productid");
+            AtTheServer("t_mp_master", new { spid = 1, sid = 5, billid = "TJ300", billno = "TJ300", status = 0, createtime = Now }, "billid");
+            AtTheServer("t_mp_detail", new { spid = 1, sid = 5, mbillid = "TJ300", productid = "P300", sellprice = 5m, newsellprice = 6m, vipprice1 = 4.5m, newvipprice1 = 5.5m }, "mbillid");
+
+            Assert.True(bills.AuditMP("TJ300").Success);
+
+            JToken product = JObject.Parse(ClientSynBusiness.GetServerProductInfo("P300"))["data"];
+            product = product is JArray ? product[0] : product;
+            Assert.Equal(6m, (decimal)product["sellprice"]);
+            Assert.Equal(5.5m, (decimal)product["mprice1"]);
+        }
+
+        [Fact]
+        public void AWholesaleSaleTakesGoodsAndGiftsOutOfStockAndAReturnBringsThemBack()
+        {
+            AtTheServer("t_pf_sell_master", new { spid = 1, sid = 5, billid = "PF400", billno = "PF400", custid = "C1", billtype = 1, status = 0, createtime = Now }, "billid");
+            AtTheServer("t_pf_sell_master", new { spid = 1, sid = 5, billid = "PF401", billno = "PF401", custid = "C1", billtype = 2, status = 0, createtime = Now }, "billid");
+            AtTheServer("t_pf_sell_detail", new { spid = 1, sid = 5, mbillid = "PF400", productid = "P400", qty = 3m, presentqty = 1m, price = 2m, amt = 6m }, "mbillid");
+            AtTheServer("t_pf_sell_detail", new { spid = 1, sid = 5, mbillid = "PF401", productid = "P400", qty = 2m, price = 2m, amt = 4m }, "mbillid");
+
+            Assert.True(bills.AuditPFSell("PF400").Success);
+            Assert.Equal(-4m, Stock("P400"));
+            Assert.True(bills.AuditPFSellReturn("PF401").Success);
+            Assert.Equal(-2m, Stock("P400"));
+        }
+
+        [Fact]
+        public void TheProductTemplateImportsItsRowsAsProductsOfTheChain()
+        {
+            var header = new HSSFWorkbook(File.OpenRead(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ImportModel", "商品档案导入模板.xls"))).GetSheetAt(0).GetRow(0);
+            var sheet = new DataTable("商品档案");
+            for (int i = 0; i < header.LastCellNum; i++)
+            {
+                sheet.Columns.Add(header.GetCell(i).StringCellValue);
+            }
+            DataRow row = sheet.NewRow();
+            row["商品条码"] = "6900500";
+            row["品名"] = "导入品";
+            row["单位"] = "个";
+            row["零售价"] = "3.5";
+            sheet.Rows.Add(row);
+            var data = new DataSet();
+            data.Tables.Add(sheet);
+            string file = Path.Combine(Path.GetTempPath(), "import-" + Guid.NewGuid().ToString("N") + ".xls");
+            ExcelRender.RenderToExcelFile(data, file, 0);
+
+            var uploaded = JObject.Parse(ExcelService.UploadExcelFile(Constants.SERVER_URL + "/data/upfile", file, "5", "1", "u1", "T500"));
+            var answer = JObject.Parse(ClientSynBusiness.ZMHttpRequest(Constants.SERVER_URL + "/data/queryupfile", new Dictionary<string, string> { { "data", (string)uploaded["data"] } }));
+
+            Assert.Equal("T500", (string)answer["data"]["importflag"]);
+            var found = (List<t_bi_product_Model>)new ProductDBBusiness().GetStockProductList("6900500", 1, 10).ArrayData[1];
+            Assert.Equal(3.5m, found.Single().sellprice);
+        }
+
+        [Fact]
+        public void TheSalesSummaryAddsUpEachProductsLines()
+        {
+            AtTheServer("t_bi_type", new { spid = 1, typeid = "T1", name = "饮料", status = 1 }, "typeid");
+            AtTheServer("t_sale_master", new { spid = 1, sid = 5, saleid = "X600", billno = "X600", billdate = Now, status = 1 }, "saleid");
+            AtTheServer("t_sale_detail", new { spid = 1, sid = 5, saleid = "X600", productid = "P600", productcode = "600", productname = "汽水", spec = "", unit = "瓶", typeid = "T1", qty = 2m, sellprice = 3m, rrprice = 3m, rramt = 6m }, "saleid");
+            AtTheServer("t_sale_detail", new { spid = 1, sid = 5, saleid = "X600", productid = "P600", productcode = "600", productname = "汽水", spec = "", unit = "瓶", typeid = "T1", qty = 1m, sellprice = 3m, rrprice = 2m, rramt = 2m }, "id");
+
+            string answer = new ReportCTBusiness().GetRPSalesQueryDT(DateTime.Today, DateTime.Today.AddDays(1), "", "", "-1", "-1", -1, 0, "-1", "", "", "");
+
+            JToken line = JObject.Parse(answer)["data"].Single();
+            Assert.Equal(3m, (decimal)line["qty"]);
+            Assert.Equal(8m, (decimal)line["rramt"]);
+            Assert.Equal(1m, (decimal)line["discountamt"]);
+        }
+
+        [Fact]
+        public void PayStatisticsSumsEachCashiersTakingsByPayWay()
+        {
+            string day = DateTime.Today.ToString("yyyy-MM-dd") + " 10:00:00";
+            DbHelper.ExecuteSql("insert into t_sale_master(saleid, sid, spid, billdate, status, cashid) values ('S700', 5, 1, '" + day + "', 1, 'u1')");
+            DbHelper.ExecuteSql("insert into t_sale_payway(saleid, payid, payname, rramt) values ('S700', '01', '现金', 10), ('S700', '01', '现金', 5), ('S700', '02', '微信', 7)");
+
+            DataTable table = new ReportCTBusiness().GetPayStatisticsDT(DateTime.Today, DateTime.Today.AddDays(1).AddSeconds(-1), "-1", "-1");
+
+            var cash = table.Rows.Cast<DataRow>().Single(r => (string)r["payname"] == "现金");
+            Assert.Equal("收银一", cash["name"]);
+            Assert.Equal(15d, Convert.ToDouble(cash["rramt"]));
+            Assert.Equal(2, table.Rows.Count);
+        }
+    }
+}
