@@ -1,9 +1,8 @@
-using TelriVo.Common;
-using TelriVo.Models.DBModels;
 using TelriVo.ViewModels;
 using BYSoftFace;
 using ComBusinessLayer;
 using ComBusinessLayer.BaseBusiness;
+using BaseBusiness = ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IBaseBusiness;
 using log4net;
 using Models.DBModels;

@@ -459,11 +459,11 @@ namespace TelriVo.ViewModels
             List<string> JKDSaleAmtList = null;
             if (TypePrintFlag)
             { 
-                JKDTypeList = HandOverBusiness.GetJKDTypeData(JKDInfo);
+                JKDTypeList = DBBusiness.DetailBusiness.GetJKDPrintTypeData(JKDInfo);
             }
             if (CardNumPrintFlag)
             {
-                JKDCardNumList = HandOverBusiness.GetJKDCardNumData(JKDInfo);
+                JKDCardNumList = DBBusiness.memberBusiness.GetJKDCardNumData(JKDInfo);
             }
             if (SaleAmtPrintFlag)
             {
@@ -504,11 +504,11 @@ namespace TelriVo.ViewModels
             // were set when that shift was handed over.
             if (TypePrintFlag)
             {
-                JKDTypeList = HandOverBusiness.GetJKDTypeData(HisSelectedItem);
+                JKDTypeList = DBBusiness.DetailBusiness.GetJKDPrintTypeData(HisSelectedItem);
             }
             if (CardNumPrintFlag)
             {
-                JKDCardNumList = HandOverBusiness.GetJKDCardNumData(HisSelectedItem);
+                JKDCardNumList = DBBusiness.memberBusiness.GetJKDCardNumData(HisSelectedItem);
             }
             if (SaleAmtPrintFlag)
             {
