@@ -86,6 +86,24 @@ namespace Tests.Settings
         }
 
         [Fact]
+        public void KitchenAndLabelPrintersAreListedApartAndAnEditReplacesTheRow()
+        {
+            DBBusiness.InsertPrintInfo(new t_bi_print_info_Model { SID = 5, Name = "厨房打印", PrintType = 1, IP = "127.0.0.1" });
+            DBBusiness.InsertPrintInfo(new t_bi_print_info_Model { SID = 5, Name = "杯贴打印", PrintType = 2, sPrnRepName = "NONE" });
+
+            t_bi_print_info_Model label = Assert.Single(DBBusiness.GetLabelPrintInfoList(5));
+            Assert.Equal("厨房打印", Assert.Single(DBBusiness.GetPrintInfoList(5)).Name);
+            label.Name = "杯贴打印2";
+            label.sPrnRepName = "cup.xml";
+            DBBusiness.EditPrintInfo(label);
+
+            t_bi_print_info_Model edited = Assert.Single(DBBusiness.GetLabelPrintInfoList(5));
+            Assert.Equal("杯贴打印2", edited.Name);
+            Assert.Equal("cup.xml", edited.sPrnRepName);
+            Assert.Equal(new[] { "NONE", "杯贴打印2" }, DBBusiness.GetLabelPrintInfoListAddNONE(5).Select(p => p.Name));
+        }
+
+        [Fact]
         public void BackedUpPrinterParametersComeBackOnRestore()
         {
             HeadOffice.SignIn();
