@@ -1,5 +1,4 @@
 using TelriVo.ViewModels;
-using ComBusinessLayer.Utils;
 using Models.DBModels;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using ComBusinessLayer;
 using Models.DBModels;
-using ComClassLayer;
 using TelriVo.ViewModels;
 
 namespace TelriVo.UI

@@ -6,7 +6,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using ComBusinessLayer;
 using Models.DBModels;
-using ComClassLayer;
 using TelriVo.ViewModels;
 
 namespace TelriVo.UI

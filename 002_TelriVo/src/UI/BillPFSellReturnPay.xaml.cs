@@ -4,8 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using ComBusinessLayer;
 using Models.DBModels;
-using ComClassLayer;
-using CommonUtil;
 using TelriVo.ViewModels;
 
 namespace TelriVo.UI

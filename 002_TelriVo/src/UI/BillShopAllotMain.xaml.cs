@@ -1,4 +1,3 @@
-using TelriVo.Common;
 using TelriVo.ViewModels;
 using Models.DBModels;
 using System;

@@ -1,7 +1,3 @@
-using TelriVo.Common;
-using TelriVo.Controls;
-using TelriVo.CommControls.Controls;
-using TelriVo.UI.PrintTicket;
 using TelriVo.ViewModels;
 using Models.DBModels;
 using System.Windows.Controls;

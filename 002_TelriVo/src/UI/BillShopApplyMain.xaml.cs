@@ -1,4 +1,3 @@
-using TelriVo.Common;
 using TelriVo.CommControls.CMessageBox;
 using TelriVo.ViewModels;
 using Models.DBModels;

@@ -1,4 +1,3 @@
-using TelriVo.Helper;
 using TelriVo.ViewModels;
 using TelriVo.CommControls.TagTextBox;
 using TelriVo;

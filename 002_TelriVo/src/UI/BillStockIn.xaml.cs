@@ -1,9 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using Models.DBModels;
-using TelriVo.Helper;
 using TelriVo.ViewModels;
-using ComBusinessLayer.Local.CRUD;
 using ComBusinessLayer;
 
 namespace TelriVo.UI

@@ -6,7 +6,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using Models.DBModels;
 using TelriVo.ViewModels;
-using TelriVo.Helper;
 
 namespace TelriVo.UI
 {

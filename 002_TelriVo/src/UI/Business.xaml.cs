@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 
-using ComBusinessLayer;
+using BaseBusiness = ComBusinessLayer.BaseBusiness;
 using TelriVo.ViewModels;
 using System.Windows.Media.Imaging;
 using System.IO;

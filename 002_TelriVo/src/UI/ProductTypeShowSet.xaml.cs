@@ -1,4 +1,3 @@
-using TelriVo.CustomControls;
 using TelriVo.ViewModels;
 using Models.DBModels;
 using SeviceLayer;

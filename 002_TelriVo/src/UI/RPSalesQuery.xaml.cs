@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using TelriVo.ViewModels;
 using ComBusinessLayer.BaseBusiness;
 using Models.DBModels;
-using TelriVo.Common;
 
 namespace TelriVo.UI
 {

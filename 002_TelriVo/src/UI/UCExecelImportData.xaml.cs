@@ -1089,9 +1089,9 @@ namespace TelriVo.UI
                                     // Formula cells are switched to string type and read as text.
                                     // Other cells go through ToString, so numbers arrive in NPOI's
                                     // default text form.
-                                    if (row.GetCell(j).CellType == CellType.FORMULA)
+                                    if (row.GetCell(j).CellType == CellType.Formula)
                                     {
-                                        row.GetCell(j).SetCellType(CellType.STRING);
+                                        row.GetCell(j).SetCellType(CellType.String);
                                         dataRow[j] = row.GetCell(j).StringCellValue;
                                         dataRowerr[j] = row.GetCell(j).StringCellValue;
                                     }

@@ -1,7 +1,5 @@
 #region using
 
-using TelriVo.commclasses;
-using commClass;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,4 +1,3 @@
-using ComBusinessLayer.PlatFormBusiness;
 using Models.SetModels;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,4 +1,3 @@
-using ComBusinessLayer.PlatFormBusiness;
 using Models.DBModels;
 using Models.SetModels;
 using System.Collections.Generic;
