@@ -575,6 +575,7 @@ namespace TelriVo.ViewModels
                             if (wxpayResult.IsSUCCESS)
                             {
                                 PlayVoice.PlayWavFile(PlayVoice.WeiZhiFuBillStatus.Success);
+                                new WxFacePaySuccess(Master.Dueinamt.ToString("0.00")).ShowDialog();
                                 // A fresh list holding only the "03" payway row replaces
                                 // SalePaywaylist. Payway rows entered earlier on this bill are not
                                 // carried into the saved or printed payment.
