@@ -4,10 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 
-<<<<<<< HEAD
-using ComBusinessLayer;
-=======
->>>>>>> main
 using BaseBusiness = ComBusinessLayer.BaseBusiness;
 using TelriVo.ViewModels;
 using System.Windows.Media.Imaging;
