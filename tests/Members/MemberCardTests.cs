@@ -10,7 +10,8 @@ namespace Tests.Members
 {
     /// <summary>
     /// The member tab's jobs that reach the head-office stand-in without the WPF wait window:
-    /// finding a member, changing the password, replacing the card and the refund amount. The till
+    /// finding a member, changing the password, replacing the card, the refund amount and the gift a
+    /// recharge earns. The till
     /// has no IC card reader (the screen parameters' default).
     /// </summary>
     [Collection("LocalDb")]
@@ -73,6 +74,23 @@ namespace Tests.Members
 
             Assert.True(refund.Success, refund.Message);
             Assert.Equal(42.5m, (decimal)refund.Data);
+        }
+
+        [Fact]
+        public void ARechargeEarnsTheGiftOfTheHighestRuleItReaches()
+        {
+            var rules = new[]
+            {
+                new { spid = 1, id = 701, typeid = "T7", amt = 100m, giveamt = 10m, rechargpoint = 5m, status = 1 },
+                new { spid = 1, id = 702, typeid = "T7", amt = 200m, giveamt = 30m, rechargpoint = 20m, status = 1 },
+            };
+            ClientSynBusiness.TableUpdate("t_vip_recharge_scope", JsonConvert.SerializeObject(rules), "", "id");
+
+            BusunessResult gift = members.QueryAdd("T7", 150m);
+
+            Assert.True(gift.Success, gift.Message);
+            Assert.Equal(new object[] { 10m, 5m, "701" }, gift.ArrayData);
+            Assert.False(members.QueryAdd("T7", 50m).Success);
         }
     }
 }
