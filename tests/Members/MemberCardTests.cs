@@ -10,9 +10,9 @@ namespace Tests.Members
 {
     /// <summary>
     /// The member tab's jobs that reach the head-office stand-in without the WPF wait window:
-    /// finding a member, changing the password, replacing the card, the refund amount and the gift a
-    /// recharge earns. The till
-    /// has no IC card reader (the screen parameters' default).
+    /// finding a member, changing the password, replacing the card, the refund amount, the gift a
+    /// recharge earns, a count-card delay and a gift pick-up check. The till has no IC card reader
+    /// (the screen parameters' default).
     /// </summary>
     [Collection("LocalDb")]
     public class MemberCardTests : IClassFixture<HeadOffice>
@@ -91,6 +91,33 @@ namespace Tests.Members
             Assert.True(gift.Success, gift.Message);
             Assert.Equal(new object[] { 10m, 5m, "701" }, gift.ArrayData);
             Assert.False(members.QueryAdd("T7", 50m).Success);
+        }
+
+        [Fact]
+        public void ACountCardDelayAddsTheDaysToItsValidDate()
+        {
+            MemberInfoModel member = AtTheServer("V640", "640", "13900000640", 0m);
+            var card = new { spid = 1, vipid = "V640", productid = "P640", name = "洗车", surplus = 5, validdate = "2027-01-31 23:59:59" };
+            ClientSynBusiness.TableUpdate("t_vip_cardnum_total", JsonConvert.SerializeObject(new[] { card }), "", "vipid,productid");
+            var delay = new Dictionary<string, string> { ["productid"] = "P640", ["productname"] = "洗车", ["num"] = "30", ["validdate"] = "2027-01-31" };
+
+            BusunessResult delayed = members.MemberCardNumDelay(member, new List<Dictionary<string, string>> { delay }, "");
+
+            Assert.True(delayed.Success, delayed.Message);
+            Assert.Equal(new System.DateTime(2027, 3, 2, 23, 59, 59), ((MemberInfoModel)delayed.Data).CardNumList[0].validdate);
+        }
+
+        [Fact]
+        public void AGiftPickUpIsCheckedAgainstThePointsOfTheCardNumber()
+        {
+            AtTheServer("V650", "650", "13900000650", 0m);
+            ClientSynBusiness.TableUpdate("t_vip_info", JsonConvert.SerializeObject(new[] { new { spid = 1, vipid = "V650", nowpoint = 100m } }), "", "vipid");
+            MemberInfoModel member = (MemberInfoModel)members.GetMemberInfo("V650").Data;
+            var gift = new t_vip_gift_set_Model { point = 60m, qty = 1m };
+
+            Assert.True(members.verifyPoint2product(member, new List<t_vip_gift_set_Model> { gift }).Success);
+            gift.qty = 2m;
+            Assert.Equal("会员积分不足", members.verifyPoint2product(member, new List<t_vip_gift_set_Model> { gift }).Message);
         }
     }
 }

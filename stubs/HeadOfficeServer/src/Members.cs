@@ -92,12 +92,21 @@ namespace HeadOfficeServer
                         t["surplus"] = (long)t["surplus"] - n;
                         return null;
                     }, "计次退款"));
-                case "/vip/delaynum.do": return WithVip(r, m => Counts(r, m, (JArray)r.Json("data"), (t, l) => { t["validdate"] = l["validdate"]; return null; }, null));
+                case "/vip/delaynum.do":
+                    return WithVip(r, m => Counts(r, m, (JArray)r.Json("data"), (t, l) =>
+                    {
+                        DateTime from;
+                        if (!DateTime.TryParse((string)t["validdate"], out from)) from = DateTime.Now;
+                        t["validdate"] = from.AddDays((int?)l["num"] ?? 0).ToString("yyyy-MM-dd 23:59:59");
+                        return null;
+                    }, null));
                 case "/vip/queryVipDeposit.do": return WithVip(r, m => Ok(Deposits(r)));
                 case "/vip/leavesave.do": return WithVip(r, m => Deposit(r, 1));
                 case "/vip/leaveget.do": return WithVip(r, m => Deposit(r, -1));
                 case "/sale/queryVipPointSet.do": return Ok(db.Rows("t_vip_gift_set", "spid=@p0 and ifnull(status,1)>0 order by id", r.Spid));
-                case "/vip/verifyPoint2product.do": return WithVip(r, m => GiftPoints(r) > ((double?)m["nowpoint"] ?? 0) ? Fail("会员积分不足") : Ok());
+                case "/vip/verifyPoint2product.do":
+                    r.F["vipid"] = (string)db.Rows("t_vip_info", "spid=@p0 and vipno=@p1", r.Spid, r["vipno"]).FirstOrDefault()?["vipid"];
+                    return WithVip(r, m => GiftPoints(r) > ((double?)m["nowpoint"] ?? 0) ? Fail("会员积分不足") : Ok());
                 case "/vip/point2product.do": return WithVip(r, m => GiftPoints(r) > ((double?)m["nowpoint"] ?? 0) ? Fail("会员积分不足") : Show(Move(r, m, "积分兑换", 0, -GiftPoints(r))));
                 case "/vip/queryPoint2product.do":
                     var who = db.Rows("t_vip_info", "spid=@p0 and (vipno=@p1 or mobile=@p1 or rfcardid=@p1)", r.Spid, r["param"]).FirstOrDefault();
