@@ -73,8 +73,7 @@ namespace TelriVo
                 CMessageBox.Show(Constants.OpenSettingMemberFaceWarning);
                 return -1;
             }
-            string faceEndDate = Program.systemParam.StoreInfo.faceenddate;
-            DateTime endDate = string.IsNullOrWhiteSpace(faceEndDate) ? default(DateTime) : Convert.ToDateTime(faceEndDate);
+            DateTime endDate = Program.systemParam.StoreInfo.faceenddate;
             // Expiry applies only to this app ID, and a default date means there is no end date.
             // The end day itself still counts as valid.
             if (Program.systemParam.StoreInfo.faceappid == Constants.SolbeTecFaceAppID)

@@ -268,8 +268,8 @@ namespace Models.DBModels
                 RaisePropertyChanged("facesecretkey");
             }
         }
-        private string m_faceenddate = "";
-        public virtual string faceenddate
+        private DateTime m_faceenddate;
+        public virtual DateTime faceenddate
         {
             get { return m_faceenddate; }
             set
