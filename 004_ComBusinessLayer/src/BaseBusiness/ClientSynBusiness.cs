@@ -1889,7 +1889,7 @@ namespace ComBusinessLayer.BaseBusiness
         /// </summary>
         public static void UpdateRegistByInfo()
         {
-            string purl = "http://yun.zalratra.net/byreg/yunregist/byinfo.do";
+            string purl = System.Configuration.ConfigurationManager.AppSettings["RegistByInfoURI"] ?? "http://yun.zalratra.net/byreg/yunregist/byinfo.do";
             try
             {
                 Dictionary<string, string> postData = new Dictionary<string, string>();

@@ -205,10 +205,10 @@ namespace HeadOfficeServer
             var top = Regex.Match(sql, @"^\s*select\s+top\s+(\d+)\s", RegexOptions.IgnoreCase);
             if (top.Success) sql = "select " + sql.Substring(top.Length) + " limit " + top.Groups[1].Value;
             int page = (int?)q["page"] ?? 0, size = (int?)q["pagesize"] ?? 0;
-            if (size > 0) sql = "select * from (" + sql + ") limit " + size + " offset " + Math.Max(page - 1, 0) * size;
+            if (size > 0) sql = "select * from (" + sql + ") limit @p0 offset @p1";
             try
             {
-                return Ok(db.Query(sql));
+                return Ok(db.Query(sql, size > 0 ? new object[] { size, Math.Max(page - 1, 0) * size } : new object[0]));
             }
             catch (System.Data.SQLite.SQLiteException e)
             {
