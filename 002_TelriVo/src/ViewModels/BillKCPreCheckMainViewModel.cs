@@ -290,6 +290,7 @@ namespace TelriVo.ViewModels
             DownDemoCommand = new DelegateCommand(downDemoCommand);
             SelectBatchNoCommand = new DelegateCommand(selectBatchNoCommand);
             UpdateValidDateCommand = new DelegateCommand(updateValidDateCommand);
+            ApplyReplenishCommand = new DelegateCommand(obj => new BillShopApplyReplenish().ShowDialog());
             #endregion
 
             string temp = DBBusiness.GetBillKCPreCheckParam();

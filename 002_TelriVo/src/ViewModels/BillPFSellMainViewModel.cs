@@ -274,6 +274,7 @@ namespace TelriVo.ViewModels
             DownDemoCommand = new DelegateCommand(downDemoCommand);
             SelectBatchNoCommand = new DelegateCommand(selectBatchNoCommand);
             UpdateValidDateCommand = new DelegateCommand(updateValidDateCommand);
+            ApplyReplenishCommand = new DelegateCommand(obj => new BillShopApplyReplenish().ShowDialog());
             CustomreLableCbSelectionChangedCommand = new DelegateCommand(customreLableCbSelectionChangedCommand);
 
             var PrintType = DBBusiness.GetBillPFSellParam();

@@ -146,6 +146,7 @@ namespace TelriVo.ViewModels
             DownDemoCommand = new Models.Commands.DelegateCommand(this.downDemoCommand);
             SelectBatchNoCommand = new Models.Commands.DelegateCommand(this.selectBatchNoCommand);
             UpdateValidDateCommand = new Models.Commands.DelegateCommand(this.updateValidDateCommand);
+            ApplyReplenishCommand = new Models.Commands.DelegateCommand(obj => new BillShopApplyReplenish().ShowDialog());
             CustomreLableCbSelectionChangedCommand = new Models.Commands.DelegateCommand(this.customreLableCbSelectionChangedCommand);
             PrintFlagParam = DBBusiness.ParamBusiness.GetParameter(CommBusiness.GetSID(), Constants.BillPFReturnPrintFlag, "0");
             // Only the stored value "1" enables printing. A missing parameter defaults to "0".

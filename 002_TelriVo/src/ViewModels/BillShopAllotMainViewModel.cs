@@ -347,6 +347,7 @@ namespace TelriVo.ViewModels
             this.DownDemoCommand = new DelegateCommand(new Action<object>(this.downDemoCommand));
             this.SelectBatchNoCommand = new DelegateCommand(new Action<object>(this.selectBatchNoCommand));
             this.UpdateValidDateCommand = new DelegateCommand(new Action<object>(this.updateValidDateCommand));
+            this.ApplyReplenishCommand = new DelegateCommand(obj => new BillShopApplyReplenish().ShowDialog());
             this._closeAction = closeAction;
             this._OkcloseAction = OkcloseAction;
             this.FocusBarcode = barcodFocus;

@@ -72,6 +72,7 @@ namespace TelriVo.ViewModels
             this.DownDemoCommand = new DelegateCommand(new Action<object>(this.downDemoCommand));
             this.SelectBatchNoCommand = new DelegateCommand(new Action<object>(this.selectBatchNoCommand));
             this.UpdateValidDateCommand = new DelegateCommand(new Action<object>(this.updateValidDateCommand));
+            this.ApplyReplenishCommand = new DelegateCommand(obj => new BillShopApplyReplenish().ShowDialog());
             string printParam = ComBusinessLayer.BaseBusiness.DBBusiness.GetBillStockInParam();
             // A blank stored print parameter is treated as "1", meaning print after an approved
             // save.

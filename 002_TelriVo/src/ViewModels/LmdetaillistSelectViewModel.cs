@@ -112,6 +112,7 @@ namespace TelriVo.ViewModels
         {
             CloseCommand = new DelegateCommand(Closecommand);
             OKCommand = new DelegateCommand(OKcommand);
+            EnterCommand = new DelegateCommand(OKcommand);
             PageUpCommand = new DelegateCommand(PageUpcommand);
             PageDownCommand = new DelegateCommand(PageDowncommand);
             // Assigned through the property so TotalCount is set. The sorted list assigned next

@@ -609,7 +609,6 @@ namespace TelriVo.ViewModels
         public DelegateCommand LableCbSelectionCommand { get; set; }
         public DelegateCommand BtShowKbPopupCommand { get; set; }
         public DelegateCommand CalcProdRowCommand { get; set; }
-        public DelegateCommand TypeBtLookCommand { get; set; }
         public DelegateCommand TestConnCommand { get; set; }
         public DelegateCommand BakupParamCommand { get; set; }
 

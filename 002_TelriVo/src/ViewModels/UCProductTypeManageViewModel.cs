@@ -24,6 +24,7 @@ namespace TelriVo.ViewModels
             this.BtModifyPTCommand = new DelegateCommand(new Action<object>(BtModifyPTcommand));
             this.BtAllOpenPTCommand = new DelegateCommand(new Action<object>(BtAllOpenPTcommand));
             this.BtDelPTCommand = new DelegateCommand(new Action<object>(BtDelPTcommand));
+            this.TypeBtLookCommand = new DelegateCommand(new Action<object>(TypeBtLookcommand));
             this.CloseCommand = new DelegateCommand(new Action<object>(Closecommand));
             this.ShowKbPopupCommand = new DelegateCommand(new Action<object>(showKbPopupCommand));
             this.SearchTypeCommand = new DelegateCommand(new Action<object>(searchTypeCommand));
@@ -133,6 +134,7 @@ namespace TelriVo.ViewModels
         public DelegateCommand BtDelPTCommand { get; set; }
         public DelegateCommand BtModifyPTCommand { get; set; }
         public DelegateCommand BtAllOpenPTCommand { get; set; }
+        public DelegateCommand TypeBtLookCommand { get; set; }
         private string m_BtOpenContent = "全部展开";
         public string BtOpenContent
         {
