@@ -107,6 +107,21 @@ namespace Tests.BackOffice
         }
 
         [Fact]
+        public void AnAuditedStockTakeOrLossLeavesTheStockTheBillSays()
+        {
+            AtTheServer("t_kc_batch_total", new { spid = 1, sid = 5, productid = "P600", qty = 10m }, "productid");
+            AtTheServer("t_kc_adjust_master", new { spid = 1, sid = 5, billid = "BG600", billno = "BG600", billtype = 3, outtype = 1, status = 0, createtime = Now }, "billid");
+            AtTheServer("t_kc_adjust_detail", new { spid = 1, sid = 5, mbillid = "BG600", productid = "P600", stockqty = 10m, modifyqty = 7m, qty = -3m, outflag = -1 }, "mbillid");
+            AtTheServer("t_kc_modify_master", new { spid = 1, sid = 5, billid = "TZ600", billno = "TZ600", billtype = 1, status = 0, createtime = Now }, "billid");
+            AtTheServer("t_kc_modify_detail", new { spid = 1, sid = 5, mbillid = "TZ600", productid = "P600", stockqty = 7m, modifyqty = 5m, qty = 2m, outflag = 1 }, "mbillid");
+
+            Assert.True(bills.AuditKCAdjust("BG600").Success);
+            Assert.Equal(7m, Stock("P600"));
+            Assert.True(bills.AuditKCModify("TZ600").Success);
+            Assert.Equal(5m, Stock("P600"));
+        }
+
+        [Fact]
         public void TheProductTemplateImportsItsRowsAsProductsOfTheChain()
         {
             var header = new HSSFWorkbook(File.OpenRead(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ImportModel", "商品档案导入模板.xls"))).GetSheetAt(0).GetRow(0);

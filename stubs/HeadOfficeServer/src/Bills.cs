@@ -85,7 +85,8 @@ namespace HeadOfficeServer
             switch (family)
             {
                 case "stockin": MoveStock(r.Spid, sid, line, qty + ((double?)line["presentqty"] ?? 0), amt); break;
-                case "modify": case "adjust": MoveStock(r.Spid, sid, line, (double?)line["modifyqty"] ?? qty - ((double?)line["stockqty"] ?? 0), amt); break;
+                // qty is the change (outflag 1: out), modifyqty the stock it leaves: stock 10 counted as 7 is qty -3.
+                case "modify": case "adjust": MoveStock(r.Spid, sid, line, (int?)line["outflag"] == 1 ? -qty : qty, Math.Abs(amt)); break;
                 case "allot": MoveStock(r.Spid, (long?)bill["outsid"] ?? sid, line, -qty, amt); break;
                 case "pfsell": MoveStock(r.Spid, sid, line, (int?)bill["billtype"] == 2 ? qty : -(qty + ((double?)line["presentqty"] ?? 0)), amt); break;
                 case "mp":
