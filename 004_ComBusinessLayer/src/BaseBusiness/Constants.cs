@@ -22,8 +22,8 @@ namespace ComBusinessLayer.BaseBusiness
 
         public static string ShouQianBa_URI = System.Configuration.ConfigurationManager.AppSettings["ShouQianBa_URI"] ?? "https://api.shouqianba.com";
         public static string MLYPay_URI = System.Configuration.ConfigurationManager.AppSettings["MLYPay_URI"] ?? " https://open.ipabc.net:45600";//民联云支付
-        public static string LeShua_URI = System.Configuration.ConfigurationManager.AppSettings["LeShua_URI"] ?? "https://paygate.leshuazf.com/cgi-bin/lepos_pay_gateway.cgi";//乐刷网关(参数lepospayurl1~3都未设置时)
-        public static string WXPay_URI = System.Configuration.ConfigurationManager.AppSettings["WXPay_URI"] ?? "https://api.mch.weixin.qq.com";//微信支付
+        public static string LeShua_URI = System.Configuration.ConfigurationManager.AppSettings["LeShua_URI"] ?? "";//乐刷网关(参数lepospayurl1~3都未设置时)
+        public static string WXPay_URI = System.Configuration.ConfigurationManager.AppSettings["WXPay_URI"] ?? "";//微信支付
         public static string HanShowLabelURI = System.Configuration.ConfigurationManager.AppSettings["HanShowLabelURI"] ?? "https://ps-lumina.hanshow.com:8443/prismart/integration";//电子价签云
         public static string GoodsInfoURI = System.Configuration.ConfigurationManager.AppSettings["GoodsInfoURI"] ?? "http://zc.normetra.cn/byGoodsService/byMessage.asmx/GetGoodsinfo?";//条码查商品
         public static string ZMLOG_URI = "https://yun.vendor.example/jsp/zmlog.jsp";//获取客户端发送的日志
