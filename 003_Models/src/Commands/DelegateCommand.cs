@@ -7,11 +7,7 @@ namespace Models.Commands
     {
         public bool CanExecute(object parameter)
         {
-            if (CanExecuteFunc == null)
-            {
-                return true;
-            }
-            return CanExecuteFunc(parameter);
+            return true;
         }
 
         public event EventHandler CanExecuteChanged;
@@ -37,7 +33,6 @@ namespace Models.Commands
         }
 
         public Action<Object> ExecuteAction { get; set; }
-        public Func<object, bool> CanExecuteFunc { get; set; }
 
     }
 
