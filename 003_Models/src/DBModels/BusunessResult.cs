@@ -22,10 +22,6 @@ namespace Models.DBModels
             {
                 Data = data[0];
             }
-            if (Data is int)
-            {
-                iRetValue = (int)Data;
-            }
         }
 
         public bool Success { get; set; }
@@ -35,6 +31,6 @@ namespace Models.DBModels
         /// <summary>
         /// A status code returned as the data value (e.g. 1 = the member exists), read by callers as a number.
         /// </summary>
-        public int iRetValue { get; set; }
+        public int iRetValue { get { return Data is int ? (int)Data : 0; } }
     }
 }
