@@ -66,8 +66,8 @@ namespace ElecGetWeight.BaseGetWeight
                 {
                     int iUnit = !bWeigh ? 9 : (SYSElecParam.DigitalScaleUnit.Contains("千克") ? 4 : 7);
                     sbPlu.Append(string.Join("\t", sCode, sCode, szShortName, (int)(dPrice * 100), iUnit, iDepNum, iValidDay, iBarType) + "\r\n");
-                    //热键: 3组, 每组84个, 同 rtscaleTransferHotkey
-                    if (iPluNo <= 3 * 84)
+                    //热键(顶尖): 3组, 每组84个, 同 rtscaleTransferHotkey
+                    if (sScaleName.Contains("顶尖") && iPluNo <= 3 * 84)
                     {
                         sbHotKey.Append(iPluNo + "\t" + sCode + "\r\n");
                     }
@@ -79,7 +79,7 @@ namespace ElecGetWeight.BaseGetWeight
                 ExportTable.Rows.Add(iPluNo, sCode, szShortName, dPrice.ToString("0.00"), bWeigh ? 0 : 1, iValidDay, iDepNum);
             }
             eRet.ExportStr = sbPlu.ToString();
-            eRet.ExportHotKeyStr = sScaleName.Contains("顶尖") ? sbHotKey.ToString() : "";
+            eRet.ExportHotKeyStr = sbHotKey.ToString();
             eRet.ExportTable = ExportTable;
             eRet.ExportSuccess = eRet.ExportStr.Length > 0;
             return eRet;
