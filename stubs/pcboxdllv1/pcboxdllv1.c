@@ -12,12 +12,10 @@ static void note(const char *command)
 
 static int opened;
 
-int pcbox_InitAndOpenComm(int comn) { opened = 1; return 1; }
 int pcbox_OpenComm(int comn, int baud) { opened = 1; return 1; }
 int pcbox_CloseComm(void) { opened = 0; return 1; }
 void pcbox_tare(void) { note("tare"); }
 void pcbox_zero(void) { note("zero"); }
-void pcbox_reset(void) { note("reset"); }
 int pcbox_GetWeight(int *net, int *tare, int *stable, int *atZero, int *atTare)
 {
     int n = 1250, s = 1;
