@@ -630,7 +630,7 @@ namespace ComBusinessLayer.BaseBusiness
         /// <summary>
         /// 参数表中的值,没有时为空串
         /// </summary>
-        private static string GetParamValue(int sid, string code)
+        internal static string GetParamValue(int sid, string code)
         {
             t_bi_parameter_Model mModel = DBBusiness.GetParameter(sid, code);
             return mModel == null || mModel.value == null ? "" : mModel.value;

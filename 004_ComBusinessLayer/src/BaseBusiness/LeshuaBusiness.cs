@@ -25,10 +25,10 @@ namespace ComBusinessLayer.BaseBusiness
             ServeURL = Constants.LeShua_URI;
             foreach (string code in new string[] { Constants.LePosPayURL1, Constants.LePosPayURL2, Constants.LePosPayURL3 })
             {
-                t_bi_parameter_Model param = DBBusiness.GetParameter(CommBusiness.GetSID(), code);
-                if (param != null && !string.IsNullOrWhiteSpace(param.value))
+                string url = CommBusiness.GetParamValue(CommBusiness.GetSID(), code).Trim();
+                if (url != "")
                 {
-                    ServeURL = param.value.Trim();
+                    ServeURL = url;
                     break;
                 }
             }

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Net;
 using System.Text;
-using Models.DBModels;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SeviceLayer;
@@ -24,20 +23,14 @@ namespace ComBusinessLayer.BaseBusiness
             return CommBusiness.GetMachNo() + DateTime.Now.ToString("yyyyMMddHHmmssfff");
         }
 
-        private static string GetParam(string code)
-        {
-            t_bi_parameter_Model param = DBBusiness.GetParameter(0, code);
-            return param == null || param.value == null ? "" : param.value;
-        }
-
         /// <summary>
         /// 调用接口; 通讯成功(result_code 200)且业务结果为 okCode 时 Success
         /// </summary>
         private static PaymentResult Call(string path, JObject body, string okCode)
         {
             PaymentResult res = new PaymentResult();
-            string terminal_sn = GetParam(Constants.WOSAI_TERMINAL_SN);
-            string terminal_key = GetParam(Constants.WOSAI_TERMINAL_KEY);
+            string terminal_sn = CommBusiness.GetParamValue(0, Constants.WOSAI_TERMINAL_SN);
+            string terminal_key = CommBusiness.GetParamValue(0, Constants.WOSAI_TERMINAL_KEY);
             if (string.IsNullOrWhiteSpace(terminal_sn) || string.IsNullOrWhiteSpace(terminal_key))
             {
                 res.Message = "终端号或终端密钥无效,请在后台激活支付接口！";
