@@ -1090,6 +1090,14 @@ namespace ComBusinessLayer.BaseBusiness
             return NetworkInterface.GetIsNetworkAvailable();
         }
 
+        /// <summary>
+        /// ('a','b')形式的列表转成JSON数组,供SQL中json_each(@ids)使用
+        /// </summary>
+        internal static string QuotedListToJson(string list)
+        {
+            return JsonConvert.SerializeObject(list.Split(',').Select(s => s.Trim('\'')));
+        }
+
         public static void SetRegistByInfo(JObject info)
         {
             RegistByInfo = info;

@@ -282,7 +282,7 @@ values (@sid, @spid, @flowid, @flowno, @paywayid, @payway, @saleamt, @payableamt
         /// </summary>
         public static List<T> GetUploadHandOverFlow<T>(string flowids)
         {
-            return DbHelper.ExecuteList<T>("select * from t_sale_jkd_detail where flowid in (select value from json_each(@ids))", new { ids = Newtonsoft.Json.JsonConvert.SerializeObject(flowids.Split(',').Select(s => s.Trim('\''))) });
+            return DbHelper.ExecuteList<T>("select * from t_sale_jkd_detail where flowid in (select value from json_each(@ids))", new { ids = CommBusiness.QuotedListToJson(flowids) });
         }
 
         /// <summary>
@@ -290,7 +290,7 @@ values (@sid, @spid, @flowid, @flowno, @paywayid, @payway, @saleamt, @payableamt
         /// </summary>
         public static bool UpdateHandOverUpflag(string ids)
         {
-            return DbHelper.ExecuteSql("update t_sale_jkd set upflag = 1 where id in (select value from json_each(@ids))", new SQLiteParameter("@ids", Newtonsoft.Json.JsonConvert.SerializeObject(ids.Split(',').Select(s => s.Trim('\'')))));
+            return DbHelper.ExecuteSql("update t_sale_jkd set upflag = 1 where id in (select value from json_each(@ids))", new SQLiteParameter("@ids", CommBusiness.QuotedListToJson(ids)));
         }
     }
 }

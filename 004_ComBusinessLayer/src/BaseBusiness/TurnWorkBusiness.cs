@@ -38,7 +38,7 @@ values (@spid, @sid, @machno, @operid, @opername, @createtime, @amt, @cashid, @c
         /// </summary>
         public bool UpdateHalfDrawUpflag(string ids)
         {
-            return DbHelper.ExecuteSql("update t_halfdraw_flow set upflag = 1 where id in (select value from json_each(@ids))", new SQLiteParameter("@ids", Newtonsoft.Json.JsonConvert.SerializeObject(System.Linq.Enumerable.Select(ids.Split(','), s => s.Trim('\'')))));
+            return DbHelper.ExecuteSql("update t_halfdraw_flow set upflag = 1 where id in (select value from json_each(@ids))", new SQLiteParameter("@ids", CommBusiness.QuotedListToJson(ids)));
         }
     }
 }
