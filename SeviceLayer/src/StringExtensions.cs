@@ -11,17 +11,17 @@ public static class StringExtensions
     }
 
     /// <summary>
-    /// 截取到不超过 len 个宽度
+    /// 截取到不超过 len 个宽度, pad 为余下待补的宽度
     /// </summary>
-    private static string Cut(string s, int len)
+    private static string Cut(string s, int len, out int pad)
     {
         StringBuilder sb = new StringBuilder();
-        int width = 0;
+        pad = len;
         foreach (char c in s ?? "")
         {
-            if (width + CharWidth(c) > len) break;
+            if (CharWidth(c) > pad) break;
             sb.Append(c);
-            width += CharWidth(c);
+            pad -= CharWidth(c);
         }
         return sb.ToString();
     }
@@ -33,20 +33,13 @@ public static class StringExtensions
         return sb.ToString();
     }
 
-    private static int Width(string s)
-    {
-        int width = 0;
-        foreach (char c in s) width += CharWidth(c);
-        return width;
-    }
-
     /// <summary>
     /// 宽度 len, 左侧补字符(右对齐)
     /// </summary>
     public static string SubStringByCharLeft(this string s, int len, string fillChar)
     {
-        string cut = Cut(s, len);
-        return Fill(fillChar, len - Width(cut)) + cut;
+        string cut = Cut(s, len, out int pad);
+        return Fill(fillChar, pad) + cut;
     }
 
     /// <summary>
@@ -54,8 +47,8 @@ public static class StringExtensions
     /// </summary>
     public static string SubStringByCharRight(this string s, int len, string fillChar)
     {
-        string cut = Cut(s, len);
-        return cut + Fill(fillChar, len - Width(cut));
+        string cut = Cut(s, len, out int pad);
+        return cut + Fill(fillChar, pad);
     }
 
     /// <summary>
@@ -63,8 +56,7 @@ public static class StringExtensions
     /// </summary>
     public static string SubStringByCharCenter(this string s, int len, string fillChar, int iType = 1)
     {
-        string cut = Cut(s, len);
-        int left = (len - Width(cut)) / 2;
-        return Fill(fillChar, left) + cut + Fill(fillChar, len - Width(cut) - left);
+        string cut = Cut(s, len, out int pad);
+        return Fill(fillChar, pad / 2) + cut + Fill(fillChar, pad - pad / 2);
     }
 }
