@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Windows;
+using System.Windows.Input;
 
 namespace NordeTro.UI
 {
@@ -50,6 +51,16 @@ namespace NordeTro.UI
             }
             catch { }
             this.Close();
+        }
+
+        /// <summary>
+        /// 扫描器按键的数字 (top row or keypad), null for any other key
+        /// </summary>
+        protected static string KeyDigit(Key key)
+        {
+            if (key >= Key.D0 && key <= Key.D9) return (key - Key.D0).ToString();
+            if (key >= Key.NumPad0 && key <= Key.NumPad9) return (key - Key.NumPad0).ToString();
+            return null;
         }
     }
 }

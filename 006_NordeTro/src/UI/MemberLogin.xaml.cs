@@ -28,14 +28,8 @@ namespace NordeTro.UI
                 return;
             }
             if (txtCode.IsKeyboardFocusWithin) return;
-            if (e.Key >= Key.D0 && e.Key <= Key.D9)
-            {
-                vm.InputCode += (e.Key - Key.D0).ToString();
-            }
-            else if (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9)
-            {
-                vm.InputCode += (e.Key - Key.NumPad0).ToString();
-            }
+            string digit = KeyDigit(e.Key);
+            if (digit != null) vm.InputCode += digit;
         }
     }
 }
