@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using ComBusinessLayer.BaseBusiness;
 using Models.DBModels;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NPOI.HSSF.UserModel;
 using SeviceLayer.DbService;
@@ -33,11 +32,6 @@ namespace Tests.BackOffice
             HeadOffice.SignIn();
         }
 
-        private static void AtTheServer(string table, object row, string key)
-        {
-            ClientSynBusiness.TableUpdate(table, JsonConvert.SerializeObject(new[] { row }), "", key);
-        }
-
         private static string Now
         {
             get { return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"); }
@@ -51,8 +45,8 @@ namespace Tests.BackOffice
         [Fact]
         public void AStockInIsListedWithItsLinesAndAuditedOnceIntoStock()
         {
-            AtTheServer("t_cg_stockin_master", new { spid = 1, sid = 5, billid = "RK100", billno = "RK100", supid = "S1", status = 0, createtime = Now }, "billid");
-            AtTheServer("t_cg_stockin_detail", new { spid = 1, sid = 5, mbillid = "RK100", productid = "P100", qty = 5m, presentqty = 1m, price = 2m, amt = 10m }, "mbillid");
+            HeadOffice.AtTheServer("t_cg_stockin_master", new { spid = 1, sid = 5, billid = "RK100", billno = "RK100", supid = "S1", status = 0, createtime = Now }, "billid");
+            HeadOffice.AtTheServer("t_cg_stockin_detail", new { spid = 1, sid = 5, mbillid = "RK100", productid = "P100", qty = 5m, presentqty = 1m, price = 2m, amt = 10m }, "mbillid");
 
             var listed = ((List<t_cg_stockin_master_Model>)bills.GetStockInList(DateTime.Today, DateTime.Today.AddDays(1).AddSeconds(-1), "0", -1).Data).Single(b => b.billid == "RK100");
 
@@ -67,8 +61,8 @@ namespace Tests.BackOffice
         {
             var master = new t_shop_allot_master_Model { spid = 1, sid = 1, billid = "DB200", billno = "DB200", outsid = 1, insid = 5, status = 0 };
             var lines = new List<t_shop_allot_detail_Model> { new t_shop_allot_detail_Model { spid = 1, sid = 1, mbillid = "DB200", productid = "P200", qty = 4m, inqty = 4m, price = 1m, amt = 4m } };
-            AtTheServer("t_shop_allot_master", new { master.spid, master.sid, master.billid, master.billno, master.outsid, master.insid, master.status, createtime = Now }, "billid");
-            AtTheServer("t_shop_allot_detail", new { spid = 1, sid = 1, mbillid = "DB200", productid = "P200", qty = 4m, price = 1m, amt = 4m }, "mbillid");
+            HeadOffice.AtTheServer("t_shop_allot_master", new { master.spid, master.sid, master.billid, master.billno, master.outsid, master.insid, master.status, createtime = Now }, "billid");
+            HeadOffice.AtTheServer("t_shop_allot_detail", new { spid = 1, sid = 1, mbillid = "DB200", productid = "P200", qty = 4m, price = 1m, amt = 4m }, "mbillid");
 
             Assert.Equal("调拨单还没有审核", bills.ReceiveAllot(master, lines).Message);
             Assert.True(bills.AuditShopAllot("DB200").Success);
@@ -80,9 +74,9 @@ namespace Tests.BackOffice
         [Fact]
         public void AnAuditedPriceChangeSetsTheProductsNewPrices()
         {
-            AtTheServer("t_bi_product", new { spid = 1, productid = "P300", barcode = "6900300", name = "调价品", sellprice = 5m, mprice1 = 4.5m, status = 1 }, "productid");
-            AtTheServer("t_mp_master", new { spid = 1, sid = 5, billid = "TJ300", billno = "TJ300", status = 0, createtime = Now }, "billid");
-            AtTheServer("t_mp_detail", new { spid = 1, sid = 5, mbillid = "TJ300", productid = "P300", sellprice = 5m, newsellprice = 6m, vipprice1 = 4.5m, newvipprice1 = 5.5m }, "mbillid");
+            HeadOffice.AtTheServer("t_bi_product", new { spid = 1, productid = "P300", barcode = "6900300", name = "调价品", sellprice = 5m, mprice1 = 4.5m, status = 1 }, "productid");
+            HeadOffice.AtTheServer("t_mp_master", new { spid = 1, sid = 5, billid = "TJ300", billno = "TJ300", status = 0, createtime = Now }, "billid");
+            HeadOffice.AtTheServer("t_mp_detail", new { spid = 1, sid = 5, mbillid = "TJ300", productid = "P300", sellprice = 5m, newsellprice = 6m, vipprice1 = 4.5m, newvipprice1 = 5.5m }, "mbillid");
 
             Assert.True(bills.AuditMP("TJ300").Success);
 
@@ -95,10 +89,10 @@ namespace Tests.BackOffice
         [Fact]
         public void AWholesaleSaleTakesGoodsAndGiftsOutOfStockAndAReturnBringsThemBack()
         {
-            AtTheServer("t_pf_sell_master", new { spid = 1, sid = 5, billid = "PF400", billno = "PF400", custid = "C1", billtype = 1, status = 0, createtime = Now }, "billid");
-            AtTheServer("t_pf_sell_master", new { spid = 1, sid = 5, billid = "PF401", billno = "PF401", custid = "C1", billtype = 2, status = 0, createtime = Now }, "billid");
-            AtTheServer("t_pf_sell_detail", new { spid = 1, sid = 5, mbillid = "PF400", productid = "P400", qty = 3m, presentqty = 1m, price = 2m, amt = 6m }, "mbillid");
-            AtTheServer("t_pf_sell_detail", new { spid = 1, sid = 5, mbillid = "PF401", productid = "P400", qty = 2m, price = 2m, amt = 4m }, "mbillid");
+            HeadOffice.AtTheServer("t_pf_sell_master", new { spid = 1, sid = 5, billid = "PF400", billno = "PF400", custid = "C1", billtype = 1, status = 0, createtime = Now }, "billid");
+            HeadOffice.AtTheServer("t_pf_sell_master", new { spid = 1, sid = 5, billid = "PF401", billno = "PF401", custid = "C1", billtype = 2, status = 0, createtime = Now }, "billid");
+            HeadOffice.AtTheServer("t_pf_sell_detail", new { spid = 1, sid = 5, mbillid = "PF400", productid = "P400", qty = 3m, presentqty = 1m, price = 2m, amt = 6m }, "mbillid");
+            HeadOffice.AtTheServer("t_pf_sell_detail", new { spid = 1, sid = 5, mbillid = "PF401", productid = "P400", qty = 2m, price = 2m, amt = 4m }, "mbillid");
 
             Assert.True(bills.AuditPFSell("PF400").Success);
             Assert.Equal(-4m, Stock("P400"));
@@ -109,11 +103,11 @@ namespace Tests.BackOffice
         [Fact]
         public void AnAuditedStockTakeOrLossLeavesTheStockTheBillSays()
         {
-            AtTheServer("t_kc_batch_total", new { spid = 1, sid = 5, productid = "P600", qty = 10m }, "productid");
-            AtTheServer("t_kc_adjust_master", new { spid = 1, sid = 5, billid = "BG600", billno = "BG600", billtype = 3, outtype = 1, status = 0, createtime = Now }, "billid");
-            AtTheServer("t_kc_adjust_detail", new { spid = 1, sid = 5, mbillid = "BG600", productid = "P600", stockqty = 10m, modifyqty = 7m, qty = -3m, outflag = -1 }, "mbillid");
-            AtTheServer("t_kc_modify_master", new { spid = 1, sid = 5, billid = "TZ600", billno = "TZ600", billtype = 1, status = 0, createtime = Now }, "billid");
-            AtTheServer("t_kc_modify_detail", new { spid = 1, sid = 5, mbillid = "TZ600", productid = "P600", stockqty = 7m, modifyqty = 5m, qty = 2m, outflag = 1 }, "mbillid");
+            HeadOffice.AtTheServer("t_kc_batch_total", new { spid = 1, sid = 5, productid = "P600", qty = 10m }, "productid");
+            HeadOffice.AtTheServer("t_kc_adjust_master", new { spid = 1, sid = 5, billid = "BG600", billno = "BG600", billtype = 3, outtype = 1, status = 0, createtime = Now }, "billid");
+            HeadOffice.AtTheServer("t_kc_adjust_detail", new { spid = 1, sid = 5, mbillid = "BG600", productid = "P600", stockqty = 10m, modifyqty = 7m, qty = -3m, outflag = -1 }, "mbillid");
+            HeadOffice.AtTheServer("t_kc_modify_master", new { spid = 1, sid = 5, billid = "TZ600", billno = "TZ600", billtype = 1, status = 0, createtime = Now }, "billid");
+            HeadOffice.AtTheServer("t_kc_modify_detail", new { spid = 1, sid = 5, mbillid = "TZ600", productid = "P600", stockqty = 7m, modifyqty = 5m, qty = 2m, outflag = 1 }, "mbillid");
 
             Assert.True(bills.AuditKCAdjust("BG600").Success);
             Assert.Equal(7m, Stock("P600"));
@@ -152,10 +146,10 @@ namespace Tests.BackOffice
         [Fact]
         public void TheSalesSummaryAddsUpEachProductsLines()
         {
-            AtTheServer("t_bi_type", new { spid = 1, typeid = "T1", name = "饮料", status = 1 }, "typeid");
-            AtTheServer("t_sale_master", new { spid = 1, sid = 5, saleid = "X600", billno = "X600", billdate = Now, status = 1 }, "saleid");
-            AtTheServer("t_sale_detail", new { spid = 1, sid = 5, saleid = "X600", productid = "P600", productcode = "600", productname = "汽水", spec = "", unit = "瓶", typeid = "T1", qty = 2m, sellprice = 3m, rrprice = 3m, rramt = 6m }, "saleid");
-            AtTheServer("t_sale_detail", new { spid = 1, sid = 5, saleid = "X600", productid = "P600", productcode = "600", productname = "汽水", spec = "", unit = "瓶", typeid = "T1", qty = 1m, sellprice = 3m, rrprice = 2m, rramt = 2m }, "id");
+            HeadOffice.AtTheServer("t_bi_type", new { spid = 1, typeid = "T1", name = "饮料", status = 1 }, "typeid");
+            HeadOffice.AtTheServer("t_sale_master", new { spid = 1, sid = 5, saleid = "X600", billno = "X600", billdate = Now, status = 1 }, "saleid");
+            HeadOffice.AtTheServer("t_sale_detail", new { spid = 1, sid = 5, saleid = "X600", productid = "P600", productcode = "600", productname = "汽水", spec = "", unit = "瓶", typeid = "T1", qty = 2m, sellprice = 3m, rrprice = 3m, rramt = 6m }, "saleid");
+            HeadOffice.AtTheServer("t_sale_detail", new { spid = 1, sid = 5, saleid = "X600", productid = "P600", productcode = "600", productname = "汽水", spec = "", unit = "瓶", typeid = "T1", qty = 1m, sellprice = 3m, rrprice = 2m, rramt = 2m }, "id");
 
             string answer = new ReportCTBusiness().GetRPSalesQueryDT(DateTime.Today, DateTime.Today.AddDays(1), "", "", "-1", "-1", -1, 0, "-1", "", "", "");
 

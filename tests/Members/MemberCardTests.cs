@@ -29,7 +29,7 @@ namespace Tests.Members
         private MemberInfoModel AtTheServer(string vipid, string vipno, string mobile, decimal nowmoney)
         {
             var row = new { spid = 1, vipid, vipno, mobile, vipname = "会员" + vipno, cardstatus = 1, nowmoney, password = "111" };
-            ClientSynBusiness.TableUpdate("t_vip_info", JsonConvert.SerializeObject(new[] { row }), "", "vipid");
+            HeadOffice.AtTheServer("t_vip_info", row, "vipid");
             return (MemberInfoModel)members.GetMemberInfo(vipid).Data;
         }
 
@@ -98,7 +98,7 @@ namespace Tests.Members
         {
             MemberInfoModel member = AtTheServer("V640", "640", "13900000640", 0m);
             var card = new { spid = 1, vipid = "V640", productid = "P640", name = "洗车", surplus = 5, validdate = "2027-01-31 23:59:59" };
-            ClientSynBusiness.TableUpdate("t_vip_cardnum_total", JsonConvert.SerializeObject(new[] { card }), "", "vipid,productid");
+            HeadOffice.AtTheServer("t_vip_cardnum_total", card, "vipid,productid");
             var delay = new Dictionary<string, string> { ["productid"] = "P640", ["productname"] = "洗车", ["num"] = "30", ["validdate"] = "2027-01-31" };
 
             BusunessResult delayed = members.MemberCardNumDelay(member, new List<Dictionary<string, string>> { delay }, "");
@@ -111,7 +111,7 @@ namespace Tests.Members
         public void AGiftPickUpIsCheckedAgainstThePointsOfTheCardNumber()
         {
             AtTheServer("V650", "650", "13900000650", 0m);
-            ClientSynBusiness.TableUpdate("t_vip_info", JsonConvert.SerializeObject(new[] { new { spid = 1, vipid = "V650", nowpoint = 100m } }), "", "vipid");
+            HeadOffice.AtTheServer("t_vip_info", new { spid = 1, vipid = "V650", nowpoint = 100m }, "vipid");
             MemberInfoModel member = (MemberInfoModel)members.GetMemberInfo("V650").Data;
             var gift = new t_vip_gift_set_Model { point = 60m, qty = 1m };
 

@@ -2,19 +2,22 @@ using System;
 using ComBusinessLayer.BaseBusiness;
 using Models.DBModels;
 using Tests.ComBusinessLayer;
+using Tests.Server;
 using Xunit;
 
 namespace Tests.Payments
 {
     [Collection("LocalDb")]
-    public class CodePayTests
+    public class CodePayTests : IClassFixture<HeadOffice>
     {
         private const string WeChatCode = "134567890123456789";
         private readonly PaymentBusiness payment = new PaymentBusiness();
         private readonly string bill = "P" + DateTime.Now.ToString("HHmmssfff");
+        private readonly HeadOffice standIn;
 
-        public CodePayTests()
+        public CodePayTests(HeadOffice standIn)
         {
+            this.standIn = standIn;
             LocalShop.Open();
         }
 
@@ -26,7 +29,7 @@ namespace Tests.Payments
         [Fact]
         public void AShouQianBaCodePaymentStaysUnpaidUntilPaidAndIsThenRefunded()
         {
-            Constants.ShouQianBa_URI = StandIn.Url;
+            Constants.ShouQianBa_URI = standIn.Url;
             Param(0, Constants.WOSAI_TERMINAL_SN, "T100");
             Param(0, Constants.WOSAI_TERMINAL_KEY, "K100");
             CommBusiness.SetPaymentPlat();
@@ -36,7 +39,7 @@ namespace Tests.Payments
             Assert.False(asked.Success);
             Assert.Equal("CREATED", payment.Query(null, asked.ClientSNCheck).OrderStatus);
 
-            StandIn.SetPaid(bill);
+            standIn.SetPaid(bill);
             PaymentResult paid = payment.Query(null, asked.ClientSNCheck);
             Assert.True(paid.Success);
             Assert.Equal("PAID", paid.OrderStatus);
@@ -48,7 +51,7 @@ namespace Tests.Payments
         [Fact]
         public void ALeShuaCodePaymentStaysUnpaidUntilPaidAndIsThenRefunded()
         {
-            Param(5, Constants.LePosPayURL2, StandIn.Url + "/cgi-bin/lepos_pay_gateway.cgi");
+            Param(5, Constants.LePosPayURL2, standIn.Url + "/cgi-bin/lepos_pay_gateway.cgi");
             LocalShop.Store.terminalsn = "M200";
             LocalShop.Store.terminalkey = "K200";
             CommBusiness.SetPaymentPlat();
@@ -59,7 +62,7 @@ namespace Tests.Payments
             Assert.True(asked.Success);
             Assert.Equal((int)EnumLeShuaQStatus.Paying, asked.LeShuaOrderStatus);
 
-            StandIn.SetPaid(bill);
+            standIn.SetPaid(bill);
             PaymentResult paid = payment.Query(null, asked.PaymentNo);
             Assert.Equal((int)EnumLeShuaQStatus.PayOK, paid.LeShuaOrderStatus);
 
@@ -79,7 +82,7 @@ namespace Tests.Payments
         [Fact]
         public void AWeChatDirectCodePaymentIsAnsweredUnpaid()
         {
-            Constants.WXPay_URI = StandIn.Url;
+            Constants.WXPay_URI = standIn.Url;
             PaymentResult asked = payment.WXDerectPay(bill, "1250", WeChatCode, "");
             Assert.False(asked.Success);
             Assert.Equal("USERPAYING", asked.ErrorCode);

@@ -1,12 +1,20 @@
 using System;
 using System.IO;
 using ComBusinessLayer.BaseBusiness;
+using Tests.Server;
 using Xunit;
 
 namespace Tests.Payments
 {
-    public class ProductImageTests
+    public class ProductImageTests : IClassFixture<HeadOffice>
     {
+        private readonly HeadOffice standIn;
+
+        public ProductImageTests(HeadOffice standIn)
+        {
+            this.standIn = standIn;
+        }
+
         [Fact]
         public void AnImageUploadedToTheObjectStoreIsDownloadedToTheLocalFolder()
         {
@@ -19,7 +27,7 @@ namespace Tests.Payments
 
             // the stand-in serves the object store's bucket folder as the image host
             HeadOfficeServer.Outside.ImgDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "oss", "your-bucket-name");
-            Constants.DownImgURI = StandIn.Url + "/img";
+            Constants.DownImgURI = standIn.Url + "/img";
             string local = Path.Combine(dir, "DownImage") + "\\" + Path.GetFileName(key);
             new ImgBusiness().DownLoad(Constants.DownImgURI + "/" + key + "?x-oss-process=image/resize,h_600", local);
 

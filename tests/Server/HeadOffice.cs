@@ -1,19 +1,20 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using ComBusinessLayer.BaseBusiness;
+using Newtonsoft.Json;
 
 namespace Tests.Server
 {
     /// <summary>
-    /// The head-office stand-in (stubs/HeadOfficeServer) started on a free loopback port with a
-    /// new database of its own; SERVER_URL points the business layer at it.
+    /// The head-office stand-in (stubs/HeadOfficeServer) started in this process on a free loopback
+    /// port with a new database of its own; SERVER_URL points the business layer at it.
     /// </summary>
-    public sealed class HeadOffice : IDisposable
+    public sealed class HeadOffice
     {
-        private readonly Process process;
+        public readonly string Url;
 
         public HeadOffice()
         {
@@ -21,12 +22,17 @@ namespace Tests.Server
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "HeadOfficeServer.exe");
-            string args = port + " \"" + Path.Combine(Path.GetTempPath(), "headoffice-" + Guid.NewGuid().ToString("N") + ".db") + "\"";
-            bool mono = Type.GetType("Mono.Runtime") != null;
-            process = Process.Start(new ProcessStartInfo(mono ? "mono" : exe, mono ? "\"" + exe + "\" " + args : args) { UseShellExecute = false, RedirectStandardOutput = true });
-            process.StandardOutput.ReadLine();
-            Constants.SERVER_URL = "http://127.0.0.1:" + port + "/YzmSvr";
+            string db = Path.Combine(Path.GetTempPath(), "headoffice-" + Guid.NewGuid().ToString("N") + ".db");
+            new Thread(() => HeadOfficeServer.Program.Main(new[] { port.ToString(), db })) { IsBackground = true }.Start();
+            Url = "http://127.0.0.1:" + port;
+            for (int i = 0; i < 100 && !Answers(); i++) Thread.Sleep(100);
+            Constants.SERVER_URL = Url + "/YzmSvr";
+        }
+
+        private bool Answers()
+        {
+            try { new WebClient().DownloadString(Url + "/sys/heartbeat"); return true; }
+            catch (WebException) { return false; }
         }
 
         /// <summary>The session values an online login leaves on the till (the stand-in's login refuses).</summary>
@@ -37,9 +43,16 @@ namespace Tests.Server
             CommBusiness.stoken = "token-01";
         }
 
-        public void Dispose()
+        /// <summary>Puts a row at the server through the generic table upload.</summary>
+        public static void AtTheServer(string table, object row, string key)
         {
-            process.Kill();
+            ClientSynBusiness.TableUpdate(table, JsonConvert.SerializeObject(new[] { row }), "", key);
+        }
+
+        /// <summary>The test's own call that marks a payment paid.</summary>
+        public void SetPaid(string order)
+        {
+            new WebClient().DownloadString(Url + "/standin/setpaid?no=" + Uri.EscapeDataString(order));
         }
     }
 }

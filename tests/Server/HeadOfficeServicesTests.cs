@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ComBusinessLayer.BaseBusiness;
 using Models.DBModels;
-using Newtonsoft.Json;
 using Tests.ComBusinessLayer;
 using Xunit;
 
@@ -23,15 +22,10 @@ namespace Tests.Server
             HeadOffice.SignIn();
         }
 
-        private static void AtTheServer(string table, object row, string key)
-        {
-            ClientSynBusiness.TableUpdate(table, JsonConvert.SerializeObject(new[] { row }), "", key);
-        }
-
         [Fact]
         public void ACouponIsRedeemedOnceAndOnlyFromItsMinimumAmount()
         {
-            AtTheServer("t_favourable_flow", new { spid = 1, fno = "F100", useflag = 0, minamt = 10m, realamt = 5m, validend = "2099-01-01 00:00:00", itemlimit = 1, limitidlist = "p1,p2" }, "fno");
+            HeadOffice.AtTheServer("t_favourable_flow", new { spid = 1, fno = "F100", useflag = 0, minamt = 10m, realamt = 5m, validend = "2099-01-01 00:00:00", itemlimit = 1, limitidlist = "p1,p2" }, "fno");
             var coupons = new FavourableBusiness();
 
             BusunessResult found = coupons.Query("F100");
@@ -53,7 +47,7 @@ namespace Tests.Server
         [Fact]
         public void ACardReportedLostTakesNoMoneyUntilItIsFound()
         {
-            AtTheServer("t_vip_info", new { spid = 1, vipid = "V200", vipno = "200", vipname = "会员二", cardstatus = 1, nowmoney = 10m }, "vipid");
+            HeadOffice.AtTheServer("t_vip_info", new { spid = 1, vipid = "V200", vipno = "200", vipname = "会员二", cardstatus = 1, nowmoney = 10m }, "vipid");
             var members = new MemberBusiness();
             var member = (MemberInfoModel)members.GetMemberInfo("V200").Data;
 
@@ -67,7 +61,7 @@ namespace Tests.Server
         [Fact]
         public void AWebShopOrderMovesOnOnlyFromTheStatusTheTillSaw()
         {
-            AtTheServer("t_mall_order_master", new { spid = 1, sid = 5, billid = "M300", billno = "M300", orderstatus = 1, createtime = "2026-01-01 10:00:00" }, "billid");
+            HeadOffice.AtTheServer("t_mall_order_master", new { spid = 1, sid = 5, billid = "M300", billno = "M300", orderstatus = 1, createtime = "2026-01-01 10:00:00" }, "billid");
             var mall = new MallOrderBusiness();
             var order = new t_mall_order_master_Model { billid = "M300", billno = "M300", orderstatus = 1 };
 
@@ -80,7 +74,7 @@ namespace Tests.Server
         [Fact]
         public void AGoodsRequestIsAuditedOnceAndThenListedAsAudited()
         {
-            AtTheServer("t_shop_apply_master", new { spid = 1, sid = 5, billid = "YH400", billno = "YH400", applysid = 5, sendsid = 1, status = 0, createtime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") }, "billid");
+            HeadOffice.AtTheServer("t_shop_apply_master", new { spid = 1, sid = 5, billid = "YH400", billno = "YH400", applysid = 5, sendsid = 1, status = 0, createtime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") }, "billid");
             var bills = new ShopBillBusiness();
             Func<t_shop_apply_master_Model> listed = () => ((List<t_shop_apply_master_Model>)bills.GetApplyList(DateTime.Today, DateTime.Today, 0).Data).Single(b => b.billid == "YH400");
 
