@@ -1,11 +1,7 @@
-using System;
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using ComBusinessLayer.BaseBusiness;
 using Models.DBModels;
 using NordeTro.ViewModels;
-using SeviceLayer;
-using Tests.ComBusinessLayer;
+using Tests.Promotion;
 using Xunit;
 
 namespace Tests.NordeTro
@@ -17,52 +13,23 @@ namespace Tests.NordeTro
     [Collection("LocalDb")]
     public class PromotionServiceTests
     {
-        static void Store<T>(string table, List<T> rows)
-        {
-            DBBusiness.UpdateDataBusiness.ReplaceData(table, "", rows);
-        }
+        private readonly PromotionTests shop = new PromotionTests();
 
-        static t_mp_pt_master_Model Bill(int id, string billid, int billtype, int itemtype, params t_mp_pt_detail_Model[] details)
+        private void FullAmountOff(string billid, decimal upmoney, decimal decmoney)
         {
-            var bill = new t_mp_pt_master_Model
-            {
-                id = id, spid = 1, sid = LocalShop.Store.id, billid = billid, billno = billid, billname = billid, status = 1, singflag = 1,
-                billtype = billtype, itemtype = itemtype, salebound = 1, viptypeid = "",
-                startdate = DateTime.Today.AddDays(-1), enddate = DateTime.Today.AddDays(1),
-                starttime = DateTime.Today, endtime = DateTime.Today.AddDays(1).AddSeconds(-1), effectday = "1,2,3,4,5,6,7",
-            };
-            Store("t_mp_pt_master", new List<t_mp_pt_master_Model> { bill });
-            Store("t_mp_store", new List<t_mp_store_Model> { new t_mp_store_Model { id = id, sid = LocalShop.Store.id, sbillid = billid, setflag = 1, billflag = "CX" } });
-            Store("t_mp_pt_detail", new List<t_mp_pt_detail_Model>(details));
-            return bill;
-        }
-
-        static void FullAmountOff(int id, string billid, decimal upmoney, decimal decmoney)
-        {
-            var bill = Bill(id, billid, 7, 3);
+            var bill = shop.Bill(billid, 7, 3);
             bill.upmoney = upmoney;
             bill.decmoney = decmoney;
-            Store("t_mp_pt_master", new List<t_mp_pt_master_Model> { bill });
-        }
-
-        static t_sale_detail_Model Line(int id, string productid, decimal price, int saleno)
-        {
-            Store("t_bi_product", new List<t_bi_product_Model> { new t_bi_product_Model { id = id, productid = productid, spid = 1, barcode = productid, name = productid, sellprice = price, typeid = "T1", status = 1, promotionflag = 1 } });
-            var line = DBBusiness.DetailBusiness.ProductModelChangeDetail(DBBusiness.ProductBusiness.QueryProduct(productid));
-            line.qty = 1;
-            line.saleno = saleno;
-            return DBBusiness.DetailBusiness.DetailCalc(line);
+            shop.Save(bill);
         }
 
         [Fact]
         public void ScanPricesTheLineAtTheLowestOfSpecialPriceAndDiscount()
         {
-            LocalShop.Open();
-            DBSyntaxService.CheckSyntax();
-            Bill(1, "SP", 1, 0, new t_mp_pt_detail_Model { id = 1, mbillid = "SP", productid = "P1", dcprice = 8m, discount = 80m });
-            Bill(2, "DC", 2, 3, new t_mp_pt_detail_Model { id = 2, mbillid = "DC", discount = 70m });
+            shop.Save(shop.Bill("SP", 1, 0), new t_mp_pt_detail_Model { productid = "P1", dcprice = 8m, discount = 80m });
+            shop.Save(shop.Bill("DC", 2, 3), new t_mp_pt_detail_Model { discount = 70m });
             var cart = new ObservableCollection<t_sale_detail_Model>();
-            var line = Line(1, "P1", 10m, 1);
+            var line = PromotionTests.Sale("P1", 1)[0];
             PromotionService.LoadPromotion();
 
             PromotionService.GetPrice(ref line, null, cart, false, null);
@@ -73,11 +40,11 @@ namespace Tests.NordeTro
         [Fact]
         public void PayStepTakesTheLargestFullAmountOfferSpreadOverTheLines()
         {
-            LocalShop.Open();
-            DBSyntaxService.CheckSyntax();
-            FullAmountOff(1, "FM10", 100m, 10m);
-            FullAmountOff(2, "FM20", 100m, 20m);
-            var cart = new ObservableCollection<t_sale_detail_Model> { Line(1, "P1", 60m, 1), Line(2, "P2", 50m, 2) };
+            FullAmountOff("FM10", 100m, 10m);
+            FullAmountOff("FM20", 100m, 20m);
+            shop.AddProduct("P60", 60m, "BrandA");
+            shop.AddProduct("P50", 50m, "BrandB");
+            var cart = new ObservableCollection<t_sale_detail_Model>(PromotionTests.Sale("P60", 1, "P50", 1));
             PromotionService.LoadPromotion();
 
             var paid = PromotionService.GetPresent(null, cart);

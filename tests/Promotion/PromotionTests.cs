@@ -1,19 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.IO;
 using System.Linq;
 using ComBusinessLayer.BaseBusiness;
 using Models.DBModels;
-using SeviceLayer;
-using SeviceLayer.DbService;
+using NordeTro.ViewModels;
+using Tests.ComBusinessLayer;
 using Xunit;
 
 namespace Tests.Promotion
 {
     /// <summary>
-    /// Promotion bills are stored as the table sync stores them, loaded with the
-    /// programs' PromotionService.LoadPromotion query, and priced on sale lines built from products.
+    /// Promotion bills are stored as the table sync stores them, loaded by the programs'
+    /// PromotionService.LoadPromotion (NordeTro's here), and priced on sale lines built from products.
     /// </summary>
     [Collection("LocalDb")]
     public class PromotionTests
@@ -22,15 +21,13 @@ namespace Tests.Promotion
 
         public PromotionTests()
         {
-            DbHelper.DbPath = Path.Combine(Path.GetTempPath(), "prom-" + Guid.NewGuid().ToString("N") + ".db");
-            DBSyntaxService.CheckSyntax();
-            CommBusiness.systemParam = new SystemParam { spid = 1, sid = 1, MemberDisByDiscount = "0" };
+            LocalShop.Open();
             AddProduct("P1", 10m, "BrandA");
             AddProduct("P2", 20m, "BrandB");
             AddProduct("G1", 5m, "BrandA");
         }
 
-        void AddProduct(string id, decimal price, string brand)
+        internal void AddProduct(string id, decimal price, string brand)
         {
             Store("t_bi_product", new List<t_bi_product_Model> { new t_bi_product_Model { id = nextId++, productid = id, spid = 1, barcode = id, name = id, sellprice = price, typeid = "T1", brandname = brand, status = 1, promotionflag = 1 } });
         }
@@ -38,27 +35,27 @@ namespace Tests.Promotion
         /// <summary>
         /// as the table sync writes downloaded rows
         /// </summary>
-        static void Store<T>(string table, List<T> rows)
+        internal static void Store<T>(string table, List<T> rows)
         {
             DBBusiness.UpdateDataBusiness.ReplaceData(table, "", rows);
         }
 
-        t_mp_pt_master_Model Bill(string billid, int billtype, int itemtype)
+        internal t_mp_pt_master_Model Bill(string billid, int billtype, int itemtype)
         {
             DateTime today = DateTime.Today;
             return new t_mp_pt_master_Model
             {
-                id = nextId++, spid = 1, sid = 1, billid = billid, billno = billid, billname = billid, status = 1, singflag = 1,
+                id = nextId++, spid = 1, sid = LocalShop.Store.id, billid = billid, billno = billid, billname = billid, status = 1, singflag = 1,
                 billtype = billtype, itemtype = itemtype, salebound = 1, viptypeid = "",
                 startdate = today.AddDays(-1), enddate = today.AddDays(1),
                 starttime = today, endtime = today.AddDays(1).AddSeconds(-1), effectday = "1,2,3,4,5,6,7",
             };
         }
 
-        void Save(t_mp_pt_master_Model bill, params t_mp_pt_detail_Model[] details)
+        internal void Save(t_mp_pt_master_Model bill, params t_mp_pt_detail_Model[] details)
         {
             Store("t_mp_pt_master", new List<t_mp_pt_master_Model> { bill });
-            Store("t_mp_store", new List<t_mp_store_Model> { new t_mp_store_Model { id = (int)bill.id, sid = 1, sbillid = bill.billid, setflag = 1, billflag = "CX" } });
+            Store("t_mp_store", new List<t_mp_store_Model> { new t_mp_store_Model { id = (int)bill.id, sid = LocalShop.Store.id, sbillid = bill.billid, setflag = 1, billflag = "CX" } });
             foreach (var d in details)
             {
                 d.id = nextId++;
@@ -67,20 +64,7 @@ namespace Tests.Promotion
             Store("t_mp_pt_detail", details.ToList());
         }
 
-        /// <summary>
-        /// PromotionService.LoadPromotion (001/002/006)
-        /// </summary>
-        static void LoadPromotion()
-        {
-            CommBusiness.promMaster = DbHelper.ExecuteList<t_mp_pt_master_Model>(string.Format("select * From t_mp_pt_master a, t_mp_store b where a.billid = b.sbillid and a.status = 1 and a.singflag = 1 and a.spid={0} and datetime('{1}') >= a.startdate and b.sid = {2} and b.setflag = 1 and b.billflag = 'CX' ", 1, DateTime.Now.ToString("yyyy-MM-dd"), 1));
-            string ids = string.Join(",", CommBusiness.promMaster.Select(c => "'" + c.billid + "'"));
-            CommBusiness.promDetail = DbHelper.ExecuteList<t_mp_pt_detail_Model>(string.Format("select * From t_mp_pt_detail Where mbillid in ({0}) and stopflag != 0  ", ids));
-            CommBusiness.promFree = DbHelper.ExecuteList<t_mp_pt_free_Model>(string.Format("select * From t_mp_pt_free where fbillid in ({0})", ids));
-            CommBusiness.promInvalidItem = DbHelper.ExecuteList<t_mp_pt_item_Model>("select * From t_mp_pt_item where status = 1 and spid = 1");
-            CommBusiness.productTypes = DBBusiness.ProductBusiness.GetData<t_bi_type_Model>("t_bi_type", null, null);
-        }
-
-        static List<t_sale_detail_Model> Sale(params object[] productQty)
+        internal static List<t_sale_detail_Model> Sale(params object[] productQty)
         {
             var list = new List<t_sale_detail_Model>();
             for (int i = 0; i < productQty.Length; i += 2)
@@ -102,7 +86,7 @@ namespace Tests.Promotion
         public void SpecialPriceCoversItsProductOnly()
         {
             Save(Bill("SP", 1, 0), new t_mp_pt_detail_Model { productid = "P1", dcprice = 8m, discount = 80m });
-            LoadPromotion();
+            PromotionService.LoadPromotion();
             var sale = Sale("P1", 2, "P2", 1);
             PromSuper prom = new PromSpecPrice(null, sale);
             object[] p1 = prom.GetResult(sale[0], 0, false, new ObservableCollection<t_sale_detail_Model>(sale));
@@ -117,7 +101,7 @@ namespace Tests.Promotion
         public void BuyXGetXGivesTheSelectedGiftOnceTheLinesReachBeginnum()
         {
             Save(Bill("X2X", 5, 0), new t_mp_pt_detail_Model { productid = "P1", beginnum = 2m, presentspid = "G1", presentnum = 1m });
-            LoadPromotion();
+            PromotionService.LoadPromotion();
             var sale = Sale("P1", 1, "P2", 1, "P1", 1);
             PromSuper prom = new PromX2X(null, sale);
             prom.GetPromotion();
@@ -136,7 +120,7 @@ namespace Tests.Promotion
         public void DiscountCoversTheBrandOnly()
         {
             Save(Bill("DC", 2, 2), new t_mp_pt_detail_Model { productname = "BrandA", discount = 80m });
-            LoadPromotion();
+            PromotionService.LoadPromotion();
             var sale = Sale("P1", 1, "P2", 1);
             Assert.Equal(new object[] { 80m, 8m }, Discount(null, sale, 0));
             Assert.Equal(new object[] { 0m, 20m }, Discount(null, sale, 1));
@@ -154,7 +138,7 @@ namespace Tests.Promotion
             repeat.decmoney = 5m;
             repeat.fulltype = 1;
             Save(repeat);
-            LoadPromotion();
+            PromotionService.LoadPromotion();
             PromSuper prom = new PromFull2Money(null, Sale("P1", 2, "P2", 1));
             prom.GetPromotion();
             Assert.Equal(2, prom.OKPromotionList.Count);
@@ -173,7 +157,7 @@ namespace Tests.Promotion
             bill.upmoney = 35m;
             Save(bill, new t_mp_pt_detail_Model { productid = "P1" }, new t_mp_pt_detail_Model { productid = "P2" });
             Store("t_mp_pt_free", new List<t_mp_pt_free_Model> { new t_mp_pt_free_Model { id = 1, fbillid = "FP", productid = "G1", presentnum = 1m, addmoney = 1m } });
-            LoadPromotion();
+            PromotionService.LoadPromotion();
             var sale = Sale("P1", 1, "P2", 1);
             PromSuper prom = new PromFull2Product(null, sale);
             prom.GetPromotion();
@@ -202,7 +186,7 @@ namespace Tests.Promotion
             Save(otherDay, new t_mp_pt_detail_Model { discount = 60m });
             var current = Bill("NOW", 2, 3);
             Save(current, new t_mp_pt_detail_Model { discount = 90m });
-            LoadPromotion();
+            PromotionService.LoadPromotion();
             Assert.Equal(3, CommBusiness.promMaster.Count);
             Assert.Equal(90m, Discount(null, Sale("P1", 1, "P2", 1), 0)[0]);
         }
@@ -218,7 +202,7 @@ namespace Tests.Promotion
             gold.salebound = 0;
             gold.viptypeid = "G";
             Save(gold, new t_mp_pt_detail_Model { discount = 70m });
-            LoadPromotion();
+            PromotionService.LoadPromotion();
             var sale = Sale("P1", 1, "P2", 1);
             Assert.Equal(0m, Discount(null, sale, 0)[0]);
             Assert.Equal(90m, Discount(new MemberInfoModel { typeid = "S" }, sale, 0)[0]);
