@@ -904,7 +904,7 @@ namespace TelriVo.ViewModels
         /// </summary>
         private void BarcodeElcommand(object obj)
         {
-            NavElec();
+            NGBarbtClickcommand(NGBarbtList[7]);
         }
 
         /// <summary>
