@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
-using System.Windows.Media;
+using TelriVo.ViewModels;
 
 namespace TelriVo.UI
 {
@@ -27,11 +27,11 @@ namespace TelriVo.UI
             {
                 return null;
             }
-            DataGridCellsPresenter presenter = FindVisualChild<DataGridCellsPresenter>(rowContainer);
+            DataGridCellsPresenter presenter = BaseHelper.GetVisualChild<DataGridCellsPresenter>(rowContainer);
             if (presenter == null)
             {
                 rowContainer.ApplyTemplate();
-                presenter = FindVisualChild<DataGridCellsPresenter>(rowContainer);
+                presenter = BaseHelper.GetVisualChild<DataGridCellsPresenter>(rowContainer);
             }
             if (presenter == null)
             {
@@ -51,39 +51,7 @@ namespace TelriVo.UI
         /// </summary>
         public static T FindVisualChildByName<T>(DependencyObject parent, string name) where T : FrameworkElement
         {
-            if (parent == null)
-            {
-                return null;
-            }
-            for (int i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)
-            {
-                DependencyObject child = VisualTreeHelper.GetChild(parent, i);
-                T found = child as T;
-                if (found != null && found.Name == name)
-                {
-                    return found;
-                }
-                found = FindVisualChildByName<T>(child, name);
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
-        }
-
-        private static T FindVisualChild<T>(DependencyObject parent) where T : Visual
-        {
-            for (int i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)
-            {
-                DependencyObject child = VisualTreeHelper.GetChild(parent, i);
-                T found = child as T ?? FindVisualChild<T>(child);
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
+            return parent == null ? null : parent.GetChildByName<T>(name);
         }
 
         /// <summary>
