@@ -6,7 +6,7 @@ namespace TelriVo.CommControls
 {
     /// <summary>
     /// 把控件事件交给视图模型：属性名即事件名，同一控件可挂多个事件。
-    /// 值为命令时执行它（参数取 cc:EventCommand.Parameter）：cc:EventCommand.TextChanged="{Binding X}"；
+    /// 值为命令时执行它（参数取 cc:EventCommand.Parameter）：cc:EventCommand.TagTextChanged="{Binding X}"；
     /// 值为文字时调用 DataContext 上同名的 (object sender, XxxEventArgs e) 方法：cc:EventCommand.KeyDown="LMTextBoxKeyDown"
     /// </summary>
     public static class EventCommand
@@ -14,10 +14,6 @@ namespace TelriVo.CommControls
         public static readonly DependencyProperty ParameterProperty = DependencyProperty.RegisterAttached("Parameter", typeof(object), typeof(EventCommand));
         public static object GetParameter(DependencyObject d) { return d.GetValue(ParameterProperty); }
         public static void SetParameter(DependencyObject d, object value) { d.SetValue(ParameterProperty, value); }
-
-        public static readonly DependencyProperty TextChangedProperty = Register("TextChanged");
-        public static object GetTextChanged(DependencyObject d) { return d.GetValue(TextChangedProperty); }
-        public static void SetTextChanged(DependencyObject d, object value) { d.SetValue(TextChangedProperty, value); }
 
         public static readonly DependencyProperty TagTextChangedProperty = Register("TagTextChanged");
         public static object GetTagTextChanged(DependencyObject d) { return d.GetValue(TagTextChangedProperty); }
@@ -34,14 +30,6 @@ namespace TelriVo.CommControls
         public static readonly DependencyProperty SelectionChangedProperty = Register("SelectionChanged");
         public static object GetSelectionChanged(DependencyObject d) { return d.GetValue(SelectionChangedProperty); }
         public static void SetSelectionChanged(DependencyObject d, object value) { d.SetValue(SelectionChangedProperty, value); }
-
-        public static readonly DependencyProperty LoadedProperty = Register("Loaded");
-        public static object GetLoaded(DependencyObject d) { return d.GetValue(LoadedProperty); }
-        public static void SetLoaded(DependencyObject d, object value) { d.SetValue(LoadedProperty, value); }
-
-        public static readonly DependencyProperty MouseDoubleClickProperty = Register("MouseDoubleClick");
-        public static object GetMouseDoubleClick(DependencyObject d) { return d.GetValue(MouseDoubleClickProperty); }
-        public static void SetMouseDoubleClick(DependencyObject d, object value) { d.SetValue(MouseDoubleClickProperty, value); }
 
         public static readonly DependencyProperty KeyDownProperty = Register("KeyDown");
         public static object GetKeyDown(DependencyObject d) { return d.GetValue(KeyDownProperty); }
