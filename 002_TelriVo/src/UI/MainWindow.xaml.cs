@@ -80,15 +80,5 @@ namespace TelriVo.UI
                 vm.Password = pstext.Password;
             }
         }
-
-        private void ustext_GotFocus(object sender, RoutedEventArgs e)
-        {
-            vm.UtGotFocusCommand.Execute(null);
-        }
-
-        private void pstext_GotFocus(object sender, RoutedEventArgs e)
-        {
-            vm.PwGotFocusCommand.Execute(null);
-        }
     }
 }
