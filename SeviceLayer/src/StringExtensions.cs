@@ -5,7 +5,7 @@ using System.Text;
 /// </summary>
 public static class StringExtensions
 {
-    private static int CharWidth(char c)
+    public static int CharWidth(char c)
     {
         return c > 255 ? 2 : 1;
     }

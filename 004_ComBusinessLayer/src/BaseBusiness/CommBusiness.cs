@@ -973,10 +973,7 @@ namespace ComBusinessLayer.BaseBusiness
         {
             try
             {
-                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(AutoRunKey))
-                {
-                    key.SetValue(System.IO.Path.GetFileNameWithoutExtension(System.Windows.Forms.Application.ExecutablePath), System.Windows.Forms.Application.ExecutablePath);
-                }
+                new RegistryHelper().SetRegistryData(Registry.LocalMachine, AutoRunKey, System.IO.Path.GetFileNameWithoutExtension(System.Windows.Forms.Application.ExecutablePath), System.Windows.Forms.Application.ExecutablePath);
                 return 1;
             }
             catch (Exception ex)

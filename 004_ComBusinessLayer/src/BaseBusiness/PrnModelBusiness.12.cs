@@ -47,7 +47,7 @@ namespace ComBusinessLayer.BaseBusiness
         private static void PrnItemWordCutAndLine(string sValue, int iItemWidth, int iOverWidth, ref string sOutValue, ref int iLines)
         {
             sValue = sValue ?? "";
-            int iWidth = sValue.Sum(c => c > 0xFF ? 2 : 1);
+            int iWidth = sValue.Sum(StringExtensions.CharWidth);
             iLines = 1;
             if (iOverWidth == 0)
             {
@@ -120,7 +120,7 @@ namespace ComBusinessLayer.BaseBusiness
             int iCut = 0;
             while (i < str.Length && iCut < length)
             {
-                iCut += str[i] > 0xFF ? 2 : 1;
+                iCut += StringExtensions.CharWidth(str[i]);
                 i++;
             }
             return str.Substring(i);

@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Net;
-using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using SeviceLayer;
@@ -42,21 +40,7 @@ namespace ComBusinessLayer.BaseBusiness
             try
             {
                 Log4NetService.NotesToFile("调用收钱吧【URI=" + URI + " " + json + "】");
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(URI);
-                request.Method = "POST";
-                request.ContentType = "application/json";
-                request.Headers.Add("Authorization", terminal_sn + " " + EncryptionUtils.Md5(json + terminal_key));
-                byte[] data = Encoding.UTF8.GetBytes(json);
-                using (Stream stream = request.GetRequestStream())
-                {
-                    stream.Write(data, 0, data.Length);
-                }
-                string re;
-                using (WebResponse response = request.GetResponse())
-                using (StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
-                {
-                    re = reader.ReadToEnd();
-                }
+                string re = HttpUtils.httpPost(URI, json, "application/json", "Authorization", terminal_sn + " " + EncryptionUtils.Md5(json + terminal_key));
                 Log4NetService.NotesToFile("调用收钱吧返回：" + re);
                 JObject js = JObject.Parse(re);
                 res.ResultCode = (string)js["result_code"];

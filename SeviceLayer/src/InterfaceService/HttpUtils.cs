@@ -66,8 +66,16 @@ namespace SeviceLayer.InterfaceService
         /// </summary>
         public static string httpPost(string url, string data, string contentType, string token)
         {
+            return httpPost(url, data, contentType, "token", token);
+        }
+
+        /// <summary>
+        /// POST 内容, 带一个请求头(值为空时不带)
+        /// </summary>
+        public static string httpPost(string url, string data, string contentType, string headerName, string headerValue)
+        {
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
-            if (!string.IsNullOrEmpty(token)) request.Headers.Add("token", token);
+            if (!string.IsNullOrEmpty(headerValue)) request.Headers.Add(headerName, headerValue);
             return Send(request, data, contentType);
         }
 
