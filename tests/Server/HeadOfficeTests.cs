@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using ComBusinessLayer.BaseBusiness;
-using ComBusinessLayer.IBaseBusiness;
 using Models.DBModels;
 using Newtonsoft.Json.Linq;
 using Tests.ComBusinessLayer;
@@ -60,24 +58,13 @@ namespace Tests.Server
         [Fact]
         public void ASaleBillUploadsIsMarkedUploadedAndTheServersStockShowsIt()
         {
-            new CompareSynBusiness().UpdateProduct(new List<t_bi_product_Model> { ProductLookupTests.Product("p1", "A001", "6901234567892", 9.5m) });
-            new CompareSynBusiness().UpdatePayway(new List<t_payway_info_Model> { new t_payway_info_Model { id = 1, spid = 1, code = "01", payid = "01", name = "现金", rate = 1, status = 1, changeflag = 1 } });
-            IMasterDBBusiness masterDB = new MasterDBBusiness();
-            IPayBusiness payBusiness = new PayBusiness();
-            t_sale_master_Model master = masterDB.RefreshMaster();
-            t_sale_detail_Model line = new DetailBusiness().ProductModelChangeDetail(new ProductDBBusiness().QueryProductByBarCode("6901234567892"));
-            line.saleid = master.saleid;
-            line.qty = 2;
-            var lines = new ObservableCollection<t_sale_detail_Model> { line };
-            master = masterDB.RefreshMasterAmount(master, new List<t_sale_detail_Model>(lines));
-            var pays = payBusiness.InsertSalePaywayList(new ObservableCollection<t_sale_payway_Model>(), payBusiness.GetPaywayinfolistByCode<PaywayinfoModel>("01"), master.saleid, 1m, 20m);
-            master.payment = 20m;
-            master.change = 1m;
-            Assert.True(payBusiness.SavePayInfo(master, lines, pays));
+            var shop = new SaleBillTests();
+            HeadOffice.SignIn();
+            t_sale_master_Model master = shop.Sell(out _, out _);
 
             ClientSynBusiness.UpLoadSaleInfo(false);
 
-            Assert.Equal(1, masterDB.GetSaleMasterByBillNo(master.billno).upflag);
+            Assert.Equal(1, new MasterDBBusiness().GetSaleMasterByBillNo(master.billno).upflag);
             BusunessResult stock = new StockBusiness().GetServerItemStock("p1");
             Assert.True(stock.Success, stock.Message);
             Assert.Equal(-2m, (decimal)stock.Data);

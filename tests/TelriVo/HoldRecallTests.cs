@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using ComBusinessLayer.BaseBusiness;
@@ -23,8 +22,7 @@ namespace Tests.TelriVo
         [Fact]
         public void AHeldCartIsListedWithItsLinesUntilItIsRecalled()
         {
-            LocalShop.Open();
-            new CompareSynBusiness().UpdateProduct(new List<t_bi_product_Model> { ProductLookupTests.Product("p1", "A001", "6901234567892", 9.5m) });
+            new SaleBillTests(); // a new shop with its products and cash payment
             t_sale_master_Model master = masterDB.RefreshMaster();
             t_sale_detail_Model line = detailBusiness.ProductModelChangeDetail(new ProductDBBusiness().QueryProductByBarCode("6901234567892"));
             line.saleid = master.saleid;

@@ -28,12 +28,7 @@ namespace Tests.TelriVo
         [Fact]
         public void SavedTilesAreListedInTheirOrderAndARemovedTileDropsOut()
         {
-            LocalShop.Open();
-            new CompareSynBusiness().UpdateProduct(new List<t_bi_product_Model>
-            {
-                ProductLookupTests.Product("p1", "A001", "6901234567892", 9.5m),
-                ProductLookupTests.Product("p2", "A002", "6901234567893", 3m),
-            });
+            new SaleBillTests(); // a new shop with its products and cash payment
             var products = new ProductDBBusiness();
 
             Assert.True(products.InsertProductHotSale(new List<t_bi_product_hotsale_Model> { Tile("p2", 1), Tile("p1", 2) }));

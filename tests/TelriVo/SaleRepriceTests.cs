@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using ComBusinessLayer.BaseBusiness;
@@ -24,12 +23,7 @@ namespace Tests.TelriVo
         [Fact]
         public void ARepricedLineIsBilledAndPaidAtItsNewPrice()
         {
-            LocalShop.Open();
-            new CompareSynBusiness().UpdateProduct(new List<t_bi_product_Model> { ProductLookupTests.Product("p1", "A001", "6901234567892", 9.5m) });
-            new CompareSynBusiness().UpdatePayway(new List<t_payway_info_Model>
-            {
-                new t_payway_info_Model { id = 1, spid = 1, code = "01", payid = "01", name = "现金", rate = 1, status = 1, changeflag = 1, handoverflag = 1 },
-            });
+            new SaleBillTests(); // a new shop with its products and cash payment
             t_sale_master_Model master = masterDB.RefreshMaster();
             t_sale_detail_Model line = detailBusiness.ProductModelChangeDetail(new ProductDBBusiness().QueryProductByBarCode("6901234567892"));
             line.saleid = master.saleid;
