@@ -160,8 +160,8 @@ namespace HeadOfficeServer
         {
             string key;
             var keys = (userkey != "" ? userkey : Keys.TryGetValue(table, out key) ? key : "id").Split(',').Select(k => k.Trim()).ToList();
-            if (delwhere != "" && db.Has(table))
-                db.Exec("delete from \"" + table + "\" where " + (db.Cols(table).Contains("spid") ? "spid=@p0 and " : "") + "(" + delwhere + ")", r.Spid);
+            if (delwhere != "")
+                db.Delete(table, (db.Cols(table).Contains("spid") ? "spid=@p0 and " : "") + "(" + delwhere + ")", r.Spid);
             var results = new JArray();
             foreach (JObject row in rows)
             {
@@ -173,8 +173,7 @@ namespace HeadOfficeServer
                     if (row["appupdateflag"] != null) row["appupdateflag"] = 0;
                     if (flag == 2)
                     {
-                        if (db.Has(table))
-                            db.Exec("delete from \"" + table + "\" where " + string.Join(" and ", rowKeys.Select((k, i) => "\"" + k + "\" is @p" + i)), rowKeys.Select(k => (object)(string)row[k]).ToArray());
+                        db.Delete(table, string.Join(" and ", rowKeys.Select((k, i) => "\"" + k + "\" is @p" + i)), rowKeys.Select(k => (object)(string)row[k]).ToArray());
                         result["id"] = row["id"];
                     }
                     else

@@ -60,8 +60,8 @@ namespace HeadOfficeServer
             {
                 case "delete":
                     if (status != 0) return Fail("单据已审核，不能删除");
-                    if (db.Has(f[1])) db.Exec("delete from \"" + f[1] + "\" where spid=@p0 and mbillid=@p1", r.Spid, bill["billid"]);
-                    db.Exec("delete from \"" + f[0] + "\" where id=@p0", bill["id"]);
+                    db.Delete(f[1], "spid=@p0 and mbillid=@p1", r.Spid, bill["billid"]);
+                    db.Delete(f[0], "id=@p0", bill["id"]);
                     return Ok();
                 case "receive":
                     if (status != 1) return Fail(status == 0 ? "调拨单还没有审核" : "调拨单已收货");
@@ -129,7 +129,7 @@ namespace HeadOfficeServer
             master["status"] = 0;
             master["createtime"] = old?["createtime"] ?? Store.Now;
             master["billamt"] = lines.Sum(l => (double?)l["amt"] ?? 0);
-            if (db.Has(f[1])) db.Exec("delete from \"" + f[1] + "\" where spid=@p0 and mbillid=@p1", r.Spid, (string)master["billid"]);
+            db.Delete(f[1], "spid=@p0 and mbillid=@p1", r.Spid, (string)master["billid"]);
             foreach (JObject line in lines)
             {
                 line["spid"] = r.Spid;

@@ -24,7 +24,7 @@ namespace HeadOfficeServer
                     }
                     return Found(bills, "没有找到该单据");
                 case "/saleproduct/delSalePro.do":
-                    return Ok(db.Has("t_sale_detail") ? db.Exec("delete from t_sale_detail where spid=@p0 and sid=@p1 and productid=@p2 and createtime between @p3 and @p4", r.Spid, r.Sid, r["productid"], r["dts"], r["dte"]) : 0);
+                    return Ok(db.Delete("t_sale_detail", "spid=@p0 and sid=@p1 and productid=@p2 and createtime between @p3 and @p4", r.Spid, r.Sid, r["productid"], r["dts"], r["dte"]));
                 case "/data/upfile": return r.File == null ? Fail("没有上传文件") : Upload(r);
                 case "/data/queryupfile": return UploadResult(r);
                 case "/data/postransfer.do": return Fail("总部服务器替身不办理旧收银系统的数据迁移");
@@ -105,7 +105,7 @@ namespace HeadOfficeServer
                 db.Save("t_sale_master", master, "spid", "sid", "saleid");
                 foreach (var table in new[] { "t_sale_detail", "t_sale_payway" })
                 {
-                    if (db.Has(table)) db.Exec("delete from \"" + table + "\" where spid=@p0 and sid=@p1 and saleid=@p2", spid, sid, saleid);
+                    db.Delete(table, "spid=@p0 and sid=@p1 and saleid=@p2", spid, sid, saleid);
                     foreach (JObject line in (JArray)bill[table] ?? new JArray()) db.Save(table, line);
                 }
                 if (!known)

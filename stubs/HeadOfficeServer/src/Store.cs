@@ -93,6 +93,12 @@ namespace HeadOfficeServer
             return new List<JObject>();
         }
 
+        /// <summary>Deletes the rows of a table matching a condition; none when the table was never written.</summary>
+        public int Delete(string table, string where, params object[] args)
+        {
+            return Has(table) ? Exec("delete from \"" + table + "\" where " + where, args) : 0;
+        }
+
         /// <summary>
         /// Writes the scalar fields of a row: updates the row whose key fields match, else inserts a
         /// new one. Returns the server id of the row.
