@@ -27,7 +27,7 @@ namespace HeadOfficeServer
                 string file = Path.GetFullPath(Path.Combine(dir, Uri.UnescapeDataString(path.Substring(path.IndexOf('/', 1) + 1))));
                 bool inside = file.StartsWith(Path.GetFullPath(dir) + Path.DirectorySeparatorChar) && File.Exists(file);
                 ctx.Response.StatusCode = inside ? 200 : 404;
-                Send(ctx, inside ? File.ReadAllBytes(file) : new byte[0], "application/octet-stream");
+                Program.Send(ctx, inside ? File.ReadAllBytes(file) : new byte[0], "application/octet-stream");
                 return true;
             }
             Tuple<string, string> reply;
@@ -40,16 +40,8 @@ namespace HeadOfficeServer
                 reply = Payments.Answer(path, ctx.Request.Url.Query.TrimStart('?'), () => new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd());
                 if (reply == null) return false;
             }
-            Send(ctx, Encoding.UTF8.GetBytes(reply.Item1), reply.Item2);
+            Program.Send(ctx, Encoding.UTF8.GetBytes(reply.Item1), reply.Item2);
             return true;
-        }
-
-        private static void Send(HttpListenerContext ctx, byte[] body, string type)
-        {
-            ctx.Response.ContentType = type;
-            ctx.Response.ContentLength64 = body.Length;
-            ctx.Response.OutputStream.Write(body, 0, body.Length);
-            ctx.Response.Close();
         }
     }
 }

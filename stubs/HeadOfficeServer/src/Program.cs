@@ -55,8 +55,12 @@ namespace HeadOfficeServer
             {
                 reply = Api.Fail("服务器处理异常:" + e.Message);
             }
-            byte[] body = Encoding.UTF8.GetBytes(reply);
-            ctx.Response.ContentType = "application/json; charset=utf-8";
+            Send(ctx, Encoding.UTF8.GetBytes(reply), "application/json; charset=utf-8");
+        }
+
+        internal static void Send(HttpListenerContext ctx, byte[] body, string type)
+        {
+            ctx.Response.ContentType = type;
             ctx.Response.ContentLength64 = body.Length;
             ctx.Response.OutputStream.Write(body, 0, body.Length);
             ctx.Response.Close();
