@@ -45,8 +45,9 @@ namespace HeadOfficeServer
 
         private static Dictionary<string, string> Form(string text)
         {
-            return text.Split('&').Where(p => p.Contains('=')).Select(p => p.Split(new[] { '=' }, 2))
-                .ToDictionary(p => p[0], p => Uri.UnescapeDataString(p[1].Replace('+', ' ')));
+            var f = new Dictionary<string, string>();
+            Program.Fields(text, f);
+            return f;
         }
 
         private static Order Find(string no)

@@ -91,7 +91,7 @@ namespace HeadOfficeServer
             return req;
         }
 
-        private static void Fields(string text, Dictionary<string, string> f)
+        internal static void Fields(string text, Dictionary<string, string> f)
         {
             foreach (var pair in text.Split('&').Where(p => p.Length > 0))
             {
