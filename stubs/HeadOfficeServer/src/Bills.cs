@@ -67,14 +67,14 @@ namespace HeadOfficeServer
                     if (status != 1) return Fail(status == 0 ? "调拨单还没有审核" : "调拨单已收货");
                     foreach (JObject line in (JArray)r.Json("detail") ?? new JArray(lines))
                         MoveStock(r.Spid, (long)bill["insid"], line, (double?)line["inqty"] ?? (double?)line["qty"] ?? 0, (double?)line["inamt"] ?? (double?)line["amt"] ?? 0);
-                    return Ok(Keep(f[0], Set(Set(Set(bill, "status", 2), "insignid", r["operid"]), "insigntime", Store.Now)));
+                    return Ok(db.Keep(f[0], Set(Set(Set(bill, "status", 2), "insignid", r["operid"]), "insigntime", Store.Now), "spid", "billid"));
             }
             if (status != 0) return Fail("单据已审核");
             foreach (var line in lines) Effect(how.Split(' ')[0], bill, line, r);
             bill[how.StartsWith("allot") ? "outsigntime" : "signtime"] = Store.Now;
             bill[how.StartsWith("allot") ? "outsignid" : "signid"] = r["operid"];
             if (how.StartsWith("mp")) bill["singflag"] = 1;
-            return Ok(Keep(f[0], Set(bill, "status", 1)));
+            return Ok(db.Keep(f[0], Set(bill, "status", 1), "spid", "billid"));
         }
 
         /// <summary>What auditing a bill does to each of its lines.</summary>
@@ -137,13 +137,7 @@ namespace HeadOfficeServer
                 line["mbillid"] = master["billid"];
                 db.Save(f[1], line);
             }
-            return Ok(Keep(f[0], master));
-        }
-
-        private JObject Keep(string table, JObject bill)
-        {
-            db.Save(table, bill, "spid", "billid");
-            return db.Rows(table, "spid=@p0 and billid=@p1", bill["spid"], bill["billid"])[0];
+            return Ok(db.Keep(f[0], master, "spid", "billid"));
         }
 
         /// <summary>Payments recorded against a wholesale bill, and the bill's settlement state.</summary>

@@ -149,8 +149,7 @@ namespace HeadOfficeServer
 
         private JObject Keep(JObject m)
         {
-            db.Save("t_vip_info", m, "spid", "vipid");
-            return db.Rows("t_vip_info", "spid=@p0 and vipid=@p1", m["spid"], m["vipid"])[0];
+            return db.Keep("t_vip_info", m, "spid", "vipid");
         }
 
         private string Show(JObject m) { return Ok(m, Totals(m)); }

@@ -53,8 +53,7 @@ namespace HeadOfficeServer
                     });
                 case "/saleproduct/addProductImage.do":
                     if (Products(r, r["productid"]).Count == 0) return Fail("商品不存在");
-                    long img = db.Save("t_bi_product_image", Scoped(r, new JObject { ["productid"] = r["productid"], ["imageurl"] = r["imageurl"], ["congsign"] = r["congsign"], ["status"] = 1, ["operid"] = r["operid"], ["createtime"] = Store.Now }));
-                    return Ok(db.Rows("t_bi_product_image", "id=@p0", img)[0]);
+                    return Ok(db.Keep("t_bi_product_image", Scoped(r, new JObject { ["productid"] = r["productid"], ["imageurl"] = r["imageurl"], ["congsign"] = r["congsign"], ["status"] = 1, ["operid"] = r["operid"], ["createtime"] = Store.Now })));
                 case "/saleproduct/deleteProductImage.do":
                     if (db.Rows("t_bi_product_image", "id=@p0 and spid=@p1", r["id"], r.Spid).Count == 0) return Fail("图片不存在");
                     db.Save("t_bi_product_image", new JObject { ["id"] = r.Int("id"), ["status"] = 0 }, "id");

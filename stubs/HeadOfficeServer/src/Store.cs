@@ -132,6 +132,12 @@ namespace HeadOfficeServer
             return cn.LastInsertRowId;
         }
 
+        /// <summary>Saves a row as Save does and answers it as now stored.</summary>
+        public JObject Keep(string table, JObject row, params string[] keys)
+        {
+            return Rows(table, "id=@p0", Save(table, row, keys))[0];
+        }
+
         /// <summary>Makes the table and the missing columns; a column takes its type from the first value written.</summary>
         private void Ensure(string table, Dictionary<string, object> fields)
         {
