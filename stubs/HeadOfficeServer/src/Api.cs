@@ -98,8 +98,8 @@ namespace HeadOfficeServer
 
         private static JObject Scoped(Request r, JObject row)
         {
-            row["spid"] = r.Int("spid");
-            row["sid"] = r.Int("sid");
+            row["spid"] = r.Spid;
+            row["sid"] = r.Sid;
             return row;
         }
 

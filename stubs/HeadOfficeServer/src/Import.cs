@@ -36,7 +36,7 @@ namespace HeadOfficeServer
                 {
                     var row = sheet.GetRow(i);
                     if (row == null) continue;
-                    var p = new JObject { ["spid"] = r.Int("spid"), ["status"] = 1, ["sellflag"] = 1, ["operid"] = r["userid"], ["createtime"] = Store.Now };
+                    var p = new JObject { ["spid"] = r.Spid, ["status"] = 1, ["sellflag"] = 1, ["operid"] = r["userid"], ["createtime"] = Store.Now };
                     for (int c = 0; c < head.LastCellNum; c++)
                     {
                         string field, text = row.GetCell(c)?.ToString().Trim() ?? "";
@@ -57,7 +57,7 @@ namespace HeadOfficeServer
             {
                 msg = "导入失败:" + e.Message;
             }
-            db.Save("t_import_job", new JObject { ["spid"] = r.Int("spid"), ["sid"] = r.Int("sid"), ["file"] = name, ["importflag"] = r["importflag"], ["errorlist"] = string.Join("\n", errors), ["retmsg"] = msg });
+            db.Save("t_import_job", new JObject { ["spid"] = r.Spid, ["sid"] = r.Sid, ["file"] = name, ["importflag"] = r["importflag"], ["errorlist"] = string.Join("\n", errors), ["retmsg"] = msg });
             return Ok("/file/" + name);
         }
 

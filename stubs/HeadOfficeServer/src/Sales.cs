@@ -30,7 +30,7 @@ namespace HeadOfficeServer
                 case "/data/postransfer.do": return Fail("总部服务器替身不办理旧收银系统的数据迁移");
                 case "/data/delproduct":
                     foreach (string id in r["productids"].Split(',').Where(p => p != "" && Products(r, p).Count > 0))
-                        db.Save("t_bi_product", new JObject { ["spid"] = r.Int("spid"), ["productid"] = id, ["status"] = 0 }, "spid", "productid");
+                        db.Save("t_bi_product", new JObject { ["spid"] = r.Spid, ["productid"] = id, ["status"] = 0 }, "spid", "productid");
                     return Ok();
                 case "/data/addproduct.do": var saved = SaveProduct(r); return Ok(null, saved["id"]);
                 case "/saleproduct/checkPro.do": return Ok(SaveProduct(r));
@@ -41,7 +41,7 @@ namespace HeadOfficeServer
                 case "/data/getProductInfo.do": return Found(Products(r, r["productid"]), "商品不存在", true);
                 case "/sale/updateprice":
                     if (Products(r, r["productid"]).Count == 0) return Fail("商品不存在");
-                    db.Save("t_bi_product", new JObject { ["spid"] = r.Int("spid"), ["productid"] = r["productid"], ["sellprice"] = r.Num("price") }, "spid", "productid");
+                    db.Save("t_bi_product", new JObject { ["spid"] = r.Spid, ["productid"] = r["productid"], ["sellprice"] = r.Num("price") }, "spid", "productid");
                     return Ok();
                 case "/pro/getProList.do":
                     string find = "spid=@p0 and status>0 and (name like @p1 or barcode like @p1 or code like @p1 or helpcode like @p1)";
@@ -140,7 +140,7 @@ namespace HeadOfficeServer
         {
             var p = (JObject)r.Json("data");
             if (string.IsNullOrWhiteSpace((string)p["productid"])) p["productid"] = DateTime.Now.ToString("yyMMddHHmmssfff") + r["spid"].PadLeft(5, '0');
-            if (p["spid"] == null || (int)p["spid"] == 0) p["spid"] = r.Int("spid");
+            if (p["spid"] == null || (int)p["spid"] == 0) p["spid"] = r.Spid;
             p["appupdateflag"] = 0;
             long id = db.Save("t_bi_product", p, "spid", "productid");
             foreach (JObject code in (JArray)p["codes"] ?? new JArray())
