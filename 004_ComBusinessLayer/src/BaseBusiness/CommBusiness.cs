@@ -630,7 +630,7 @@ namespace ComBusinessLayer.BaseBusiness
         /// <summary>
         /// 参数表中的值,没有时为空串
         /// </summary>
-        private static string GetParamValue(int sid, string code)
+        internal static string GetParamValue(int sid, string code)
         {
             t_bi_parameter_Model mModel = DBBusiness.GetParameter(sid, code);
             return mModel == null || mModel.value == null ? "" : mModel.value;
@@ -1088,6 +1088,14 @@ namespace ComBusinessLayer.BaseBusiness
         public static bool LocalConnectionStatus()
         {
             return NetworkInterface.GetIsNetworkAvailable();
+        }
+
+        /// <summary>
+        /// ('a','b')形式的列表转成JSON数组,供SQL中json_each(@ids)使用
+        /// </summary>
+        internal static string QuotedListToJson(string list)
+        {
+            return JsonConvert.SerializeObject(list.Split(',').Select(s => s.Trim('\'')));
         }
 
         public static void SetRegistByInfo(JObject info)
