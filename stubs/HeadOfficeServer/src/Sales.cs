@@ -24,13 +24,13 @@ namespace HeadOfficeServer
                     }
                     return Found(bills, "没有找到该单据");
                 case "/saleproduct/delSalePro.do":
-                    return Ok(db.Has("t_sale_detail") ? db.Exec("delete from t_sale_detail where spid=@p0 and sid=@p1 and productid=@p2 and createtime between @p3 and @p4", r.Spid, r.Sid, r["productid"], r["dts"], r["dte"]) : 0);
+                    return Ok(db.Delete("t_sale_detail", "spid=@p0 and sid=@p1 and productid=@p2 and createtime between @p3 and @p4", r.Spid, r.Sid, r["productid"], r["dts"], r["dte"]));
                 case "/data/upfile": return r.File == null ? Fail("没有上传文件") : Upload(r);
                 case "/data/queryupfile": return UploadResult(r);
                 case "/data/postransfer.do": return Fail("总部服务器替身不办理旧收银系统的数据迁移");
                 case "/data/delproduct":
                     foreach (string id in r["productids"].Split(',').Where(p => p != "" && Products(r, p).Count > 0))
-                        db.Save("t_bi_product", new JObject { ["spid"] = r.Int("spid"), ["productid"] = id, ["status"] = 0 }, "spid", "productid");
+                        db.Save("t_bi_product", new JObject { ["spid"] = r.Spid, ["productid"] = id, ["status"] = 0 }, "spid", "productid");
                     return Ok();
                 case "/data/addproduct.do": var saved = SaveProduct(r); return Ok(null, saved["id"]);
                 case "/saleproduct/checkPro.do": return Ok(SaveProduct(r));
@@ -41,7 +41,7 @@ namespace HeadOfficeServer
                 case "/data/getProductInfo.do": return Found(Products(r, r["productid"]), "商品不存在", true);
                 case "/sale/updateprice":
                     if (Products(r, r["productid"]).Count == 0) return Fail("商品不存在");
-                    db.Save("t_bi_product", new JObject { ["spid"] = r.Int("spid"), ["productid"] = r["productid"], ["sellprice"] = r.Num("price") }, "spid", "productid");
+                    db.Save("t_bi_product", new JObject { ["spid"] = r.Spid, ["productid"] = r["productid"], ["sellprice"] = r.Num("price") }, "spid", "productid");
                     return Ok();
                 case "/pro/getProList.do":
                     string find = "spid=@p0 and status>0 and (name like @p1 or barcode like @p1 or code like @p1 or helpcode like @p1)";
@@ -53,8 +53,7 @@ namespace HeadOfficeServer
                     });
                 case "/saleproduct/addProductImage.do":
                     if (Products(r, r["productid"]).Count == 0) return Fail("商品不存在");
-                    long img = db.Save("t_bi_product_image", Scoped(r, new JObject { ["productid"] = r["productid"], ["imageurl"] = r["imageurl"], ["congsign"] = r["congsign"], ["status"] = 1, ["operid"] = r["operid"], ["createtime"] = Store.Now }));
-                    return Ok(db.Rows("t_bi_product_image", "id=@p0", img)[0]);
+                    return Ok(db.Keep("t_bi_product_image", Scoped(r, new JObject { ["productid"] = r["productid"], ["imageurl"] = r["imageurl"], ["congsign"] = r["congsign"], ["status"] = 1, ["operid"] = r["operid"], ["createtime"] = Store.Now })));
                 case "/saleproduct/deleteProductImage.do":
                     if (db.Rows("t_bi_product_image", "id=@p0 and spid=@p1", r["id"], r.Spid).Count == 0) return Fail("图片不存在");
                     db.Save("t_bi_product_image", new JObject { ["id"] = r.Int("id"), ["status"] = 0 }, "id");
@@ -105,7 +104,7 @@ namespace HeadOfficeServer
                 db.Save("t_sale_master", master, "spid", "sid", "saleid");
                 foreach (var table in new[] { "t_sale_detail", "t_sale_payway" })
                 {
-                    if (db.Has(table)) db.Exec("delete from \"" + table + "\" where spid=@p0 and sid=@p1 and saleid=@p2", spid, sid, saleid);
+                    db.Delete(table, "spid=@p0 and sid=@p1 and saleid=@p2", spid, sid, saleid);
                     foreach (JObject line in (JArray)bill[table] ?? new JArray()) db.Save(table, line);
                 }
                 if (!known)
@@ -141,7 +140,7 @@ namespace HeadOfficeServer
         {
             var p = (JObject)r.Json("data");
             if (string.IsNullOrWhiteSpace((string)p["productid"])) p["productid"] = DateTime.Now.ToString("yyMMddHHmmssfff") + r["spid"].PadLeft(5, '0');
-            if (p["spid"] == null || (int)p["spid"] == 0) p["spid"] = r.Int("spid");
+            if (p["spid"] == null || (int)p["spid"] == 0) p["spid"] = r.Spid;
             p["appupdateflag"] = 0;
             long id = db.Save("t_bi_product", p, "spid", "productid");
             foreach (JObject code in (JArray)p["codes"] ?? new JArray())

@@ -93,6 +93,12 @@ namespace HeadOfficeServer
             return new List<JObject>();
         }
 
+        /// <summary>Deletes the rows of a table matching a condition; none when the table was never written.</summary>
+        public int Delete(string table, string where, params object[] args)
+        {
+            return Has(table) ? Exec("delete from \"" + table + "\" where " + where, args) : 0;
+        }
+
         /// <summary>
         /// Writes the scalar fields of a row: updates the row whose key fields match, else inserts a
         /// new one. Returns the server id of the row.
@@ -124,6 +130,12 @@ namespace HeadOfficeServer
             Exec("insert into \"" + table + "\" (" + string.Join(",", names.Select(n => "\"" + n + "\"")) + ") values ("
                 + string.Join(",", names.Select((n, i) => "@p" + i)) + ")", values.ToArray());
             return cn.LastInsertRowId;
+        }
+
+        /// <summary>Saves a row as Save does and answers it as now stored.</summary>
+        public JObject Keep(string table, JObject row, params string[] keys)
+        {
+            return Rows(table, "id=@p0", Save(table, row, keys))[0];
         }
 
         /// <summary>Makes the table and the missing columns; a column takes its type from the first value written.</summary>
