@@ -374,13 +374,13 @@ namespace ElecGetWeight.BaseGetWeight
                                         serialPort.ReceivedBytesThreshold = 5;
                                     }
                                 }
-                                serialPort.DataReceived += serialPort_DataReceived;//增加委托
                             }
                             // Open throws if the port is missing or already in use by another
                             // process; the catch below turns that into a false return.
                             if (!serialPort.IsOpen)
                             {
                                 serialPort.Open();//打开串口
+                                ReceiveData();
                             }
                             if (serialPort.IsOpen)
                             {

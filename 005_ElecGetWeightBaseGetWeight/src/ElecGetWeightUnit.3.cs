@@ -686,8 +686,9 @@ namespace ElecGetWeight.BaseGetWeight
                     serialPort.Read(bY, 0, bY.Length);
                     string str = System.Text.Encoding.Default.GetString(bY);
                     
-                    // An empty read skips the 100 ms pause at the bottom of the loop.
+                    // An empty read waits the same 100 ms before polling again.
                     if (bY.Count()<1) {
+                        Thread.Sleep(100);
                         continue;
                     }
 
