@@ -7,7 +7,11 @@ namespace Models.Commands
     {
         public bool CanExecute(object parameter)
         {
-            return true;
+            if (CanExecuteFunc == null)
+            {
+                return true;
+            }
+            return CanExecuteFunc(parameter);
         }
 
         public event EventHandler CanExecuteChanged;
@@ -33,6 +37,7 @@ namespace Models.Commands
         }
 
         public Action<Object> ExecuteAction { get; set; }
+        public Func<object, bool> CanExecuteFunc { get; set; }
 
     }
 
