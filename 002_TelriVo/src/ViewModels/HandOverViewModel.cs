@@ -348,12 +348,13 @@ namespace TelriVo.ViewModels
             {
                 ClientSynBusiness.UploadHandOver();
             }
-            // Runs after the save and the optional upload, then the exit dialog ends the program;
-            // nothing after ShowDialog is expected to run on this screen.
+            // Runs after the save and the optional upload, then the exit dialog ends the program
+            // or, through its 参数设置 (OK result), opens the settings.
             cashBoxBusiness.PushCashBoxHandle();
             ClientSynBusiness.SynSysLog("PC交班", "操作员 " + Program.systemParam.SysUserModel.name + " 在 " + Program.sysPrnParam.PMHMachineNo + " 机号上 交班");
             ProgramExit wvw = new ProgramExit(EnumProgramExitType.ByHandOver);
-            wvw.ShowDialog();
+            if (wvw.ShowDialog() == true)
+                Program.zmmainVeiwModel.SetCommand.Execute(null);
         }
 
         private void Closecommand(object obj)

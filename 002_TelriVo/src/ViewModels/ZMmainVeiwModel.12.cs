@@ -68,11 +68,13 @@ namespace TelriVo.ViewModels
         /// <param name="obj"></param>
         private void Exitcommand(object obj)
         {
-            // While the barcode scale screen is shown, this only opens the exit dialog.
+            // While the barcode scale screen is shown, this only opens the exit dialog; its
+            // 参数设置 (OK result) opens the settings.
             if (CommBusiness.bCurrShowElecPrn)//如果当前条码电子秤界面已显示
             {
                 var ep = new UI.ProgramExit(EnumProgramExitType.General);
-                ep.ShowDialog();
+                if (ep.ShowDialog() == true)
+                    Setcommand(null);
                 return;
             }
             // Outside the sales panel, exit returns to the business area instead of closing.
@@ -90,7 +92,8 @@ namespace TelriVo.ViewModels
                 if (detailList.Count() == 0)
                 {
                     var ep = new UI.ProgramExit(EnumProgramExitType.General);
-                    ep.ShowDialog();
+                    if (ep.ShowDialog() == true)
+                        Setcommand(null);
                     BaseFocus();
                 }
                 else
