@@ -3,6 +3,7 @@ using System.Collections.ObjectModel;
 using ComBusinessLayer.BaseBusiness;
 using Models.DBModels;
 using SeviceLayer.DbService;
+using Tests.Server;
 using Xunit;
 
 namespace Tests.ComBusinessLayer
@@ -12,7 +13,7 @@ namespace Tests.ComBusinessLayer
     /// out half-way, then the hand-over.
     /// </summary>
     [Collection("LocalDb")]
-    public class HandOverTests
+    public class HandOverTests : IClassFixture<HeadOffice>
     {
         private readonly SaleBillTests shop = new SaleBillTests();
 
@@ -47,6 +48,20 @@ namespace Tests.ComBusinessLayer
             Assert.Equal(shift.flowid, Assert.Single(HandOverBusiness.GetUploadHandOver<t_sale_jkd_Model>()).flowid);
             Assert.Single(HandOverBusiness.QueryJKDDetailList(shift.flowid));
             Assert.Equal(0, DbHelper.execSqlInt("select count(*) from t_sale_login"));
+        }
+
+        [Fact]
+        public void AHandOverTheServerAcceptedIsMarkedSent()
+        {
+            t_sale_jkd_Model shift = HandOverBusiness.InitJKD();
+            var lines = new ObservableCollection<t_sale_jkd_detail_Model>();
+            HandOverBusiness.SetJKDData(shift, lines);
+            HandOverBusiness.SaveJKDInfo(shift, lines);
+            HeadOffice.SignIn();
+
+            ClientSynBusiness.UploadHandOver();
+
+            Assert.Empty(HandOverBusiness.GetUploadHandOver<t_sale_jkd_Model>());
         }
 
         [Fact]

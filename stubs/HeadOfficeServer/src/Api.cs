@@ -165,7 +165,7 @@ namespace HeadOfficeServer
             var results = new JArray();
             foreach (JObject row in rows)
             {
-                var result = new JObject { ["retcode"] = "1", ["retmsg"] = "ok", ["oldid"] = (string)row[table == "t_sale_jkd" ? "flowid" : "id"] };
+                var result = new JObject { ["retcode"] = "1", ["retmsg"] = "ok", ["oldid"] = (string)row["id"] };
                 var rowKeys = (row["spid"] != null ? new[] { "spid" } : new string[0]).Concat(keys).ToArray();
                 try
                 {
