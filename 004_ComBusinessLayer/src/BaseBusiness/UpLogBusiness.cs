@@ -81,7 +81,7 @@ namespace ComBusinessLayer.BaseBusiness
                 return -1;
             }
 
-            return 1;
+            return -1;
         }
 
         /// <summary>
