@@ -1,0 +1,12 @@
+@echo off
+rem Update: UpdateLoadingViewModel unpacks the package into Zip, starts this file and closes NordeTro.exe.
+rem Wait for NordeTro.exe to end, copy Zip over the program folder, start the program again.
+cd /d "%~dp0"
+:wait
+tasklist /fi "imagename eq NordeTro.exe" | find /i "NordeTro.exe" >nul
+if not errorlevel 1 (
+    timeout /t 1 /nobreak >nul
+    goto wait
+)
+xcopy Zip . /e /y /q >nul
+start "" "NordeTro.exe"
