@@ -296,12 +296,8 @@ namespace ElecGetWeight.BaseGetWeight
                                 oldvalues = "";
                                 break;
                             }
+                            else
                             {
-                                // A frame whose five characters do not parse is still reported as
-                                // a reading of 0 with count 1. This block runs whenever the
-                                // TryParse branch above did not break.
-                                weight = 0;
-                                count = 1;
                                 oldvalues = "";
                                 break;
                             }
@@ -314,8 +310,6 @@ namespace ElecGetWeight.BaseGetWeight
                     }
                     else
                     {
-                        if (balanceinput.IndexOf(" ") <= 0)
-                            balanceinput = balanceinput + " ";
                         oldvalues += balanceinput;
                         break;
                     }
@@ -343,8 +337,8 @@ namespace ElecGetWeight.BaseGetWeight
                                 break;
                             }
                             {
-                                // As with the 30AB model, an unparseable field is still reported
-                                // as a reading of 0 with count 1.
+                                // An unparseable field is still reported as a reading of 0 with
+                                // count 1.
                                 weight = 0;
                                 count = 1;
                                 oldvalues = "";

@@ -295,7 +295,6 @@ namespace ElecGetWeight.BaseGetWeight
                                 TASSDKOnProgressEvent CallBack = AclasSDK_OnProgressEvent;
                                 IntPtr nTaskID = AclasSDK_ExecTaskA(info.Addr, info.Port, info.ProtocolType, 0, nOption, "HotKey.txt", CallBack, IntPtr.Zero);
                                 AclasSDK_WaitForTask(nTaskID);
-                                num++;
                             }
                             else
                             {
@@ -312,10 +311,8 @@ namespace ElecGetWeight.BaseGetWeight
                 }
             }
             AclasSDK_Finalize();
-            // num counts finished SDK tasks, not scales. A reachable scale with downhotkey set
-            // adds 2, and one with a blank address or a failed lookup adds 0. Success is reported
-            // only when num equals the list count; for example, 3 scales all reached without
-            // hotkeys give 3 == 3.
+            // num counts scales whose data task ran; one with a blank address or a failed lookup
+            // adds 0. Success is reported only when num equals the list count.
             if (DownElecList.Count == num)
             {
                 retobj.DownloadRetStr = sAclasSDK_Info;
@@ -339,8 +336,7 @@ namespace ElecGetWeight.BaseGetWeight
 
             int num = 0;
             sAclasSDK_Info = "";
-            // Unlike the older SDK routine, this one has no hotkey step, so num can reach at most
-            // 1 per scale.
+            // Unlike the older SDK routine, this one has no hotkey step.
             AclasSDK30_Initialize(IntPtr.Zero);
             foreach (ElecDevItem dev in DownElecList)//循环每个选中的秤执行下传
             {
@@ -532,8 +528,8 @@ namespace ElecGetWeight.BaseGetWeight
                     return exportObj;
                 }
 
-                // An empty DownElecList makes index 0 throw; the catch below only logs it, and the
-                // last assigned retobj is returned. The first scale's logpath serves as the export
+                // An empty DownElecList makes index 0 throw; the catch below reports it as a
+                // failure. The first scale's logpath serves as the export
                 // file for the whole list.
                 retobj = ElecExportFile(ProductList, DownElecList[0].logpath);
 
@@ -653,9 +649,9 @@ namespace ElecGetWeight.BaseGetWeight
             }
             catch (Exception ex)
             {
-                // Any exception here is only logged; the method still returns retobj as last
-                // assigned.
                 Log4NetService.NotesToFile("ElecDownLoadProc异常：" + ex.Message);
+                retobj.DownloadRetStr = "错误信息：" + ex.Message;
+                retobj.DownloadSuccess = false;
             }
             return retobj;
         }

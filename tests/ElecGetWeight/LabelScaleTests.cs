@@ -48,5 +48,18 @@ namespace Tests.ElecGetWeight
             Assert.Equal("1,1001,苹果,12.50,0,7,22\r\n2,1002,矿泉水,2.00,1,30,22\r\n",
                 File.ReadAllText(AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "plu.txt", gb2312));
         }
+
+        [Fact]
+        public void DownloadThatThrowsIsReportedAsFailed()
+        {
+            // the plu file is written, then the vendor TransferEth.dll (absent here) is called
+            var param = new ElectronicParam { DigitalScaleName = "托利多格式1", DigitalScaleBarCodeRetention = "7", DigitalScaleBarCodeId = "22" };
+            var products = new ObservableCollection<t_bi_product_Model> { new t_bi_product_Model { productid = "elec-1", code = "1001", barcode = "6900000000011", name = "苹果", sellprice = 12.5m, pricetype = 2, validday = 0 } };
+            var scales = new ObservableCollection<ElecDevItem> { new ElecDevItem("托利多格式1") { weigher_no = "01", ipaddress = "127.0.0.1", logpath = "plu.txt" } };
+
+            ElecDownloadRet ret = new ElecGetWeightUnit(param).ElecDownLoadProc(param.DigitalScaleName, products, scales);
+            Assert.False(ret.DownloadSuccess);
+            Assert.Contains("TransferEth", ret.DownloadRetStr);
+        }
     }
 }

@@ -22,12 +22,12 @@ namespace Tests.ElecGetWeight
             return scale;
         }
 
-        /// <summary>The first reading the parser returns while the chunk keeps arriving, or null.</summary>
-        static decimal? Read(ElecGetWeightUnit scale, string chunk)
+        /// <summary>The first reading the parser returns while the chunks keep arriving in turn, or null.</summary>
+        static decimal? Read(ElecGetWeightUnit scale, params string[] chunks)
         {
             for (int i = 0; i < 4; i++)
             {
-                object[] args = { chunk, 0m };
+                object[] args = { chunks[i % chunks.Length], 0m };
                 if ((int)getBalWeight.Invoke(scale, args) > 0)
                 {
                     return (decimal)args[1];
@@ -48,6 +48,14 @@ namespace Tests.ElecGetWeight
         {
             Assert.Null(Read(SerialScale("顶尖PBX"), "\x01\x02U 01.250kg\x03\x04"));
             Assert.Null(Read(SerialScale("衡顶PC秤"), "\r0x,0?"));
+        }
+
+        [Fact]
+        public void DahuaFrameSplitOverTwoReadsIsJoinedAndAnUnparseableOneGivesNoReading()
+        {
+            // the scale repeats <CR>03210 (grams); the port hands each frame over as "<CR>032" then "10"
+            Assert.Equal(3.21m, Read(SerialScale("大华ACS-30AB"), "\r032", "10"));
+            Assert.Null(Read(SerialScale("大华ACS-30AB"), "\r0x,0?"));
         }
 
         static ElecGetWeightUnit DllScale()

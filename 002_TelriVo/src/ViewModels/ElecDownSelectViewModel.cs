@@ -413,10 +413,34 @@ namespace TelriVo.ViewModels
            
         }
 
+        /// <summary>
+        /// Exports the selected products in the saved scale format, as the download does, and shows
+        /// the result.
+        /// </summary>
         private void ExportCommandEvent(object obj)
         {
+            Program.zmmainVeiwModel.CurrProdSelDownList.Clear();
+            Program.zmmainVeiwModel.CurrProdSelDownList = BaseHelper.ToObservableCollection(Program.zmmainVeiwModel.CurrProdDownList.Where(c => c.IsSelected == true));
+            foreach (t_bi_product_Model itemdowndetail in CommBusiness.NewElecDownProcutLit)
+            {
+                if (Program.zmmainVeiwModel.CurrProdSelDownList.FirstOrDefault(c => c.productid == itemdowndetail.productid) != null)
+                {
+                    Program.zmmainVeiwModel.CurrProdSelDownList.FirstOrDefault(c => c.productid == itemdowndetail.productid).sellprice = itemdowndetail.sellprice;
+                    Program.zmmainVeiwModel.CurrProdSelDownList.FirstOrDefault(c => c.productid == itemdowndetail.productid).promotionprice = itemdowndetail.promotionprice;
+                    Program.zmmainVeiwModel.CurrProdSelDownList.FirstOrDefault(c => c.productid == itemdowndetail.productid).promotionbegintime = itemdowndetail.promotionbegintime;
+                    Program.zmmainVeiwModel.CurrProdSelDownList.FirstOrDefault(c => c.productid == itemdowndetail.productid).promotionendtime = itemdowndetail.promotionendtime;
+                }
+            }
 
-
+            ElecDownloadRet ElecExportReturn = electronicBusiness.ElecExportProc(Program.zmmainVeiwModel.CurrElecDownParam.DigitalScaleName, Program.zmmainVeiwModel.CurrProdSelDownList);
+            if (ElecExportReturn.DownloadSuccess == true)
+            {
+                System.Windows.MessageBox.Show(Constants.ExportDataSuccess + "；" + ElecExportReturn.DownloadRetStr);
+            }
+            else
+            {
+                System.Windows.MessageBox.Show(ElecExportReturn.DownloadRetStr);
+            }
         }
         /// <summary>
         /// Sends the selected products to the selected scales. The shared scale parameters are
