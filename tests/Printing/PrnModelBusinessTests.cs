@@ -84,6 +84,29 @@ namespace Tests.Printing
         }
 
         [Fact]
+        public void PackageComponentsArePrintedOnceAfterTheLinesLastRow()
+        {
+            DbHelper.ExecuteSql("insert into t_bi_product (id, spid, status, productid, name, itemtype) values (1, 1, 1, 'P1', '珍珠奶茶(大杯)', 8), (2, 1, 1, 'C1', '珍珠', 1), (3, 1, 1, 'C2', '奶茶', 1)");
+            DbHelper.ExecuteSql("insert into t_bi_product_size (id, spid, status, productid, packageid, packagenum) values (1, 1, 1, 'P1', 'C1', 1), (2, 1, 1, 'P1', 'C2', 2)");
+            CommBusiness.systemParam.PackagedGoodsFlag = "1";
+            // as a reloaded bill's lines get their product
+            details[0].ProductInfo = new ProductDBBusiness().QueryProduct("P1");
+            details[0].itemtype = details[0].ProductInfo.itemtype;
+            PrinterParam prn = new PrinterParam
+            {
+                PMMProductName = "1", ProductNameLine = "1", ProductNameSortNo = "1",
+                PMMProductNums = "1", ProductNumsWidth = "10", ProductNumsSortNo = "2",
+                PMMProductAmount = "1", ProductAmountWidth = "12", ProductAmountSortNo = "3", ProductAmountLine = "1"
+            };
+
+            List<string> lines = PrnModelBusiness.PrnPreviewTickInfo(master, details, payways, null, null, prn, new PrnSendModel())
+                .Select(t => t.sPrnLineStr).ToList();
+
+            Assert.Equal(new List<string> { "珍珠奶茶(大杯)" + Spaces(15), "         2       25.00", "  珍珠" + Spaces(18) + "     1", "  奶茶" + Spaces(18) + "     2", "Cola 可乐" + Spaces(20) },
+                lines.Take(5));
+        }
+
+        [Fact]
         public void KitchenTicketGoesToTheNetworkPrinterOfTheKitchen()
         {
             DbHelper.ExecuteSql("insert into t_bi_parameter (sid, code, value) values (1, 'PrnDishFlag', '1')");

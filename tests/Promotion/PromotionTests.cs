@@ -98,6 +98,17 @@ namespace Tests.Promotion
         }
 
         [Fact]
+        public void AllProductsQuantityTierCountsTheUnitsOfTheLines()
+        {
+            Save(Bill("QT", 3, 3), new t_mp_pt_detail_Model { beginnum = 3m, discount = 80m });
+            PromotionService.LoadPromotion();
+            var sale = Sale("P1", 2, "P2", 3);
+            object[] p1 = new PromSpecPrice(null, sale).GetResult(sale[0], 0, false, new ObservableCollection<t_sale_detail_Model>(sale));
+            Assert.Equal(3, (int)p1[0]);
+            Assert.Equal(8m, (decimal)p1[1]);
+        }
+
+        [Fact]
         public void BuyXGetXGivesTheSelectedGiftOnceTheLinesReachBeginnum()
         {
             Save(Bill("X2X", 5, 0), new t_mp_pt_detail_Model { productid = "P1", beginnum = 2m, presentspid = "G1", presentnum = 1m });

@@ -178,7 +178,7 @@ namespace TelriVo.ViewModels
                 printInfo.Name = "杯贴打印";
                 printInfo.SID = Program.systemParam.sid;
                 printInfo.sPrnRepName = "NONE";
-                DishPrnInfo.PrintTimes = 1;
+                printInfo.PrintTimes = 1;
                 printInfo.PrintType = 2;
             }
 

@@ -774,12 +774,11 @@ namespace ComBusinessLayer.BaseBusiness
                             }
 
                             #region 赋值商品补充信息
-                            // This runs once for every row flushed for this detail line, not only
-                            // after the last item, so a layout with two closing items lists the
-                            // package components twice. Each component row is 24 + 6 = 30
-                            // characters whatever the paper width. If ProductInfo throws here, the
-                            // outer catch ends the whole ticket.
-                            if(TmpDetailList[i].itemtype ==8 && CommBusiness.systemParam.PackagedGoodsFlag == "1")
+                            // This runs only when the last middle item closes a row, so the
+                            // package components are listed once per detail line. Each component
+                            // row is 24 + 6 = 30 characters whatever the paper width. If
+                            // ProductInfo throws here, the outer catch ends the whole ticket.
+                            if(TmpDetailList[i].itemtype ==8 && CommBusiness.systemParam.PackagedGoodsFlag == "1" && iMidItemNo == PrnMiddList.Count)
                             {
                                 List<ProductSizeModel> ProductSize = new List<ProductSizeModel>();
                                 ProductSize = TmpproductBusiness.GetProductSizelistByProductid(TmpDetailList[i].ProductInfo.productid);
@@ -833,8 +832,8 @@ namespace ComBusinessLayer.BaseBusiness
                                 }
                             }
 
-                            // The flavour line follows the same once-per-flushed-row rule as the
-                            // package lines above.
+                            // The flavour line is added once for every row flushed for this
+                            // detail line.
                             if(!string.IsNullOrWhiteSpace(TmpDetailList[i].memodata) && CommBusiness.sysPrnParam.ElecPrnMemo=="1")
                             {
                                 //解决网页模式打印配置问题

@@ -355,10 +355,9 @@ namespace ComBusinessLayer.BaseBusiness
                             }
                             break;
                         case 3://所有                            
-                            // Here the threshold is compared with the number of qualifying lines
-                            // rather than the sum of their quantities, plus this line's qty when
-                            // it is not yet in the list.
-                            decimal allSaledQty = DetailList.Where(c => (c.specpriceflag == 0 || c.specpriceflag == 3)).Count() + (DetailList.Contains(detail) ? 0 : detail.qty);
+                            // The threshold is compared with the sum of the qualifying lines'
+                            // quantities, plus this line's qty when it is not yet in the list.
+                            decimal allSaledQty = DetailList.Where(c => (c.specpriceflag == 0 || c.specpriceflag == 3)).Sum(c => c.qty) + (DetailList.Contains(detail) ? 0 : detail.qty);
                             // Rows with beginnum 0 are excluded, so a store-wide tier needs an
                             // explicit threshold.
                             var query6 = from c in listprom
