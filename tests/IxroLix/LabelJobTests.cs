@@ -38,7 +38,7 @@ namespace Tests.IxroLix
         /// <summary>LogLoadingViewModel's product step: the changed products come down as queue rows.</summary>
         private void Exchange()
         {
-            long id = long.Parse(CommBusiness.GetTenTimestamp());
+            long id = labelDB.GetMaxLabelQueueID();
             List<t_label_queue_info_Model> rows = ClientSynBusiness.CheckLabelInfo(false, 1);
             foreach (t_label_queue_info_Model row in rows)
             {
@@ -82,6 +82,18 @@ namespace Tests.IxroLix
             Assert.Equal("1001", Push());
             Assert.Empty(labelDB.QuerySendLabelQueue());
             Assert.All(Shown(99), r => Assert.Equal("提交成功", r.sendstatusinfo));
+        }
+
+        [Fact]
+        public void ASecondExchangeInTheSameFewSecondsKeepsEveryRowTheFirstQueued()
+        {
+            ClientSynBusiness.SynchProductInfo(ProductLookupTests.Product("p7", "A007", "6900000000077", 4m));
+            ClientSynBusiness.SynchProductInfo(ProductLookupTests.Product("p8", "A008", "6900000000088", 5m));
+            Exchange();
+
+            ClientSynBusiness.SynchProductInfo(ProductLookupTests.Product("p7", "A007", "6900000000077", 6m));
+            Exchange();
+            Assert.Equal(new[] { "A007 4", "A007 6", "A008 5", "A008 5" }, labelDB.QuerySendLabelQueue().Select(r => r.code + " " + r.sellprice.ToString("0")).OrderBy(c => c));
         }
 
         [Fact]

@@ -156,11 +156,12 @@ namespace IxroLix.ViewModels
 
             i = 0;
 
-            // Label ids are nowTime plus a counter that runs across all pages. For example, with
-            // nowTime 1000 the first three labels get 1001, 1002 and 1003.
+            // Label ids are the largest id already queued plus a counter that runs across all pages,
+            // so no earlier row is replaced. For example, with maxId 1000 the first three labels get
+            // 1001, 1002 and 1003.
             long tmpid = 1;           
 
-            long nowTime = long.Parse(CommBusiness.GetTenTimestamp());
+            long maxId = this.labelDBBusiness.GetMaxLabelQueueID();
             List<t_bi_product_Model> list = new List<t_bi_product_Model>();
             List<t_bi_product_Model> list2 = new List<t_bi_product_Model>();
 
@@ -185,7 +186,7 @@ namespace IxroLix.ViewModels
                 list3 = ClientSynBusiness.CheckLabelInfo(this.incrementUpdate, i);
                 foreach (t_label_queue_info_Model item in list3)
                 {
-                    item.id = nowTime + tmpid;
+                    item.id = maxId + tmpid;
                     item.sid = CommBusiness.systemParam.sid;
                     item.spid = CommBusiness.systemParam.spid;
                     item.storename = CommBusiness.systemParam.StoreInfo.name;

@@ -50,6 +50,18 @@ namespace ComBusinessLayer.BaseBusiness
                                 , CommBusiness.systemParam.sid.ToString(), CommBusiness.systemParam.spid.ToString());
             return DbHelper.ExecuteList<t_label_queue_info_Model>(szsql);
         }
+        /// <summary>
+        /// 标签打印队列最大id, 无行时为 0
+        /// </summary>
+        public long GetMaxLabelQueueID()
+        {
+            object scalar = DbHelper.ExecuteScalar("select max(id) from t_label_queue_info");
+            if (scalar != null && scalar != DBNull.Value)
+            {
+                return Convert.ToInt64(scalar);
+            }
+            return 0;
+        }
 
         /// <summary>
         /// 查询标签详情列表

@@ -22,6 +22,11 @@ namespace ComBusinessLayer.IBaseBusiness {
         /// <returns></returns>
         List<t_label_queue_info_Model> QuerySendLabelQueue();
         /// <summary>
+        /// 标签打印队列最大id
+        /// </summary>
+        /// <returns></returns>
+        long GetMaxLabelQueueID();
+        /// <summary>
         /// 本地标签打印商品信息表
         /// </summary>
         /// <param name="ssendflagid"></param>
