@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using ComBusinessLayer.BaseBusiness;
 using Models.DBModels;
 using Newtonsoft.Json;
@@ -12,7 +13,9 @@ namespace Tests.Members
     /// The member tab's jobs that reach the head-office stand-in without the WPF wait window:
     /// finding a member, changing the password, replacing the card, the refund amount, the gift a
     /// recharge earns, a count-card delay and a gift pick-up check. The till has no IC card reader
-    /// (the screen parameters' default).
+    /// (the screen parameters' default). Jobs the till sends through the wait window (deposits,
+    /// the imported batch recharge, issuing a card) send the till's request through the HTTP
+    /// helper beneath it.
     /// </summary>
     [Collection("LocalDb")]
     public class MemberCardTests : IClassFixture<HeadOffice>
@@ -118,6 +121,66 @@ namespace Tests.Members
             Assert.True(members.verifyPoint2product(member, new List<t_vip_gift_set_Model> { gift }).Success);
             gift.qty = 2m;
             Assert.Equal("会员积分不足", members.verifyPoint2product(member, new List<t_vip_gift_set_Model> { gift }).Message);
+        }
+
+        private static BusunessResult Post(string path, Dictionary<string, string> request)
+        {
+            request["queryresultid"] = ClientSynBusiness.GetSynQueryResultID();
+            request["queryresulttims"] = "5";
+            return ClientSynBusiness.BRZMHttpRequest(Constants.SERVER_URL + path, request);
+        }
+
+        private static string Lines(params string[][] lines)
+        {
+            return JsonConvert.SerializeObject(lines.Select(l => new Dictionary<string, string> { ["productname"] = l[0], ["productid"] = l[1], ["qty"] = l[2] }));
+        }
+
+        [Fact]
+        public void DepositedGoodsKeepTheirQuantitiesAndATakeBackLowersThem()
+        {
+            MemberInfoModel member = AtTheServer("V660", "660", "13900000660", 0m);
+            string saved = Lines(new[] { "啤酒", "P661", "6" }, new[] { "红酒", "P662", "2" });
+
+            Assert.True(Post("/vip/leavesave.do", new Dictionary<string, string> { ["billno"] = "L660", ["data"] = saved, ["vipid"] = "V660", ["vipno"] = "660" }).Success);
+            Assert.True(Post("/vip/leaveget.do", new Dictionary<string, string> { ["data"] = Lines(new[] { "啤酒", "P661", "4" }), ["vipid"] = "V660", ["vipno"] = "660" }).Success);
+            var kept = (List<t_vip_leave_item_Model>)members.GetMemberLeaveItemList(member.vipid).Data;
+            Assert.Equal(new[] { "啤酒 2", "红酒 2" }, kept.Select(k => k.name + " " + k.num));
+        }
+
+        [Fact]
+        public void AnImportedBatchRechargeRaisesEachMemberByItsOwnAmounts()
+        {
+            MemberInfoModel first = AtTheServer("V670", "670", "13900000670", 10m);
+            MemberInfoModel second = AtTheServer("V671", "671", "13900000671", 0m);
+            first.payamt = 100m;
+            first.giveamt = 20m;
+            second.payamt = 50m;
+            var request = new Dictionary<string, string> { ["data"] = JsonConvert.SerializeObject(new List<MemberInfoModel> { first, second }), ["payid"] = "01", ["payname"] = "现金", ["payamt"] = "0",
+                ["giveamt"] = "0", ["memo"] = "", ["saleid"] = "", ["salename"] = "", ["billno"] = "R670", ["point"] = "0", ["type"] = "2", ["addtype"] = "1", ["scopeid"] = "" };
+
+            Assert.True(Post("/vip/batchadd.do", request).Success);
+            Assert.Equal(130m, ((MemberInfoModel)members.GetMemberInfo("V670").Data).nowmoney);
+            Assert.Equal(50m, ((MemberInfoModel)members.GetMemberInfo("V671").Data).nowmoney);
+        }
+
+        [Fact]
+        public void AnUnknownCardLeadsToTheAddMemberPrompt()
+        {
+            Assert.Equal(-2, (int)members.PubMemberExists("990", true).Data);
+            Assert.Contains(Constants.MemberEmptyWarning, members.GetMemberList("990", "1", "50", false, false).Message);
+        }
+
+        [Fact]
+        public void AJustIssuedMemberIsFoundByTheLocalSearch()
+        {
+            var card = new MemberInfoModel { vipno = "801", vipname = "新会员", typeid = "T8" };
+            var request = new Dictionary<string, string> { ["data"] = JsonConvert.SerializeObject(card), ["payid"] = "", ["payname"] = "", ["payamt"] = "0", ["amt"] = "0",
+                ["saleid"] = "", ["salename"] = "", ["billno"] = "I801", ["jscardid"] = "" };
+
+            BusunessResult issued = Post("/vip/addvip.do", request);
+            members.UpdateVipInfo(JsonConvert.DeserializeObject<MemberInfoModel>(issued.Data.ToString()));
+
+            Assert.Single(members.QueryVIPByCodeAccurately<MemberInfoModel>("801"));
         }
     }
 }

@@ -17,11 +17,11 @@ namespace HeadOfficeServer
                     string cond = r["cond"];
                     var found = db.Rows("t_vip_info", "spid=@p0 and (vipno=@p1 or mobile=@p1 or rfcardid=@p1 or vipname like @p2) order by id limit @p3 offset @p4",
                         r.Spid, cond, "%" + cond + "%", r.Int("pagesize") > 0 ? r.Int("pagesize") : 1000, Math.Max(r.Int("page") - 1, 0) * r.Int("pagesize"));
-                    return found.Count == 0 ? Fail("没有找到该会员") : Ok(found, Totals(found[0]));
+                    return found.Count == 0 ? Fail("没有符合条件的会员") : Ok(found, Totals(found[0]));
                 case "/vip/queryvipid.do": return WithVip(r, Show);
                 case "/vip/getvipinfo.do":
                     var hits = db.Rows("t_vip_info", r["searchtype"] == "1" ? "spid=@p0 and vipid=@p1" : "spid=@p0 and (vipno=@p1 or rfcardid=@p1 or mobile=@p1)", r.Spid, r["seachkey"]);
-                    return hits.Count == 0 ? Fail("没有找到该会员") : Ok(hits, Totals(hits[0]));
+                    return hits.Count == 0 ? Fail("没有符合条件的会员") : Ok(hits, Totals(hits[0]));
                 case "/vip/addvipCheck.do": return Duplicate((JObject)r.Json("data"), r) ?? Ok();
                 case "/vip/addvip.do": return Issue(r);
                 case "/vip/modify.do":
@@ -124,7 +124,7 @@ namespace HeadOfficeServer
                     {
                         var m = db.Rows("t_vip_info", "spid=@p0 and vipid=@p1", r.Spid, (string)one["vipid"]).FirstOrDefault();
                         if (m == null || Normal(m) != null) throw new Refusal("会员" + one["vipno"] + (m == null ? "不存在" : "的卡不能充值"));
-                        Move(r, m, "充值", r.Num("payamt") + r.Num("giveamt"), r.Num("point"));
+                        Move(r, m, "充值", r["type"] == "2" ? ((double?)one["payamt"] ?? 0) + ((double?)one["giveamt"] ?? 0) : r.Num("payamt") + r.Num("giveamt"), r.Num("point"));
                     }
                     return Ok();
                 case "/onecard/api/pay.do": case "/onecard/api/unpay.do": case "/onecard/api/queryOneVip.do": case "/onecard/api/add.do":
@@ -198,8 +198,8 @@ namespace HeadOfficeServer
             foreach (JObject l in (JArray)r.Json("data") ?? new JArray())
             {
                 var kept = db.Rows("t_vip_leave_item", "spid=@p0 and vipid=@p1 and productid=@p2", r.Spid, r["vipid"], (string)l["productid"]).FirstOrDefault()
-                    ?? new JObject { ["spid"] = r.Spid, ["vipid"] = r["vipid"], ["productid"] = l["productid"], ["code"] = l["code"], ["name"] = l["name"], ["num"] = 0 };
-                long n = (long?)l["inputnum"] ?? (long?)l["num"] ?? 0, left = (long)kept["num"] + way * n;
+                    ?? new JObject { ["spid"] = r.Spid, ["vipid"] = r["vipid"], ["productid"] = l["productid"], ["code"] = l["code"], ["name"] = l["productname"], ["num"] = 0 };
+                long n = (long)Math.Round((double?)l["qty"] ?? 0), left = (long)kept["num"] + way * n;
                 if (left < 0) throw new Refusal("寄存商品" + (kept["name"] ?? l["productid"]) + "数量不足");
                 kept["num"] = left;
                 db.Save("t_vip_leave_item", kept, "spid", "vipid", "productid");
@@ -232,6 +232,7 @@ namespace HeadOfficeServer
             if (refused != null) return refused;
             foreach (var money in new[] { "nowmoney", "nowpoint", "alladdmoney", "allsalemoney" }) m[money] = 0.0;
             m["spid"] = r.Spid;
+            m["sid"] = r.Sid;
             m["issuesid"] = r.Sid;
             m["vipid"] = DateTime.Now.ToString("yyMMddHHmmssfff") + r["spid"].PadLeft(5, '0');
             m["cardstatus"] = 1;
