@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using ComBusinessLayer.BaseBusiness;
 using Models.DBModels;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NPOI.HSSF.UserModel;
 using SeviceLayer.DbService;
@@ -42,6 +43,36 @@ namespace Tests.BackOffice
             return ((List<t_kc_batch_total_Model>)new StockBusiness().QueryProductBatchStockList(productid).Data).Sum(s => s.qty);
         }
 
+        /// <summary>
+        /// A sheet of a template's columns, uploaded as the import page does (cells by header);
+        /// answers the result the page polls for.
+        /// </summary>
+        private static JToken Import(string template, string sheetName, params Dictionary<string, string>[] rows)
+        {
+            var header = new HSSFWorkbook(File.OpenRead(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ImportModel", template))).GetSheetAt(0).GetRow(0);
+            var sheet = new DataTable(sheetName);
+            for (int i = 0; i < header.LastCellNum; i++)
+            {
+                sheet.Columns.Add(header.GetCell(i).StringCellValue);
+            }
+            foreach (var cells in rows)
+            {
+                DataRow row = sheet.NewRow();
+                foreach (var cell in cells)
+                {
+                    row[cell.Key] = cell.Value;
+                }
+                sheet.Rows.Add(row);
+            }
+            var data = new DataSet();
+            data.Tables.Add(sheet);
+            string file = Path.Combine(Path.GetTempPath(), "import-" + Guid.NewGuid().ToString("N") + ".xls");
+            ExcelRender.RenderToExcelFile(data, file, 0);
+
+            var uploaded = JObject.Parse(ExcelService.UploadExcelFile(Constants.SERVER_URL + "/data/upfile", file, "5", "1", "u1", "T500"));
+            return JObject.Parse(ClientSynBusiness.ZMHttpRequest(Constants.SERVER_URL + "/data/queryupfile", new Dictionary<string, string> { { "data", (string)uploaded["data"] } }))["data"];
+        }
+
         [Fact]
         public void AStockInIsListedWithItsLinesAndAuditedOnceIntoStock()
         {
@@ -54,6 +85,22 @@ namespace Tests.BackOffice
             Assert.True(bills.AuditStockIn("RK100").Success);
             Assert.False(bills.AuditStockIn("RK100").Success);
             Assert.Equal(6m, Stock("P100"));
+        }
+
+        [Fact]
+        public void AStockInSavedWithItsAuditMovesStockAtOnce()
+        {
+            var master = new t_cg_stockin_master_Model { spid = 1, sid = 5, bsid = 5, supid = "S1", status = 1, signid = "u1", signname = "收银一", createtime = DateTime.Now };
+            var lines = new List<t_cg_stockin_detail_Model> { new t_cg_stockin_detail_Model { productid = "P110", qty = 3m, presentqty = 1m, price = 2m, amt = 6m } };
+
+            // SaveStockIn's request, sent without its WPF wait window
+            string saved = ClientSynBusiness.ZMHttpRequest(Constants.SERVER_URL + "/purchase/stockin/add.do", new Dictionary<string, string>
+            {
+                { "master", JsonConvert.SerializeObject(master) }, { "detail", JsonConvert.SerializeObject(lines) }, { "queryresultid", ClientSynBusiness.GetSynQueryResultID() }, { "queryresulttims", "10" },
+            });
+
+            Assert.Equal(1, (int)JObject.Parse(saved)["data"]["status"]);
+            Assert.Equal(4m, Stock("P110"));
         }
 
         [Fact]
@@ -118,29 +165,34 @@ namespace Tests.BackOffice
         [Fact]
         public void TheProductTemplateImportsItsRowsAsProductsOfTheChain()
         {
-            var header = new HSSFWorkbook(File.OpenRead(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ImportModel", "商品档案导入模板.xls"))).GetSheetAt(0).GetRow(0);
-            var sheet = new DataTable("商品档案");
-            for (int i = 0; i < header.LastCellNum; i++)
-            {
-                sheet.Columns.Add(header.GetCell(i).StringCellValue);
-            }
-            DataRow row = sheet.NewRow();
-            row["商品条码"] = "6900500";
-            row["品名"] = "导入品";
-            row["单位"] = "个";
-            row["零售价"] = "3.5";
-            sheet.Rows.Add(row);
-            var data = new DataSet();
-            data.Tables.Add(sheet);
-            string file = Path.Combine(Path.GetTempPath(), "import-" + Guid.NewGuid().ToString("N") + ".xls");
-            ExcelRender.RenderToExcelFile(data, file, 0);
+            JToken answer = Import("商品档案导入模板.xls", "商品档案", new Dictionary<string, string> { { "商品条码", "6900500" }, { "品名", "导入品" }, { "单位", "个" }, { "零售价", "3.5" } });
 
-            var uploaded = JObject.Parse(ExcelService.UploadExcelFile(Constants.SERVER_URL + "/data/upfile", file, "5", "1", "u1", "T500"));
-            var answer = JObject.Parse(ClientSynBusiness.ZMHttpRequest(Constants.SERVER_URL + "/data/queryupfile", new Dictionary<string, string> { { "data", (string)uploaded["data"] } }));
-
-            Assert.Equal("T500", (string)answer["data"]["importflag"]);
+            Assert.Equal("T500", (string)answer["importflag"]);
             var found = (List<t_bi_product_Model>)new ProductDBBusiness().GetStockProductList("6900500", 1, 10).ArrayData[1];
             Assert.Equal(3.5m, found.Single().sellprice);
+        }
+
+        [Fact]
+        public void TheCategoryAndMemberTemplatesImportTheirRowsAndAFailedRowIsReportedByItsLine()
+        {
+            HeadOffice.AtTheServer("t_vip_type", new { spid = 1, typeid = "VT9", code = "09", name = "金卡", status = 1 }, "typeid");
+
+            JToken types = Import("商品分类导入模板.xls", "商品分类档案", new Dictionary<string, string> { { "大类名称", "零食" }, { "二级类名称", "膨化" }, { "三级类名称", "薯片" } },
+                new Dictionary<string, string> { { "大类名称", "零食" }, { "二级类名称", "饼干" } });
+            JToken members = Import("会员档案导入模板.xls", "会员档案", new Dictionary<string, string> { { "会员卡号", "M901" }, { "会员名称", "张三" }, { "会员类别", "金卡" }, { "会员余额", "50" } },
+                new Dictionary<string, string> { { "会员卡号", "M901" }, { "会员名称", "李四" }, { "会员类别", "金卡" } });
+
+            Assert.Equal("", (string)types["errorlist"]);
+            DBBusiness.UpdateDataBusiness.UpdateData<t_bi_type_Model>("t_bi_type", false);
+            var tree = new ProductDBBusiness().QueryProductTypeAll().Where(t => new[] { "零食", "膨化", "薯片", "饼干" }.Contains(t.name)).OrderBy(t => t.typeid)
+                .Select(t => t.typeid + ":" + t.level + ":" + t.typeid1 + "/" + t.typeid2 + "/" + t.typeid3 + ":" + t.name);
+            Assert.Equal(new[] { "01:1:01//:零食", "0101:2:01/0101/:膨化", "010101:3:01/0101/010101:薯片", "0102:2:01/0102/:饼干" }, tree);
+            Assert.Equal("第3行：会员卡号M901重复", (string)members["errorlist"]);
+            CommBusiness.sysCashBoxScreenParam = new global::Models.PrintModels.CashBoxParam();
+            var member = ((List<MemberInfoModel>)new MemberBusiness().GetMemberList("M901", "1", "10", false, false).Data).Single();
+            Assert.Equal("张三", member.vipname);
+            Assert.Equal("VT9", member.typeid);
+            Assert.Equal(50m, member.nowmoney);
         }
 
         [Fact]
@@ -157,6 +209,29 @@ namespace Tests.BackOffice
             Assert.Equal(3m, (decimal)line["qty"]);
             Assert.Equal(8m, (decimal)line["rramt"]);
             Assert.Equal(1m, (decimal)line["discountamt"]);
+        }
+
+        [Fact]
+        public void TheCardReportListsARechargeMadeThroughTheMemberEndpoint()
+        {
+            HeadOffice.AtTheServer("sys_user", new { spid = 1, userid = "u1", name = "收银一" }, "userid");
+            HeadOffice.AtTheServer("t_vip_type", new { spid = 1, typeid = "VT8", name = "银卡", status = 1 }, "typeid");
+            HeadOffice.AtTheServer("t_vip_info", new { spid = 1, sid = 5, vipid = "V800", vipno = "800", vipname = "会员八", typeid = "VT8", cardstatus = 1, nowmoney = 10m }, "vipid");
+
+            // MemberAddMoney's request, sent without its WPF wait window
+            ClientSynBusiness.ZMHttpRequest(Constants.SERVER_URL + "/vip/add.do", new Dictionary<string, string>
+            {
+                { "vipid", "V800" }, { "vipno", "800" }, { "payid", "01" }, { "payname", "现金" }, { "payamt", "100" }, { "giveamt", "20" }, { "memo", "" }, { "oldamt", "10" }, { "saleid", "u1" },
+                { "salename", "收银一" }, { "billno", "C800" }, { "point", "0" }, { "addtype", "1" }, { "scopeid", "" }, { "queryresultid", ClientSynBusiness.GetSynQueryResultID() }, { "queryresulttims", "5" },
+            });
+            string answer = new ReportCTBusiness().GetCardTradedetailjson(DateTime.Today, DateTime.Today.AddDays(1).AddSeconds(-1), 1, "", 5);
+
+            JToken row = JObject.Parse(answer)["data"].Single();
+            Assert.Equal("会员八", (string)row["vipname"]);
+            Assert.Equal("收银一", (string)row["opername"]);
+            Assert.Equal(100m, (decimal)row["addmoney"]);
+            Assert.Equal(20m, (decimal)row["givemoney"]);
+            Assert.Equal(130m, (decimal)row["endmoney"]);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using ComBusinessLayer.BaseBusiness;
 using Models.DBModels;
 using Newtonsoft.Json.Linq;
@@ -56,10 +57,14 @@ namespace Tests.Server
         }
 
         [Fact]
-        public void ASaleBillUploadsIsMarkedUploadedAndTheServersStockShowsIt()
+        public void ASaleBillUploadsIsMarkedUploadedAndTheServersStockAndSalesReportShowIt()
         {
             var shop = new SaleBillTests();
             HeadOffice.SignIn();
+            var typed = new List<t_bi_product_Model> { ProductLookupTests.Product("p1", "A001", "6901234567892", 9.5m), ProductLookupTests.Product("p2", "A002", "6901234567893", 3m) };
+            typed.ForEach(p => p.typeid = "T1");
+            new CompareSynBusiness().UpdateProduct(typed);
+            HeadOffice.AtTheServer("t_bi_type", new { spid = 1, typeid = "T1", name = "日用", status = 1 }, "typeid");
             t_sale_master_Model master = shop.Sell(out _, out _);
 
             ClientSynBusiness.UpLoadSaleInfo(false);
@@ -68,6 +73,8 @@ namespace Tests.Server
             BusunessResult stock = new StockBusiness().GetServerItemStock("p1");
             Assert.True(stock.Success, stock.Message);
             Assert.Equal(-2m, (decimal)stock.Data);
+            string report = new ReportCTBusiness().GetRPSalesQueryDT(System.DateTime.Today, System.DateTime.Today.AddDays(1), "", "", "-1", "-1", -1, 1, "-1", "", "", "");
+            Assert.Equal(new[] { 2m, 3m }, JObject.Parse(report)["data"].OrderBy(l => (string)l["productid"]).Select(l => (decimal)l["qty"]));
         }
     }
 }

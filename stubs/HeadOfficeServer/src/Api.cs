@@ -205,14 +205,23 @@ namespace HeadOfficeServer
             if (top.Success) sql = "select " + sql.Substring(top.Length) + " limit " + top.Groups[1].Value;
             int page = (int?)q["page"] ?? 0, size = (int?)q["pagesize"] ?? 0;
             if (size > 0) sql = "select * from (" + sql + ") limit @p0 offset @p1";
-            try
-            {
-                return Ok(db.Query(sql, size > 0 ? new object[] { size, Math.Max(page - 1, 0) * size } : new object[0]));
-            }
-            catch (System.Data.SQLite.SQLiteException e)
-            {
-                return Fail("查询失败:" + e.Message);
-            }
+            while (true)
+                try
+                {
+                    return Ok(db.Query(sql, size > 0 ? new object[] { size, Math.Max(page - 1, 0) * size } : new object[0]));
+                }
+                catch (System.Data.SQLite.SQLiteException e)
+                {
+                    // a field no uploaded row has carried yet: add it empty to the table of its alias
+                    // (with none, the first table named) and ask again
+                    var m = Regex.Match(e.Message, @"no such column: (?:(\w+)\.)?(\w+)");
+                    string table = !m.Success ? null : Regex.Matches(sql, @"(?:\bfrom|\bjoin|,)\s*(\w+)(?:\s+(?:as\s+)?(\w+))?", RegexOptions.IgnoreCase).Cast<Match>()
+                        .Where(t => db.Has(t.Groups[1].Value) && (m.Groups[1].Value == "" || m.Groups[1].Value == t.Groups[1].Value || m.Groups[1].Value == t.Groups[2].Value))
+                        .Select(t => t.Groups[1].Value).FirstOrDefault();
+                    if (table == null || db.Cols(table).Contains(m.Groups[2].Value)) return Fail("查询失败:" + e.Message);
+                    db.Exec("alter table \"" + table + "\" add column \"" + m.Groups[2].Value + "\"");
+                    db.Cols(table).Add(m.Groups[2].Value);
+                }
         }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the head-office server's shop bills: goods requests, transfers, pre-counts, stock
 // corrections, stock-in, stock changes, price changes and wholesale. Each bill is a master row and
 // detail rows (mbillid = billid); a bill is saved with status 0, audited once (status 1, with its
-// effect on stock or prices) and deleted only while unaudited.
+// effect on stock or prices; a bill saved as approved is audited at once) and deleted only while
+// unaudited.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -50,7 +51,7 @@ namespace HeadOfficeServer
                 case "list": return Ok(BillList(f, r, ""));
                 case "sold": return Ok(BillList(f, r, "status=1 and ifnull(billtype,1)=1"));
                 case "audited": return Ok(BillList(f, r, "status=1"));
-                case "save": return SaveShopBill(f, r);
+                case "save": return SaveShopBill(f, r, how.Split(' ')[0]);
             }
             var bill = db.Rows(f[0], "spid=@p0 and (billid=@p1 or id=@p2)", r.Spid, r["billid"] != "" ? r["billid"] : ((JObject)r.Json("master"))?["billid"]?.ToString() ?? "", r["id"]).FirstOrDefault();
             if (bill == null) return Fail("单据不存在");
@@ -70,11 +71,17 @@ namespace HeadOfficeServer
                     return Ok(db.Keep(f[0], Set(Set(Set(bill, "status", 2), "insignid", r["operid"]), "insigntime", Store.Now), "spid", "billid"));
             }
             if (status != 0) return Fail("单据已审核");
-            foreach (var line in lines) Effect(how.Split(' ')[0], bill, line, r);
-            bill[how.StartsWith("allot") ? "outsigntime" : "signtime"] = Store.Now;
-            bill[how.StartsWith("allot") ? "outsignid" : "signid"] = r["operid"];
-            if (how.StartsWith("mp")) bill["singflag"] = 1;
-            return Ok(db.Keep(f[0], Set(bill, "status", 1), "spid", "billid"));
+            return Ok(Audit(how.Split(' ')[0], f, bill, lines, r));
+        }
+
+        /// <summary>The audit of a bill: each line's effect, the signer, status 1.</summary>
+        private JObject Audit(string family, string[] f, JObject bill, List<JObject> lines, Request r)
+        {
+            foreach (var line in lines) Effect(family, bill, line, r);
+            bill[family == "allot" ? "outsigntime" : "signtime"] = Store.Now;
+            bill[family == "allot" ? "outsignid" : "signid"] = r["operid"];
+            if (family == "mp") bill["singflag"] = 1;
+            return db.Keep(f[0], Set(bill, "status", 1), "spid", "billid");
         }
 
         /// <summary>What auditing a bill does to each of its lines.</summary>
@@ -114,8 +121,11 @@ namespace HeadOfficeServer
             return bills;
         }
 
-        /// <summary>Saves a new bill or an unaudited one again: master, then its lines in place of the old ones.</summary>
-        private string SaveShopBill(string[] f, Request r)
+        /// <summary>
+        /// Saves a new bill or an unaudited one again: master, then its lines in place of the old
+        /// ones; one sent as approved (status 1, a price change singflag 1) is then audited.
+        /// </summary>
+        private string SaveShopBill(string[] f, Request r, string family)
         {
             var master = (JObject)r.Json("master");
             var lines = (JArray)(r.Json("detail") ?? r.Json("orders")) ?? new JArray();
@@ -126,6 +136,7 @@ namespace HeadOfficeServer
             if (r["billtype"] != "") master["billtype"] = r.Int("billtype");
             master["spid"] = r.Spid;
             if (((int?)master["sid"] ?? 0) == 0) master["sid"] = r.Sid;
+            bool approved = (int?)master["status"] == 1 || (int?)master["singflag"] == 1;
             master["status"] = 0;
             master["createtime"] = old?["createtime"] ?? Store.Now;
             master["billamt"] = lines.Sum(l => (double?)l["amt"] ?? 0);
@@ -137,7 +148,8 @@ namespace HeadOfficeServer
                 line["mbillid"] = master["billid"];
                 db.Save(f[1], line);
             }
-            return Ok(db.Keep(f[0], master, "spid", "billid"));
+            var saved = db.Keep(f[0], master, "spid", "billid");
+            return Ok(approved ? Audit(family, f, saved, db.Rows(f[1], "spid=@p0 and mbillid=@p1", r.Spid, (string)master["billid"]), r) : saved);
         }
 
         /// <summary>Payments recorded against a wholesale bill, and the bill's settlement state.</summary>

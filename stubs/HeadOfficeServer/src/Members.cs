@@ -36,7 +36,7 @@ namespace HeadOfficeServer
                 case "/vip/unpay.do":
                     return WithVip(r, m =>
                     {
-                        double paid = -db.Rows("t_vip_money_detail", "spid=@p0 and vipid=@p1 and billno=@p2 and opertype in ('消费','消费撤销')", r.Spid, r["vipid"], r["billno"]).Sum(d => (double)d["amt"]);
+                        double paid = -db.Rows("t_vip_money_detail", "spid=@p0 and vipid=@p1 and billno=@p2 and opertype=3", r.Spid, r["vipid"], r["billno"]).Sum(d => (double)d["amt"]);
                         return paid < r.Num("payamt") - 0.001 ? Fail("该单据没有可撤销的会员付款") : Show(Move(r, m, "消费撤销", r.Num("payamt"), 0));
                     });
                 case "/vip/refundAmt.do": return WithVip(r, m => Ok(null, (double?)m["nowmoney"] ?? 0));
@@ -156,19 +156,24 @@ namespace HeadOfficeServer
 
         private JArray Totals(JObject m) { return new JArray(db.Rows("t_vip_cardnum_total", "spid=@p0 and vipid=@p1", m["spid"], m["vipid"])); }
 
-        /// <summary>Changes the stored value and points of a member and writes the movement to the ledger.</summary>
+        /// <summary>
+        /// Changes the stored value and points of a member and writes the movement to the ledger,
+        /// with what the card report reads: opertype 1 recharge, 2 points, 3 payment (0 other).
+        /// </summary>
         private JObject Move(Request r, JObject m, string kind, double amt, double point)
         {
-            double before = (double?)m["nowmoney"] ?? 0;
+            double before = (double?)m["nowmoney"] ?? 0, give = kind == "充值" ? r.Num("giveamt") : 0;
             m["nowmoney"] = Math.Round(before + amt, 2);
             m["nowpoint"] = ((double?)m["nowpoint"] ?? 0) + point;
             if (kind == "充值") m["alladdmoney"] = ((double?)m["alladdmoney"] ?? 0) + amt;
             if (kind == "消费" || kind == "消费撤销") m["allsalemoney"] = ((double?)m["allsalemoney"] ?? 0) - amt;
             db.Save("t_vip_money_detail", new JObject
             {
-                ["spid"] = r.Spid, ["sid"] = r.Sid, ["vipid"] = m["vipid"], ["vipno"] = m["vipno"], ["typeid"] = m["typeid"], ["billno"] = r["billno"], ["opertype"] = kind,
+                ["spid"] = r.Spid, ["sid"] = r.Sid, ["vipid"] = m["vipid"], ["vipno"] = m["vipno"], ["typeid"] = m["typeid"], ["billno"] = r["billno"],
+                ["opertype"] = kind == "充值" ? 1 : kind.StartsWith("积分") ? 2 : kind.StartsWith("消费") ? 3 : 0, ["vipname"] = m["vipname"],
                 ["payid"] = r["payid"], ["payname"] = r["payname"], ["payamt"] = r.Num("payamt"), ["amt"] = amt, ["point"] = point, ["beforeamt"] = before, ["afteramt"] = m["nowmoney"],
-                ["memo"] = r["memo"], ["operid"] = r["operid"], ["createtime"] = Store.Now,
+                ["addmoney"] = amt > 0 ? amt - give : 0, ["givemoney"] = give, ["decmoney"] = amt < 0 ? -amt : 0, ["endmoney"] = m["nowmoney"],
+                ["memo"] = r["memo"], ["operid"] = r["operid"], ["opername"] = db.Rows("sys_user", "spid=@p0 and userid=@p1", r.Spid, r["operid"]).Select(u => u["name"]).FirstOrDefault(), ["createtime"] = Store.Now,
             });
             return Keep(m);
         }
