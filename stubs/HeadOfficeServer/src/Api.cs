@@ -218,9 +218,7 @@ namespace HeadOfficeServer
                     string table = !m.Success ? null : Regex.Matches(sql, @"(?:\bfrom|\bjoin|,)\s*(\w+)(?:\s+(?:as\s+)?(\w+))?", RegexOptions.IgnoreCase).Cast<Match>()
                         .Where(t => db.Has(t.Groups[1].Value) && (m.Groups[1].Value == "" || m.Groups[1].Value == t.Groups[1].Value || m.Groups[1].Value == t.Groups[2].Value))
                         .Select(t => t.Groups[1].Value).FirstOrDefault();
-                    if (table == null || db.Cols(table).Contains(m.Groups[2].Value)) return Fail("查询失败:" + e.Message);
-                    db.Exec("alter table \"" + table + "\" add column \"" + m.Groups[2].Value + "\"");
-                    db.Cols(table).Add(m.Groups[2].Value);
+                    if (table == null || !db.AddColumn(table, m.Groups[2].Value)) return Fail("查询失败:" + e.Message);
                 }
         }
     }

@@ -86,11 +86,18 @@ namespace HeadOfficeServer
                 {
                     // a field no row has carried yet: add it empty and ask again
                     var m = Regex.Match(e.Message, @"no such column: (\w+)");
-                    if (!m.Success || Cols(table).Contains(m.Groups[1].Value)) throw;
-                    Exec("alter table \"" + table + "\" add column \"" + m.Groups[1].Value + "\"");
-                    Cols(table).Add(m.Groups[1].Value);
+                    if (!m.Success || !AddColumn(table, m.Groups[1].Value)) throw;
                 }
             return new List<JObject>();
+        }
+
+        /// <summary>Adds an empty column a table does not have yet; false when it has it.</summary>
+        public bool AddColumn(string table, string column)
+        {
+            if (Cols(table).Contains(column)) return false;
+            Exec("alter table \"" + table + "\" add column \"" + column + "\"");
+            Cols(table).Add(column);
+            return true;
         }
 
         /// <summary>Deletes the rows of a table matching a condition; none when the table was never written.</summary>
