@@ -419,8 +419,29 @@ namespace TelriVo.ViewModels
         /// </summary>
         private void ExportCommandEvent(object obj)
         {
+            SetSelDownList();
+            ElecDownloadRet ElecExportReturn = electronicBusiness.ElecExportProc(Program.zmmainVeiwModel.CurrElecDownParam.DigitalScaleName, Program.zmmainVeiwModel.CurrProdSelDownList);
+            if (ElecExportReturn.DownloadSuccess == true)
+            {
+                System.Windows.MessageBox.Show(Constants.ExportDataSuccess + "；" + ElecExportReturn.DownloadRetStr);
+            }
+            else
+            {
+                System.Windows.MessageBox.Show(ElecExportReturn.DownloadRetStr);
+            }
+        }
+        /// <summary>
+        /// The selected products, with the newer prices and promotion dates, for a download or an export.
+        /// </summary>
+        private void SetSelDownList()
+        {
+            // The previous selection collection is emptied before it is replaced, so anything
+            // still holding it sees it empty.
             Program.zmmainVeiwModel.CurrProdSelDownList.Clear();
             Program.zmmainVeiwModel.CurrProdSelDownList = BaseHelper.ToObservableCollection(Program.zmmainVeiwModel.CurrProdDownList.Where(c => c.IsSelected == true));
+            // Prices and promotion dates from NewElecDownProcutLit override those of selected
+            // products with the same productid. Products that are not selected are skipped. If a
+            // productid appears twice in the source, the later entry wins.
             foreach (t_bi_product_Model itemdowndetail in CommBusiness.NewElecDownProcutLit)
             {
                 if (Program.zmmainVeiwModel.CurrProdSelDownList.FirstOrDefault(c => c.productid == itemdowndetail.productid) != null)
@@ -430,16 +451,6 @@ namespace TelriVo.ViewModels
                     Program.zmmainVeiwModel.CurrProdSelDownList.FirstOrDefault(c => c.productid == itemdowndetail.productid).promotionbegintime = itemdowndetail.promotionbegintime;
                     Program.zmmainVeiwModel.CurrProdSelDownList.FirstOrDefault(c => c.productid == itemdowndetail.productid).promotionendtime = itemdowndetail.promotionendtime;
                 }
-            }
-
-            ElecDownloadRet ElecExportReturn = electronicBusiness.ElecExportProc(Program.zmmainVeiwModel.CurrElecDownParam.DigitalScaleName, Program.zmmainVeiwModel.CurrProdSelDownList);
-            if (ElecExportReturn.DownloadSuccess == true)
-            {
-                System.Windows.MessageBox.Show(Constants.ExportDataSuccess + "；" + ElecExportReturn.DownloadRetStr);
-            }
-            else
-            {
-                System.Windows.MessageBox.Show(ElecExportReturn.DownloadRetStr);
             }
         }
         /// <summary>
@@ -469,23 +480,7 @@ namespace TelriVo.ViewModels
 
             NowValue += 20;
 
-            // The previous selection collection is emptied before it is replaced, so anything
-            // still holding it sees it empty.
-            Program.zmmainVeiwModel.CurrProdSelDownList.Clear();
-            Program.zmmainVeiwModel.CurrProdSelDownList = BaseHelper.ToObservableCollection(Program.zmmainVeiwModel.CurrProdDownList.Where(c => c.IsSelected == true));
-            // Prices and promotion dates from NewElecDownProcutLit override those of selected
-            // products with the same productid. Products that are not selected are skipped. If a
-            // productid appears twice in the source, the later entry wins.
-            foreach (t_bi_product_Model itemdowndetail in CommBusiness.NewElecDownProcutLit)
-            {
-                if (Program.zmmainVeiwModel.CurrProdSelDownList.FirstOrDefault(c => c.productid == itemdowndetail.productid) != null)
-                {
-                    Program.zmmainVeiwModel.CurrProdSelDownList.FirstOrDefault(c => c.productid == itemdowndetail.productid).sellprice = itemdowndetail.sellprice;
-                    Program.zmmainVeiwModel.CurrProdSelDownList.FirstOrDefault(c => c.productid == itemdowndetail.productid).promotionprice = itemdowndetail.promotionprice;
-                    Program.zmmainVeiwModel.CurrProdSelDownList.FirstOrDefault(c => c.productid == itemdowndetail.productid).promotionbegintime = itemdowndetail.promotionbegintime;
-                    Program.zmmainVeiwModel.CurrProdSelDownList.FirstOrDefault(c => c.productid == itemdowndetail.productid).promotionendtime = itemdowndetail.promotionendtime;
-                }
-            }
+            SetSelDownList();
 
 
 
