@@ -329,16 +329,13 @@ namespace TelriVo.ViewModels
 
                                     if (decimal.TryParse(getweight, out weightvalues))
                                     {
-                                        // Text that does not parse still returns 1, with a weight
-                                        // of 0.
                                         weight = weightvalues / 1000.0M;
                                         iDone = 1;
                                         oldvalues = "";
                                     }
                                     else
                                     {
-                                        weight = 0;
-                                        iDone = 1;
+                                        // Text that does not parse gives no reading.
                                         oldvalues = "";
                                     }
                                 }
@@ -349,10 +346,6 @@ namespace TelriVo.ViewModels
                             }
                             else
                             {
-                                if (balanceinput.IndexOf(" ") <= 0)
-                                {
-                                    balanceinput += " ";
-                                }
                                 oldvalues += balanceinput;
                             }
                         }
