@@ -84,7 +84,7 @@ namespace Tests.Printing
         }
 
         [Fact]
-        public void PackageComponentsArePrintedOnceAfterTheLinesLastRow()
+        public void PackageComponentsAndFlavourArePrintedOnceAfterTheLinesLastRow()
         {
             DbHelper.ExecuteSql("insert into t_bi_product (id, spid, status, productid, name, itemtype) values (1, 1, 1, 'P1', '珍珠奶茶(大杯)', 8), (2, 1, 1, 'C1', '珍珠', 1), (3, 1, 1, 'C2', '奶茶', 1)");
             DbHelper.ExecuteSql("insert into t_bi_product_size (id, spid, status, productid, packageid, packagenum) values (1, 1, 1, 'P1', 'C1', 1), (2, 1, 1, 'P1', 'C2', 2)");
@@ -92,6 +92,8 @@ namespace Tests.Printing
             // as a reloaded bill's lines get their product
             details[0].ProductInfo = new ProductDBBusiness().QueryProduct("P1");
             details[0].itemtype = details[0].ProductInfo.itemtype;
+            details[0].memodata = "少糖";
+            CommBusiness.sysPrnParam.ElecPrnMemo = "1";
             PrinterParam prn = new PrinterParam
             {
                 PMMProductName = "1", ProductNameLine = "1", ProductNameSortNo = "1",
@@ -102,8 +104,8 @@ namespace Tests.Printing
             List<string> lines = PrnModelBusiness.PrnPreviewTickInfo(master, details, payways, null, null, prn, new PrnSendModel())
                 .Select(t => t.sPrnLineStr).ToList();
 
-            Assert.Equal(new List<string> { "珍珠奶茶(大杯)" + Spaces(15), "         2       25.00", "  珍珠" + Spaces(18) + "     1", "  奶茶" + Spaces(18) + "     2", "Cola 可乐" + Spaces(20) },
-                lines.Take(5));
+            Assert.Equal(new List<string> { "珍珠奶茶(大杯)" + Spaces(15), "         2       25.00", "  珍珠" + Spaces(18) + "     1", "  奶茶" + Spaces(18) + "     2", "口味：少糖", "Cola 可乐" + Spaces(20) },
+                lines.Take(6));
         }
 
         [Fact]

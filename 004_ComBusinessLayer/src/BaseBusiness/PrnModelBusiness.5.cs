@@ -832,9 +832,8 @@ namespace ComBusinessLayer.BaseBusiness
                                 }
                             }
 
-                            // The flavour line is added once for every row flushed for this
-                            // detail line.
-                            if(!string.IsNullOrWhiteSpace(TmpDetailList[i].memodata) && CommBusiness.sysPrnParam.ElecPrnMemo=="1")
+                            // The flavour line is added once per detail line, after its last row.
+                            if(!string.IsNullOrWhiteSpace(TmpDetailList[i].memodata) && CommBusiness.sysPrnParam.ElecPrnMemo=="1" && iMidItemNo == PrnMiddList.Count)
                             {
                                 //解决网页模式打印配置问题
                                 PrnTicketInfo pTicketInfo1 = new PrnTicketInfo();
