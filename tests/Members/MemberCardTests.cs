@@ -1,8 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using ComBusinessLayer.BaseBusiness;
 using Models.DBModels;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Tests.ComBusinessLayer;
 using Tests.Server;
 using Xunit;
@@ -152,6 +154,8 @@ namespace Tests.Members
         {
             MemberInfoModel first = AtTheServer("V670", "670", "13900000670", 10m);
             MemberInfoModel second = AtTheServer("V671", "671", "13900000671", 0m);
+            HeadOffice.AtTheServer("t_vip_type", new { spid = 1, typeid = "VT67", name = "普通卡", status = 1 }, "typeid");
+            HeadOffice.AtTheServer("t_vip_info", new { spid = 1, sid = 5, vipid = "V670", typeid = "VT67" }, "vipid");
             first.payamt = 100m;
             first.giveamt = 20m;
             second.payamt = 50m;
@@ -161,6 +165,9 @@ namespace Tests.Members
             Assert.True(Post("/vip/batchadd.do", request).Success);
             Assert.Equal(130m, ((MemberInfoModel)members.GetMemberInfo("V670").Data).nowmoney);
             Assert.Equal(50m, ((MemberInfoModel)members.GetMemberInfo("V671").Data).nowmoney);
+            // the card report lists each member's recharge with its own paid and gift amounts
+            JToken row = JObject.Parse(new ReportCTBusiness().GetCardTradedetailjson(DateTime.Today, DateTime.Today.AddDays(1).AddSeconds(-1), 1, "670", 0))["data"].Single();
+            Assert.Equal(new[] { 100m, 20m, 130m }, new[] { (decimal)row["addmoney"], (decimal)row["givemoney"], (decimal)row["endmoney"] });
         }
 
         [Fact]
