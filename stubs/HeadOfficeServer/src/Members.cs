@@ -124,8 +124,9 @@ namespace HeadOfficeServer
                     {
                         var m = db.Rows("t_vip_info", "spid=@p0 and vipid=@p1", r.Spid, (string)one["vipid"]).FirstOrDefault();
                         if (m == null || Normal(m) != null) throw new Refusal("会员" + one["vipno"] + (m == null ? "不存在" : "的卡不能充值"));
-                        JObject line = r["type"] == "2" ? one : null;
-                        Move(r, m, "充值", line != null ? ((double?)one["payamt"] ?? 0) + ((double?)one["giveamt"] ?? 0) : r.Num("payamt") + r.Num("giveamt"), r.Num("point"), line);
+                        // type 2: each line's own amounts stand as the request's for its member, ledger row included
+                        if (r["type"] == "2") { r.F["payamt"] = (string)one["payamt"]; r.F["giveamt"] = (string)one["giveamt"]; }
+                        Move(r, m, "充值", r.Num("payamt") + r.Num("giveamt"), r.Num("point"));
                     }
                     return Ok();
                 case "/onecard/api/pay.do": case "/onecard/api/unpay.do": case "/onecard/api/queryOneVip.do": case "/onecard/api/add.do":
@@ -160,12 +161,10 @@ namespace HeadOfficeServer
         /// <summary>
         /// Changes the stored value and points of a member and writes the movement to the ledger,
         /// with what the card report reads: opertype 1 recharge, 2 points, 3 payment (0 other).
-        /// The paid and gift amounts are the line's when a batch line is given, else the request's.
         /// </summary>
-        private JObject Move(Request r, JObject m, string kind, double amt, double point, JObject line = null)
+        private JObject Move(Request r, JObject m, string kind, double amt, double point)
         {
-            double pay = line != null ? (double?)line["payamt"] ?? 0 : r.Num("payamt");
-            double before = (double?)m["nowmoney"] ?? 0, give = kind != "充值" ? 0 : line != null ? (double?)line["giveamt"] ?? 0 : r.Num("giveamt");
+            double before = (double?)m["nowmoney"] ?? 0, give = kind == "充值" ? r.Num("giveamt") : 0;
             m["nowmoney"] = Math.Round(before + amt, 2);
             m["nowpoint"] = ((double?)m["nowpoint"] ?? 0) + point;
             if (kind == "充值") m["alladdmoney"] = ((double?)m["alladdmoney"] ?? 0) + amt;
@@ -174,7 +173,7 @@ namespace HeadOfficeServer
             {
                 ["spid"] = r.Spid, ["sid"] = r.Sid, ["vipid"] = m["vipid"], ["vipno"] = m["vipno"], ["typeid"] = m["typeid"], ["billno"] = r["billno"],
                 ["opertype"] = kind == "充值" ? 1 : kind.StartsWith("积分") ? 2 : kind.StartsWith("消费") ? 3 : 0, ["vipname"] = m["vipname"],
-                ["payid"] = r["payid"], ["payname"] = r["payname"], ["payamt"] = pay, ["amt"] = amt, ["point"] = point, ["beforeamt"] = before, ["afteramt"] = m["nowmoney"],
+                ["payid"] = r["payid"], ["payname"] = r["payname"], ["payamt"] = r.Num("payamt"), ["amt"] = amt, ["point"] = point, ["beforeamt"] = before, ["afteramt"] = m["nowmoney"],
                 ["addmoney"] = amt > 0 ? amt - give : 0, ["givemoney"] = give, ["decmoney"] = amt < 0 ? -amt : 0, ["endmoney"] = m["nowmoney"],
                 ["memo"] = r["memo"], ["operid"] = r["operid"], ["opername"] = db.Rows("sys_user", "spid=@p0 and userid=@p1", r.Spid, r["operid"]).Select(u => u["name"]).FirstOrDefault(), ["createtime"] = Store.Now,
             });
