@@ -208,10 +208,6 @@ namespace ElecGetWeight.BaseGetWeight
                     }
                     else
                     {
-                        // A chunk with no space after its first character gets a trailing space
-                        // before it is buffered. A space at index 0 alone does not count.
-                        if (balanceinput.IndexOf(" ") <= 0)
-                            balanceinput = balanceinput + " ";
                         oldvalues += balanceinput;
                         break;
                     }
@@ -252,8 +248,6 @@ namespace ElecGetWeight.BaseGetWeight
                     }
                     else
                     {
-                        if (balanceinput.IndexOf(" ") <= 0)
-                            balanceinput = balanceinput + " ";
                         oldvalues += balanceinput;
                         break;
                     }
@@ -324,7 +318,7 @@ namespace ElecGetWeight.BaseGetWeight
                     len = oldvalues.IndexOf("\r");
                     if (len >= 0)
                     {
-                        if ((oldvalues.Length - len - 1) >= 5)
+                        if ((oldvalues.Length - len - 1) >= 6)
                         {
                             // Takes 6 characters after the CR, one more than the 30AB model.
                             s = oldvalues.Substring(len + 1, 6);
@@ -336,11 +330,8 @@ namespace ElecGetWeight.BaseGetWeight
                                 oldvalues = "";
                                 break;
                             }
+                            else
                             {
-                                // An unparseable field is still reported as a reading of 0 with
-                                // count 1.
-                                weight = 0;
-                                count = 1;
                                 oldvalues = "";
                                 break;
                             }
@@ -353,8 +344,6 @@ namespace ElecGetWeight.BaseGetWeight
                     }
                     else
                     {
-                        if (balanceinput.IndexOf(" ") <= 0)
-                            balanceinput = balanceinput + " ";
                         oldvalues += balanceinput;
                         break;
                     }

@@ -53,9 +53,17 @@ namespace Tests.ElecGetWeight
         [Fact]
         public void DahuaFrameSplitOverTwoReadsIsJoinedAndAnUnparseableOneGivesNoReading()
         {
-            // the scale repeats <CR>03210 (grams); the port hands each frame over as "<CR>032" then "10"
-            Assert.Equal(3.21m, Read(SerialScale("大华ACS-30AB"), "\r032", "10"));
-            Assert.Null(Read(SerialScale("大华ACS-30AB"), "\r0x,0?"));
+            // the scale repeats <CR>03210 (grams); the port hands each frame over in two chunks, split anywhere
+            foreach (string model in new[] { "大华ACS-30AB", "大华ACS-30AB2019", "衡顶PC秤" })
+            {
+                Assert.Equal(3.21m, Read(SerialScale(model), "\r032", "10"));
+                Assert.Equal(3.21m, Read(SerialScale(model), "\r0321", "0"));
+                Assert.Null(Read(SerialScale(model), "\r0x,0?"));
+            }
+            // 15AB sends six digits: <CR>012500 is 12.5
+            Assert.Equal(12.5m, Read(SerialScale("大华ACS-15AB"), "\r012", "500"));
+            Assert.Equal(12.5m, Read(SerialScale("大华ACS-15AB"), "\r0125", "00"));
+            Assert.Null(Read(SerialScale("大华ACS-15AB"), "\r0x,0?"));
         }
 
         static ElecGetWeightUnit DllScale()

@@ -233,12 +233,6 @@ namespace TelriVo.ViewModels
                             }
                             else
                             {
-                                // A space is added when the chunk has none or only a leading one,
-                                // so every appended chunk holds a space after its first character.
-                                if (balanceinput.IndexOf(" ") <= 0)
-                                {
-                                    balanceinput += " ";
-                                }
                                 oldvalues += balanceinput;
                             }
                         }
@@ -299,10 +293,6 @@ namespace TelriVo.ViewModels
                             }
                             else
                             {
-                                if (balanceinput.IndexOf(" ") <= 0)
-                                {
-                                    balanceinput += " ";
-                                }
                                 oldvalues += balanceinput;
                             }
                         }
@@ -380,9 +370,7 @@ namespace TelriVo.ViewModels
                                     }
                                     else
                                     {
-                                        // As above, unparsable text returns 1 with a weight of 0.
-                                        weight = 0;
-                                        iDone = 1;
+                                        // Text that does not parse gives no reading.
                                         oldvalues = "";
                                     }
                                 }
@@ -393,10 +381,6 @@ namespace TelriVo.ViewModels
                             }
                             else
                             {
-                                if (balanceinput.IndexOf(" ") <= 0)
-                                {
-                                    balanceinput += " ";
-                                }
                                 oldvalues += balanceinput;
                             }
                         }
