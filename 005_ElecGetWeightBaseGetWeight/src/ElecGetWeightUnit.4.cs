@@ -351,15 +351,12 @@ namespace ElecGetWeight.BaseGetWeight
                 #region 大华ACS-30AB5位秤
                 case "大华ACS-30AB5位秤":
                     // Unlike the other capped cases, this reset does not return, so the current
-                    // chunk is processed at once. An empty buffer is seeded with the chunk.
+                    // chunk is added and looked at at once.
                     if (oldvalues.Length >= 50)
                     {
                         oldvalues = "";
                     }
-                    if (string.IsNullOrWhiteSpace(oldvalues))
-                    {
-                        oldvalues = balanceinput;
-                    }
+                    oldvalues += balanceinput;
                     if (oldvalues.IndexOf("\n") >= 0)
                     {
                         // Once a line feed arrives, the text before the first space is the weight
@@ -395,8 +392,6 @@ namespace ElecGetWeight.BaseGetWeight
                                 }
                                 else
                                 {
-                                    weight = 0;
-                                    count = 1;
                                     oldvalues = "";
                                     break;
                                 }
@@ -411,9 +406,6 @@ namespace ElecGetWeight.BaseGetWeight
                     }
                     else
                     {
-                        if (balanceinput.IndexOf(" ") <= 0)
-                            balanceinput = balanceinput + " ";
-                        oldvalues += balanceinput;
                         break;
                     }
                 #endregion

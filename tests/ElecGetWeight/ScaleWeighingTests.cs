@@ -64,6 +64,12 @@ namespace Tests.ElecGetWeight
             Assert.Equal(12.5m, Read(SerialScale("大华ACS-15AB"), "\r012", "500"));
             Assert.Equal(12.5m, Read(SerialScale("大华ACS-15AB"), "\r0125", "00"));
             Assert.Null(Read(SerialScale("大华ACS-15AB"), "\r0x,0?"));
+            // 30AB5位秤 sends 01250 kg<CR><LF>, grams before the space: whole, split anywhere, or after a frame's tail
+            foreach (string[] chunks in new[] { new[] { "01250 kg\r\n" }, new[] { "0125", "0 kg\r\n" }, new[] { "01250", " kg\r\n" }, new[] { "01250 kg", "\r\n" }, new[] { "kg\r\n", "01250 kg\r\n", "01250 kg\r\n" } })
+            {
+                Assert.Equal(1.25m, Read(SerialScale("大华ACS-30AB5位秤"), chunks));
+            }
+            Assert.Null(Read(SerialScale("大华ACS-30AB5位秤"), "0x,50 kg\r\n"));
         }
 
         static ElecGetWeightUnit DllScale()

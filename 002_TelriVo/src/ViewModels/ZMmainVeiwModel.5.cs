@@ -398,10 +398,7 @@ namespace TelriVo.ViewModels
                         {
                             oldvalues = "";
                         }
-                        if (string.IsNullOrWhiteSpace(oldvalues))
-                        {
-                            oldvalues = balanceinput;
-                        }
+                        oldvalues += balanceinput;
                         // Once a newline has arrived, the weight is the text before the first
                         // space: 01250 becomes 1.25.
                         if (oldvalues.IndexOf("\n") >= 0)
@@ -439,20 +436,10 @@ namespace TelriVo.ViewModels
                                 }
                                 else
                                 {
-                                    // Unparsable text returns 1 with a weight of 0.
-                                    weight = 0;
-                                    iDone = 1;
+                                    // Text that does not parse gives no reading.
                                     oldvalues = "";
                                 }
                             }
-                        }
-                        else
-                        {
-                            if (balanceinput.IndexOf(" ") <= 0)
-                            {
-                                balanceinput += " ";
-                            }
-                            oldvalues += balanceinput;
                         }
                         #endregion
                     }
