@@ -204,6 +204,7 @@ namespace IxroLix.ViewModels
                 if (list2 == null)
                 {
                     isOk = false;
+                    isProductLoop = false;
                 }
                 else
                 {
@@ -229,8 +230,8 @@ namespace IxroLix.ViewModels
 
             } while (isOk);
 
-            // isProductLoop is false only when the first page was null. In that case the table is
-            // not replaced with an empty list.
+            // isProductLoop is false when any page was null. In that case the table is not
+            // replaced with an empty or partial list.
             if (!incrementUpdate)
             {
                 if (isProductLoop)
@@ -463,6 +464,7 @@ namespace IxroLix.ViewModels
                 if (li == null)
                 {
                     isok = false;
+                    isProductLoop = false;
                 }
                 else
                 {
