@@ -105,7 +105,7 @@ namespace IxroLix.ViewModels
         /// </summary>
         private void BWUpdateData_RunWorkerCompleted(Object sender, RunWorkerCompletedEventArgs e)
         {
-            if (e.Result != null)
+            if (e.Error == null && e.Result != null)
             {
                  comparmSynBusiness.UpdateLabelQueueInfo(CurrLabelSendQueueList);
                  //页面更新 
