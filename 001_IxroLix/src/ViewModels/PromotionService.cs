@@ -182,7 +182,7 @@ namespace IxroLix.ViewModels
                                 {
                                     item.specpriceflag = priceflag;
                                     item.rrprice = newRrPrice;
-                                    detail.discount = newDiscount;
+                                    item.discount = newDiscount;
                                 }
                             }
                         }
@@ -196,7 +196,7 @@ namespace IxroLix.ViewModels
                                 {
                                     item.specpriceflag = priceflag;
                                     item.rrprice = tmpPrice;
-                                    detail.discount = newDiscount;
+                                    item.discount = newDiscount;
                                 }
                             }
                         }
