@@ -7,10 +7,10 @@ namespace IxroLix.ViewModels
     {
         public static ExeConfigurationFileMap configFileMap;
         public static Configuration config;
-        public static string appPath = System.IO.Path.GetFileName(System.Reflection.Assembly.GetEntryAssembly().GetName().Name);
+        public static string appPath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location), System.Reflection.Assembly.GetEntryAssembly().GetName().Name);
         /// <summary>
-        /// The file is named after the entry assembly, so an assembly named POS uses
-        /// POS.exe.config.
+        /// The file is named after the entry assembly and sits in its folder, so an assembly
+        /// named POS uses POS.exe.config beside it.
         /// </summary>
         public static string configFile = appPath + ".exe.config";
 
@@ -21,7 +21,7 @@ namespace IxroLix.ViewModels
             configFileMap.ExeConfigFilename = configFile;
             config = ConfigurationManager.OpenMappedExeConfiguration(configFileMap, ConfigurationUserLevel.None);
             string settingValue = config.AppSettings.Settings[SettingName] == null ? null : config.AppSettings.Settings[SettingName].Value;
-            if (!string.IsNullOrWhiteSpace(settingValue))
+            if (config.AppSettings.Settings[SettingName] != null)
             {
                 config.AppSettings.Settings[SettingName].Value = SttingValue;
             }
