@@ -875,14 +875,14 @@ namespace TelriVo.CommControls
         private void BtnUpdateValidDay_Click(object sender, RoutedEventArgs e)
         {
 
-            if (vm.CurrProdDownList != null)
+            int validDay;
+            if (vm.CurrProdDownList != null && int.TryParse(CurrElecDownParam.DigitalScaleBarCodeRetention, out validDay))
             {
                 foreach (t_bi_product_Model item in vm.CurrProdDownList)
                 {
                     // Every loaded product gets the same value, whether or not it is selected or
-                    // on the shown page. The retention text must parse as an int, or int.Parse
-                    // throws.
-                    item.validday = int.Parse(CurrElecDownParam.DigitalScaleBarCodeRetention);
+                    // on the shown page. Nothing changes when the retention text is not an int.
+                    item.validday = validDay;
                 }
             }
         }
