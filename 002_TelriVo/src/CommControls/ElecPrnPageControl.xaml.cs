@@ -8,6 +8,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Linq;
 using System.Runtime.Remoting.Messaging;
+using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -301,7 +302,7 @@ namespace TelriVo.CommControls
                 // DataTable.Select treats ' as the string delimiter and * as a LIKE wildcard, so
                 // quotes are doubled and * is bracketed to match literally. Example: a'b becomes
                 // a''b.
-                string value = barCodeOrName.Replace("'", "''").Replace("*", "[*]");
+                string value = Regex.Replace(barCodeOrName.Replace("'", "''"), @"[\[\]\*%]", "[$0]");
                 filter += string.Format("and ( (code is not null and code like '%{0}%' ) or (name is not null and name like '%{0}%' )  or (shortname is not null and shortname like '%{0}%' ) or (barcode is not null and barcode like '%{0}%')  or (helpcode is not null and helpcode like '%{0}%') ) ", value);
             }
             // Each category and search fragment starts with "and", so " 1=1 " gives the expression
@@ -388,10 +389,17 @@ namespace TelriVo.CommControls
 
         private void searchAsyncCallBack(IAsyncResult result)
         {
-            // Runs on the worker thread. EndInvoke sits outside the try, so an exception thrown
-            // while filtering surfaces here and not in the UI block.
+            // Runs on the worker thread. An exception thrown while filtering surfaces at EndInvoke
+            // and ends the callback without rebuilding the tiles.
             DelegateHandler handler = (DelegateHandler)((AsyncResult)result).AsyncDelegate;
-            handler.EndInvoke(result);
+            try
+            {
+                handler.EndInvoke(result);
+            }
+            catch
+            {
+                return;
+            }
             System.Action resultHandler = new System.Action(() =>
             {
                 try
@@ -503,14 +511,14 @@ namespace TelriVo.CommControls
             string barCodeOrName = Program.zmmainVeiwModel.InputProductCode;
             if (!string.IsNullOrWhiteSpace(barCodeOrName))
             {
-                string value = barCodeOrName.Replace("'", "''").Replace("*", "[*]");
+                string value = Regex.Replace(barCodeOrName.Replace("'", "''"), @"[\[\]\*%]", "[$0]");
                 filter += string.Format("and ( (code is not null and code like '%{0}%' ) or (name is not null and name like '%{0}%' )  or (shortname is not null and shortname like '%{0}%' ) or (barcode is not null and barcode like '%{0}%')  or (helpcode is not null and helpcode like '%{0}%') ) ", value);
             }
             // This mode lists only products with pricetype 2 or 3. A level 1 entry filters on
             // typeid1, level 3 on typeid3, and any other level on typeid2.
             filter = " 1=1 and (pricetype = 2 or pricetype = 3) " + filter;
-            // This branch tests CurrentBigType, so that field must be set in this mode as well.
-            if (CurrentBigType.id == HotSaleTypeId)
+            // This branch tests CurrentAllType, the selection of this mode.
+            if (CurrentAllType != null && CurrentAllType.id == HotSaleTypeId)
             {
                 Bindlist = productBusiness.GetHotSaleProductData(barCodeOrName);
             }
