@@ -242,6 +242,8 @@ namespace TelriVo.CommControls
             t_bi_print_info_Model printModel = null;
             // The dialog gets a clone, so its edits never touch the grid row. The row changes only
             // through the reload after the dialog closes.
+            if (SelectedPrinter == null)
+                return;
             printModel = SelectedPrinter.DeepClone();
 
             printModel.SID = Program.systemParam.sid;
@@ -324,6 +326,8 @@ namespace TelriVo.CommControls
             t_bi_print_info_Model printTypeModel = null;
             // The delete runs on a clone of the selected row, with no confirmation step. The
             // success message shows once DelPrintInfo returns.
+            if (SelectedPrinter == null)
+                return;
             printTypeModel = SelectedPrinter.DeepClone();
 
             DBBusiness.DelPrintInfo(printTypeModel);
