@@ -503,7 +503,7 @@ namespace TelriVo.CommControls
                 return;
             }
 
-            if (!CurrPrnParam.PrnTabModelName.Contains("自定义模板"))
+            if (!sTabModelName.Contains("自定义模板"))
             {
                 ((SetViewModel)this.DataContext).bPermitEdit = false;
                 ((SetViewModel)this.DataContext).RepCenterScrollerVisibility = System.Windows.Visibility.Visible;
@@ -1325,6 +1325,7 @@ namespace TelriVo.CommControls
                 }
                 else
                 {
+                    ((SetViewModel)this.DataContext).bPermitEdit = true;
                     ((SetViewModel)this.DataContext).RepCenterScrollerVisibility = System.Windows.Visibility.Collapsed;
                     ((SetViewModel)this.DataContext).UserDefRepCenterScrollerVisibility = System.Windows.Visibility.Visible;
                     ((SetViewModel)this.DataContext).TabModelNameWidth = "300";
@@ -1909,7 +1910,7 @@ namespace TelriVo.CommControls
 
         /// <summary>
         /// A new custom name is 自定义模板 followed by one more than the current list count; for
-        /// example, 9 names give 自定义模板10.
+        /// example, 9 names give 自定义模板10. A number already in the dropdown is skipped.
         /// </summary>
         private void btnAddRep_Click(object sender, RoutedEventArgs e)
         {
@@ -1922,8 +1923,13 @@ namespace TelriVo.CommControls
             }
             else
             {
-                NewRepName = "自定义模板" + (RepList.Count() + 1).ToString();
-                cbbTabModelName.Items.Add("自定义模板" + (RepList.Count() + 1).ToString());
+                int iNewNo = RepList.Count() + 1;
+                while (cbbTabModelName.Items.Contains("自定义模板" + iNewNo.ToString()))
+                {
+                    iNewNo++;
+                }
+                NewRepName = "自定义模板" + iNewNo.ToString();
+                cbbTabModelName.Items.Add(NewRepName);
             }
 
 
