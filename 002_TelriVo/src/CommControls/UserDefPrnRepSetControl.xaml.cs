@@ -551,7 +551,7 @@ namespace TelriVo.CommControls
                     PageWidth = ComboCDDWidth.Text;
                     PrnRepCurrItemInfo.sRepName = ComboCDDRepName.Text;
                     PrnRepCurrItemInfo.iPrnType = comboCDDPrnPortType.SelectedIndex;
-                    PrnRepCurrItemInfo.iSumWidth = Convert.ToInt32(ComboCDDWidth.Text);
+                    PrnRepCurrItemInfo.iSumWidth = ComboCDDWidth.Text == "其它" ? 80 : Convert.ToInt32(ComboCDDWidth.Text);
                 }
 
                 if (CurrRepType == 2)
@@ -575,7 +575,7 @@ namespace TelriVo.CommControls
                     PageWidth = ComboKTDWidth.Text;
                     PrnRepCurrItemInfo.sRepName = ComboKTDRepName.Text;
                     PrnRepCurrItemInfo.iPrnType = comboKTDPrnPortType.SelectedIndex;
-                    PrnRepCurrItemInfo.iSumWidth = Convert.ToInt32(ComboKTDWidth.Text);
+                    PrnRepCurrItemInfo.iSumWidth = ComboKTDWidth.Text == "其它" ? 80 : Convert.ToInt32(ComboKTDWidth.Text);
                 }
 
                 if (CurrRepType == 3)
@@ -599,7 +599,7 @@ namespace TelriVo.CommControls
                     PageWidth = ComboJZDWidth.Text;
                     PrnRepCurrItemInfo.sRepName = ComboJZDRepName.Text;
                     PrnRepCurrItemInfo.iPrnType = comboJZDPrnPortType.SelectedIndex;
-                    PrnRepCurrItemInfo.iSumWidth = Convert.ToInt32(ComboJZDWidth.Text);
+                    PrnRepCurrItemInfo.iSumWidth = ComboJZDWidth.Text == "其它" ? 80 : Convert.ToInt32(ComboJZDWidth.Text);
                 }
 
                 if (CurrRepType == 4)
@@ -623,7 +623,7 @@ namespace TelriVo.CommControls
                     PageWidth = ComboBQDWidth.Text;
                     PrnRepCurrItemInfo.sRepName = ComboBQDRepName.Text;
                     PrnRepCurrItemInfo.iPrnType = comboBQDPrnPortType.SelectedIndex;
-                    PrnRepCurrItemInfo.iSumWidth = Convert.ToInt32(ComboBQDWidth.Text);
+                    PrnRepCurrItemInfo.iSumWidth = ComboBQDWidth.Text == "其它" ? 80 : Convert.ToInt32(ComboBQDWidth.Text);
                 }
 
                 // Clears the preview selection, so Save and the move buttons need a fresh click
@@ -1392,9 +1392,18 @@ namespace TelriVo.CommControls
                 }
                 else
                 {
-                    // The delete uses the iAreaSort that PrnRepCurrItemInfo holds at this point.
+                    // The delete and the renumbering use the area of the stored row for this key,
+                    // not the iAreaSort that PrnRepCurrItemInfo holds at this point.
                     PrnRepCurrItemInfo.sItemName = currcheckBox.Text;
-                    PrnModelBusiness.DeletePrintItemSetInfo(PrnRepCurrItemInfo.sRepName, keyName, PrnRepCurrItemInfo.iAreaSort.Value);
+                    PrnItemSet storedItem = PrnModelBusiness.LoadPrnSpecItemSet(PrnRepCurrItemInfo.sRepName, keyName);
+                    if (storedItem != null && storedItem.sMemo == keyName && storedItem.iAreaSort != null)
+                    {
+                        PrnModelBusiness.DeletePrintItemSetInfo(PrnRepCurrItemInfo.sRepName, keyName, storedItem.iAreaSort.Value);
+                    }
+                    else
+                    {
+                        PrnModelBusiness.DeleteItemSetInfoNoSort(PrnRepCurrItemInfo.sRepName, keyName);
+                    }
                     TextBlock existView = RepCanvasPreview.FindName("txt" + keyName) as TextBlock;
 
                     // The block is unregistered as well as removed, so a later RegisterName with
@@ -1494,7 +1503,7 @@ namespace TelriVo.CommControls
             CDDPageWidth = iPrintGridwidth.ToString();
             // The first row also sets the port type shown as current for this layout.
             this.CDDRepPortType = p[0].iPrnType == null ? "" : Convert.ToString(p[0].iPrnType);
-            CurrPortType = Convert.ToInt32(CDDRepPortType);
+            CurrPortType = p[0].iPrnType == null ? CurrPortType : Convert.ToInt32(CDDRepPortType);
 
            
             for (int i1 = 0; i1 < p.Count; i1++)
@@ -1784,7 +1793,7 @@ namespace TelriVo.CommControls
 
             KTDPageWidth = iPrintGridwidth.ToString();
             this.KTDRepPortType = p[0].iPrnType == null ? "" : Convert.ToString(p[0].iPrnType);
-            CurrPortType = Convert.ToInt32(KTDRepPortType);
+            CurrPortType = p[0].iPrnType == null ? CurrPortType : Convert.ToInt32(KTDRepPortType);
 
 
             for (int i1 = 0; i1 < p.Count; i1++)
@@ -2036,7 +2045,7 @@ namespace TelriVo.CommControls
 
             JZDPageWidth = iPrintGridwidth.ToString();
             this.JZDRepPortType = p[0].iPrnType == null ? "" : Convert.ToString(p[0].iPrnType);
-            CurrPortType = Convert.ToInt32(JZDRepPortType);
+            CurrPortType = p[0].iPrnType == null ? CurrPortType : Convert.ToInt32(JZDRepPortType);
 
 
             for (int i1 = 0; i1 < p.Count; i1++)
@@ -2293,7 +2302,7 @@ namespace TelriVo.CommControls
 
             BQDPageWidth = iPrintGridwidth.ToString();
             this.BQDRepPortType = p[0].iPrnType == null ? "" : Convert.ToString(p[0].iPrnType);
-            CurrPortType = Convert.ToInt32(BQDRepPortType);
+            CurrPortType = p[0].iPrnType == null ? CurrPortType : Convert.ToInt32(BQDRepPortType);
 
 
             for (int i1 = 0; i1 < p.Count; i1++)
@@ -2755,28 +2764,28 @@ namespace TelriVo.CommControls
                 PrnRepCurrItemInfo.sRepName = ComboCDDRepName.Text;
                 currRepKeyName = ComboCDDRepName.Text;
                 PrnRepCurrItemInfo.iPrnType = comboCDDPrnPortType.SelectedIndex;
-                PrnRepCurrItemInfo.iSumWidth = Convert.ToInt32(ComboCDDWidth.Text);
+                PrnRepCurrItemInfo.iSumWidth = ComboCDDWidth.Text == "其它" ? 80 : Convert.ToInt32(ComboCDDWidth.Text);
             }
             if (CurrRepType == 2)
             {
                 PrnRepCurrItemInfo.sRepName = ComboKTDRepName.Text;
                 currRepKeyName = ComboKTDRepName.Text;
                 PrnRepCurrItemInfo.iPrnType = comboKTDPrnPortType.SelectedIndex;
-                PrnRepCurrItemInfo.iSumWidth = Convert.ToInt32(ComboKTDWidth.Text);
+                PrnRepCurrItemInfo.iSumWidth = ComboKTDWidth.Text == "其它" ? 80 : Convert.ToInt32(ComboKTDWidth.Text);
             }
             if (CurrRepType == 3)
             {
                 PrnRepCurrItemInfo.sRepName = ComboJZDRepName.Text;
                 currRepKeyName = ComboJZDRepName.Text;
                 PrnRepCurrItemInfo.iPrnType = comboJZDPrnPortType.SelectedIndex;
-                PrnRepCurrItemInfo.iSumWidth = Convert.ToInt32(ComboJZDWidth.Text);
+                PrnRepCurrItemInfo.iSumWidth = ComboJZDWidth.Text == "其它" ? 80 : Convert.ToInt32(ComboJZDWidth.Text);
             }
             if (CurrRepType == 4)
             {
                 PrnRepCurrItemInfo.sRepName = ComboBQDRepName.Text;
                 currRepKeyName = ComboBQDRepName.Text;
                 PrnRepCurrItemInfo.iPrnType = comboBQDPrnPortType.SelectedIndex;
-                PrnRepCurrItemInfo.iSumWidth = Convert.ToInt32(ComboBQDWidth.Text);
+                PrnRepCurrItemInfo.iSumWidth = ComboBQDWidth.Text == "其它" ? 80 : Convert.ToInt32(ComboBQDWidth.Text);
             }
 
             PrnRepCurrItemInfo.iRepType = CurrRepType;
@@ -2789,10 +2798,6 @@ namespace TelriVo.CommControls
                 PrnRepCurrItemInfo.sItemValue = PrnRepCurrItemInfo.sUserDefStr;
             }
             PrnRepCurrItemInfo.sMemo = sRepCurrItemMemo;
-
-            // The stored row for this key is removed first so the insert below replaces it instead
-            // of adding a second row.
-            PrnModelBusiness.DeleteItemSetInfoNoSort(currRepKeyName, sRepCurrItemMemo);
 
             if (PrnModelBusiness.RepExist(currRepKeyName,CurrRepType) < 0)//添加了报表保存范围约束，暂不考虑保存后批量复制栏位到其它报表
             {
@@ -2822,6 +2827,10 @@ namespace TelriVo.CommControls
 
                 return;
             }
+
+            // The stored row for this key is removed just before the insert so the insert replaces
+            // it instead of adding a second row.
+            PrnModelBusiness.DeleteItemSetInfoNoSort(currRepKeyName, sRepCurrItemMemo);
 
             PrnModelBusiness.InsertPrintItemSetInfo(PrnRepCurrItemInfo);
             PrnRepCurrItemInfo.sUserDefStr = "";
