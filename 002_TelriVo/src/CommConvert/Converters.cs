@@ -25,7 +25,7 @@ namespace TelriVo.CommConvert
                         return CommBusiness.GetFormatString(value.ToString());
                 }
             }
-            return CommBusiness.GetFormatString(value.ToString());
+            return value;
         }
 
         /// <summary>
