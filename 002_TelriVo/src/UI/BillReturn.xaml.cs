@@ -89,8 +89,8 @@ namespace TelriVo.UI
             CheckBox cb = sender as CheckBox;
             if (cb != null && cb.IsChecked == true)
             {
-                // The line comes from the grid's current selection.
-                var m = (t_sale_detail_Model)dataGridDetail.SelectedItem;
+                // The line comes from the row that holds the ticked box.
+                var m = cb.DataContext as t_sale_detail_Model;
                 if (m != null && m.currentrtnqty == 0)
                 {
                     m.currentrtnqty = m.returnableqty;
