@@ -166,8 +166,8 @@ namespace TelriVo.UI
         }
 
         /// <summary>
-        /// Loads images from AdvertImage\ and starts both timers. Each call adds another Tick
-        /// handler to each timer.
+        /// Loads images from AdvertImage\ and starts the poll timer, which starts TreeCtrlTime once
+        /// images are found. Each call adds another Tick handler to each timer.
         /// </summary>
         private void initImageFile()
         {
@@ -212,7 +212,6 @@ namespace TelriVo.UI
             //初始化计时器
             TreeCtrlTime.Tick += TreeCtrlTime_Tick;
             TreeCtrlTime.Interval = new TimeSpan(0, 0, 0, 0, 100);
-            TreeCtrlTime.Start();
         }
 
 
