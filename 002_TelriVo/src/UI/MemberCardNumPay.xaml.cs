@@ -42,6 +42,7 @@ namespace TelriVo.UI
                 CheckMemberInputTimer = new System.Timers.Timer(50);
                 CheckMemberInputTimer.Elapsed += CheckMemberInputTimer_Elapsed;
                 CheckMemberInputTimer.Start();
+                this.Closed += (s, args) => { CheckMemberInputTimer.Stop(); CheckMemberInputTimer.Dispose(); };
             }
             else
             {
