@@ -43,6 +43,8 @@ namespace TelriVo.UI
 
         private bool IsStart = true;
 
+        private volatile bool IsClosed = false;
+
         private Bitmap currentImage;
 
         private bool IsVerifiy = false;
@@ -168,11 +170,11 @@ namespace TelriVo.UI
 
 
             // Re-arms the detection gate every 500 ms, so at most one frame per interval is sent
-            // to Detect. The loop keeps running for as long as the process does.
+            // to Detect. The loop keeps running until the window is closing.
             ThreadPool.QueueUserWorkItem((p) =>
             {
 
-                while (true)
+                while (!IsClosed)
                 {
                     IsStart = true;
                     Thread.Sleep(500);
@@ -360,7 +362,14 @@ namespace TelriVo.UI
                     // the UI thread.
                     this.Dispatcher.BeginInvoke(new Action(() =>
                     {
-                        Program.winFaceOtherShow.myImage.Source = BitmapToBitmapSource(img);
+                        try
+                        {
+                            Program.winFaceOtherShow.myImage.Source = BitmapToBitmapSource(img);
+                        }
+                        finally
+                        {
+                            img.Dispose();
+                        }
 
                     }));
                 }
@@ -591,6 +600,7 @@ namespace TelriVo.UI
         #region 窗口事件
         private void BaseWindow_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            IsClosed = true;
 
             // WaitForStop blocks until the capture thread ends, so no NewFrame callback runs after
             // the mirror window below is closed.
