@@ -49,6 +49,8 @@ namespace TelriVo.UI
         private List<Bitmap> VerifyIamges = new List<Bitmap> ();
         //会员信息
         private MemberInfoModel Member = null;
+        //窗体关闭标志
+        private volatile bool isClosing = false;
 
         public MemberFaceRegister()
 		{
@@ -109,7 +111,7 @@ namespace TelriVo.UI
             //睡眠启动控制
             System.Threading.ThreadPool.QueueUserWorkItem(delegate
             {
-                while (true)
+                while (!isClosing)
                 {
                     IsStart = true;
                     System.Threading.Thread.Sleep(500);
@@ -241,7 +243,14 @@ namespace TelriVo.UI
                 {
                     Dispatcher.BeginInvoke(new Action(() =>
                     {
-                        Program.winFaceOtherShow.myImage.Source = BitmapToBitmapSource(img);
+                        try
+                        {
+                            Program.winFaceOtherShow.myImage.Source = BitmapToBitmapSource(img);
+                        }
+                        finally
+                        {
+                            img.Dispose();
+                        }
                     }), new object[] { });
                 }
                 catch { }
@@ -567,6 +576,7 @@ namespace TelriVo.UI
         {
             // Capture is stopped first, so no new frame is mirrored to the secondary screen while
             // it closes.
+            isClosing = true;
             StopVideo();
             //其他屏显示
             if (Program.winFaceOtherShow != null)
@@ -614,6 +624,11 @@ namespace TelriVo.UI
                 }
             }
             catch { }
+            foreach (var verifyImage in VerifyIamges)
+            {
+                verifyImage.Dispose();
+            }
+            VerifyIamges.Clear();
             ShowTips("活体检测未通过.");
             return -1;
         }
