@@ -521,7 +521,7 @@ namespace TelriVo.UI
                                                      * 第0行：premyid:PM201611231936402505 该货号已经存在;
                                                      * 所有重复条码:22221504,95059500,95059600,95059700,95059800,95059400;
                                                      */
-                                                    string sBarCodeDupInfo = item.Substring(10, item.Length - 13);
+                                                    string sBarCodeDupInfo = item.Substring(7, item.Length - 8);
                                                     string[] sBarCodeDup = sBarCodeDupInfo.Split(',');
 
                                                     // Only product uploads turn the duplicate-barcode
@@ -578,7 +578,7 @@ namespace TelriVo.UI
                                                                     try
                                                                     {
                                                                         newRow["出错信息"] = "条码" + stritem + "重复";
-                                                                        ErrtabProduct.Rows.Add(newRow);
+                                                                        this.Dispatcher.Invoke(new Action(() => ErrtabProduct.Rows.Add(newRow)));
                                                                         iErrorCount++;
                                                                     }
                                                                     catch (Exception ex)
@@ -617,6 +617,9 @@ namespace TelriVo.UI
                                                 // later line in the list is left unprocessed, not
                                                 // just this one.
                                                 if (iErrRow < 0) break;
+
+                                                this.Dispatcher.Invoke(new Action(() =>
+                                                {
 
                                                 switch (this.dsExportData.Tables[0].TableName)
                                                 {
@@ -761,6 +764,7 @@ namespace TelriVo.UI
                                                     default:
                                                         break;
                                                 }
+                                                }));
                                             }
                                             catch (Exception TmpEx) { string sTmpInfo = TmpEx.Message; }
                                         }
@@ -2386,6 +2390,8 @@ namespace TelriVo.UI
                 switch (sImportItemName)
                 {
                     case "货商档案":
+                        TabImportData = tabSupplier;
+                        TabImportDataErr = ErrtabSupplier;
                         if (tabSupplier.Rows.Count > 0)
                         {
                             tabSupplier.TableName = "货商档案";
@@ -2395,6 +2401,8 @@ namespace TelriVo.UI
                         }
                         break;
                     case "客户档案":
+                        TabImportData = tabCustomer;
+                        TabImportDataErr = ErrtabCustomer;
                         if (tabCustomer.Rows.Count > 0)
                         {
                             tabCustomer.TableName = "客户档案";
@@ -2402,6 +2410,8 @@ namespace TelriVo.UI
                         }
                         break;
                     case "商品分类档案":
+                        TabImportData = tabProductType;
+                        TabImportDataErr = ErrtabProductType;
                         if (tabProductType.Rows.Count > 0)
                         {
                             tabProductType.TableName = "商品分类档案";
@@ -2409,6 +2419,8 @@ namespace TelriVo.UI
                         }
                         break;
                     case "商品档案":
+                        TabImportData = tabProduct;
+                        TabImportDataErr = ErrtabProduct;
                         if (tabProduct.Rows.Count > 0)
                         {
                             tabProduct.TableName = "商品档案";
@@ -2416,6 +2428,8 @@ namespace TelriVo.UI
                         }
                         break;
                     case "会员档案":
+                        TabImportData = tabVip;
+                        TabImportDataErr = ErrtabVip;
                         if (tabVip.Rows.Count > 0)
                         {
                             tabVip.TableName = "会员档案";
@@ -2423,6 +2437,8 @@ namespace TelriVo.UI
                         }
                         break;
                     case "商品档案(带颜色尺码)":
+                        TabImportData = tabProductColor;
+                        TabImportDataErr = ErrtabProductColor;
                         if (tabProductColor.Rows.Count > 0)
                         {
                             // TableName drops the parentheses. The result handling in
@@ -2433,6 +2449,8 @@ namespace TelriVo.UI
                         }
                         break;
                     case "商品档案(颜色尺码多行)":
+                        TabImportData = tabProductColorMore;
+                        TabImportDataErr = ErrtabProductColorMore;
                         if (tabProductColorMore.Rows.Count > 0)
                         {
                             tabProductColorMore.TableName = "商品档案颜色尺码多行";
@@ -2440,6 +2458,8 @@ namespace TelriVo.UI
                         }
                         break;
                     case "颜色档案":
+                        TabImportData = tabColor;
+                        TabImportDataErr = ErrtabColor;
                         if (tabColor.Rows.Count > 0)
                         {
                             tabColor.TableName = "颜色档案";
@@ -2447,6 +2467,8 @@ namespace TelriVo.UI
                         }
                         break;
                     case "颜色组档案":
+                        TabImportData = tabColorGroup;
+                        TabImportDataErr = ErrtabColorGroup;
                         if (tabColorGroup.Rows.Count > 0)
                         {
                             tabColorGroup.TableName = "颜色组档案";
@@ -2454,6 +2476,8 @@ namespace TelriVo.UI
                         }
                         break;
                     case "尺码档案":
+                        TabImportData = tabSize;
+                        TabImportDataErr = ErrtabSize;
                         if (tabSize.Rows.Count > 0)
                         {
                             tabSize.TableName = "尺码档案";
@@ -2461,6 +2485,8 @@ namespace TelriVo.UI
                         }
                         break;
                     case "尺码组档案":
+                        TabImportData = tabSizeGroup;
+                        TabImportDataErr = ErrtabSizeGroup;
                         if (tabSizeGroup.Rows.Count > 0)
                         {
                             tabSizeGroup.TableName = "尺码组档案";
@@ -2852,7 +2878,7 @@ namespace TelriVo.UI
         /// </summary>
         private void UpLoadPosMoveFile(DataSet dsMoveData, string sExportFileName)
         {
-            RefreshTips("数据上传中,请耐心等待...");
+            RefreshPosTips("数据上传中,请耐心等待...", "");
             if (File.Exists(AppDomain.CurrentDomain.BaseDirectory + sExportFileName))
             {
                 File.Delete(AppDomain.CurrentDomain.BaseDirectory + sExportFileName);
@@ -2988,7 +3014,7 @@ namespace TelriVo.UI
                                                                         }
 
                                                                         newRow["出错信息"] = item;
-                                                                        ErrtabProduct.Rows.Add(newRow);
+                                                                        this.Dispatcher.Invoke(new Action(() => ErrtabProduct.Rows.Add(newRow)));
                                                                         iErrorCount++;
                                                                         break;
                                                                     default:
@@ -3012,6 +3038,8 @@ namespace TelriVo.UI
                                                             // index into the migrated table.
                                                             iErrRow = Convert.ToInt32(iErrRowInfo);
 
+                                                            this.Dispatcher.Invoke(new Action(() =>
+                                                            {
                                                             switch (dsMoveData.Tables[0].TableName)
                                                             {
                                                                 case "货商档案":
@@ -3077,6 +3105,7 @@ namespace TelriVo.UI
                                                                 default:
                                                                     break;
                                                             }
+                                                            }));
                                                         }
                                                         catch (Exception TmpEx) { string sTmpInfo = TmpEx.Message; }
                                                     }
