@@ -281,6 +281,7 @@ namespace TelriVo.UI
         {
             if (ProductHotSaleList != null)
                 ProductHotSaleList.Clear();
+            RemoveList.Clear();
             ShowPanel.Children.Clear();
         }
         #endregion
