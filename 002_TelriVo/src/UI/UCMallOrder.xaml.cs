@@ -487,14 +487,26 @@ namespace TelriVo.UI
             //获取委托对象实例
             GetMallStatusHander asyncDelegate = (GetMallStatusHander)((System.Runtime.Remoting.Messaging.AsyncResult)result).AsyncDelegate;
 
-            BusunessResult br = asyncDelegate.EndInvoke(result);
-
-            if (br.Success == false)
+            BusunessResult br;
+            try
             {
-                CMessageBox.Show(br.Message);
+                br = asyncDelegate.EndInvoke(result);
+            }
+            catch (Exception ex)
+            {
+                Log4NetService.NotesToFile("GetMallStatus " + ex.Message);
                 return;
             }
-            MallStatusFlag = ((int)br.iRetValue == 1) ? true : false;
+
+            this.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                if (br.Success == false)
+                {
+                    CMessageBox.Show(br.Message);
+                    return;
+                }
+                MallStatusFlag = ((int)br.iRetValue == 1) ? true : false;
+            }));
         }
         #endregion
 
@@ -918,6 +930,12 @@ namespace TelriVo.UI
         {
             // The copy count is saved before the selection check, so it persists even when nothing
             // is printed.
+            int prnNums;
+            if (!int.TryParse(SysMallOrderPrnNums, out prnNums))
+            {
+                CMessageBox.Show("打印份数无效");
+                return;
+            }
             mallOrderPrnNumsParam.code = Constants.MallOrderPrnNums;
             mallOrderPrnNumsParam.value = SysMallOrderPrnNums;
             DBBusiness.ParamBusiness.UpdateParameter(mallOrderPrnNumsParam);
@@ -1354,6 +1372,11 @@ namespace TelriVo.UI
         /// <returns></returns>
         private int CODPay(t_mall_order_master_Model master, int type)
         {
+            if (CommBusiness.mallOrderBusuness.getLocalBillCount(master.billno) > 0)
+            {
+                Log4NetService.NotesToFile("商城订单" + master.billno + "，已收款, 准备再次调用状态变更...");
+                return 1;
+            }
             decimal PayAmt = master.payableamt;
             SelectPayway sp = new SelectPayway(PayAmt, type);
             bool? bRef;
