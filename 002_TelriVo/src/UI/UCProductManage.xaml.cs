@@ -66,6 +66,7 @@ namespace TelriVo.UI
                 e.Row.Header = e.Row.GetIndex() + ((vm.PMindexnum - 1) * vm.PMRowCount) + 1;
             }
 
+            e.Row.MouseDoubleClick -= new System.Windows.Input.MouseButtonEventHandler(Row_MouseDoubleClick);
             e.Row.MouseDoubleClick += new System.Windows.Input.MouseButtonEventHandler(Row_MouseDoubleClick);
         }
 
