@@ -77,9 +77,10 @@ namespace TelriVo.UI
 
             var screens = System.Windows.Forms.Screen.AllScreens;
             // The second display opens only when more than one screen exists and DeputyScreenDPI
-            // parses as a positive integer. Non-numeric text makes int.Parse throw here. The open
+            // parses as a positive integer. Empty or non-numeric text leaves it closed. The open
             // flag is set both in Program and in the business layer.
-            if (screens.Length > 1 && int.Parse(Program.sysCashBoxScreenParam.DeputyScreenDPI) > 0)
+            int deputyScreenDpi;
+            if (screens.Length > 1 && int.TryParse(Program.sysCashBoxScreenParam.DeputyScreenDPI, out deputyScreenDpi) && deputyScreenDpi > 0)
             {
                 Log4NetService.NotesToFile("启用了副屏:" + Environment.NewLine);
                 Program.systemParam.IsOpenDeputyScreen = 1;
