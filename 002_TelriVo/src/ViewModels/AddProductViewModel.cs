@@ -128,7 +128,15 @@ namespace TelriVo.ViewModels
             // The AsyncResult cast recovers the delegate so that EndInvoke can be called.
             // EndInvoke ends the call and rethrows any exception AutoGetGoodsName threw.
             DelegaetGetGoodsName delAutoGet = (DelegaetGetGoodsName)((System.Runtime.Remoting.Messaging.AsyncResult)result).AsyncDelegate;
-            delAutoGet.EndInvoke(result);
+            try
+            {
+                delAutoGet.EndInvoke(result);
+            }
+            catch (Exception ex)
+            {
+                Log4NetService.NotesToFile("快速建档自动获取商品档案异常:" + ex.ToString());
+                return;
+            }
             // Focus only moves when the lookup actually filled in a name.
             if (Product != null && !string.IsNullOrWhiteSpace(Product.name))
             {
@@ -393,11 +401,11 @@ namespace TelriVo.ViewModels
                     Log4NetService.NotesToFile("快速建档自动获取商品档案josn转换异常:" + ex.ToString());
                 }
               
-                // Only retcode "1" fills fields. The name is always taken. Every other field is
+                // Only retcode "1" fills fields. The name is taken when present. Every other field is
                 // taken only when it is present and not blank.
-                if (jo != null && jo["retcode"].ToString() == "1")
+                if (jo != null && jo["retcode"] != null && jo["retcode"].ToString() == "1")
                 {
-                    Product.name = jo["item_name"].ToString();
+                    Product.name = jo["item_name"] != null ? jo["item_name"].ToString() : Product.name;
                     if (jo["unit_no"] != null && !string.IsNullOrWhiteSpace(jo["unit_no"].ToString()))
                     {
                         Product.unit = jo["unit_no"].ToString();
