@@ -409,6 +409,7 @@ namespace TelriVo.ViewModels
             if (backupData.TryGetValue("print", out printStr) && bakTypePrint == "1")
             {
                 var printParaList = JsonConvert.DeserializeObject<List<t_bi_parameter_Model>>(printStr);
+                if (printParaList == null) { printParaList = new List<t_bi_parameter_Model>(); }
                 var printRestoreRes = BaseBusiness.DBBusiness.ParamBusiness.Restore(Constants.PARA_BAKTYPE_PRINT, printParaList);
                 if (!printRestoreRes.Success)
                 {
@@ -425,6 +426,7 @@ namespace TelriVo.ViewModels
             if (backupData.TryGetValue("elc", out elcStr) && bakTypeElec == "1")
             {
                 var elcParaList = JsonConvert.DeserializeObject<List<t_bi_parameter_Model>>(elcStr);
+                if (elcParaList == null) { elcParaList = new List<t_bi_parameter_Model>(); }
                 var elcRestoreRes = BaseBusiness.DBBusiness.ParamBusiness.Restore(Constants.PARA_BAKTYPE_ELEC, elcParaList);
                 if (!elcRestoreRes.Success)
                 {
@@ -441,6 +443,7 @@ namespace TelriVo.ViewModels
             if (backupData.TryGetValue("cashbox", out cashboxStr) && bakTypeCashBox == "1")
             {
                 var cashboxParaList = JsonConvert.DeserializeObject<List<t_bi_parameter_Model>>(cashboxStr);
+                if (cashboxParaList == null) { cashboxParaList = new List<t_bi_parameter_Model>(); }
                 var cashboxRestoreRes = BaseBusiness.DBBusiness.ParamBusiness.Restore(Constants.PARA_BAKTYPE_CASHBOX, cashboxParaList);
                 if (!cashboxRestoreRes.Success)
                 {
@@ -457,6 +460,7 @@ namespace TelriVo.ViewModels
             if (backupData.TryGetValue("screen", out screenStr) && bakTypeScreen == "1")
             {
                 var screenParaList = JsonConvert.DeserializeObject<List<t_bi_parameter_Model>>(screenStr);
+                if (screenParaList == null) { screenParaList = new List<t_bi_parameter_Model>(); }
                 var screenRestoreRes = BaseBusiness.DBBusiness.ParamBusiness.Restore(Constants.PARA_BAKTYPE_SCREEN, screenParaList);
                 if (!screenRestoreRes.Success)
                 {
@@ -469,6 +473,7 @@ namespace TelriVo.ViewModels
             }
             #endregion
             #region 还原快捷键
+            IShortCutKeyBusiness keyBusiness = new ShortCutKeyBusiness();
             #region 还原功能快捷键
             string fucKeyStr = "";
             if (backupData.TryGetValue("funshortcutkey", out fucKeyStr) && bakTypeShortCutFunc == "1")
