@@ -151,9 +151,9 @@ namespace TelriVo.ViewModels
             for (int i = 0; i < VisualTreeHelper.GetChildrenCount(obj); i++)
             {
                 child = VisualTreeHelper.GetChild(obj, i);
-                // && binds tighter than ||, so a null or empty elementName matches the very first
-                // child reached.
-                if (child is T && ((T)child).Name == elementName || string.IsNullOrEmpty(elementName))
+                // A null or empty elementName matches the very first T
+                // reached.
+                if (child is T && (((T)child).Name == elementName || string.IsNullOrEmpty(elementName)))
                     return (T)child;
                 else
                 {
