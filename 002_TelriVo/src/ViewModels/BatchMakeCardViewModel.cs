@@ -97,10 +97,14 @@ namespace TelriVo.ViewModels
         {
             this.CloseCommand = new DelegateCommand(Closecommand);
             this.OKCommand = new DelegateCommand(oKCommand); 
+            _closeAction = close;
+            _OkcloseAction = okclose;
+            this.thisWin = win;
             if (!Program.systemParam.IsOnline)
             {
                 CommControls.CMessageBox.CMessageBox.Show(Constants.OfflineExecutionWaning);
                 this.BaseClose();
+                return;
             }
             Member = new MemberInfoModel();
 
@@ -120,14 +124,14 @@ namespace TelriVo.ViewModels
             {
                 bwAsyn.RunWorkerAsync();
             }
-            _closeAction = close;
-            _OkcloseAction = okclose;
-            this.thisWin = win;
         }
 
         private void BWAsyn_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-
+            if (e.Error != null)
+            {
+                ShowWriteInfo = e.Error.Message;
+            }
         }
 
         /// <summary>
@@ -149,15 +153,15 @@ namespace TelriVo.ViewModels
                     msearch.GetMemberNoTip(this.VipCardNo, false, true);
                     if (msearch.Member != null && msearch.Member.id != 0)//找到卡档案
                     {
-                        Member = msearch.Member;
+                        MemberInfoModel foundMember = msearch.Member;
                         // A return value of 1 is treated as the RFID already being tied to a
                         // member, so nothing is written for this tap.
                         BusunessResult chkrfcard = memberBusiness.PubMemberExists(sVipCardRFID, true);
                         if (chkrfcard.iRetValue != 1)
                         {
                             
-                            Member.rfcardid = sVipCardRFID;
-                            BusunessResult upd = memberBusiness.MemberEdit(Member);
+                            foundMember.rfcardid = sVipCardRFID;
+                            BusunessResult upd = memberBusiness.MemberEdit(foundMember);
                             if (upd.Success == false)
                             {
                                 ShowWriteInfo = upd.Message;
