@@ -370,7 +370,8 @@ namespace TelriVo.ViewModels
                                 productname = prod.name,
                                 productsize = prod.size,
                                 productunit = prod.unit,
-                                saleprice = prod.inprice ?? 0,
+                                saleprice = prod.sellprice,
+                                costprice = prod.inprice ?? 0,
                                 colorid = item.colorid,
                                 colorname = item.colorname,
                                 sizeid = item.sizeid,
@@ -390,10 +391,11 @@ namespace TelriVo.ViewModels
                     {
 
                         SearchStockHandler searchFun = this.GetStockQty;
-                        // The stock lookup runs on a thread pool thread so the window opens
-                        // without waiting. searchAsyncCallBack fills stockqty when the lookup
-                        // completes.
-                        searchFun.BeginInvoke(prodList, this.searchAsyncCallBack, null);
+                        // The stock lookup runs on a thread pool thread and the constructor waits
+                        // for it. searchAsyncCallBack then fills stockqty on this thread.
+                        IAsyncResult searchResult = searchFun.BeginInvoke(prodList, null, null);
+                        searchFun.EndInvoke(searchResult);
+                        this.searchAsyncCallBack(searchResult);
                     }
 
                 }
@@ -410,8 +412,7 @@ namespace TelriVo.ViewModels
         delegate void SearchStockHandler(List<t_bi_product_Model> list);
 
         /// <summary>
-        /// Runs on the thread pool thread that ran GetStockQty, after KCBatchTotalList has been
-        /// refreshed.
+        /// Runs on the constructor's thread, after GetStockQty has refreshed KCBatchTotalList.
         /// </summary>
         void searchAsyncCallBack(IAsyncResult result)
         {
@@ -827,9 +828,11 @@ namespace TelriVo.ViewModels
                     {
                         decimal stockqty = 0;
                         decimal newQty = 0;
-                        // Only the product id is matched here, so the first stock entry for the
-                        // product is used whatever its colour or size.
-                        var batchModel = KCBatchTotalList.FirstOrDefault(c => c.productid == item.productid);
+                        // A scanned colour or size is matched together with the product id;
+                        // otherwise the first stock entry for the product is used.
+                        string itemColorID = !string.IsNullOrWhiteSpace(item.colorcode) ? item.colorcode : "";
+                        string itemSizeID = !string.IsNullOrWhiteSpace(item.sizecode) ? item.sizecode : "";
+                        var batchModel = KCBatchTotalList.FirstOrDefault(c => c.productid == item.productid && ((itemColorID == "" && itemSizeID == "") || (c.colorid == itemColorID && c.sizeid == itemSizeID)));
                         if (batchModel != null)
                         {
                             stockqty = batchModel.qty;
@@ -1207,6 +1210,7 @@ namespace TelriVo.ViewModels
             // If the audit fails, the saved changes remain.
             KCModifyMaster.signid = Program.systemParam.SysUserModel.userid;
             KCModifyMaster.signname = Program.systemParam.SysUserModel.name;
+            KCModifyMaster.signtime = CommBusiness.GetDateTimeNow();
             if (string.IsNullOrWhiteSpace(KCModifyMaster.recipientid))
             {
                 KCModifyMaster.recipientname = "";
@@ -1303,6 +1307,7 @@ namespace TelriVo.ViewModels
                 default:
                     break;
             }
+            KCModifyMaster.status = 1;
 
             string billPar = DBBusiness.GetBillKCModifyParam();
             string billKCModifyParam = string.IsNullOrWhiteSpace(billPar) ? "1" : billPar;//0：小票打印【连续换行】1：云打印
@@ -1677,7 +1682,7 @@ namespace TelriVo.ViewModels
                     {
                         continue;
                     }
-                    if (row.GetCell(1) != null && string.IsNullOrWhiteSpace(row.GetCell(1).StringCellValue))
+                    if (row.GetCell(1) != null && string.IsNullOrWhiteSpace(row.GetCell(1).ToString()))
                     {
                         continue;
                     }
@@ -1823,9 +1828,9 @@ namespace TelriVo.ViewModels
                 if (prodList.Count > 0)
                 {
                     this.GetStockQty(prodList);
-                    // Every detail row, not only the imported ones, is matched against the
-                    // refreshed cache. A row with no stock entry gets stockqty 0.
-                    foreach (var item in KCModifyDetailList)
+                    // Rows for the imported products are matched against the refreshed cache. A
+                    // row with no stock entry gets stockqty 0.
+                    foreach (var item in KCModifyDetailList.Where(c => prodList.Any(p => p.productid == c.productid)))
                     {
                         string itemColorID = !string.IsNullOrWhiteSpace(item.colorid) ? item.colorid : "";
                         string itemSieID = !string.IsNullOrWhiteSpace(item.sizeid) ? item.sizeid : "";
