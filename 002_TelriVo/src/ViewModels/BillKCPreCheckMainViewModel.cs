@@ -578,9 +578,11 @@ namespace TelriVo.ViewModels
                     {
                         //获取库存
                         decimal stockQty = 0;
-                        // Without colour and size, stock is taken from the first cached row with
-                        // the same productid, whatever its colour or size.
-                        var stockItem = KCBatchTotalList.FirstOrDefault(c => c.productid == productModel.productid);
+                        // Stock is taken from the cached row with the same productid, colour and
+                        // size, with blanks normalised to "" as in GetStockQty.
+                        string itemColorID = !string.IsNullOrWhiteSpace(productModel.colorcode) ? productModel.colorcode : "";
+                        string itemSieID = !string.IsNullOrWhiteSpace(productModel.sizecode) ? productModel.sizecode : "";
+                        var stockItem = KCBatchTotalList.FirstOrDefault(c => c.productid == productModel.productid && c.colorid == itemColorID && c.sizeid == itemSieID);
                         if (stockItem != null)
                         {
                             stockQty = stockItem.qty;
@@ -849,14 +851,14 @@ namespace TelriVo.ViewModels
                 CMessageBox.Show(auditResult.Message);
                 return;
             }
+            KCPreCheckMaster.status = 1;
 
             //【打印选项1：保存时打印，0：审核时打印；默认为1】
             string temp = DBBusiness.GetBillKCPreCheckParam();
             string _prnType = string.IsNullOrWhiteSpace(temp) ? "1" : temp;
 
             t_kc_precheck_master_Model data = new t_kc_precheck_master_Model();
-            // Status is not changed in this method, so printing depends on the status the master
-            // already carries as well as the option being "1".
+            // The audit above set status 1, so printing depends on the option being "1".
             if (_prnType == "1" && KCPreCheckMaster.status == 1)
             {
                 data = (t_kc_precheck_master_Model)saveResult.Data;
@@ -1281,7 +1283,7 @@ namespace TelriVo.ViewModels
                         continue;
                     }
                     //没有商品编码忽略这行
-                    if (row.GetCell(1) != null && string.IsNullOrWhiteSpace(row.GetCell(1).StringCellValue))
+                    if (row.GetCell(1) != null && string.IsNullOrWhiteSpace(row.GetCell(1).ToString()))
                     {
                         continue;
                     }
@@ -1423,13 +1425,17 @@ namespace TelriVo.ViewModels
                 if (productList.Count > 0)
                 {
                     // The stock cache is replaced with the imported products. Then every line in
-                    // the grid, not only the imported ones, gets stock and difference set from the
+                    // the grid for an imported product gets stock and difference set from the
                     // cache as it now stands, without rounding.
                     GetStockQty(productList);
                     // The lookup matches colour and size, with blanks normalised to "" as in
                     // GetStockQty.
                     foreach (var item in KCPreCheckDetailList)
                     {
+                        if (!productList.Any(c => c.productid == item.productid))
+                        {
+                            continue;
+                        }
                         string itemColorID = !string.IsNullOrWhiteSpace(item.colorid) ? item.colorid : "";
                         string itemSieID = !string.IsNullOrWhiteSpace(item.sizeid) ? item.sizeid : "";
                         //获取库存
