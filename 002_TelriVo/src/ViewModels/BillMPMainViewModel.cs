@@ -698,6 +698,7 @@ namespace TelriVo.ViewModels
 
             MPMaster.signid = Program.systemParam.SysUserModel.userid;
             MPMaster.signname = Program.systemParam.SysUserModel.name;
+            MPMaster.signtime = CommBusiness.GetDateTimeNow();
 
             //调年调价保存明细数据
             var saveResult = shopBillBusiness.SaveMP(MPMaster, MPDetailList.ToList());
@@ -714,6 +715,7 @@ namespace TelriVo.ViewModels
                 CMessageBox.Show(auditResult.Message);
                 return;
             }
+            MPMaster.singflag = 1;
             //审核成功后，更改商品价格
             productBusiness.UpdatePriceByMP(MPDetailList.ToList());
             Program.zmmainVeiwModel.Refresh();
@@ -967,7 +969,7 @@ namespace TelriVo.ViewModels
                     {
                         // A row whose cell 1 exists but is blank is skipped and not counted. A
                         // missing row is not counted either.
-                        if (row.GetCell(1) != null && string.IsNullOrWhiteSpace(row.GetCell(1).StringCellValue))
+                        if (row.GetCell(1) != null && string.IsNullOrWhiteSpace(row.GetCell(1).ToString()))
                         {
                             continue;
                         }
