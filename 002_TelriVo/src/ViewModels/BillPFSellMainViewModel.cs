@@ -1353,7 +1353,7 @@ namespace TelriVo.ViewModels
                     }
                     // Rows whose second cell is absent are still read; only rows where it exists
                     // but is blank are skipped and not counted.
-                    if (row.GetCell(1) == null || !string.IsNullOrWhiteSpace(row.GetCell(1).StringCellValue))
+                    if (row.GetCell(1) == null || !string.IsNullOrWhiteSpace(row.GetCell(1).ToString()))
                     {
                         t_bi_product_Model product = null;
                         decimal qty = 0;
