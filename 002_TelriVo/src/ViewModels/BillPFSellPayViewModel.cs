@@ -408,11 +408,12 @@ namespace TelriVo.ViewModels
                 return -1;
             }
 
-            // Checks the sum as well as the waived part alone. Example: tobepaid 100, FreeAmt 30,
+            // Checks the sum, including the prepaid part after its cap below, as well as the waived
+            // part alone. Example: tobepaid 100, FreeAmt 30,
             // PayAmt 80 gives 110, which is rejected even though each part is under 100.
-            if (payAmtNum + freeAmtNum > tobepaid)
+            if (payAmtNum + freeAmtNum + (prepaidAmtNum > 0 ? Math.Min(prepaidAmtNum, advance) : 0) > tobepaid)
             {
-                CMessageBox.Show("【免付金额】加【收款金额】\r\n不能大于【待结金额】");
+                CMessageBox.Show("【免付金额】加【收款金额】加【预付金额】\r\n不能大于【待结金额】");
                 return -1;
             }
 
@@ -492,17 +493,19 @@ namespace TelriVo.ViewModels
             // Codes 03 and 04 share one payment call and 02 uses the member payment call. Any
             // other code, including the default cash code 01, needs no payment step and counts as
             // success.
+            decimal payAmtNum = 0;
+            decimal.TryParse(PayAmt, out payAmtNum);
             switch (Payway.code)
             {
                 case "03"://微信支付 
                 case "04"://支付宝支付
-                    if (CommViewModel.CommWechatPay(Payway, Convert.ToDecimal(PayAmt), BillNo) == false)
+                    if (CommViewModel.CommWechatPay(Payway, payAmtNum, BillNo) == false)
                     {
                         return -1;
                     }
                     break;
                 case "02"://会员卡支付 
-                    if (CommViewModel.CommMemberPay(Payway, Convert.ToDecimal(PayAmt), BillNo) == false)
+                    if (CommViewModel.CommMemberPay(Payway, payAmtNum, BillNo) == false)
                     {
                         return -1;
                     }
