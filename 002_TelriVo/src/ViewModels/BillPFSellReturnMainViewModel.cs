@@ -710,6 +710,7 @@ namespace TelriVo.ViewModels
             }
             else
             {
+                PFSellMaster.status = 1;
                 //	打印(审核单据后，立刻购买自动打印)
                 #region 打印
                 t_pf_sell_master_Model returnMaster = new t_pf_sell_master_Model();
@@ -1099,7 +1100,7 @@ namespace TelriVo.ViewModels
                     // A row is skipped, and not counted in the totals, when the cell at absolute
                     // index 1 exists and its text is blank. The column checks below count from
                     // FirstCellNum instead.
-                    if (row.GetCell(1) != null && String.IsNullOrWhiteSpace(row.GetCell(1).StringCellValue)) continue;
+                    if (row.GetCell(1) != null && String.IsNullOrWhiteSpace(row.GetCell(1).ToString())) continue;
 
                     t_bi_product_Model productBaseInfo = null;
                     decimal qty = 0;
