@@ -229,6 +229,7 @@ namespace TelriVo.ViewModels
         }
         List<sys_user_Model> orgOperUserList = new List<sys_user_Model>();
         List<t_bi_bank_Model> orgBankList = new List<t_bi_bank_Model>();
+        private bool m_MemberRefunded = false;
 
         /// <summary>
         /// The default handler is the logged-in user, and the default bank and payment method are
@@ -405,6 +406,11 @@ namespace TelriVo.ViewModels
                 CMessageBox.Show("【免退金额】不能是负数");
                 return -1;
             }
+            if (PayAmtTemp < 0)
+            {
+                CMessageBox.Show("【退款金额】不能是负数");
+                return -1;
+            }
             else if(FreeAmtTemp>0 && FreeAmtTemp>tobepaid)
             {
                 CMessageBox.Show("【免退金额】不能大于【待退金额】");
@@ -500,10 +506,15 @@ namespace TelriVo.ViewModels
                 case "04":
                     break;
                 case "02":
+                    if (m_MemberRefunded)
+                    {
+                        break;
+                    }
                     if (!CommViewModel.CommMemberPay(Payway, -number, ("R" + BillNo)))
                     {
                         return -1;
                     }
+                    m_MemberRefunded = true;
                     break;
             }
 
