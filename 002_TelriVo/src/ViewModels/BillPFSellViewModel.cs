@@ -394,12 +394,17 @@ namespace TelriVo.ViewModels
             PFSellMasterList = ((List<t_pf_sell_master_Model>)(result.Data)).ToObservableCollection();
 
             // Setting the selection does not reload the lines, so the totals are recomputed here
-            // for the first row. With no rows, the previous selection, lines and totals stay as
-            // they were.
+            // for the first row. With no rows, the selection is cleared and the lines and totals
+            // are emptied.
             if (PFSellMasterList.Count > 0)
             {
                 SelectedPFSellMaster = PFSellMasterList[0];
 
+                PFSellMasterSelectionChangedcomand(null);
+            }
+            else
+            {
+                SelectedPFSellMaster = null;
                 PFSellMasterSelectionChangedcomand(null);
             }
         }
