@@ -681,6 +681,8 @@ namespace TelriVo.ViewModels
                     BindMaster.Clear();
                     BinddetailList.Clear();
                     BindsalePaywaylist.Clear();
+                    this.detailTotalCount = null;
+                    this.detailTotalamt = null;
                 }, null);
 
             });
