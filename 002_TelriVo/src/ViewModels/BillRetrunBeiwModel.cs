@@ -678,7 +678,7 @@ namespace TelriVo.ViewModels
                 {
                     if (b.rramt != 0)
                     {
-                        SalePaywaylist.AddRange(paywayList);
+                        SalePaywaylist.Add(b);
                     }
                 }
             }
