@@ -1278,7 +1278,7 @@ namespace TelriVo.ViewModels
                     }
                     // This blank test uses the absolute column index 1, while the columns below
                     // are relative to FirstCellNum. A skipped row shows up in none of the counts.
-                    if (row.GetCell(1) != null && string.IsNullOrWhiteSpace(row.GetCell(1).StringCellValue))
+                    if (row.GetCell(1) != null && string.IsNullOrWhiteSpace(row.GetCell(1).ToString()))
                     {
                         continue;
                     }
