@@ -572,7 +572,7 @@ namespace TelriVo.ViewModels
                             applyPriceAmt = item4.price;
                         }
                         decimal stockqty = 0;
-                        t_kc_batch_total_Model t_kc_batch_total_model = KCBatchTotalList.FirstOrDefault(c => c.productid == model.productid);
+                        t_kc_batch_total_Model t_kc_batch_total_model = KCBatchTotalList.FirstOrDefault(c => c.productid == model.productid && c.colorid == (!string.IsNullOrWhiteSpace(model.colorcode) ? model.colorcode : "") && c.sizeid == (!string.IsNullOrWhiteSpace(model.sizecode) ? model.sizecode : ""));
                         if (t_kc_batch_total_model != null)
                         {
                             stockqty = Convert.ToDecimal(t_kc_batch_total_model.qty);
@@ -833,13 +833,14 @@ namespace TelriVo.ViewModels
                 CMessageBox.Show(resultAudit.Message);
                 return;
             }
+            ApplyMaster.status = 1;
 
             #region 审核成功后直接提示重打
             string systemDicOrderParam = DBBusiness.GetBillShopApplyParam();
             string printpt = string.IsNullOrWhiteSpace(systemDicOrderParam) ? "1" : systemDicOrderParam;
             t_shop_apply_master_Model dataModel = new t_shop_apply_master_Model();
-            // The test reads the status held in ApplyMaster. Nothing in this method sets that
-            // status.
+            // The test reads the status held in ApplyMaster. It is set to 1 once the audit
+            // succeeds.
             if (printpt == "1" && ApplyMaster.status == 1)
             {
                 dataModel = (t_shop_apply_master_Model)result.Data;
@@ -1165,7 +1166,7 @@ namespace TelriVo.ViewModels
                     }
                     // A row whose cell 1 exists but is blank is skipped without being counted in
                     // any total.
-                    if (row4.GetCell(1) != null && string.IsNullOrWhiteSpace(row4.GetCell(1).StringCellValue))
+                    if (row4.GetCell(1) != null && string.IsNullOrWhiteSpace(row4.GetCell(1).ToString()))
                     {
                         continue;
                     }
@@ -1314,15 +1315,15 @@ namespace TelriVo.ViewModels
 
                 #region 要货价与库存
                 // The price lookup runs only for products that had no usable spreadsheet price.
-                // Its result is then applied to every row in ApplyDetailList whose product it
-                // returns, including rows that were already in the list before this import.
+                // Its result is then applied to rows in ApplyDetailList of the products it
+                // returns that still have no price.
                 if (applyPriceModelList.Count() > 0)
                 {
                     GetApplyPrice(applyPriceModelList);
                     foreach (t_shop_apply_detail_Model item in ApplyDetailList)
                     {
                         t_shop_apply_detail_Model item2 = ApplyPriceList.FirstOrDefault(c => c.productid == item.productid);
-                        if (item2 != null)
+                        if (item2 != null && item.price == 0)
                         {
                             item.price = item2.price;
                             item.amt = item2.price * item.qty;
@@ -1335,8 +1336,12 @@ namespace TelriVo.ViewModels
                     GetStockQty(productModelList);
                     foreach (t_shop_apply_detail_Model item in ApplyDetailList)
                     {
-                        // Blank colour and size ids are matched as "". Every row's stockqty is
-                        // rewritten, and rows not found get 0.
+                        if (!productModelList.Exists(c => c.productid == item.productid))
+                        {
+                            continue;
+                        }
+                        // Blank colour and size ids are matched as "". The stockqty of rows of
+                        // the imported products is rewritten, and rows not found get 0.
                         string itemColorID = !string.IsNullOrWhiteSpace(item.colorid) ? item.colorid : "";
                         string itemSieID = !string.IsNullOrWhiteSpace(item.sizeid) ? item.sizeid : "";
                         decimal stockqty = 0;
