@@ -362,6 +362,7 @@ namespace TelriVo.ViewModels
                                 BusunessResult result3 = this.shopBillBusiness.AuditStockIn(this.StockInMaster.billid);
                                 if (result3.Success)
                                 {
+                                    this.StockInMaster.status = 1;
                                     string billStockInParam = ComBusinessLayer.BaseBusiness.DBBusiness.GetBillStockInParam();
                                     if (string.IsNullOrWhiteSpace(billStockInParam))
                                     {
@@ -648,7 +649,7 @@ namespace TelriVo.ViewModels
                     }
                     // A row whose second cell exists but holds only whitespace is skipped and not
                     // counted. A row with no second cell at all is still processed.
-                    if ((row.GetCell(1) != null) && string.IsNullOrWhiteSpace(row.GetCell(1).StringCellValue))
+                    if ((row.GetCell(1) != null) && string.IsNullOrWhiteSpace(row.GetCell(1).ToString()))
                     {
                         continue;
                     }
