@@ -114,6 +114,11 @@ namespace TelriVo.ViewModels
                         this.SelectedStockInMaster = this.StockInMasterList[0];
                         this.StockInMasterSelectionChangedcomand(null);
                     }
+                    else
+                    {
+                        this.SelectedStockInMaster = null;
+                        this.StockInMasterSelectionChangedcomand(null);
+                    }
                 }
             }
         }
@@ -227,7 +232,7 @@ namespace TelriVo.ViewModels
                 {
                     CMessageBox.ShowOK(Constants.OperSuccessfully, "", 0);
                     // The log reads billno before the refresh below. The refresh replaces
-                    // SelectedStockInMaster with the first row of the new list.
+                    // SelectedStockInMaster with the first row of the new list, or null when it is empty.
                     ClientSynBusiness.SynSysLog("PC入库单", "删除入库单 单据号:[" + this.SelectedStockInMaster.billno + "]");
                     this.StockInQuerycommand(null);
                 }
