@@ -200,7 +200,7 @@ namespace TelriVo.ViewModels
                         break;
                     case 1://商品管理
                         PermissionResult productManage = new PermissionResult();
-                        productManage = CommViewModel.OnlyCheckPermission(EnumPermission.商品类型管理);
+                        productManage = CommViewModel.OnlyCheckPermission(EnumPermission.商品管理);
                         if (!productManage.permission || CommBusiness.IsMiniVerion == "1")                        
                             modle.isVisibility = Visibility.Collapsed;                        
 
