@@ -572,7 +572,12 @@ namespace TelriVo.ViewModels
                         else
                         {
                             //没有数据
+                            CTDT = _data;
+                            CTCalTotal();
                             CTDataGridlist.Clear();
+                            CTmaxnum = 0;
+                            CTindex = 0;
+                            CTindexnum = 0;
                         }
                     }
                 }
