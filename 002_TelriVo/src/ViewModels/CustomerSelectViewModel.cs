@@ -199,7 +199,7 @@ namespace TelriVo.ViewModels
                     if (string.IsNullOrEmpty(dt.Rows[n][column.ColumnName].ToString()))
                         continue;
                     PropertyInfo propertyInfo = t.GetType().GetProperty(column.ColumnName);
-                    if (dt.Rows[n][column.ColumnName] != null && !string.IsNullOrWhiteSpace(dt.Rows[n][column.ColumnName].ToString()))
+                    if (propertyInfo != null && dt.Rows[n][column.ColumnName] != null && !string.IsNullOrWhiteSpace(dt.Rows[n][column.ColumnName].ToString()))
                         propertyInfo.SetValue(t, Convert.ChangeType(dt.Rows[n][column.ColumnName], Nullable.GetUnderlyingType(propertyInfo.PropertyType) ?? propertyInfo.PropertyType), null);
                 }
                 list.Add(t);
@@ -233,7 +233,7 @@ namespace TelriVo.ViewModels
                         if (string.IsNullOrWhiteSpace(dt.Rows[n][column.ColumnName].ToString()))
                             continue;
                         PropertyInfo propertyInfo = t.GetType().GetProperty(column.ColumnName);
-                        if (dt.Rows[n][column.ColumnName] != null && !string.IsNullOrWhiteSpace(dt.Rows[n][column.ColumnName].ToString()))
+                        if (propertyInfo != null && dt.Rows[n][column.ColumnName] != null && !string.IsNullOrWhiteSpace(dt.Rows[n][column.ColumnName].ToString()))
                             propertyInfo.SetValue(t, Convert.ChangeType(dt.Rows[n][column.ColumnName], Nullable.GetUnderlyingType(propertyInfo.PropertyType) ?? propertyInfo.PropertyType), null);
                     }
                 }
