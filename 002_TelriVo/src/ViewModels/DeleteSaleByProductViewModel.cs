@@ -222,6 +222,8 @@ namespace TelriVo.ViewModels
         /// <param name="obj"></param>
         private void queryCommand(object obj)
         {
+            if (BWDelete.IsBusy)
+                return;
             if (string.IsNullOrWhiteSpace(ProductCode))
                 return;
             // The old product is cleared first, so a failed lookup leaves nothing selected. A deep
@@ -260,6 +262,11 @@ namespace TelriVo.ViewModels
         {
             // When some sales failed, the window stays open and reports the count. It closes only
             // after a run with no errors.
+            if (e.Error != null)
+            {
+                CMessageBox.Show(e.Error.Message);
+                return;
+            }
             if (ErrorCount > 0)
             {
                 CMessageBox.Show("删除结束\r\n有 " + ErrorCount.ToString() + " 条订单删除失败");
