@@ -563,6 +563,7 @@ namespace TelriVo.ViewModels
 
             //改变原价相关
             djTagTextBoxText = Math.Round(sellprice * tempValueZL / 100, 4).ToString();
+            decimal.TryParse(djTagTextBoxText, out dangqian);
 
             //改变金额相关最后算
             jeTagTextBoxText = Math.Round(dangqian * qty, 4).ToString();
@@ -589,6 +590,7 @@ namespace TelriVo.ViewModels
 
             //改变原价相关
             djTagTextBoxText = Math.Round(tempValueJe / qty, 4).ToString();
+            decimal.TryParse(djTagTextBoxText, out dangqian);
 
             //改变折扣相关
             zlTagTextBoxText = Math.Round(dangqian / sellprice * 100, 4).ToString();
