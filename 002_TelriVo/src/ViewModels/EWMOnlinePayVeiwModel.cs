@@ -68,7 +68,6 @@ namespace TelriVo.ViewModels
         public EWMOnlinePayVeiwModel(t_sale_master_Model master, ObservableCollection<t_sale_detail_Model> detailList, ObservableCollection<t_sale_payway_Model> SalePaywaylist, string topText, Action closeAction, Action OkcloseAction,Action ActionGetPayImg, decimal apDueinamt = 0, string billno = "")
         {
             CloseCommand = new DelegateCommand(Closecommand);
-            displayBusiness.DisplayHandle(apDueinamt.ToString(), DisplayInfoType.Amount);
             if (apDueinamt == 0)
             {
                 Master = master;
@@ -81,6 +80,7 @@ namespace TelriVo.ViewModels
                 BillNo = billno;
                 OtherPayModel = true;
             }
+            displayBusiness.DisplayHandle(amt.ToString(), DisplayInfoType.Amount);
 
             if (SalePaywaylist != null)
             {
