@@ -25,6 +25,7 @@ namespace TelriVo.ViewModels
 		//原有单价
 		private static decimal GetProdSellPrice;
 		private bool bHasGetStable;
+		private readonly object m_WeightLock = new object();
 
 		public BackgroundWorker bwAsyn = new BackgroundWorker();
 		public BackgroundWorker ModeTwobwAsyn = new BackgroundWorker();
@@ -173,6 +174,12 @@ namespace TelriVo.ViewModels
 				WeightResult TheResult = (WeightResult )e.Argument;
 				var TmpProduct = TheResult.SendElecPara;
 
+				lock (m_WeightLock)
+				{
+				if (bPressClose)
+				{
+					break;
+				}
 				bHasGetStable = false;
 				GetProdStartWeightVal = 0;
 				
@@ -229,6 +236,7 @@ namespace TelriVo.ViewModels
 					ModeTwobwAsyn.CancelAsync();
 					break;
 				}
+				}
 
 				// The poll interval depends on the scale. DLL scales are polled every 500 ms or
 				// 300 ms, other scales every 100 ms.
@@ -271,6 +279,10 @@ namespace TelriVo.ViewModels
 				WeightResult TheResult = (WeightResult )e.Argument;
 				var TmpProduct = TheResult.SendElecPara;
 
+				if (bPressClose)
+				{
+					break;
+				}
 				bHasGetStable = false;
 				GetProdStartWeightVal = 0;
 				
@@ -363,6 +375,8 @@ namespace TelriVo.ViewModels
 			{
 				if(Program.sysElecParam.ElecInitDLL == "1")
 				{
+					lock (m_WeightLock)
+					{
 					bHasGetStable = false;
 					GetProdStartWeightVal = 0;
 					
@@ -410,7 +424,9 @@ namespace TelriVo.ViewModels
 						// For example, 12.50 × 0.733 = 9.1625 is stored as 9.16. Math.Round on
 						// decimal uses banker's rounding at exact midpoints.
 						CurrWeightData.ProductsTotal = Math.Round((GetProdSellPrice * GetProdStartLastWeight),2);
+						bPressClose = true;
 						_OkcloseAction();
+					}
 					}
 				}
 				else
@@ -427,6 +443,8 @@ namespace TelriVo.ViewModels
 						Thread.Sleep(60);
 					}
 
+					lock (m_WeightLock)
+					{
 					if (CommBusiness.GlobalWeightSuccess && CommBusiness.GlobalCurrStableWeight > 0)
 					{
 						bPressOk = true;
@@ -434,7 +452,9 @@ namespace TelriVo.ViewModels
 						CurrWeightData.ProductsStableWeight = CommBusiness.GlobalCurrStableWeight;	
 						CurrWeightData.ProductsPrice = GetProdSellPrice;
 						CurrWeightData.ProductsTotal = Math.Round((GetProdSellPrice * CommBusiness.GlobalCurrStableWeight),2);
+						bPressClose = true;
 						_OkcloseAction();
+					}
 					}
 				}
 			}
@@ -444,6 +464,7 @@ namespace TelriVo.ViewModels
 				if (bHasGetStable && GetProdStartWeightVal > 0)
 				{
 					bPressOk = true;
+					bPressClose = true;
 					_OkcloseAction();
 				}	
 			}
