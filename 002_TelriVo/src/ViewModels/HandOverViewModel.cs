@@ -308,6 +308,10 @@ namespace TelriVo.ViewModels
                 // just entered rather than the one from the constructor.
                 GetJKDPrintInfo(JKDInfo, JKDFlowList.ToList());
             }
+            else
+            {
+                GetJKDPrintInfo(JKDInfo, JKDFlowList.ToList());
+            }
             if (CMessageBox.Show(Constants.HanvOverWarning,
                         "提示", CMessageBoxButton.YesNO) != CMessageBoxResult.Yes)
             {
