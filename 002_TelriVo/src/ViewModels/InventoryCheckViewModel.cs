@@ -309,7 +309,7 @@ namespace TelriVo.ViewModels
                     data.code = string.IsNullOrWhiteSpace(TmpProductInfo.code) ? "" : TmpProductInfo.code;
                     data.helpcode = string.IsNullOrWhiteSpace(TmpProductInfo.helpcode) ? "" : TmpProductInfo.helpcode;
                     data.sellprice = TmpProductInfo.sellprice;
-                    data.inprice = TmpProductInfo.inprice.Value;
+                    data.inprice = TmpProductInfo.inprice.GetValueOrDefault();
                     // Example: name "Latte" with size "L" gives "Latte(L)". Without a size it is
                     // just "Latte".
                     if (string.IsNullOrWhiteSpace(data.size))
@@ -355,8 +355,9 @@ namespace TelriVo.ViewModels
                     querySpecList = TmpSpecList.ToObservableCollection<queryStockCheckInfo>();
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                CMessageBox.Show(ex.Message);
             }
             finally
             {
