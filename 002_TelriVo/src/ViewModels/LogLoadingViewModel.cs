@@ -354,6 +354,7 @@ namespace TelriVo.ViewModels
                         // Incremental mode applies each page as soon as it arrives. A cancel
                         // between pages leaves the earlier pages applied.
                         comparmSynBusiness.UpdateProduct(productList);
+                        productAllList.AddRange(productList);
                         CommBusiness.NewElecDownProcutLit.AddRange(productList.Where(c => c.pricetype == 2 || c.pricetype == 3));
                     }
                 }
@@ -410,14 +411,14 @@ namespace TelriVo.ViewModels
             }
             else
             {
-                if (productList != null)
-                    Log4NetService.NotesToFile("本次数据交换，共获取商品档案" + productList.Count().ToString() + "条");
-                if (productList != null && productList.Count > 0 && Program.systemParam.ShowProductMode == "0")
+                if (productAllList != null)
+                    Log4NetService.NotesToFile("本次数据交换，共获取商品档案" + productAllList.Count().ToString() + "条");
+                if (productAllList != null && productAllList.Count > 0 && Program.systemParam.ShowProductMode == "0")
                 {
                     //下载商品图片
                     try
                     {
-                        Thread imgThread = new Thread(() => imgBusiness.DownProductImage(productList));
+                        Thread imgThread = new Thread(() => imgBusiness.DownProductImage(productAllList));
                         imgThread.SetApartmentState(ApartmentState.STA);
                         imgThread.IsBackground = true;
                         imgThread.Start();
