@@ -179,9 +179,9 @@ namespace TelriVo.ViewModels
                 return -1;
             }
 
-            // Every row is checked, flagged ones included: a zero pay amount or a negative gift
+            // Every unflagged row is checked: a zero pay amount or a negative gift
             // amount stops the whole batch. Negative pay amounts pass here and are confirmed next.
-            foreach (MemberInfoModel v in MemberList)
+            foreach (MemberInfoModel v in MemberList.Where(c => string.IsNullOrWhiteSpace(c.message)))
             {
                 if (v.payamt == 0)
                 {
