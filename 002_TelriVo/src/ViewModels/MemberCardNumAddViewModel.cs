@@ -141,9 +141,12 @@ namespace TelriVo.ViewModels
 
         private Models.DBModels.PaywayinfoModel m_Payway;
         /// <summary>
-        /// Filled from PayAmtText in AddCardNum. Text that does not parse leaves it at 0.
+        /// Filled from PayAmtText in AddCardNum, or from the paid amount once payment has gone
+        /// through. Text that does not parse leaves it at 0.
         /// </summary>
         public decimal PayAmt;
+        private PaywayinfoModel m_PaidPayway;
+        private decimal m_PaidAmt;
         private string m_PayAmtText;
         private bool m_ShowPayway;
         private string m_Remark;
@@ -289,6 +292,8 @@ namespace TelriVo.ViewModels
             // Unparseable text gives 0. That fails the check below unless the package price is
             // also 0.
             decimal.TryParse(PayAmtText, out PayAmt);
+            if (m_PaidPayway != null)
+                PayAmt = m_PaidAmt;
 
             var selectModel = CardNumComboList.Where(c => c.IsSelected).FirstOrDefault();
             if (selectModel == null) return -1;
@@ -306,7 +311,7 @@ namespace TelriVo.ViewModels
                 return -1;
 
             //需要收款时校验支付方式
-            if (PayAmt > (decimal)0)
+            if (PayAmt > (decimal)0 && m_PaidPayway == null)
             {
                 // A zero amount skips both the pay-way check and FinalyPay, so a free package
                 // needs no payment step.
@@ -319,7 +324,11 @@ namespace TelriVo.ViewModels
                 //最终操作
                 if (FinalyPay() < 0)
                     return -1;
+                m_PaidPayway = Payway;
+                m_PaidAmt = PayAmt;
             }
+            if (m_PaidPayway != null)
+                Payway = m_PaidPayway;
 
 
 
