@@ -541,9 +541,9 @@ namespace TelriVo.ViewModels
             {
                 return;
             }
-            // The count is capped at the remaining visits in both modes. For example, with surplus
-            // 2 it stops at 2.
-            if (SelectedItem.refundnum < SelectedItem.surplus)
+            // The count is capped at the remaining visits when consuming and at the consumed
+            // visits when refunding. For example, with surplus 2 it stops at 2 when consuming.
+            if (RefundFlag ? SelectedItem.refundnum < SelectedItem.decnum : SelectedItem.refundnum < SelectedItem.surplus)
             {
                 SelectedItem.refundnum++;
             }
@@ -673,7 +673,7 @@ namespace TelriVo.ViewModels
                 cardnum.addnum = 0;
                 cardnum.decnum = 0;
                 cardnum.Opernum = cardnum.refundnum;
-                var memberCard = Member.CardNumList.FirstOrDefault(c => c.id == cardnum.id);
+                var memberCard = Member.CardNumList?.FirstOrDefault(c => c.id == cardnum.id);
                 if (memberCard != null)
                 {
                     cardnum.addnum = memberCard.addnum;
