@@ -279,15 +279,16 @@ namespace TelriVo.ViewModels
                     return -1;
                 }
 
-                if (FinalyPay(cashAmt) < 0)
-                {
-                    return -1;
-                }
             }
 
             //是否确定退次卡?
             if (CMessageBox.Show("是否确定退次卡？", "退次卡", CMessageBoxButton.YesNO) !=
                CMessageBoxResult.Yes)
+            {
+                return -1;
+            }
+
+            if (cashAmt > 0 && FinalyPay(cashAmt) < 0)
             {
                 return -1;
             }
