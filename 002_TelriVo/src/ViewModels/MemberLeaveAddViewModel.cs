@@ -239,10 +239,15 @@ namespace TelriVo.ViewModels
                 foreach (var item in selid)
                 {
                     // Receipt lines are matched to the saved items by productid, and the first
-                    // match wins. A ticked line with no returned item is left off the receipt but
-                    // is still saved.
+                    // match wins; ticked lines of the same product add up on that one receipt
+                    // line. A ticked line with no returned item is left off the receipt but is
+                    // still saved.
                     var c = leaveItemList.FirstOrDefault(k => k.productid != null && k.productid == item.productid);
-                    if (c != null)
+                    if (c != null && val.Contains(c))
+                    {
+                        c.inputnum += (int)item.vipcardnum;
+                    }
+                    else if (c != null)
                     {
                         c.inputnum = (int)item.vipcardnum;
                         c.code = item.productcode;
