@@ -210,10 +210,10 @@ namespace TelriVo.ViewModels
                 return -1;
             }
 
-            // Each selected gift adds its point value once, and the total is rounded to two places
+            // Each selected gift adds its point value times its quantity, and the total is rounded to two places
             // with Math.Round's default to-even rule, e.g. 10.125 becomes 10.12. The balance check
             // and the local deduction below both use this same total.
-            decimal sumpoint = Math.Round(GiftList.ToList().FindAll(c => c.IsSelected == true && c.qty > 0.0M).Sum(c => c.point), 2);
+            decimal sumpoint = Math.Round(GiftList.ToList().FindAll(c => c.IsSelected == true && c.qty > 0.0M).Sum(c => c.point * c.qty), 2);
             if (Member.nowpoint < sumpoint)
             {
                 CMessageBox.Show(Constants.NowPointLessThanUsePoint);
