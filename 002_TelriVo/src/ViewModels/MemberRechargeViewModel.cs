@@ -13,6 +13,7 @@ namespace TelriVo.ViewModels
     using System.Collections.ObjectModel;
     using System.Linq;
     using System.Runtime.Remoting.Messaging;
+    using System.Threading;
     using System.Windows;
     using System.Windows.Controls;
     using SeviceLayer;
@@ -53,10 +54,19 @@ namespace TelriVo.ViewModels
         public string BillNo;
 
         /// <summary>
-        /// The amount the bonus was last looked up for. It is set only after a successful lookup,
-        /// so a repeated change to the same amount does not trigger another lookup.
+        /// The amount the bonus was last looked up for. It is set after a successful lookup and
+        /// reset when the bonus is cleared, so a repeated change to the same amount does not
+        /// trigger another lookup.
         /// </summary>
         private decimal lastPayAmt;
+
+        /// <summary>
+        /// Guards the bonus fields. Only a lookup whose version is still current is applied, and
+        /// the event is set when no lookup for the current amount is outstanding.
+        /// </summary>
+        private readonly object queryLock = new object();
+        private int queryVersion;
+        private readonly ManualResetEvent queryDone = new ManualResetEvent(true);
 
         private t_bi_parameter_Model PrintFlagParam;
 
@@ -358,7 +368,7 @@ namespace TelriVo.ViewModels
             var list = payBusiness.GetVipAddPayWayList();
             if (list != null && list.Count > 0)
             {
-                var dto = list.FirstOrDefault(c => c.payid == Payway.payid);
+                var dto = Payway == null ? null : list.FirstOrDefault(c => c.payid == Payway.payid);
                 if (dto == null)
                 {
                     Payway = list[0];
@@ -467,6 +477,7 @@ namespace TelriVo.ViewModels
         /// <returns></returns>
         private int addMoney()
         {
+            queryDone.WaitOne();
             // A negative amount deducts from the card and needs the 退卡 permission before anything
             // else is checked.
             if (this.PayAmt < 0)
@@ -660,9 +671,15 @@ namespace TelriVo.ViewModels
 
             // The bonus and scope are cleared first, so a refused or failed lookup never leaves
             // the bonus from an earlier amount.
-            this.SendAmt = 0;
-            this.SendPoint = 0;
-            this.scopeid = "";
+            lock (queryLock)
+            {
+                queryVersion++;
+                queryDone.Set();
+                this.SendAmt = 0;
+                this.SendPoint = 0;
+                this.scopeid = "";
+                this.lastPayAmt = decimal.MinValue;
+            }
 
             // A negative result means no bonus applies, so the cleared values stay at zero.
             var sendRet = this.memberBusiness.CheckReChageSendFunc(Member);
@@ -674,7 +691,8 @@ namespace TelriVo.ViewModels
             QueryAddDelegate queryAddMethod = new QueryAddDelegate(QueryAdd);
             // The lookup runs on a thread-pool thread. The amount at the time of the change is
             // passed in, and the callback runs on that worker thread.
-            queryAddMethod.BeginInvoke(this.PayAmt, new AsyncCallback(queryAddHanderCallBack), null);
+            queryDone.Reset();
+            queryAddMethod.BeginInvoke(this.PayAmt, new AsyncCallback(queryAddHanderCallBack), queryVersion);
         }
 
         private delegate BusunessResult QueryAddDelegate(decimal payamt);
@@ -694,21 +712,25 @@ namespace TelriVo.ViewModels
             // returns the lookup result and rethrows any exception QueryAdd raised.
             QueryAddDelegate deleMethod = (QueryAddDelegate)((AsyncResult)result).AsyncDelegate;
             var ret = deleMethod.EndInvoke(result);
-            if (ret == null)
+            lock (queryLock)
             {
-                return;
-            }
-            if (ret.Success)
-            {
-                // ArrayData holds the bonus amount at [0], the bonus points at [1] and the scope
-                // id at [2]. The scope id is sent with the top-up.
-                var objs = ret.ArrayData;
-                this.SendAmt = Convert.ToDecimal(objs[0]);
-                this.SendPoint = Convert.ToDecimal(objs[1]);
-                this.scopeid = objs[2].ToString();
+                if ((int)result.AsyncState != queryVersion)
+                {
+                    return;
+                }
+                if (ret != null && ret.Success)
+                {
+                    // ArrayData holds the bonus amount at [0], the bonus points at [1] and the scope
+                    // id at [2]. The scope id is sent with the top-up.
+                    var objs = ret.ArrayData;
+                    this.SendAmt = Convert.ToDecimal(objs[0]);
+                    this.SendPoint = Convert.ToDecimal(objs[1]);
+                    this.scopeid = objs[2].ToString();
 
-                // Updated only on success, so a failed lookup is tried again on the next change.
-                lastPayAmt = this.PayAmt;
+                    // Updated only on success, so a failed lookup is tried again on the next change.
+                    lastPayAmt = this.PayAmt;
+                }
+                queryDone.Set();
             }
         }
     }
