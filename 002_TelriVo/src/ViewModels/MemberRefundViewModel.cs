@@ -155,7 +155,7 @@ namespace TelriVo.ViewModels
             var list = payBusiness.GetVipAddPayWayList();
             if (list != null && list.Count > 0)
             {
-                var dto = list.FirstOrDefault(c => c.payid == Payway.payid);
+                var dto = Payway == null ? null : list.FirstOrDefault(c => c.payid == Payway.payid);
                 if (dto == null)
                 {
                     Payway = list[0];
