@@ -1893,7 +1893,7 @@ namespace TelriVo.ViewModels
                 if (flag != 1 && Member != null)
                 {
                     // The old serial is cleared and saved before the replacement dialog opens. The
-                    // new serial is written only after the dialog has closed.
+                    // new serial is written only after the dialog has been confirmed.
                     Member.rfcardid = "";
 
                     //写入会员IC卡卡号
@@ -1906,6 +1906,10 @@ namespace TelriVo.ViewModels
                     if (memberSupple.ShowDialog() == true)
                     {
                         Member = ve.Member;
+                    }
+                    else
+                    {
+                        return;
                     }
 
                     Member.rfcardid = IcCode;
