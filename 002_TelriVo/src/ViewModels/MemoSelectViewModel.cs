@@ -154,6 +154,7 @@ namespace TelriVo.ViewModels
         {
             // IsSelected doubles as the keyboard highlight here; at either end of the list the
             // highlight stays on the current item.
+            if (MemoList == null || MemoList.Count == 0) return;
             if (CurrentSelectMemo == null)
             {
                 CurrentSelectMemo = MemoList[0]; 
@@ -172,6 +173,7 @@ namespace TelriVo.ViewModels
 
         private void KeyRightcommand(object obj)
         {
+            if (MemoList == null || MemoList.Count == 0) return;
             if (CurrentSelectMemo == null)
             {
                 CurrentSelectMemo = MemoList[0];
@@ -217,6 +219,7 @@ namespace TelriVo.ViewModels
                     // entry from MemoList.
                     UnSelectModel(model);
                     model.IsSelected = false;
+                    if (tmp != null) tmp.IsSelected = false;
                 }
             }
         }
