@@ -1063,7 +1063,12 @@ namespace TelriVo.ViewModels
                 {
                     if (CMessageBox.Show("已刷储值卡\r\n请确认是否取消会员储卡结算", "", CMessageBoxButton.YesNO) == CMessageBoxResult.Yes)
                     {
+                        decimal memberPaidBefore = SalePaywaylist.Where(c => c.paycode == "02").Sum(c => c.rramt);
                         SalePaywaylist = payBusiness.RemoveSalePayway(Master, SalePaywaylist, memberPayWay);
+                        if (Member != null)
+                        {
+                            Member.nowmoney += memberPaidBefore - SalePaywaylist.Where(c => c.paycode == "02").Sum(c => c.rramt);
+                        }
                         PayMoneyText = Master.Dueinamt.ToString();//设置应缴金额
                     }
                     else
@@ -2162,8 +2167,11 @@ namespace TelriVo.ViewModels
                 else if (button.Name == "keyOk")
                 {
                     decimal result = 0;
-                    decimal.TryParse(PayMoneyText, out result);
-                    // Unparsable text counts as 0 and goes on to PayOk.
+                    if (!decimal.TryParse(PayMoneyText, out result))
+                    {
+                        PayMoneyText = "";
+                    }
+                    // Unparsable text is cleared, counts as 0 and goes on to PayOk.
                     if (result > 1000000)
                     {
                         CMessageBox.Show("付款金额输入过大！", 0);
