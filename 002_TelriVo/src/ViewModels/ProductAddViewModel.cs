@@ -1210,7 +1210,7 @@ namespace TelriVo.ViewModels
                 }
             }
 
-            if (ProdcutColorSizeList.Count() >= 0)
+            if (ProdcutColorSizeList.Count() > 0)
             {
                 colorGroupEnabled = false;
                 sizeGroupEnabled = false;
