@@ -304,6 +304,10 @@ namespace TelriVo.ViewModels
         /// </summary>
         private bool getFromServer = false;
         /// <summary>
+        /// Term of the last server search, kept for paging after the input is cleared.
+        /// </summary>
+        private string serverSearchCode = "";
+        /// <summary>
         /// Rows matched by the last local search. ShowPage takes each page as a slice of this
         /// array.
         /// </summary>
@@ -467,6 +471,7 @@ namespace TelriVo.ViewModels
                 }
 
                 getFromServer = true;
+                serverSearchCode = InputCode;
                 // The server path runs on the calling thread. The first result is selected and the
                 // input cleared only when something matched, so unmatched text stays for
                 // correction.
@@ -566,7 +571,7 @@ namespace TelriVo.ViewModels
         private DataRow[] searchProduct()
         {
             //在code,name,shortname,helpcode,barcode中查
-            string inputCode = InputCode.Replace("*", "[*]").Replace("'", "''");
+            string inputCode = InputCode.Replace("[", "[[]").Replace("*", "[*]").Replace("'", "''");
             // Brackets make * literal in a DataTable LIKE pattern, and doubled quotes keep the
             // input inside the string literal. Empty input gives '%%', which matches every row
             // with any of the five columns set.
@@ -703,7 +708,10 @@ namespace TelriVo.ViewModels
             else
             {
                 // When the query fails, the selected product's stock is shown as 0.
-                SelectedProduct.stock = 0;
+                if (SelectedProduct != null)
+                {
+                    SelectedProduct.stock = 0;
+                }
             }
         }
 
@@ -901,7 +909,7 @@ namespace TelriVo.ViewModels
             if (getFromServer)
             {
                 // The result holds the total count at index 0 and the product list at index 1.
-                BusunessResult returnResult = productBusiness.GetStockProductList(InputCode, 0, pageSize);
+                BusunessResult returnResult = productBusiness.GetStockProductList(serverSearchCode, 0, pageSize);
                 if (!returnResult.Success)
                 {
                     CMessageBox.Show("服务器查找数据失败:\r\n" + returnResult.Message);
