@@ -636,6 +636,7 @@ namespace TelriVo.ViewModels
                     {
                         ProductList.Clear();
                         productModel.IsSelected = true;
+                        RefreshSelectedProductList(productModel);
                         ProductList.Add(productModel);
                     }
                 }
@@ -696,6 +697,7 @@ namespace TelriVo.ViewModels
                 if (products.Count() > 0)
                 {
                     ProductList = products.CopyToDataTable().ToObservableCollection<t_bi_product_Model>();
+                    RefreshIsSelected();
                 }
                 else
                 {
