@@ -144,7 +144,7 @@ namespace TelriVo.ViewModels
             }
             foreach (PromotionInfo item in list)
             {
-                if (item.privilege != 0)
+                if (item.privilege != 0 && item.FreeList != null)
                 {
                     //任选
                     int freecount = item.FreeList.FindAll(c => c.IsSelected).Count();
