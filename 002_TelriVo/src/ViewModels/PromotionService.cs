@@ -233,8 +233,8 @@ namespace TelriVo.ViewModels
                                     {
                                         d.specpriceflag = status;
                                         d.rrprice = rrprice;
-                                        detail.discount = disc;
-                                        detail.monitorflag = 0;
+                                        d.discount = disc;
+                                        d.monitorflag = 0;
                                     }
                                 }
                             }
@@ -247,8 +247,8 @@ namespace TelriVo.ViewModels
                                     {
                                         d.specpriceflag = status;
                                         d.rrprice = tmrrprice;
-                                        detail.discount = disc;
-                                        detail.monitorflag = 0;
+                                        d.discount = disc;
+                                        d.monitorflag = 0;
                                     }
                                 }
                             }
