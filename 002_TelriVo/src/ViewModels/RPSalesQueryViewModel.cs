@@ -415,6 +415,7 @@ namespace TelriVo.ViewModels
 
 
         private JArray m_RPDT = new JArray();
+        private int m_RPDTcounttype = -1;
         public JArray RPDT
         {
             get
@@ -645,6 +646,7 @@ namespace TelriVo.ViewModels
                             // CalTotal then sums every returned row, and btnFirstPage always
                             // resets the view to page 1. This happens on every query, even if the
                             // user was on a later page.
+                            m_RPDTcounttype = counttype;
                             this.RPDT = arr;
                             CalTotal();
                             btnFirstPage();
@@ -652,8 +654,11 @@ namespace TelriVo.ViewModels
                         }
                         else
                         {
-                            // An empty result clears both grids and zeroes the totals, but RPDT
-                            // itself is not replaced here.
+                            // An empty result clears both grids and zeroes the totals, and RPDT
+                            // is replaced by the empty array.
+                            m_RPDTcounttype = counttype;
+                            this.RPDT = arr;
+                            btnFirstPage();
                             RPDataGridlist.Clear();
                             RPDataGridlistGroup.Clear();
                             //清空线显示的数据
@@ -1031,12 +1036,13 @@ namespace TelriVo.ViewModels
             if (counttype == 0)
             {
                 List<RQdtGridModel> list = new List<RQdtGridModel>();
-                if (RPDT != null && !string.IsNullOrWhiteSpace(RPDT.ToString()))
+                if (m_RPDTcounttype == 0 && RPDT != null && !string.IsNullOrWhiteSpace(RPDT.ToString()))
                 {
                     list = JsonConvert.DeserializeObject<List<RQdtGridModel>>(RPDT.ToString(), ClientSynBusiness.JsonSeriSetting);
                 }
                 if (list != null && list.Count > 0)
                 {
+                    CalTotal();
                     
 
                     //打印销售汇总
