@@ -48,6 +48,12 @@ namespace TelriVo.ViewModels
         {
             FocusType = 1;
         }
+        private static decimal ParseOrZero(string text)
+        {
+            decimal value;
+            decimal.TryParse(text, out value);
+            return value;
+        }
         private void TextChangecommand(object obj)
         {
             switch (FocusType)
@@ -55,12 +61,12 @@ namespace TelriVo.ViewModels
                 case 1:
                     // Focus on the write-off box recomputes the paid amount from the original
                     // total, with blank counting as 0: 123.45 minus 0.45 gives "123.00".
-                    SSText = ((Convert.ToDecimal(string.IsNullOrWhiteSpace(MaxSSText) ? "0" : MaxSSText)) - (Convert.ToDecimal(string.IsNullOrWhiteSpace(RemoveZeroText) ? "0" : RemoveZeroText))).ToString("#0.00");
+                    SSText = ((ParseOrZero(string.IsNullOrWhiteSpace(MaxSSText) ? "0" : MaxSSText)) - (ParseOrZero(string.IsNullOrWhiteSpace(RemoveZeroText) ? "0" : RemoveZeroText))).ToString("#0.00");
                     break;
                 case 2:
                     // Focus on the paid box works the other way and derives the write-off from the
                     // original total.
-                    RemoveZeroText = ((Convert.ToDecimal(string.IsNullOrWhiteSpace(MaxSSText) ? "0" : MaxSSText)) - (Convert.ToDecimal(string.IsNullOrWhiteSpace(SSText) ? "0" : SSText))).ToString("#0.00");
+                    RemoveZeroText = ((ParseOrZero(string.IsNullOrWhiteSpace(MaxSSText) ? "0" : MaxSSText)) - (ParseOrZero(string.IsNullOrWhiteSpace(SSText) ? "0" : SSText))).ToString("#0.00");
                     break;
                 default:
                     break;
@@ -105,7 +111,7 @@ namespace TelriVo.ViewModels
                     decimal.TryParse(RemoveZeroText, out RemoveZeroText_double);
                     // A failed parse leaves the value at 0, so text that is not a number is
                     // refused along with blank or zero.
-                    if (string.IsNullOrWhiteSpace(RemoveZeroText) || (!string.IsNullOrWhiteSpace(RemoveZeroText) && RemoveZeroText_double == 0))
+                    if (string.IsNullOrWhiteSpace(RemoveZeroText) || (!string.IsNullOrWhiteSpace(RemoveZeroText) && RemoveZeroText_double <= 0))
                     {
                         CMessageBox.Show("抹零金额不能为零或空值", 0, "");
                         return;
