@@ -348,6 +348,7 @@ namespace TelriVo.ViewModels
                 {
                     CommControls.CMessageBox.CMessageBox.Show("库存不足，不允许销售！", 0);
                     BaseClose();
+                    return;
                 }
             }
             else if (CommBusiness.systemParam.OverStockPerSale == "2")
