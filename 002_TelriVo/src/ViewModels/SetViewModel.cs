@@ -1073,12 +1073,14 @@ namespace TelriVo.ViewModels
 
         private void TestGetWeightCommandEvent(object obj)
         {
+            string elecName = "";
+            string elecPort = "";
+            string elecInitDLL = "";
             try
             {
-                string elecName = "";
-                string elecPort = "";
                 elecName = CommBusiness.sysElecParam.ElecName;
                 elecPort = CommBusiness.sysElecParam.ElecPort;
+                elecInitDLL = CommBusiness.sysElecParam.ElecInitDLL;
 
                 // "none" is compared in lowercase, so any casing of NONE counts as nothing
                 // selected. A null port or model throws and ends in the generic scale error
@@ -1139,9 +1141,13 @@ namespace TelriVo.ViewModels
                 }
                 CommBusiness.sysElecParam.ElecName = elecName;
                 CommBusiness.sysElecParam.ElecPort = elecPort;
+                CommBusiness.sysElecParam.ElecInitDLL = elecInitDLL;
             }
             catch (Exception)
             {
+                CommBusiness.sysElecParam.ElecName = elecName;
+                CommBusiness.sysElecParam.ElecPort = elecPort;
+                CommBusiness.sysElecParam.ElecInitDLL = elecInitDLL;
                 CMessageBox.Show("电子秤设置有误，请检查\r\n  1、端口是否设置正确\r\n  2、型号是否设置正确\r\n  3、秤上是否放有实物\r\n", 0);
             }
         }
@@ -1575,10 +1581,10 @@ namespace TelriVo.ViewModels
                     }
                     catch (Exception E)
                     {
-                        // If a row throws partway through, the lines built so far are still
-                        // written to the file below, so the reader can get a truncated list that
-                        // has no "ERROR" marker.
+                        // If a row throws partway through, the lines built so far are discarded
+                        // and the file gets the "ERROR" marker instead.
                         Log4NetService.NotesToFile("查询入库单异常：" + E.ToString());
+                        vbData = "ERROR";
                     }
                 }
                 else
