@@ -8,10 +8,10 @@ namespace TelriVo.ViewModels
     public static class SettingsHelper
     {
         /// <summary>
-        /// Builds a bare file name such as "App.exe.config" from the entry assembly name, not a
-        /// full path.
+        /// Builds the full path of a file such as "App.exe.config" in the entry assembly's
+        /// folder.
         /// </summary>
-        public static string appPath = Path.GetFileName(Assembly.GetEntryAssembly().GetName().Name);
+        public static string appPath = Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), Assembly.GetEntryAssembly().GetName().Name);
         public static string configFile = string.Concat(appPath, ".exe.config");
         public static ExeConfigurationFileMap configFileMap;
         public static Configuration config;
@@ -20,9 +20,9 @@ namespace TelriVo.ViewModels
             configFileMap = new ExeConfigurationFileMap();
             configFileMap.ExeConfigFilename = configFile;
             config = ConfigurationManager.OpenMappedExeConfiguration(configFileMap, ConfigurationUserLevel.None);
-            // A key with a non-blank value is overwritten. A missing key is added.
+            // An existing key is overwritten. A missing key is added.
             var SettingValue = config.AppSettings.Settings[SettingName] == null ? null : config.AppSettings.Settings[SettingName].Value;
-            if (!string.IsNullOrWhiteSpace(SettingValue))
+            if (config.AppSettings.Settings[SettingName] != null)
             {
                 config.AppSettings.Settings[SettingName].Value = SttingValue;
             }
