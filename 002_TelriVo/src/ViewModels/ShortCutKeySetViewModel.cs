@@ -129,11 +129,12 @@ namespace TelriVo.ViewModels
                 {
                     if(shortcutkeyType==0)
                     {
-                        // Shortcut order lives in seq, which must run without gaps so the row
-                        // below holds seq + 1; the two rows swap values.
-                        var model= shortcutkeylist.FirstOrDefault(a => a.seq == selectModel.seq + 1);
-                        selectModel.seq += 1;
-                       model.seq -= 1;
+                        // Shortcut order lives in seq; the selected row and the row below
+                        // swap values.
+                        var model= shortcutkeylist[index + 1];
+                        var seq = selectModel.seq;
+                        selectModel.seq = model.seq;
+                       model.seq = seq;
                     
                     }
                     if (shortcutkeyType == 1)
@@ -192,10 +193,11 @@ namespace TelriVo.ViewModels
                     }
                     if (shortcutkeyType == 0)
                     {
-                        // Mirror of Downcommand: swaps seq with the row holding seq - 1.
-                        var model = shortcutkeylist.FirstOrDefault(a => a.seq == selectModel.seq - 1);
-                        selectModel.seq -= 1;
-                        model.seq += 1;
+                        // Mirror of Downcommand: swaps seq with the row above.
+                        var model = shortcutkeylist[index - 1];
+                        var seq = selectModel.seq;
+                        selectModel.seq = model.seq;
+                        model.seq = seq;
 
                     }
                     if (shortcutkeyType == 1)
