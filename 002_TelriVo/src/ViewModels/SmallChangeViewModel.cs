@@ -134,7 +134,7 @@ namespace TelriVo.ViewModels
                 labstr = "存储金额";
                 // The proposed amount is the part of the change below the cap: change 12.35 gives
                 // 0.35 with cap 0.5 or 1, and 2.35 with cap 10.
-                inputNum =  (SmallChange % MaxVipSaveChangeAmt).ToString();
+                inputNum = MaxVipSaveChangeAmt > 0 ? (SmallChange % MaxVipSaveChangeAmt).ToString() : "0";
                 IsShowInfo = 0;
             }
             else
