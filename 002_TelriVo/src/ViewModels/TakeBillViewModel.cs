@@ -96,8 +96,7 @@ namespace TelriVo.ViewModels
             CloseCommand = new DelegateCommand(Closecommand);
             OKCommand = new DelegateCommand(OKcommand);
             DelCommand = new DelegateCommand(Delcommand);
-            // Loaded once here. Voiding takes a bill out of this list, but billTotalAmt is
-            // computed only at this point.
+            // Loaded once here. Voiding takes a bill out of this list and recomputes billTotalAmt.
             MasterBilllist = masterDB.GetMasterlistByStatus(2).ToObservableCollection<t_sale_master_Model>();
             KeyUpCommand = new DelegateCommand(KeyUpcommand);
             KeyDownCommand = new DelegateCommand(KeyDowncommand);
@@ -171,6 +170,7 @@ namespace TelriVo.ViewModels
                 // gone.
                 Index = MasterBilllist.IndexOf(selectMasterBill);
                 MasterBilllist.Remove(selectMasterBill);
+                billTotalAmt = MasterBilllist.Sum(c => c.amt);
                 detaillist.Clear();
                 BaseDo();
             }
