@@ -708,7 +708,10 @@ namespace TelriVo.ViewModels
 
         public void DoubleClickLook()
         {
-            ProductAdd dd = new ProductAdd(CurrentSelectProductModels, ProductTreeList, ProductList.Where(a => a.IsSelected).First(), true, 1);
+            var m_Product = ProductList.FirstOrDefault(c => c.IsSelected);
+            if (m_Product == null)
+                return;
+            ProductAdd dd = new ProductAdd(CurrentSelectProductModels, ProductTreeList, m_Product, true, 1);
             dd.ShowDialog();
         }
 
