@@ -39,8 +39,8 @@ namespace TelriVo.ViewModels
 
         private void Init()
         {
-            // The full category list is read only here. Every rebuild of the tree and every search
-            // works from this copy.
+            // The full category list is read here and again on every rebuild of the tree. Every
+            // search works from the latest copy.
             productTypeALLLIst = productBusiness.QueryProductTypeAll();
             RefreshProductTypeList();
             // When sid differs from spid, only the look area is shown. The edit area (add, modify,
@@ -170,8 +170,8 @@ namespace TelriVo.ViewModels
                 CMessageBox.Show(ComBusinessLayer.BaseBusiness.Constants.ProductTypeOutlineWarning, "", CMessageBoxButton.OK, CMessageBoxImage.None);
                 return;
             }
-            // The selection and level checks run only when the list holds more than one node.
-            if (ProductTypeList != null && ProductTypeList.Count > 1)
+            // The selection and level checks run whenever the list holds a node.
+            if (ProductTypeList != null && ProductTypeList.Count > 0)
             {
                 if (CurrentSelectPTypeModels == null)
                 {
@@ -343,6 +343,7 @@ namespace TelriVo.ViewModels
             }
 
             List<t_bi_type_Model> allAEL_TypeList = new List<t_bi_type_Model>();
+            productTypeALLLIst = productBusiness.QueryProductTypeAll();
             allAEL_TypeList = productTypeALLLIst;
             ProductTypeModels alltype = new ProductTypeModels();
             // Code "-1" marks the "all categories" root. Modify and look refuse it by checking
