@@ -67,12 +67,12 @@ namespace TelriVo.ViewModels
                 }
                 else if (bt.Name == "keyOk")
                 {
-                    if (string.IsNullOrWhiteSpace(this.fkTagTextBoxText) || (!string.IsNullOrWhiteSpace(this.fkTagTextBoxText) && Convert.ToDecimal(this.fkTagTextBoxText) == 0))
+                    decimal fkje;
+                    if (string.IsNullOrWhiteSpace(this.fkTagTextBoxText) || !decimal.TryParse(this.fkTagTextBoxText, out fkje) || fkje == 0)
                     {
                         CMessageBox.Show("付款金额不能为零或空值");
                         return;
                     }
-                    decimal fkje = Convert.ToDecimal(this.fkTagTextBoxText);
                     if (fkje > 9999999)
                     {
                         CMessageBox.Show("付款金额过大\r\n请确认是否输入有误！");
