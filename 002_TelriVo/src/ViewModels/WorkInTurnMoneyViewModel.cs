@@ -114,8 +114,9 @@ namespace TelriVo.ViewModels
                 {
                     sys_user_Model MineUser = new sys_user_Model();
                     // The amount must be above 0 and at most Constants.MaxPriceNumber. Text that
-                    // is not numeric makes decimal.Parse throw.
-                    if (string.IsNullOrWhiteSpace(WorkMoney) || decimal.Parse(WorkMoney) <= 0)
+                    // is not numeric is rejected with the same warning.
+                    decimal tmpWorkMoney;
+                    if (string.IsNullOrWhiteSpace(WorkMoney) || !decimal.TryParse(WorkMoney, out tmpWorkMoney) || tmpWorkMoney <= 0)
                     {
                         CMessageBox.Show("提款金额必须大于0！", (int)CMessageBoxImage.None);
                         return;
