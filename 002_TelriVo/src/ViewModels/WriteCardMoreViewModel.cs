@@ -137,14 +137,14 @@ namespace TelriVo.ViewModels
                 // and vipname.
                 if (memberSearchViewModel.Member != null && memberSearchViewModel.Member.id != 0)  //老卡会员卡需修改为绑定IC卡的状态
                 {
-                    Member = memberSearchViewModel.Member;
+                    MemberInfoModel oldMember = memberSearchViewModel.Member;
                     BusunessResult br = memberBusiness.PubMemberExists(iCCardID, true);
                     // iRetValue 1 means the IC card is already in use. In that case no member is
                     // changed and the number does not advance.
                     if (br.iRetValue != 1)//IC卡未被使用，更新
                     {
-                        Member.rfcardid = iCCardID;
-                        BusunessResult brUpdate = memberBusiness.MemberEdit(Member);
+                        oldMember.rfcardid = iCCardID;
+                        BusunessResult brUpdate = memberBusiness.MemberEdit(oldMember);
                         if (brUpdate.Success == false)
                         {
                             CMessageBox.Show(brUpdate.Message);
@@ -152,9 +152,10 @@ namespace TelriVo.ViewModels
                         }
                         // The width is taken before incrementing so that leading zeros survive.
                         VipCardNoLen = VipCardNo.Length;
-                        // "00099" becomes "00100". int.Parse throws on non-digits or on values
-                        // above int.MaxValue.
-                        VipCardNo = (int.Parse(VipCardNo) + 1).ToString().SubStringByCharLeft(VipCardNoLen, "0");
+                        // "00099" becomes "00100". A number that cannot be parsed stays as it is.
+                        long nextNo;
+                        if (long.TryParse(VipCardNo, out nextNo))
+                            VipCardNo = (nextNo + 1).ToString().SubStringByCharLeft(VipCardNoLen, "0");
                         CMessageBox.ShowOK(Constants.SaveSuccessfully);
                     }
                     else
@@ -189,7 +190,9 @@ namespace TelriVo.ViewModels
                         }
                         // The number advances only after a successful save, so a failed save can
                         // be retried with the same number.
-                        VipCardNo = (int.Parse(VipCardNo) + 1).ToString().SubStringByCharLeft(VipCardNoLen, "0");
+                        long nextNo;
+                        if (long.TryParse(VipCardNo, out nextNo))
+                            VipCardNo = (nextNo + 1).ToString().SubStringByCharLeft(VipCardNoLen, "0");
                         CMessageBox.ShowOK(Constants.SaveSuccessfully);
                     }
                     else
