@@ -755,8 +755,8 @@ namespace TelriVo.ViewModels
         }
 
         /// <summary>
-        /// Rejects only blank text and values above 999999999. Text TryParse cannot read leaves num
-        /// at 0 and is accepted, and so is any negative value.
+        /// Rejects blank text, text TryParse cannot read, negative values and values above
+        /// 999999999.
         /// </summary>
         private int checkInputAmount(string data)
         {
@@ -766,8 +766,7 @@ namespace TelriVo.ViewModels
                 return -1;
             }
             decimal num = 0;
-            decimal.TryParse(data, out num);
-            if (num > 999999999)
+            if (!decimal.TryParse(data, out num) || num < 0 || num > 999999999)
             {
                 CMessageBox.Show(Constants.InputErrorNumWarning, CMessageBoxButton.OK);
                 return -1;
