@@ -351,12 +351,12 @@ namespace TelriVo.ViewModels
                 {
                     bool showsize = false;
 
-                    var showForm = detailMode.colorsizeflag.Value;
+                    var showForm = detailMode.colorsizeflag.GetValueOrDefault();
                     // The row's own colour/size flag wins. The product's flag is used only when
                     // the row's flag is 0.
                     if (showForm == 0 && detailMode.ProductInfo != null)
                     {
-                        showForm = detailMode.ProductInfo.colorsizeflag.Value;
+                        showForm = detailMode.ProductInfo.colorsizeflag.GetValueOrDefault();
                     }
 
                     if (showForm == (int)ColorSizeFlagEnum.COLOR || showForm == (int)ColorSizeFlagEnum.COLORSIZE)
