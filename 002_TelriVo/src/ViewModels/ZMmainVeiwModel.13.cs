@@ -489,7 +489,7 @@ namespace TelriVo.ViewModels
                 decimal discountableAmt = 0m;
                 foreach (t_sale_detail_Model detail in detailList)
                 {
-                    if (detail.ProductInfo.dscflag == 1)
+                    if (detail.ProductInfo != null && detail.ProductInfo.dscflag == 1)
                     {
                         discountableAmt += detail.rramt;
                     }
@@ -550,7 +550,7 @@ namespace TelriVo.ViewModels
                                     // The floor is chosen in two steps. It starts as minsellprice
                                     // when the new price is below it. With the cost-price rule on
                                     // and a non-zero inprice, inprice replaces it when inprice is
-                                    // lower or when minsellprice was not breached. So the lower of
+                                    // higher or when minsellprice was not breached. So the higher of
                                     // the two breached floors wins.
                                     decimal limitPrice = 0m;
                                     bool belowMinPrice = false;
@@ -563,7 +563,7 @@ namespace TelriVo.ViewModels
                                     {
                                         if (detail.ProductInfo.inprice != 0m)
                                         {
-                                            if (detail.ProductInfo.inprice < limitPrice || !belowMinPrice)
+                                            if (detail.ProductInfo.inprice > limitPrice || !belowMinPrice)
                                             {
                                                 limitPrice = detail.ProductInfo.inprice ?? 0m;
                                             }
@@ -571,8 +571,7 @@ namespace TelriVo.ViewModels
                                     }
                                     // The line is changed only when the new price is below the
                                     // chosen floor. With minsellprice 15, inprice 12 and a new
-                                    // price of 13, the floor is 12 and the line keeps its current
-                                    // price.
+                                    // price of 13, the floor is 15 and the line is priced at 15.
                                     if (newPrice < limitPrice)
                                     {
                                         detail.rrprice = limitPrice;
