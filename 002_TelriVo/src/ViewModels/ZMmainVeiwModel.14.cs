@@ -129,7 +129,7 @@ namespace TelriVo.ViewModels
                     {
                         d.specpriceflag = specpriceflag;
                         d.rrprice = rrprice;
-                        model.discount = disnum;
+                        d.discount = disnum;
                     }
                 }
                 else
@@ -139,7 +139,7 @@ namespace TelriVo.ViewModels
                         decimal rrprice1 = Math.Round(d.sellprice * disnum / 100, 3);
                         d.specpriceflag = specpriceflag;
                         d.rrprice = rrprice1;
-                        model.discount = disnum;
+                        d.discount = disnum;
                     }
                 }
                 // Totals are recalculated only when a rule was applied. If neither flag condition
