@@ -349,9 +349,12 @@ namespace TelriVo.ViewModels
                 else if (scsvm.IsSingleSalesClerk)
                 {
                     var entityModel = detailList.FirstOrDefault(a => a.IsSelected == true);
-                    entityModel.salesid = scsvm.selectSalesClerk.userid;
-                    entityModel.salesname = scsvm.selectSalesClerk.name;
-                    entityModel.salercode = scsvm.selectSalesClerk.code;
+                    if (entityModel != null)
+                    {
+                        entityModel.salesid = scsvm.selectSalesClerk.userid;
+                        entityModel.salesname = scsvm.selectSalesClerk.name;
+                        entityModel.salercode = scsvm.selectSalesClerk.code;
+                    }
                 }
             }
         }
