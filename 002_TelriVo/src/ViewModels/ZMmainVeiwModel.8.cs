@@ -698,6 +698,10 @@ namespace TelriVo.ViewModels
                     return;
 
                 }
+                if (isPaying)
+                {
+                    return;
+                }
                 isPaying = true;
                 // Every exception is caught and logged, so isPaying is always cleared once ZMPay
                 // returns or throws.
