@@ -738,6 +738,7 @@ namespace TelriVo.ViewModels
                     BusunessResult br = memberBusiness.MemberPay(vipCard.vipid, vipCard.vipno, vipCard.payid, vipCard.name, overPay, MemberInfo.nowmoney, master.billno, 1);
                     if (br.Success == false)
                     {
+                        MemberInfo.nowmoney = MemberInfo.nowmoney + overPay;
                         CommControls.CMessageBox.CMessageBox.Show(br.Message);
                         return;
                     }
