@@ -204,7 +204,7 @@ namespace Models.DBModels
         public decimal WholeDiscounts
         {
             get { return m_discountamt; }
-            set { m_discountamt = value; RaisePropertyChanged("discountamt"); }
+            set { m_discountamt = value; RaisePropertyChanged("WholeDiscounts"); }
         }
         /// <summary>
         /// This is a bool defaulting to true, unlike the string flags around it, so it is tested
