@@ -333,7 +333,7 @@ namespace Models.DBModels
             set
             {
                 this.m_deliverytype = value;
-                // Five derived texts read deliverytype, so all of them are raised here.
+                // Six derived texts read deliverytype, so all of them are raised here.
                 // orderstatus also raises sendTimeLabel, because that text reads both fields.
                 this.RaisePropertyChanged("deliverytype");
                 this.RaisePropertyChanged("deliverytypeText");
@@ -341,6 +341,7 @@ namespace Models.DBModels
                 this.RaisePropertyChanged("deliverytypeReceiptLabel");
                 this.RaisePropertyChanged("sendTimeReceiptLabel");
                 this.RaisePropertyChanged("deliverytypeBillText");
+                this.RaisePropertyChanged("takecodeText");
             }
         }
 
@@ -889,6 +890,8 @@ namespace Models.DBModels
             {
                 this.m_takecode = value;
                 this.RaisePropertyChanged("takecode");
+                this.RaisePropertyChanged("takecodeText");
+                this.RaisePropertyChanged("flownoFormat");
             }
         }
 
@@ -932,6 +935,7 @@ namespace Models.DBModels
             {
                 this.m_sendtime = value;
                 this.RaisePropertyChanged("sendtime");
+                this.RaisePropertyChanged("sendTimeText");
             }
         }
 
@@ -945,6 +949,7 @@ namespace Models.DBModels
             {
                 this.m_oktime = value;
                 this.RaisePropertyChanged("oktime");
+                this.RaisePropertyChanged("sendTimeText");
             }
         }
 
@@ -1120,8 +1125,7 @@ namespace Models.DBModels
             {
                 // The flow number wins when present, so " 12 " becomes "#12". When it is null or
                 // blank, takecode is returned as is: no # prefix, regardless of deliverytype, and
-                // possibly null. Only the flowno setter raises this text, so assign takecode
-                // before flowno.
+                // possibly null. Both the flowno and takecode setters raise this text.
                 if (!string.IsNullOrWhiteSpace(m_flowno))
                 {
                     return "#" + m_flowno.Trim();
