@@ -325,6 +325,9 @@ namespace Models.DBModels
              calcRRQty();
                 this.RaisePropertyChanged("rramt");
                 RaisePropertyChanged("formatrramt");
+                this.RaisePropertyChanged("qty");
+                this.RaisePropertyChanged("sellamt");
+                this.RaisePropertyChanged("returnableqty");
             }
         }
         public virtual string formatrramt
