@@ -57,7 +57,7 @@ namespace Models.DBModels
         /// amt is derived from qty, so changing the quantity also notifies amt.
         /// </summary>
         public decimal qty{ get{ return m_qty;} set {m_qty=value;  RaisePropertyChanged("qty");  RaisePropertyChanged("amt");} }
-        public decimal price{ get{ return m_price;} set {m_price=value;  RaisePropertyChanged("price");} }
+        public decimal price{ get{ return m_price;} set {m_price=value;  RaisePropertyChanged("price");  RaisePropertyChanged("amt");  RaisePropertyChanged("inamt");} }
         /// <summary>
         /// Derived as qty * price, rounded half-to-even to two places. For example, 3 × 1.335 =
         /// 4.005 gives 4.00. The value assigned through the setter is not returned.
