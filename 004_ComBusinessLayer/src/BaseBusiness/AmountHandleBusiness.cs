@@ -87,13 +87,13 @@ namespace ComBusinessLayer.BaseBusiness
                     amount = i / 100.0M;
                     break;
                 case EnumAmountHandle.JinYuan:
-                    i = (Int32)(amount * 10);
-                    if (i % 10 > 0)
+                    i = (Int32)(amount * 100);
+                    if (i % 100 > 0)
                     {
-                        i = i - (i % 10) + 10;
+                        i = i - (i % 100) + 100;
                     }
-                    // 12.34 → i = 123, remainder 3 → 130 → 13.0; whole amounts stay.
-                    amount = i / 10.0M;
+                    // 12.34 → i = 1234, remainder 34 → 1300 → 13.00; whole amounts stay.
+                    amount = i / 100.0M;
                     break;
                 default:
                     break;
