@@ -278,7 +278,7 @@ namespace ComBusinessLayer.BaseBusiness
                             if (wt_product?.itemtype == 7)
                             {
                                 List<t_bi_product_size_Model> ListSize = new List<t_bi_product_size_Model>();
-                                ListSize = productBusiness.GetProductSizeList(ModelResult.productid);
+                                ListSize = productBusiness.GetProductSizeList(wt_product.productid);
                                 foreach (t_bi_product_size_Model item in ListSize)
                                 {
                                     // The first size whose sell price lies within 1.01 of the
@@ -495,7 +495,7 @@ namespace ComBusinessLayer.BaseBusiness
             {
                 string Str = CommBusiness.sysElecParam.DigitalScaleBarCodeId;
                 //付款码校验
-                if (IsPayBarCode(Code) && !Code.StartsWith(Str))
+                if (IsPayBarCode(Code) && (string.IsNullOrEmpty(Str) || !Code.StartsWith(Str)))
                 {
                     Type = EnumBarcode.PayCode;
                 }
