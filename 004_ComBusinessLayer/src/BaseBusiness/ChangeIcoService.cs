@@ -207,17 +207,17 @@ namespace ComBusinessLayer.BaseBusiness
             ICONDIR iconDir = ToStruct<ICONDIR>(iconBytes, 0);
             // Only the first directory entry is read. Its offset and size locate the image bytes
             // copied next.
-            ICONDIRENTRY iconDirEntry = ToStruct<ICONDIRENTRY>(iconBytes, (Marshal.SizeOf(typeof(ICONDIR))));
+            ICONDIRENTRY iconDirEntry = ToStruct<ICONDIRENTRY>(iconBytes, 6);
             int bytesInRes = iconDirEntry.dwBytesInRes;
             IntPtr pIconRes = Marshal.AllocHGlobal(bytesInRes);
             Marshal.Copy(iconBytes, iconDirEntry.dwImageOffset, pIconRes, bytesInRes);
             GRPICONDIR grpIconDir = new GRPICONDIR();//创建聚合图结构体
-            grpIconDir.idCount = iconDir.idCount;
+            grpIconDir.idCount = 1;
             grpIconDir.idReserved = 0;
             // Reserved 0 and type 1 mark the group as an icon rather than a cursor.
             grpIconDir.idType = 1;
-            grpIconDir.idEntries = ToStruct<GRPICONDIRENTRY>(iconBytes, (Marshal.SizeOf(typeof(ICONDIR))));
-            grpIconDir.idEntries.nID = 0;
+            grpIconDir.idEntries = ToStruct<GRPICONDIRENTRY>(iconBytes, 6);
+            grpIconDir.idEntries.nID = 1;
             int iSize = Marshal.SizeOf(typeof(GRPICONDIR));
             IntPtr iconGourp = Marshal.AllocHGlobal(iSize);
             Marshal.StructureToPtr(grpIconDir, iconGourp, false);
