@@ -197,7 +197,7 @@ namespace ComBusinessLayer.BaseBusiness
         {
             string base_str = "0123456789";
             StringBuilder builder = new StringBuilder();
-            Random random = new Random();
+            Random random = new Random(Guid.NewGuid().GetHashCode());
             int baseNumLength = base_str.Length;
             for (int i = 0; i < length; i++)
             {
