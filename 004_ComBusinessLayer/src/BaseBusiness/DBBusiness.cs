@@ -101,7 +101,7 @@ namespace ComBusinessLayer.BaseBusiness
             else
             {
                 string strSql = @"update t_bi_parameter set value='" + NGBar.ToString()
-                                + "' where type='" + EscapeSqlText(Paramtype)
+                                + "' where code='NGBarParame' and type='" + EscapeSqlText(Paramtype)
                                 + "' and sid=" + CommBusiness.systemParam.sid
                                 + " and spid=" + CommBusiness.systemParam.spid;
                 SeviceLayer.DbService.DbHelper.ExecuteSql(strSql);
@@ -137,7 +137,7 @@ namespace ComBusinessLayer.BaseBusiness
             else
             {
                 string strSql = @"update t_bi_parameter set value='" + FuzzyQuery.ToString()
-                                + "' where type='" + EscapeSqlText(Paramtype)
+                                + "' where code='FuzzyQueryParame' and type='" + EscapeSqlText(Paramtype)
                                 + "' and sid=" + CommBusiness.systemParam.sid
                                 + " and spid=" + CommBusiness.systemParam.spid;
                 SeviceLayer.DbService.DbHelper.ExecuteSql(strSql);
