@@ -52,9 +52,9 @@ namespace ComBusinessLayer.BaseBusiness
             try
             {
                 portname = CommBusiness.sysCashBoxScreenParam.ICReaderPort;
-                // Only the last character of the port name is used, so "COM3" gives 3. port-- then
+                // The trailing digits of the port name are used, so "COM3" gives 3. port-- then
                 // makes it zero-based (3 becomes 2).
-                short.TryParse(portname.Substring(portname.Length - 1), out port);  //得到com口    
+                short.TryParse(portname.Substring(portname.TrimEnd("0123456789".ToCharArray()).Length), out port);  //得到com口    
 
                 baud = Int32.Parse(CommBusiness.sysCashBoxScreenParam.ICReaderBaud);    //得到波特率
                 port--;
