@@ -312,13 +312,15 @@ namespace ComBusinessLayer.BaseBusiness
                 using (FileStream destStream = new FileStream(destfile, FileMode.Create, FileAccess.Write))
                 {
                     HttpWebRequest httprequ = (HttpWebRequest)WebRequest.Create(sourcefile);
-                    HttpWebResponse httpresponse = (HttpWebResponse)httprequ.GetResponse();
-                    Stream sourceStream = httpresponse.GetResponseStream();
-                    byte[] buffer = new byte[10000];
-                    int count = -1;
-                    while ((count = sourceStream.Read(buffer, 0, buffer.Length)) > 0)
+                    using (HttpWebResponse httpresponse = (HttpWebResponse)httprequ.GetResponse())
+                    using (Stream sourceStream = httpresponse.GetResponseStream())
                     {
-                        destStream.Write(buffer, 0, count);
+                        byte[] buffer = new byte[10000];
+                        int count = -1;
+                        while ((count = sourceStream.Read(buffer, 0, buffer.Length)) > 0)
+                        {
+                            destStream.Write(buffer, 0, count);
+                        }
                     }
                     destStream.Flush();
                     destStream.Close();
@@ -337,19 +339,29 @@ namespace ComBusinessLayer.BaseBusiness
                 string szDirecterPath = destfile.Substring(0, destfile.LastIndexOf('\\'));
                 if (!Directory.Exists(szDirecterPath))
                     Directory.CreateDirectory(szDirecterPath);
-                using (FileStream destStream = new FileStream(destfile, FileMode.Create, FileAccess.Write))
+                HttpWebRequest httprequ = (HttpWebRequest)WebRequest.Create(sourcefile);
+                using (HttpWebResponse httpresponse = (HttpWebResponse)httprequ.GetResponse())
+                using (Stream sourceStream = httpresponse.GetResponseStream())
                 {
-                    HttpWebRequest httprequ = (HttpWebRequest)WebRequest.Create(sourcefile);
-                    HttpWebResponse httpresponse = (HttpWebResponse)httprequ.GetResponse();
-                    Stream sourceStream = httpresponse.GetResponseStream();
-                    byte[] buffer = new byte[10000];
-                    int count = -1;
-                    while ((count = sourceStream.Read(buffer, 0, buffer.Length)) > 0)
+                    try
                     {
-                        destStream.Write(buffer, 0, count);
+                        using (FileStream destStream = new FileStream(destfile, FileMode.Create, FileAccess.Write))
+                        {
+                            byte[] buffer = new byte[10000];
+                            int count = -1;
+                            while ((count = sourceStream.Read(buffer, 0, buffer.Length)) > 0)
+                            {
+                                destStream.Write(buffer, 0, count);
+                            }
+                            destStream.Flush();
+                            destStream.Close();
+                        }
                     }
-                    destStream.Flush();
-                    destStream.Close();
+                    catch
+                    {
+                        File.Delete(destfile);
+                        throw;
+                    }
                 }
             }
             catch
