@@ -213,7 +213,7 @@ namespace ComBusinessLayer.BaseBusiness
                             }
                         }
                     }
-                    var closeFunc = ServerParameter.FirstOrDefault(c => c.code == Constants.OpenDutyFunc);
+                    var closeFunc = ServerParameter == null ? null : ServerParameter.FirstOrDefault(c => c.code == Constants.OpenDutyFunc);
                     if (closeFunc != null)
                     {
                         CommBusiness.OpenDutyFunc = closeFunc.value;
@@ -372,7 +372,7 @@ namespace ComBusinessLayer.BaseBusiness
             // 【20220316】检查单据号在数据库中的最大值，避免批量导入单据后，占用单据号
             int nOld = CommBusiness.GetBillNoCounter();
             int nNew = DBBusiness.MasterDBBusiness.GetMaxMasterBillNoCounter(sid);
-            if (nNew < nOld)
+            if (nNew != nOld)
             {
                 nOld = nNew;
                 paramList.Add(new t_bi_parameter_Model(sid, spid, Constants.BillNoCounter, nOld.ToString(), "0"));
