@@ -243,6 +243,8 @@ namespace ComBusinessLayer.BaseBusiness
             }
             catch (Exception ex)
             {
+                laktPM.IsException = true;
+                laktPM.Message = ex.Message;
                 Log4NetService.NotesToFile("MLYPayBusiness.Query " + ex.ToString());
             }
 
@@ -307,6 +309,8 @@ namespace ComBusinessLayer.BaseBusiness
             }
             catch (Exception ex)
             {
+                res.IsException = true;
+                res.Message = ex.Message;
                 Log4NetService.NotesToFile("MLYPayBusiness.Refund " + ex.ToString());
             }
 
