@@ -57,7 +57,11 @@ namespace ComBusinessLayer.BaseBusiness
             if (order != null && !string.IsNullOrWhiteSpace(order.billid))
             {
                 // 数据源是否已推送过
-                t_mall_order_master_Model item = OrderList.FirstOrDefault(c => c.billid == order.billid);
+                t_mall_order_master_Model item;
+                lock (Locker)
+                {
+                    item = OrderList.FirstOrDefault(c => c.billid == order.billid);
+                }
                 if (item == null)
                 {
                     // An out-of-range status is only logged. The order still goes through the
@@ -81,7 +85,10 @@ namespace ComBusinessLayer.BaseBusiness
 
                     // Inserted at the front so the newest pushed order is listed first. This
                     // happens only after both checks pass, so a rejected order is never listed.
-                    OrderList.Insert(0, order);
+                    lock (Locker)
+                    {
+                        OrderList.Insert(0, order);
+                    }
                 }
                 else
                 {
@@ -127,7 +134,10 @@ namespace ComBusinessLayer.BaseBusiness
         /// <returns></returns>
         public int GetStatusNums(int status)
         {
-            return OrderList.Where(c => c.orderstatus == status).Count();
+            lock (Locker)
+            {
+                return OrderList.Where(c => c.orderstatus == status).Count();
+            }
         }
         #endregion
 
@@ -242,12 +252,15 @@ namespace ComBusinessLayer.BaseBusiness
                             // Clearing happens only once the reply is a success with a data
                             // object. A success without "list" leaves the list empty, while a
                             // failed request or an exception keeps the previous contents.
-                            OrderList.Clear();
-                            if (dataObj["list"] != null && !string.IsNullOrWhiteSpace(dataObj["list"].ToString()))
+                            lock (Locker)
                             {
-                                // This assigns a new list object. A list obtained earlier from
-                                // GetOrderList stops following OrderList after a successful sync.
-                                OrderList = JsonConvert.DeserializeObject<List<t_mall_order_master_Model>>(dataObj["list"].ToString(), ClientSynBusiness.JsonSeriSetting);
+                                OrderList.Clear();
+                                if (dataObj["list"] != null && !string.IsNullOrWhiteSpace(dataObj["list"].ToString()))
+                                {
+                                    // This assigns a new list object. A list obtained earlier from
+                                    // GetOrderList stops following OrderList after a successful sync.
+                                    OrderList = JsonConvert.DeserializeObject<List<t_mall_order_master_Model>>(dataObj["list"].ToString(), ClientSynBusiness.JsonSeriSetting);
+                                }
                             }
                         }
                     }
@@ -368,7 +381,11 @@ namespace ComBusinessLayer.BaseBusiness
             if (order != null && !string.IsNullOrWhiteSpace(order.billid))
             {
                 // 数据源是否已推送过
-                t_mall_order_master_Model item = OrderList.FirstOrDefault(c => c.billid == order.billid);
+                t_mall_order_master_Model item;
+                lock (Locker)
+                {
+                    item = OrderList.FirstOrDefault(c => c.billid == order.billid);
+                }
                 if (item != null)
                 {
                     // Only the status is taken from the push. All other fields of the listed order
@@ -479,7 +496,11 @@ namespace ComBusinessLayer.BaseBusiness
                     if (ClientSynBusiness.isSuccess(retObj))
                     {
                         success = true;
-                        t_mall_order_master_Model item = OrderList.FirstOrDefault(c => c.billid == master.billid);
+                        t_mall_order_master_Model item;
+                        lock (Locker)
+                        {
+                            item = OrderList.FirstOrDefault(c => c.billid == master.billid);
+                        }
                         // The listed copy is marked printed only after the server confirms. An
                         // order that is not in OrderList is updated only on the server.
                         if (item != null && item.isprint != 1)
