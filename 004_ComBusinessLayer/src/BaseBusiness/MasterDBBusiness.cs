@@ -794,7 +794,7 @@ namespace ComBusinessLayer.BaseBusiness
 
                     // Skips any number whose digits contain a filter string. For example, with
                     // filter "4", a candidate of 14 becomes 15.
-                    while (maxTableno_new_1.ToString().IndexOf(strNew) >= 0)
+                    while (strNew.Length > 0 && maxTableno_new_1.ToString().IndexOf(strNew) >= 0)
                     {
                         maxTableno_new_1++;
                     }
