@@ -381,11 +381,14 @@ namespace ComBusinessLayer.BaseBusiness
             {
                 CommBusiness.systemParam = new SystemParam();
             }
-            // This runs before StoreInfo, SysUserModel and IsMiniVerion are set below. The
-            // MemberFace check inside LoadSystemParameter therefore sees the IsMiniVerion value
-            // left over from earlier, not the one this store sets. systemParam is reused across
-            // calls, so properties with no row keep their earlier values.
-            LoadSystemParameter(store.id, CommBusiness.systemParam);
+            // IsMiniVerion is set from this store first, so the MemberFace check inside
+            // LoadSystemParameter sees the flag of this store. Without a store nothing is loaded.
+            // systemParam is reused across calls, so properties with no row keep their earlier values.
+            if (store != null)
+            {
+                CommBusiness.IsMiniVerion = store.miniverflag == 0 ? "1" : "0";
+                LoadSystemParameter(store.id, CommBusiness.systemParam);
+            }
             CommBusiness.systemParam.StoreInfo = store;
             CommBusiness.systemParam.SysUserModel = user;
             if (store != null)
