@@ -796,7 +796,7 @@ namespace ComBusinessLayer.BaseBusiness
                     {
                         var tmpdic = new Dictionary<string, string>();
                         tmpdic.Add("sMemo", dt.Rows[i].Field<string>("sMemo"));
-                        tmpdic.Add("iPrnSortNo", dt.Rows[i].Field<string>("iPrnSortNo"));
+                        tmpdic.Add("iPrnSortNo", Convert.ToString(dt.Rows[i]["iPrnSortNo"]));
                         listItem.Add(tmpdic);
                     }
                 }
