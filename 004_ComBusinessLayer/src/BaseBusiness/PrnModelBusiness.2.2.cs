@@ -443,10 +443,13 @@ namespace ComBusinessLayer.BaseBusiness
                 string[] lines = Encoding.Default.GetString(allBytes).Split('\n');
                 for (int i = 0; i < lines.Length; i++)
                 {
-                    WriteLPT(Encoding.Default.GetBytes(lines[i]));
-                    if (i + 1 != lines.Length)
+                    if (!WriteLPT(Encoding.Default.GetBytes(lines[i])))
                     {
-                        WriteLPT(new byte[] { 10 });
+                        return EnumPrinterStatus.PrnError;
+                    }
+                    if (i + 1 != lines.Length && !WriteLPT(new byte[] { 10 }))
+                    {
+                        return EnumPrinterStatus.PrnError;
                     }
                 }
 
@@ -529,21 +532,21 @@ namespace ComBusinessLayer.BaseBusiness
                         // COM port types skip this whole block, so nothing is sent for them.
                         if (sDrawerPortType.Contains("LPT"))
                         {
-                            // Writes into the same static iHandle used by OpenLPT and WriteLPT.
-                            iHandle = CreateFile(sDrawerPortType, 0x40000000, 0, 0, 3, 0, 0);
+                            // Uses its own local handle, separate from the static iHandle used by OpenLPT and WriteLPT.
+                            var drawerHandle = CreateFile(sDrawerPortType, 0x40000000, 0, 0, 3, 0, 0);
                             byte[] cmdBytes = new byte[cmdStr.Length];
                             for (int i = 0; i < cmdStr.Length; i++)
                             {
                                 // Only the low byte of each code is sent, so 300 becomes 44.
                                 cmdBytes[i] = (byte)cmdStr[i];
                             }
-                            if (iHandle != -1)
+                            if (drawerHandle != -1)
                             {
                                 OVERLAPPED overlapped = new OVERLAPPED();
                                 int written = 0;
-                                WriteFile(iHandle, cmdBytes, cmdBytes.Length, ref written, ref overlapped);
+                                WriteFile(drawerHandle, cmdBytes, cmdBytes.Length, ref written, ref overlapped);
                             }
-                            CloseHandle(iHandle);
+                            CloseHandle(drawerHandle);
                         }
                         else if (sSendCmd == "外部指令")
                         {
