@@ -557,11 +557,10 @@ namespace ComBusinessLayer.BaseBusiness
                                 PrnTitles.iItemNamePrnYN = 1;
                                 PrnTitles.sItemName = "联系电话" + iOperType.ToString();
                                 PrnTitles.sUserDefStr = "联系电话";
-                                // mobile is dereferenced through ToString, so a null mobile throws
-                                // NullReferenceException here. vipno and vipname are assigned as
-                                // they are and pass null through. The same call appears on the
-                                // phone row of types 4, 5, 6, 8 and 9.
-                                PrnTitles.sItemValue = VipMasterInfo.mobile.ToString();
+                                // mobile goes through a null-conditional ToString, so a null
+                                // mobile passes through as null, like vipno and vipname. The same
+                                // call appears on the phone row of types 4, 5, 6, 8 and 9.
+                                PrnTitles.sItemValue = VipMasterInfo.mobile?.ToString();
                                 PrnTitles.iItemValueType = 0;
                                 PrnTitles.iPrnFontNo = 9;
                                 PrnTitles.iItemWidth = GetItemLen(iPrnWord, PrnTitles.iPrnFontNo ?? 12, false);
@@ -744,7 +743,7 @@ namespace ComBusinessLayer.BaseBusiness
                                 PrnTitles.iItemNamePrnYN = 1;
                                 PrnTitles.sItemName = "联系电话" + iOperType.ToString();
                                 PrnTitles.sUserDefStr = "联系电话";
-                                PrnTitles.sItemValue = VipMasterInfo.mobile.ToString();
+                                PrnTitles.sItemValue = VipMasterInfo.mobile?.ToString();
                                 PrnTitles.iItemValueType = 0;
                                 PrnTitles.iPrnFontNo = 9;
                                 PrnTitles.iItemWidth = GetItemLen(iPrnWord, PrnTitles.iPrnFontNo ?? 12, false);
@@ -920,7 +919,7 @@ namespace ComBusinessLayer.BaseBusiness
                                 PrnTitles.iItemNamePrnYN = 1;
                                 PrnTitles.sItemName = "联系电话" + iOperType.ToString();
                                 PrnTitles.sUserDefStr = "联系电话";
-                                PrnTitles.sItemValue = VipMasterInfo.mobile.ToString();
+                                PrnTitles.sItemValue = VipMasterInfo.mobile?.ToString();
                                 PrnTitles.iItemValueType = 0;
                                 PrnTitles.iPrnFontNo = 9;
                                 PrnTitles.iItemWidth = GetItemLen(iPrnWord, PrnTitles.iPrnFontNo ?? 12, false);
@@ -1093,7 +1092,7 @@ namespace ComBusinessLayer.BaseBusiness
                                 PrnTitles.iItemNamePrnYN = 1;
                                 PrnTitles.sItemName = "联系电话" + iOperType.ToString();
                                 PrnTitles.sUserDefStr = "联系电话";
-                                PrnTitles.sItemValue = VipMasterInfo.mobile.ToString();
+                                PrnTitles.sItemValue = VipMasterInfo.mobile?.ToString();
                                 PrnTitles.iItemValueType = 0;
                                 PrnTitles.iPrnFontNo = 9;
                                 PrnTitles.iItemWidth = GetItemLen(iPrnWord, PrnTitles.iPrnFontNo ?? 12, false);
@@ -1454,7 +1453,7 @@ namespace ComBusinessLayer.BaseBusiness
                                 PrnTitles.iItemNamePrnYN = 1;
                                 PrnTitles.sItemName = "联系电话" + iOperType.ToString();
                                 PrnTitles.sUserDefStr = "联系电话";
-                                PrnTitles.sItemValue = VipMasterInfo.mobile.ToString();
+                                PrnTitles.sItemValue = VipMasterInfo.mobile?.ToString();
                                 PrnTitles.iItemValueType = 0;
                                 PrnTitles.iPrnFontNo = 9;
                                 PrnTitles.iItemWidth = GetItemLen(iPrnWord, PrnTitles.iPrnFontNo ?? 12, false);
@@ -1613,7 +1612,7 @@ namespace ComBusinessLayer.BaseBusiness
                                 PrnTitles.iItemNamePrnYN = 1;
                                 PrnTitles.sItemName = "联系电话" + iOperType.ToString();
                                 PrnTitles.sUserDefStr = "联系电话";
-                                PrnTitles.sItemValue = VipMasterInfo.mobile.ToString();
+                                PrnTitles.sItemValue = VipMasterInfo.mobile?.ToString();
                                 PrnTitles.iItemValueType = 0;
                                 PrnTitles.iPrnFontNo = 9;
                                 PrnTitles.iItemWidth = GetItemLen(iPrnWord, PrnTitles.iPrnFontNo ?? 12, false);
