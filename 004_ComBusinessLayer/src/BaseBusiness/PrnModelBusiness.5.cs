@@ -986,6 +986,7 @@ namespace ComBusinessLayer.BaseBusiness
                             }
                             else
                             {
+                                cEndItem.sItemValue = "";
                                 if (VipMasterInfo != null)
                                 {
                                     // With a single member, the balance is blank when both
