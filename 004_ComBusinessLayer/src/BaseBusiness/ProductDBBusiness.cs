@@ -33,9 +33,9 @@ namespace ComBusinessLayer.BaseBusiness
         {
             List<T> list = new List<T>();
 
-            String StrSql = "select top " + Count + " * from " + FormName + "" +
-                            " where id>(select max(id) from (select top " + ((Count == 1 ? 1 : Count - 1) * CurrentPage) + " id from " + FormName + " where  spid = "+ CommBusiness.systemParam.spid + " order by id)a) " +
-                            "and status>0 " + AndCondition + " order by id " + Groupby + ""; 
+            String StrSql = "select * from " + FormName + "" +
+                            " where id>(select max(id) from (select id from " + FormName + " where  spid = "+ CommBusiness.systemParam.spid + " order by id limit " + (Count * CurrentPage) + ")a) " +
+                            "and status>0 " + AndCondition + " order by id " + Groupby + " limit " + Count + ""; 
             list = SeviceLayer.DbService.DbHelper.ExecuteList<T>(StrSql);
             return list;
         }
@@ -320,7 +320,7 @@ namespace ComBusinessLayer.BaseBusiness
             List<string> keybollall = GetKeybollallKey();
             if (Models.code == "-1")
             {
-                string StrSql1 = "select typeid1 from t_bi_type where status=1 and spid=" + CommBusiness.systemParam.spid + " and level=1 order by typeid1 desc limit 1";
+                string StrSql1 = "select typeid1 from t_bi_type where status=1 and spid=" + CommBusiness.systemParam.spid + " and level=1 order by (case when typeid1 glob '[0-9][0-9]' then 0 else 1 end) desc, typeid1 desc limit 1";
                 Object oResult = SeviceLayer.DbService.DbHelper.ExecuteScalar(StrSql1);
                 string dbCode = oResult != null ? oResult.ToString() : "";
                 if (!string.IsNullOrWhiteSpace(dbCode) && keybollall.Contains(dbCode.Substring(dbCode.Length-1, 1)))
