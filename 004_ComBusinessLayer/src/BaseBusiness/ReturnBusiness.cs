@@ -26,7 +26,7 @@ namespace ComBusinessLayer.BaseBusiness
         /// <summary>
         /// Refunds each original payment line through its own channel. Returns {success, message,
         /// last wallet PaymentResult, whether a wallet refund was tried, that refund's trade
-        /// number}. Each line overwrites the success flag, so only the last line processed sets it.
+        /// number}. A failed line keeps the success flag false even if later lines succeed.
         /// </summary>
         public object[] ReturnMoney(ObservableCollection<t_sale_payway_Model> salePaywaylist, string billno)
         {
@@ -39,6 +39,7 @@ namespace ComBusinessLayer.BaseBusiness
             bool wxflag = false;
             string wxbillno = string.Empty;
             int i = 0;
+            bool failed = false;
             foreach (var salepayway in salePaywaylist)
             {
                 i++;
@@ -76,6 +77,7 @@ namespace ComBusinessLayer.BaseBusiness
                     {
                         result = false;
                         message = payresult.Message;
+                        failed = true;
                     }
                 }
                 else if (paycode == "02")
@@ -103,6 +105,7 @@ namespace ComBusinessLayer.BaseBusiness
                     if (!paydetailr.Success)
                     {
                         result = false;
+                        failed = true;
                         message = paydetailr.Message;
                     }
                     else
@@ -134,6 +137,7 @@ namespace ComBusinessLayer.BaseBusiness
                     if (!paydetailr.Success)
                     {
                         result = false;
+                        failed = true;
                         message = paydetailr.Message;
                     }
                     else
@@ -164,6 +168,7 @@ namespace ComBusinessLayer.BaseBusiness
                         if (!r.Success)
                         {
                             result = false;
+                            failed = true;
                             message = r.Message;
                         }
                         else
@@ -203,6 +208,7 @@ namespace ComBusinessLayer.BaseBusiness
                         if (!r.Success)
                         {
                             result = false;
+                            failed = true;
                             message = r.Message;
                         }
                         else
@@ -217,7 +223,7 @@ namespace ComBusinessLayer.BaseBusiness
                     result = true;
                 }
             }
-            resultdata[0] = result;
+            resultdata[0] = result && !failed;
             resultdata[1] = message;
             resultdata[2] = payresult;
             resultdata[3] = wxflag;
