@@ -1415,14 +1415,14 @@ namespace ComBusinessLayer.BaseBusiness
             }
             // The rate is applied only when it is strictly between 0 and 100. Zero, negative
             // values, 100 and anything above leave the selected price unchanged. The price is
-            // divided by distpricerate as stored, so 10.00 with rate 80 gives 0.125 before
+            // scaled by distpricerate as a percentage, so 10.00 with rate 80 gives 8.00 before
             // rounding.
             if (distpricerate > 0 && distpricerate < 100)
             {
-                // Math.Round on a decimal rounds half to even, so 0.125 becomes 0.12 and 10.00 /
-                // 16 = 0.625 becomes 0.62. Switching to away-from-zero rounding would raise these
+                // Math.Round on a decimal rounds half to even, so 0.125 becomes 0.12 and 1.25 at
+                // rate 50 = 0.625 becomes 0.62. Switching to away-from-zero rounding would raise these
                 // by one cent.
-                value = Math.Round(value / distpricerate, 2);
+                value = Math.Round(value * distpricerate / 100, 2);
             }
             return value;
         }
