@@ -220,6 +220,7 @@ namespace ComBusinessLayer.BaseBusiness
                 shortcutkeyModel.openflag = 1;
                 shortcutkeyModel.paywayisort = item.isort;
                 shortcutkeyModel.paywaycode = item.code;
+                shortcutkeyModel.payid = item.payid;
                 shortcutkeyModel.KeyType = 1;
                 // Codes 01 to 05 get F1 to F5 and codes 06 to 11 get F7 to F12, so F6 is never
                 // assigned; code 08 gets F9. Any other code keeps the model's default key and
