@@ -180,7 +180,7 @@ namespace ComBusinessLayer.BaseBusiness
                             // If the pack's base product is not found, the pack is looked up under
                             // its own productid instead.
                             checkProduct = DBBusiness.ProductBusiness.QueryProduct(item.ProductInfo.packageid);
-                            item.qty = item.qty * item.ProductInfo.packagenum.Value;
+                            if (item.ProductInfo.packagenum.HasValue) item.qty = item.qty * item.ProductInfo.packagenum.Value;
                         }
                         if (checkProduct != null && item.ProductInfo.itemtype == 6)
                         {
