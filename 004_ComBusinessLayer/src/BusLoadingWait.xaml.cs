@@ -123,7 +123,7 @@ namespace ComBusinessLayer
         /// </summary>
         private void BWAsyn_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (!e.Cancelled)
+            if (!e.Cancelled && e.Error == null)
                 try
                 {
                     this.DialogResult = true;
