@@ -145,6 +145,11 @@ namespace ElecGetWeight.BaseGetWeight
                                 DllWeightData.WeightSuccess = true;
                             }
                         }
+                        else
+                        {
+                            DllWeightData.ProductsWeight = 0;
+                            DllWeightData.WeightSuccess = false;
+                        }
                     }
                     catch (Exception ex)
                     {
@@ -179,6 +184,11 @@ namespace ElecGetWeight.BaseGetWeight
                                 DllWeightData.WeightSuccess = true;
                             }
                         }
+                        else
+                        {
+                            DllWeightData.ProductsWeight = 0;
+                            DllWeightData.WeightSuccess = false;
+                        }
                     }
                     catch (Exception ex)
                     {
@@ -203,6 +213,8 @@ namespace ElecGetWeight.BaseGetWeight
                         SeviceLayer.Log4NetService.NotesToFile3("返回结果：" + sWeight +"，状态："+ret.ToString(), SYSElecParam.ElecComLog);
                         // The driver must return 1 or 3 and flag IsStable as 1. NetWeight is an
                         // integer divided by 1000, so 1250 becomes 1.250.
+                        DllWeightData.ProductsWeight = 0;
+                        DllWeightData.WeightSuccess = false;
                         if ((ret == 3) || (ret == 1))
                         {
                             if (IsStable==1)
@@ -251,6 +263,11 @@ namespace ElecGetWeight.BaseGetWeight
                                 DllWeightData.WeightSuccess = true;
                             }
                         }
+                        else
+                        {
+                            DllWeightData.ProductsWeight = 0;
+                            DllWeightData.WeightSuccess = false;
+                        }
                     }
                     catch (Exception ex)
                     {
@@ -273,6 +290,12 @@ namespace ElecGetWeight.BaseGetWeight
                         {
                             decWeight = (decimal)a;
                             DllWeightData.ProductsWeight = Math.Round(decWeight, 3);
+                            DllWeightData.WeightSuccess = true;
+                        }
+                        else
+                        {
+                            DllWeightData.ProductsWeight = 0;
+                            DllWeightData.WeightSuccess = false;
                         }
                     }
                     catch (Exception ex)
