@@ -36,39 +36,37 @@ namespace ElecGetWeight.BaseGetWeight
             // changed even when the export later stops on a missing retention value or an empty
             // list.
             SYSElecParam.DigitalScaleDefaultExport = sExportFilePath;
-            // A path with no extension gives an empty string here, and string.Replace with an
-            // empty old value throws ArgumentException; this runs before the try block, so the
-            // exception reaches the caller instead of becoming a failed result.
+            // A path with no extension gives an empty string here; the required extension is then
+            // appended to the path.
             string strLowExtendName = System.IO.Path.GetExtension(strExtendName).ToLower();
             //处理文件扩展名格式问题，根据不同文件处理
-            if (SYSElecParam.DigitalScaleName == "大华" && SYSElecParam.DigitalScaleBarCodeExportFormat == "格式1")
+            if (SYSElecParam.DigitalScaleName == "大华条码称格式1")
             {
                 if (strLowExtendName != ".xlsx" || strLowExtendName != ".xls")
                 {
-                    // Replace swaps every occurrence of the extension text in the whole path, not
-                    // only the suffix; for example "D:\a.txt\plu.txt" becomes "D:\a.xls\plu.xls".
-                    SYSElecParam.DigitalScaleDefaultExport = SYSElecParam.DigitalScaleDefaultExport.Replace(strLowExtendName, ".xls");
+                    // Only the suffix of the path is changed; directory names are kept as they are.
+                    SYSElecParam.DigitalScaleDefaultExport = System.IO.Path.ChangeExtension(SYSElecParam.DigitalScaleDefaultExport, ".xls");
                 }
             }
             else if (SYSElecParam.DigitalScaleName == "顶尖格式2" || SYSElecParam.DigitalScaleName == "顶尖LS6格式2")
             {
                 if (strLowExtendName != ".txp")
                 {
-                    SYSElecParam.DigitalScaleDefaultExport = SYSElecParam.DigitalScaleDefaultExport.Replace(strLowExtendName, ".txp");
+                    SYSElecParam.DigitalScaleDefaultExport = System.IO.Path.ChangeExtension(SYSElecParam.DigitalScaleDefaultExport, ".txp");
                 }
             }
             else if (SYSElecParam.DigitalScaleName == "友声")
             {
                 if (strLowExtendName != ".tms")
                 {
-                    SYSElecParam.DigitalScaleDefaultExport = SYSElecParam.DigitalScaleDefaultExport.Replace(strLowExtendName, ".tms");
+                    SYSElecParam.DigitalScaleDefaultExport = System.IO.Path.ChangeExtension(SYSElecParam.DigitalScaleDefaultExport, ".tms");
                 }
             }
             else
             {
                 if (strLowExtendName != ".txt")
                 {
-                    SYSElecParam.DigitalScaleDefaultExport = SYSElecParam.DigitalScaleDefaultExport.Replace(strLowExtendName, ".txt");
+                    SYSElecParam.DigitalScaleDefaultExport = System.IO.Path.ChangeExtension(SYSElecParam.DigitalScaleDefaultExport, ".txt");
                 }
             }
 
