@@ -299,12 +299,15 @@ namespace ElecGetWeight.BaseGetWeight
             // ret starts at -1, so when no scale has an IP the result is a failure with an empty
             // message.
             int ret = -1;
+            bool bAllOk = true;
             foreach (ElecDevItem ObjItem in DownElecList)
             {
                 if (string.IsNullOrEmpty(ObjItem.ipaddress))
                     continue;
                 string vRemark = ObjItem.weigher_no;
                 ret = dnallprice(VFPHwnd, ObjItem.ipaddress, prm1);
+                if (ret < 0)
+                    bAllOk = false;
 
                 // Codes without a case here, for example -11, add nothing to sMess.
                 switch (ret)
@@ -324,7 +327,7 @@ namespace ElecGetWeight.BaseGetWeight
             }
             //释放 计价秤(称码|条码)
             ResetFPCR();
-            if (ret >= 0)
+            if (ret >= 0 && bAllOk)
             {
                 ElecRet.DownloadRetStr = "下传成功";
                 ElecRet.DownloadSuccess = true;
@@ -953,6 +956,8 @@ namespace ElecGetWeight.BaseGetWeight
                     switch (DownLoadState)
                     {
                         case 0x0:
+                        case 0x2:
+                        case 0x102:
                             return true;
 
                         default:
