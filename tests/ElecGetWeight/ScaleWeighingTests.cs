@@ -87,9 +87,11 @@ namespace Tests.ElecGetWeight
             WeightData first = scale.ElecGetWeightDll();
             Assert.True(first.WeightSuccess);
             Assert.Equal(2.5m, first.ProductsWeight);
-            // the load moves: no fresh stable reading, the last one is returned as it was
+            // the load moves: an unstable reading is no weight, not the last stable one again
             File.WriteAllText("pcboxdllv1.scale", "1250 0");
-            Assert.Equal(2.5m, scale.ElecGetWeightDll().ProductsWeight);
+            WeightData moving = scale.ElecGetWeightDll();
+            Assert.False(moving.WeightSuccess);
+            Assert.Equal(0m, moving.ProductsWeight);
             // another view model's unit with its own settings leaves this one's alone
             new ElecGetWeightUnit(new ElectronicParam { ElecName = "容大S1/Y系列", WeightUnit = "千克" });
             File.WriteAllText("pcboxdllv1.scale", "1250 1");
