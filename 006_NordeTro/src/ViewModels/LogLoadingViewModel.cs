@@ -271,6 +271,7 @@ namespace NordeTro.ViewModels
                 if (productList == null)
                 {
                     bflag = false;
+                    isallFlag = false;
                 }
                 else
                 {
@@ -285,8 +286,8 @@ namespace NordeTro.ViewModels
                     {
                         //全量更新将数据分页下载到本地后再批量插入，以减少I/O次数，提升插入速度
                         isallFlag = true;
-                        // Full mode collects every page and writes once after the loop. If the
-                        // first page is null, isallFlag stays false and the existing table is left
+                        // Full mode collects every page and writes once after the loop. If any
+                        // page is null, isallFlag is false and the existing table is left
                         // untouched.
                         productAllList.AddRange(productList);
                     }
@@ -369,6 +370,7 @@ namespace NordeTro.ViewModels
                 if (vipList == null)
                 {
                     bflag = false;
+                    isallFlag = false;
                 }
                 else
                 {
@@ -501,6 +503,7 @@ namespace NordeTro.ViewModels
                 if (prolist == null)
                 {
                     bflag = false;
+                    isallFlag = false;
                 }
                 else
                 {
