@@ -18,9 +18,8 @@ namespace NordeTro.ViewModels
             configFileMap.ExeConfigFilename = configFile;
             config = ConfigurationManager.OpenMappedExeConfiguration(configFileMap, ConfigurationUserLevel.None);
             string ValueOld = config.AppSettings.Settings[SettingName] == null ? null : config.AppSettings.Settings[SettingName].Value;
-            // A missing or blank existing value goes through Add; otherwise the value is
-            // overwritten.
-            if (!string.IsNullOrWhiteSpace(ValueOld))
+            // A missing key goes through Add; an existing one is overwritten.
+            if (config.AppSettings.Settings[SettingName] != null)
             {
                 config.AppSettings.Settings[SettingName].Value = SttingValue;   //更改配置文件的值
             }
