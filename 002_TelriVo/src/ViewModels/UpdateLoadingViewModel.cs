@@ -170,9 +170,9 @@ namespace TelriVo.ViewModels
                 }
 
             }
-            catch
+            catch (Exception ex)
             {
-                
+                Tips = "下载更新失败:" + ex.Message;
             }
             return success;
         }
