@@ -134,8 +134,9 @@ namespace NordeTro.ViewModels
                     fs.Close();
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                this.Tips = "下载更新失败:" + ex.Message;
             }
             return success;
         }
