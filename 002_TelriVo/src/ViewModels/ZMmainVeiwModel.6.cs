@@ -739,7 +739,7 @@ namespace TelriVo.ViewModels
         private void BWUpdateData_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // A null result keeps the previous table.
-            if (e.Result != null)
+            if (e.Error == null && e.Result != null)
             {
                 DTlist = (DataTable)e.Result;
             }
