@@ -213,6 +213,8 @@ namespace TelriVo.CommControls
         /// <param name="obj"></param>
         private void DelSignCommandEvent(object obj)
         {
+            if (SelectedPrinter == null)
+                return;
             t_bi_print_info_Model CurritemModel = null;
             CurritemModel = SelectedPrinter.DeepClone();
             DBBusiness.DelPrintInfo(CurritemModel);
