@@ -13,10 +13,11 @@ namespace TelriVo.UI
             InitializeComponent();
             vm = new ViewModels.LogLoadingViewModel(Close, false, 1);
             this.DataContext = vm;
-            // int.Parse throws if DeputyScreenDPI is empty or not a number. Any value above 0
+            // An empty or non-numeric DeputyScreenDPI counts as 0. Any value above 0
             // switches the shared deputy screen flag on for the whole program, not just this
             // dialog.
-            if (int.Parse(Program.sysCashBoxScreenParam.DeputyScreenDPI) > 0)
+            int deputyScreenDpi;
+            if (int.TryParse(Program.sysCashBoxScreenParam.DeputyScreenDPI, out deputyScreenDpi) && deputyScreenDpi > 0)
             {
                 Program.systemParam.IsOpenDeputyScreen = 1;
             }
