@@ -35,7 +35,7 @@ namespace IxroLix.CommControls
 
         private void BWAsyn_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (!e.Cancelled)
+            if (!e.Cancelled && e.Error == null)
                 try
                 {
                     this.DialogResult = true;
