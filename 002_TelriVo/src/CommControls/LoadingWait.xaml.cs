@@ -154,7 +154,7 @@ namespace TelriVo.CommControls
         /// </summary>
         private void BWAsyn_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (!e.Cancelled)
+            if (!e.Cancelled && e.Error == null)
                 try
                 {
                     this.DialogResult = true;
