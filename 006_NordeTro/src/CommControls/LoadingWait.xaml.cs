@@ -34,7 +34,7 @@ namespace NordeTro.CommControls
 
         private void BWAsyn_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (!e.Cancelled)
+            if (!e.Cancelled && e.Error == null)
                 try
                 {
                     this.DialogResult = true;
