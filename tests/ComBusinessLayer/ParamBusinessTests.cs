@@ -56,5 +56,18 @@ namespace Tests.ComBusinessLayer
 
             Assert.NotEqual("2", param.BillnoRule);
         }
+
+        [Fact]
+        public void TogglingTheSideBarLeavesTheFuzzyQuerySettingOfTheSameListModeAlone()
+        {
+            // ZMmainVeiwModel.NGBarcommand and the fuzzy-query toggle save under the list mode "0"
+            DBBusiness.RefreshNGBarParameter(68, "0");
+            DBBusiness.RefreshFuzzyQueryParameter(true, "0");
+
+            DBBusiness.RefreshNGBarParameter(0, "0");
+
+            Assert.Equal("True", DBBusiness.GetParameter(5, "FuzzyQueryParame", "0").value);
+            Assert.Equal(-1, DBBusiness.GetNGBarParameter("0"));
+        }
     }
 }
