@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IBaseBusiness;
 using Models.DBModels;
+using SeviceLayer.DbService;
 using Xunit;
 
 namespace Tests.ComBusinessLayer
@@ -61,6 +62,20 @@ namespace Tests.ComBusinessLayer
             CommBusiness.systemParam = null;
 
             Assert.Equal("本地没有当前门店信息", loginBusiness.OffLineLoginData("shop1", "001", "pw").Message);
+        }
+
+        [Fact]
+        public void OfflineLoginMovesTheBillCounterPastBillsAlreadyInTheDatabase()
+        {
+            // bills of today up to number 0200 were imported while the till's counter stood at 150
+            LocalShop.Store.code = "S0005";
+            DBBusiness.StoreBusiness.UpdateSysStore(LocalShop.Store);
+            new CompareSynBusiness().UpdateParameter(new List<t_bi_parameter_Model> { new t_bi_parameter_Model(5, 1, Constants.BillNoCounter, "150", "") });
+            DbHelper.ExecuteSql("insert into t_sale_master (spid, sid, saleid, billno, amt, status) values (1, 5, 'I200', 'S000501" + DateTime.Now.ToString("yyMMdd") + "0200', 12, 1)");
+
+            Assert.True(loginBusiness.OffLineLoginData("shop1", "001", "pw").Success);
+
+            Assert.Equal(200, CommBusiness.GetBillNoCounter());
         }
     }
 }
