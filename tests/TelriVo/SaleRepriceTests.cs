@@ -48,5 +48,19 @@ namespace Tests.TelriVo
             Assert.Equal(new[] { 9.5m, 7.6m, 80m, 15.2m }, new[] { saved.sellprice, saved.rrprice, saved.discount, saved.rramt });
             Assert.Equal(15.2m, Assert.Single(payBusiness.GetsalePaywaylistBysaleid<t_sale_payway_Model>(master.saleid)).rramt);
         }
+
+        [Fact]
+        public void UnderRoundUpToTheYuanALineWithFenButNoJiaoIsRaisedToTheNextYuan()
+        {
+            new SaleBillTests();
+            CommBusiness.systemParam.AmountHandle = "7"; // 进元
+            t_sale_detail_Model line = detailBusiness.ProductModelChangeDetail(new ProductDBBusiness().QueryProductByBarCode("6901234567892"));
+            line.rrprice = 12.05m;
+
+            detailBusiness.DetailCalc(line);
+
+            Assert.Equal(13m, line.rramt);
+            Assert.Equal(-0.95m, line.roundamt);
+        }
     }
 }
