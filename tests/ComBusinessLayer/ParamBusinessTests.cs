@@ -26,7 +26,8 @@ namespace Tests.ComBusinessLayer
             SystemParam param = pb.InitParameter(LocalShop.Store, LocalShop.User);
 
             Assert.Equal("2", param.BillnoRule);
-            Assert.Equal(1, param.MemberFace);
+            // The store's miniverflag 0 makes it the mini version, which keeps member face off.
+            Assert.Equal(0, param.MemberFace);
             Assert.Equal("2", pb.GetParameter(5, "BillnoRule").value);
         }
 
