@@ -106,5 +106,26 @@ namespace Tests.ComBusinessLayer
             Assert.Equal(2, detailBusiness.GetdetaillistBysaleid<t_sale_detail_Model>(sale.saleid).Count);
             Assert.Equal(28m, masterDB.GetSaleMasterByBillNo(sale.billno).amt);
         }
+
+        [Fact]
+        public void AWholeBillReturnWhoseWeChatRefundFailsIsNotReportedRefundedByTheCashLineAfterIt()
+        {
+            new CompareSynBusiness().UpdatePayway(new List<t_payway_info_Model>
+            {
+                new t_payway_info_Model { id = 3, spid = 1, code = "03", payid = "03", name = "微信", rate = 1, status = 1 },
+            });
+            CommBusiness.SetPaymentPlat();
+            var pays = new ObservableCollection<t_sale_payway_Model>
+            {
+                new t_sale_payway_Model { payid = "03", payname = "微信", rramt = 10m, wxtrade = "T100", wxclientid = "C100" },
+                new t_sale_payway_Model { payid = "01", payname = "现金", rramt = 18m },
+            };
+
+            object[] result = returnBusiness.ReturnMoney(pays, "S100");
+
+            Assert.False((bool)result[0]);
+            Assert.Equal(Constants.PayFlatError, (string)result[1]);
+        }
+
     }
 }
