@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading.Tasks;
 using ComBusinessLayer.BaseBusiness;
 using ComBusinessLayer.IBaseBusiness;
 using Models.DBModels;
@@ -127,5 +128,17 @@ namespace Tests.ComBusinessLayer
             Assert.Equal(Constants.PayFlatError, (string)result[1]);
         }
 
+        [Fact]
+        public void AnAutomaticTableNumberComesEvenWhenTheFilterEndsInAComma()
+        {
+            CommBusiness.systemParam.TableNoStart = "1";
+            CommBusiness.systemParam.TableNoEnd = "99";
+            CommBusiness.systemParam.TableNoFilterString = "1,";
+
+            Task<int> next = Task.Run(() => MasterDBBusiness.GetMaxTableNo(LocalShop.Store.id, System.DateTime.Now));
+
+            Assert.True(next.Wait(10000), "no table number after 10 s");
+            Assert.Equal(2, next.Result);
+        }
     }
 }
