@@ -119,6 +119,15 @@ namespace Tests.BackOffice
         }
 
         [Fact]
+        public void ATransferLineIsPricedAtTheStoresDistributionRate()
+        {
+            LocalShop.Store.distprice = 2;
+            LocalShop.Store.distpricerate = 80m;
+
+            Assert.Equal(8m, bills.GetAllotPrice(ProductLookupTests.Product("p1", "A001", "6901234567892", 10m)));
+        }
+
+        [Fact]
         public void AnAuditedPriceChangeSetsTheProductsNewPrices()
         {
             HeadOffice.AtTheServer("t_bi_product", new { spid = 1, productid = "P300", barcode = "6900300", name = "调价品", sellprice = 5m, mprice1 = 4.5m, status = 1 }, "productid");
