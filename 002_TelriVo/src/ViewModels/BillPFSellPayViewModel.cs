@@ -258,6 +258,7 @@ namespace TelriVo.ViewModels
         /// </summary>
         List<sys_user_Model> orgOperUserList = new List<sys_user_Model>();
         List<t_bi_bank_Model> orgBankList = new List<t_bi_bank_Model>();
+        private bool m_MemberPaid = false;
 
         public BillPFSellPayViewModel(Action closeAction, Action OkcloseAction, Dictionary<object, object> dicParam)
         {
@@ -505,10 +506,15 @@ namespace TelriVo.ViewModels
                     }
                     break;
                 case "02"://会员卡支付 
+                    if (m_MemberPaid)
+                    {
+                        break;
+                    }
                     if (CommViewModel.CommMemberPay(Payway, payAmtNum, BillNo) == false)
                     {
                         return -1;
                     }
+                    m_MemberPaid = true;
                     break;
                 default:
                     break;
