@@ -343,8 +343,13 @@ namespace TelriVo.ViewModels
                 {
                     // Setting the selection does not fire the selection command, so details and
                     // totals are loaded by calling the handler directly. With an empty result the
-                    // previous selection is left as it was.
+                    // selection is cleared and the details and totals are emptied.
                     SelectedShopAllotMaster = ShopAllotMasterList[0];
+                    ShopAllotMasterSelectionChangedcomand(null);
+                }
+                else
+                {
+                    SelectedShopAllotMaster = null;
                     ShopAllotMasterSelectionChangedcomand(null);
                 }
             }
