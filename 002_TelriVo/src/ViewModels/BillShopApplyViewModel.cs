@@ -379,6 +379,11 @@ namespace TelriVo.ViewModels
                 SelectedShopApplyMaster = ShopApplyMasterList[0];
                 ShopApplyMasterSelectionChangedcomand(null);
             }
+            else
+            {
+                SelectedShopApplyMaster = null;
+                ShopApplyMasterSelectionChangedcomand(null);
+            }
         }
 
         private void ShopApplyPrintCommandEvent(object obj)
