@@ -355,7 +355,12 @@ namespace TelriVo.ViewModels
                 SelectedPFSellMaster = PFSellMasterList[0];
                 // Assigning the selection in code does not run the selection command, so the
                 // details and totals are refreshed here by hand. If the result is empty, the
-                // previous selection and its details are left as they were.
+                // selection is cleared and its details and totals are emptied.
+                PFSellMasterSelectionChangedcomand(null);
+            }
+            else
+            {
+                SelectedPFSellMaster = null;
                 PFSellMasterSelectionChangedcomand(null);
             }
 
