@@ -233,11 +233,16 @@ namespace TelriVo.ViewModels
             KCModifyMasterList = ((List<t_kc_modify_master_Model>)busResult.Data).ToObservableCollection();
 
             // Setting SelectedKCModifyMaster does not reload the details, so the selection handler
-            // is called directly. If the query returns no rows, the previous selection and its
-            // details stay as they were.
+            // is called directly. If the query returns no rows, the selection is cleared and its
+            // details are emptied.
             if (KCModifyMasterList.Count > 0)
             {
                 SelectedKCModifyMaster = KCModifyMasterList[0];
+                KCModifyMasterSelectionChangedcomand(null);
+            }
+            else
+            {
+                SelectedKCModifyMaster = null;
                 KCModifyMasterSelectionChangedcomand(null);
             }
         }
