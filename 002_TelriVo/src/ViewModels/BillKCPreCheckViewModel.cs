@@ -320,6 +320,11 @@ namespace TelriVo.ViewModels
                 SelectedKCPreCheckMaster = KCPreCheckMasterList[0];
                 KCPreCheckMasterSelectionChangedcomand(null);
             }
+            else
+            {
+                SelectedKCPreCheckMaster = null;
+                KCPreCheckMasterSelectionChangedcomand(null);
+            }
         }
 
         private void KCPreCheckMasterSelectionChangedcomand(object obj)
