@@ -238,10 +238,15 @@ namespace TelriVo.ViewModels
             KCAdjustMasterList = BaseHelper.ToObservableCollection<t_kc_modify_master_Model>((List<t_kc_modify_master_Model>)result.Data);
             // Setting SelectedKCAdjustMaster only raises a notification, so the detail lines and
             // totals are rebuilt by calling the handler directly. When no slips match, the
-            // previous selection is left as it was.
+            // selection is cleared and the lines and totals are emptied.
             if (KCAdjustMasterList.Count > 0)
             {
                 SelectedKCAdjustMaster = KCAdjustMasterList[0];
+                KCAdjustMasterSelectionChangedcomand(null);
+            }
+            else
+            {
+                SelectedKCAdjustMaster = null;
                 KCAdjustMasterSelectionChangedcomand(null);
             }
         }
