@@ -351,10 +351,15 @@ namespace TelriVo.ViewModels
             // GetMPList must put a List<t_mp_master_Model> in Data, or this cast throws.
             MPMasterList = ((List<t_mp_master_Model>)list.Data).ToObservableCollection();
             // The first bill is selected and its details are refreshed explicitly here. On an
-            // empty result the previous selection and detail rows stay as they were.
+            // empty result the selection is cleared and the detail rows are emptied.
             if (MPMasterList.Count > 0)
             {
                 SelectedMPMaster = MPMasterList[0];
+                MPMasterSelectionChangedcomand(null);
+            }
+            else
+            {
+                SelectedMPMaster = null;
                 MPMasterSelectionChangedcomand(null);
             }
         }
