@@ -835,8 +835,8 @@ namespace TelriVo.ViewModels
             {
                 return;
             }
-            // Only signid and signname are set here. status is not changed in this method, so the
-            // print branch below runs only if the loaded bill already has status 1.
+            // Only signid and signname are set here. status becomes 1 once the audit below
+            // succeeds, so the print branch then runs.
             PFSellMaster.signid = Program.systemParam.SysUserModel.userid;
             PFSellMaster.signname = Program.systemParam.SysUserModel.name;
             foreach (t_pf_sell_detail_Model item in PFSellDetailList)
@@ -893,6 +893,7 @@ namespace TelriVo.ViewModels
                 CMessageBox.Show(result2.Message);
                 return;
             }
+            PFSellMaster.status = 1;
 
             var PrintType = DBBusiness.GetBillPFSellParam();//1打印 0 取消
             var startType = string.IsNullOrWhiteSpace(PrintType) ? "1" : PrintType;
