@@ -44,8 +44,23 @@ namespace ElecGetWeight.BaseGetWeight
         [DllImport("User32.dll")]
         private static extern IntPtr FindWindow(string lpClassName, string lpWindowName);
 
-        [DllImport("user32.dll")]
-        private static extern bool GetWindowRect(IntPtr hwnd, out Rect rect);
+        [DllImport("user32.dll", EntryPoint = "GetWindowRect")]
+        private static extern bool GetWindowRectNative(IntPtr hwnd, out RECT rect);
+        private static bool GetWindowRect(IntPtr hwnd, out Rect rect)
+        {
+            RECT native;
+            bool ok = GetWindowRectNative(hwnd, out native);
+            rect = new Rect(new Point(native.Left, native.Top), new Point(native.Right, native.Bottom));
+            return ok;
+        }
+        [StructLayout(LayoutKind.Sequential)]
+        private struct RECT
+        {
+            public int Left;
+            public int Top;
+            public int Right;
+            public int Bottom;
+        }
 
         [DllImport("user32.dll", EntryPoint = "SetWindowPos")]
         private static extern bool SetWindowPos(
