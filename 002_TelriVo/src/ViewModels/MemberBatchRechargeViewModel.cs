@@ -284,7 +284,7 @@ namespace TelriVo.ViewModels
             List<PaywayinfoModel> lis = payBusiness.GetVipAddPayWayList();
             // If cash is not in the recharge payment list, the first entry of that list is used
             // instead. A null or empty list leaves cash as the default.
-            if (lis != null && lis.Count > 0 && lis.FirstOrDefault(c => c.payid == Payway.payid) == null)
+            if (lis != null && lis.Count > 0 && (Payway == null || lis.FirstOrDefault(c => c.payid == Payway.payid) == null))
             {
                 Payway = lis[0];
             }             
