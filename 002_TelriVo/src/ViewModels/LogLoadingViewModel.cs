@@ -335,6 +335,7 @@ namespace TelriVo.ViewModels
                 if (productList == null)
                 {
                     first = false;
+                    hasUpdate = false;
                 }
                 else
                 {
@@ -343,7 +344,7 @@ namespace TelriVo.ViewModels
                     {
                         hasUpdate = true;
                         // Full mode collects every page and replaces the table once, after the
-                        // loop. If the run is cancelled mid-loop, nothing is written. If every
+                        // loop. If the run is cancelled mid-loop, nothing is written. If any
                         // page is null, the local table is left as it was.
                         productAllList.AddRange(productList);
                         CommBusiness.NewElecDownProcutLit.AddRange(productList.Where(c => c.pricetype == 2 || c.pricetype == 3));
@@ -486,6 +487,7 @@ namespace TelriVo.ViewModels
                 if (vipList == null)
                 {
                     first = false;
+                    hasUpdate = false;
                 }
                 else
                 {
@@ -784,6 +786,7 @@ namespace TelriVo.ViewModels
                 if (delist == null)
                 {
                     first = false;
+                    hasUpdate = false;
                 }
                 else
                 {
@@ -802,7 +805,7 @@ namespace TelriVo.ViewModels
                 }
             }
             while (first);
-            // A full download replaces the table once, with all pages together. When every page
+            // A full download replaces the table once, with all pages together. When any page
             // came back null, the table is left untouched.
             if (!incrementUpdate)
             {
