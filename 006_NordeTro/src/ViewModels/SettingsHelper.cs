@@ -41,9 +41,9 @@ namespace NordeTro.ViewModels
 
         /// <summary>
         /// Computed once when the class is first used. For example, an entry assembly named App
-        /// gives the relative file name App.exe.config.
+        /// gives App.exe.config in the entry assembly's folder.
         /// </summary>
-        public static string appPath = Path.GetFileName(Assembly.GetEntryAssembly().GetName().Name);//获取执行文件名
+        public static string appPath = Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), Assembly.GetEntryAssembly().GetName().Name);//获取执行文件名
         public static string configFile = appPath + ".exe.config";
     }
 }
