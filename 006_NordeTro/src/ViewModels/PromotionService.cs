@@ -222,8 +222,8 @@ namespace NordeTro.ViewModels
                                     {
                                         sDetail.specpriceflag = promPriceSpecBillType;
                                         sDetail.rrprice = rrpricebefore;
-                                        detail.discount = dcDiscount;
-                                        detail.monitorflag = 0;
+                                        sDetail.discount = dcDiscount;
+                                        sDetail.monitorflag = 0;
                                     }
                                 }
                             }
@@ -238,8 +238,8 @@ namespace NordeTro.ViewModels
                                     {
                                         sDetail.specpriceflag = promPriceSpecBillType;
                                         sDetail.rrprice = dcNewPrice;
-                                        detail.discount = dcDiscount;
-                                        detail.monitorflag = 0;
+                                        sDetail.discount = dcDiscount;
+                                        sDetail.monitorflag = 0;
                                     }
                                 }
                             }
