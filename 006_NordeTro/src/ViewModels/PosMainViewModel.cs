@@ -1256,7 +1256,7 @@ namespace NordeTro.ViewModels
                     {
                         item.specpriceflag = promflag;
                         item.rrprice = rrprice;
-                        model.discount = discount;
+                        item.discount = discount;
                     }
                 }
                 else
@@ -1268,7 +1268,7 @@ namespace NordeTro.ViewModels
                         var tmpprice = Math.Round(item.sellprice * discount / 100, 3);
                         item.specpriceflag = promflag;
                         item.rrprice = tmpprice;
-                        model.discount = discount;
+                        item.discount = discount;
                     }
                 }
 
