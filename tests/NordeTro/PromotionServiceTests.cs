@@ -38,6 +38,20 @@ namespace Tests.NordeTro
         }
 
         [Fact]
+        public void TemporaryTierPriceGivesItsDiscountToTheOtherLinesItReprices()
+        {
+            shop.Save(shop.Bill("QT", 3, 3), new t_mp_pt_detail_Model { beginnum = 3m, discount = 80m });
+            var cart = new ObservableCollection<t_sale_detail_Model>(PromotionTests.Sale("P2", 1));
+            var line = PromotionTests.Sale("P1", 2)[0];
+            PromotionService.LoadPromotion();
+
+            PromotionService.GetPrice(ref line, null, cart, false, null);
+
+            Assert.Equal(new[] { 8m, 80m }, new[] { line.rrprice, line.discount });
+            Assert.Equal(new[] { 16m, 80m }, new[] { cart[0].rrprice, cart[0].discount });
+        }
+
+        [Fact]
         public void PayStepTakesTheLargestFullAmountOfferSpreadOverTheLines()
         {
             FullAmountOff("FM10", 100m, 10m);
