@@ -102,10 +102,10 @@ namespace TelriVo.ViewModels
                 updateDataBusiness.ChangeUpdateFlag();
                 IParamBusiness _paramBusiness = new ParamBusiness();
                 Program.systemParam = _paramBusiness.InitParameter(CommBusiness.systemParam.StoreInfo, CommBusiness.systemParam.SysUserModel);
-                // DeputyScreenDPI must hold an integer; int.Parse throws otherwise and the
-                // exception leaves this DoWork pass. A positive value turns the deputy screen on
-                // again in both parameter copies after the reload.
-                if (int.Parse(Program.sysCashBoxScreenParam.DeputyScreenDPI) > 0)
+                // An empty or non-numeric DeputyScreenDPI counts as 0. A positive value turns the
+                // deputy screen on again in both parameter copies after the reload.
+                int deputyScreenDpi;
+                if (int.TryParse(Program.sysCashBoxScreenParam.DeputyScreenDPI, out deputyScreenDpi) && deputyScreenDpi > 0)
                 {
                     Program.systemParam.IsOpenDeputyScreen = 1;
                     CommBusiness.systemParam.IsOpenDeputyScreen = 1;
