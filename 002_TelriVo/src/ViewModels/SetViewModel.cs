@@ -1207,8 +1207,9 @@ namespace TelriVo.ViewModels
                 }
                 // IsOpenDeputyScreen is not edited directly. It is derived from the display DPI:
                 // any DPI above 0 turns it on. It is set before the loop so the derived value is
-                // saved. A non-numeric DPI throws.
-                if (int.Parse(this.CurrDoubleScreenParam.DeputyScreenDPI) > 0)
+                // saved. An empty or non-numeric DPI counts as 0.
+                int deputyScreenDpi;
+                if (int.TryParse(this.CurrDoubleScreenParam.DeputyScreenDPI, out deputyScreenDpi) && deputyScreenDpi > 0)
                 {
                     CurrSystemParam.IsOpenDeputyScreen = 1;
                 }
@@ -1410,8 +1411,9 @@ namespace TelriVo.ViewModels
                 Program.sysElecParam = impar.InitsysElecParameter();
                 Program.sysCashBoxScreenParam = impar.InitsysCashBoxScreenParameter();
                 // InitParameter rebuilds systemParam, so IsOpenDeputyScreen is derived again from
-                // the reloaded display DPI.
-                if (int.Parse(Program.sysCashBoxScreenParam.DeputyScreenDPI) > 0)
+                // the reloaded display DPI; an empty or non-numeric DPI counts as 0.
+                int reloadedScreenDpi;
+                if (int.TryParse(Program.sysCashBoxScreenParam.DeputyScreenDPI, out reloadedScreenDpi) && reloadedScreenDpi > 0)
                 {
                     Program.systemParam.IsOpenDeputyScreen = 1;
                 }
