@@ -394,7 +394,8 @@ namespace TelriVo.ViewModels
                         Log4NetService.NotesToFile("下载商品图片异常：" + ex.Message);
                     }
                 }
-                if (productAllList != null && productAllList.Count > 0 && int.Parse(Program.sysCashBoxScreenParam.DeputyScreenDPI) > 0 && Program.sysCashBoxScreenParam.ShowGoodsImg == "1")
+                int deputyScreenDpi;
+                if (productAllList != null && productAllList.Count > 0 && int.TryParse(Program.sysCashBoxScreenParam.DeputyScreenDPI, out deputyScreenDpi) && deputyScreenDpi > 0 && Program.sysCashBoxScreenParam.ShowGoodsImg == "1")
                 {
                     //下载副屏商品图片
                     try
