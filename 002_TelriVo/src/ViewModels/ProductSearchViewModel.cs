@@ -571,8 +571,8 @@ namespace TelriVo.ViewModels
         private DataRow[] searchProduct()
         {
             //在code,name,shortname,helpcode,barcode中查
-            string inputCode = InputCode.Replace("[", "[[]").Replace("*", "[*]").Replace("'", "''");
-            // Brackets make * literal in a DataTable LIKE pattern, and doubled quotes keep the
+            string inputCode = InputCode.Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]").Replace("'", "''");
+            // Brackets make [, * and % literal in a DataTable LIKE pattern, and doubled quotes keep the
             // input inside the string literal. Empty input gives '%%', which matches every row
             // with any of the five columns set.
             string selectStr = string.Format(" (code is not null and code like '%{0}%') or (name is not null and name like '%{0}%') or (shortname is not null  and shortname like '%{0}%') or (barcode is not null and barcode like '%{0}%') or (helpcode is not null and helpcode like '%{0}%') ", inputCode);
