@@ -101,9 +101,16 @@ namespace ElecGetWeight.BaseGetWeight
                         var groupno = model.code;
                         // Convert.ToInt32 throws on a non-numeric code, or on a code above
                         // 2147483647 such as a 13-digit barcode used as the fallback. The
-                        // exception is not caught in this loop, so it leaves the method with the
-                        // scale still connected.
-                        plu[iACounter].LFcode = Convert.ToInt32(groupno);
+                        // exception is recorded, and the scale is disconnected and skipped.
+                        try
+                        {
+                            plu[iACounter].LFcode = Convert.ToInt32(groupno);
+                        }
+                        catch (Exception e)
+                        {
+                            sMsg += elec.ipaddress + " " + groupno + " " + e.Message + "\r\n";
+                            break;
+                        }
                         plu[iACounter].Code = groupno;
 
 
@@ -182,6 +189,13 @@ namespace ElecGetWeight.BaseGetWeight
                         plu[iACounter].ShlefTime = validday; //保质期
 
                         iACounter++;
+                    }
+
+                    if (iACounter < iACount)
+                    {
+                        sMsg += elec.ipaddress + "下传失败\r\n";
+                        rtscaleDisConnectEx(elec.ipaddress);
+                        continue;
                     }
 
                     if (plu.Length > 0)
@@ -376,6 +390,7 @@ namespace ElecGetWeight.BaseGetWeight
                     {
                         var clu = new PLUCluster();
                         clu.Data1 = new PLU();
+                        bool bTransferFailed = false;
 
                         foreach (var model in DownProductsList)
                         {
@@ -425,9 +440,8 @@ namespace ElecGetWeight.BaseGetWeight
 
                             clu.Data1.UnitPrice = (long)(Math.Round(dPrice, 2) * 100);
 
-                            // In this method, price type "1" marks a weighed product. The other
-                            // methods use "2" for this.
-                            if (model.pricetype.ToString() == "1")
+                            // Price type "2" marks a weighed product, as in the other methods.
+                            if (model.pricetype.ToString() == "2")
                             {
                                 if (SYSElecParam.DigitalScaleUnit.Contains("千克"))
                                     clu.Data1.WeightUnit = 4;
@@ -445,12 +459,13 @@ namespace ElecGetWeight.BaseGetWeight
 
                             Log4NetService.NotesToFile2("准备调用PBusTransferPLUCluster");
                             // The same cluster object is reused, and one product is sent per call.
-                            // A failed product is only added to the message, and the scale is
-                            // still counted as successful unless an exception is thrown.
+                            // A failed product is added to the message, and the scale is then
+                            // not counted as successful.
                             iRetCode = PBusTransferPLUCluster(ref clu);
                             if (iRetCode < 0)
                             {
                                 sMsg += elec.ipaddress + "传输失败!\r\n" + iRetCode.ToString();
+                                bTransferFailed = true;
                             }
                             else
                             {
@@ -458,6 +473,8 @@ namespace ElecGetWeight.BaseGetWeight
                             }
                         }
                         PBusDisConnectEx(sIpAddr);
+                        if (bTransferFailed)
+                            continue;
                         sMsg += elec.ipaddress + "传输成功!\r\n";
 
                         iSuccessCount++;
@@ -842,7 +859,15 @@ namespace ElecGetWeight.BaseGetWeight
                         //商品编码
                         //编码前缀
                         var groupno = model.code;
-                        plu[iACounter].LFcode = Convert.ToInt32(groupno);
+                        try
+                        {
+                            plu[iACounter].LFcode = Convert.ToInt32(groupno);
+                        }
+                        catch (Exception e)
+                        {
+                            sMsg += elec.ipaddress + " " + groupno + " " + e.Message + "\r\n";
+                            break;
+                        }
                         plu[iACounter].Code = groupno;
 
 
@@ -896,6 +921,13 @@ namespace ElecGetWeight.BaseGetWeight
                         plu[iACounter].ShlefTime = validday; //保质期
 
                         iACounter++;
+                    }
+
+                    if (iACounter < iACount)
+                    {
+                        sMsg += elec.ipaddress + "下传失败\r\n";
+                        rtscaleDisConnectEx(elec.ipaddress);
+                        continue;
                     }
 
                     if (plu.Length > 0)
