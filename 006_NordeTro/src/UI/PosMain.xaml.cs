@@ -35,6 +35,7 @@ namespace NordeTro.UI
         /// </summary>
         bool IsStart = true;
         bool IsStartByHand = false;//允许手动
+        volatile bool isCountdownStopped = false;
         /// <summary>
         /// Countdown in seconds. At 5 and 4 it asks for a new tray, from 3 to 1 it shows
         /// recognition in progress, and 0 means idle. The buttons reset it to 5, and a matched dish
@@ -329,13 +330,13 @@ namespace NordeTro.UI
             {
                 this.vm.ShowTips("摄像头异常：" + ee.Message, "");
             }
-            // Runs for the life of the process and ticks once a second. Starting from 5, "5S" and
+            // Runs until the window closes and ticks once a second. Starting from 5, "5S" and
             // "4S" ask for a tray, "3S" re-arms capture, and "2S" and "1S" follow. After that the
             // end tip repeats every second until the counter is reset. Thread-pool threads are
             // background threads, so this loop does not keep the process alive.
             ThreadPool.QueueUserWorkItem((p) =>
             {
-                while (true)
+                while (!isCountdownStopped)
                 {
                     if (detectCounter > 0)
                     {
@@ -523,7 +524,8 @@ namespace NordeTro.UI
         private void StopVideo()
         {
             // WaitForStop blocks until the capture thread ends, and clearing the field makes a
-            // second call do nothing. The countdown thread keeps running.
+            // second call do nothing. The countdown thread is told to end as well.
+            isCountdownStopped = true;
             if (videoSourcePlayer != null && videoSourcePlayer.IsRunning)
             {
                 videoSourcePlayer.SignalToStop();
