@@ -334,7 +334,7 @@ namespace NordeTro.UI
                     return -1;
                 }
 
-                string OSSFileName = AliyunOSSService.FOLDER + name;
+                string OSSFileName = AliyunOSSService.FOLDER + Guid.NewGuid().ToString("N") + name;
                 if (AliyunOSSService.UpLoadFileWithMD5(defaultImg, OSSFileName))
                 {
                     try
