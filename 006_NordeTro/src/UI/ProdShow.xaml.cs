@@ -260,11 +260,12 @@ namespace NordeTro.UI
             }
 
             UClist.Clear();
-            prodList = productBusiness.GetProductList(typeid, InputCode, page, Count);
-            // On an empty result the panel and CurrentPage keep the previous page. This is what
-            // stops paging past the last page.
-            if (prodList != null && prodList.Count > 0)
+            List<t_bi_product_Model> result = productBusiness.GetProductList(typeid, InputCode, page, Count);
+            // On an empty result after page 1 the panel and CurrentPage keep the previous page.
+            // This is what stops paging past the last page.
+            if ((result != null && result.Count > 0) || page == 1)
             {
+                prodList = result ?? new List<t_bi_product_Model>();
                 for (int i = 0; i < prodList.Count; i++)
                 {
                     UserControl uc = new UserControl();
