@@ -139,6 +139,13 @@ namespace NordeTro.ViewModels
         /// </summary>
         private void BWLoading_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                Log4NetService.NotesToFile("同步数据异常：" + e.Error.Message);
+                CMessageBox.Show("同步数据异常：" + e.Error.Message, 0);
+                Close();
+                return;
+            }
             if (logLoading)
             {
                 Close();
