@@ -254,9 +254,12 @@ namespace NordeTro.ViewModels
             if (member != null)
             {
                 MemberInfo = member;
-                Master.vipid = MemberInfo.vipid;
-                Master.vipno = MemberInfo.vipno;
-                Master.vipname = MemberInfo.vipname;
+                if (Master != null)
+                {
+                    Master.vipid = MemberInfo.vipid;
+                    Master.vipno = MemberInfo.vipno;
+                    Master.vipname = MemberInfo.vipname;
+                }
             }
             // Totals are calculated once here so the screen shows the amounts of a resumed bill
             // straight away.
@@ -335,6 +338,10 @@ namespace NordeTro.ViewModels
 
             #endregion
 
+            if (imageLoopTimer != null)
+            {
+                imageLoopTimer.Stop();
+            }
             BaseClose();
         }
 
@@ -615,6 +622,10 @@ namespace NordeTro.ViewModels
             Print(Master, detailList, SalePaywaylist);//设置为后台打印，不影响收款机防止网络中断无法上传小票打印
 
             Log4NetService.NotesToFile(Master.billno + "结算完成，刷新界面");
+            if (imageLoopTimer != null)
+            {
+                imageLoopTimer.Stop();
+            }
             BaseClose();
             // Upload starts after the window is closed. The success dialog then shows
             // Master.payment, which the pay step has already set.
@@ -936,11 +947,10 @@ namespace NordeTro.ViewModels
                     Master.roundamt = detailList.Sum(c => c.roundamt);
                     Master.roundamtbydetail = Master.roundamt;
                 }
-            }
 
-            // Master is read here without a null check, so a bill must already exist when totals
-            // are calculated.
-            TotalAmt = Master.Showamt;
+                // The bill total is shown only when a bill exists.
+                TotalAmt = Master.Showamt;
+            }
         }
 
         /// <summary>
