@@ -70,12 +70,11 @@ namespace ComBusinessLayer.BaseBusiness
         public static List<T> ListmMrge<T>(List<T> list1, List<T> list2)
         {
             List<T> mList = new List<T>();
-            // Changes list1 in place: list2's items stay appended to it after the call.
-            list1.AddRange(list2);
+            mList.AddRange(list1);
             // Union removes duplicates by default equality, even within one list, and keeps
-            // first-seen order. Example: {1,2,2} and {2,3} give {1,2,3}, while list1 itself
-            // becomes {1,2,2,2,3}.
-            mList = list1.Union(list2).ToList();
+            // first-seen order. Example: {1,2,2} and {2,3} give {1,2,3}, and list1 is left
+            // as it was.
+            mList = mList.Union(list2).ToList();
             return mList;
         }
 
