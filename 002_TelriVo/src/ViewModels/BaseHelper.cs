@@ -95,11 +95,10 @@ namespace TelriVo.ViewModels
         public static List<T> ListmMrge<T>(List<T> list1, List<T> list2)
         {
             List<T> list = new List<T>();
-            // list1 itself is changed, because list2 is appended to it. The returned list is a new
-            // one with duplicates removed by Union. Example: list1 {1,2} and list2 {2,3} leave
-            // list1 as {1,2,2,3} and return {1,2,3}.
-            list1.AddRange(list2);
-            list = list1.Union(list2).ToList();
+            // The returned list is a new one with duplicates removed by Union, and list1 is left
+            // as it was. Example: list1 {1,2} and list2 {2,3} return {1,2,3}.
+            list.AddRange(list1);
+            list = list.Union(list2).ToList();
             return list;
         }
 
