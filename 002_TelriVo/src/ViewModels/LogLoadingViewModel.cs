@@ -146,6 +146,11 @@ namespace TelriVo.ViewModels
         /// </summary>
         void BWLoading_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                Log4NetService.NotesToFile("同步数据异常：" + e.Error.Message);
+                CMessageBox.Show("同步数据异常：" + e.Error.Message, 0);
+            }
             if (logLoading)
                 Close();
             else
