@@ -57,11 +57,17 @@ namespace IxroLix.ViewModels
         }
 
         /// <summary>
-        /// This runs after a normal finish, a cancel or an exception in DoWork alike. In login mode
-        /// every path opens the main window; otherwise promotions are reloaded before closing.
+        /// This runs after a normal finish, a cancel or an exception in DoWork alike, and an exception
+        /// is shown first. In login mode every path opens the main window; otherwise promotions are
+        /// reloaded before closing.
         /// </summary>
         private void BWLoading_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                Log4NetService.NotesToFile("同步数据异常：" + e.Error.Message);
+                IxroLix.CommControls.CMessageBox.CMessageBox.Show("同步数据异常：" + e.Error.Message, 0);
+            }
             if (logLoading)
             {
                 Close();
