@@ -204,7 +204,7 @@ namespace TelriVo.ViewModels
                 BackUpList.Insert(0, new t_vip_type_Model { id = 0, name = "未选择" });
                 // The placeholder is in BakTypeList too, so the picker has a "not selected" entry
                 // at index 0.
-                BakTypeList = ((List<t_vip_type_Model>)BackUpList).Cast<object>().ToList().ToObservableCollection<object>();
+                BakTypeList = BackUpList.Cast<object>().ToList().ToObservableCollection<object>();
             }
             // Used when the name is left blank: "参数备份_" + machine number + "_" + local time to the
             // second. Two backups made in the same second on one machine get the same default
@@ -348,7 +348,7 @@ namespace TelriVo.ViewModels
                 if (retParaModel.id > 0)
                 {
                     BackUpList.Add(retParaModel);
-                    BakTypeList = ((List<t_vip_type_Model>)BackUpList).Cast<object>().ToList().ToObservableCollection<object>();
+                    BakTypeList = BackUpList.Cast<object>().ToList().ToObservableCollection<object>();
                 }
             }
             CMessageBox.ShowOK("备份成功");

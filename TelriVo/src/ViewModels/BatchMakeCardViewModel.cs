@@ -207,7 +207,7 @@ namespace TelriVo.ViewModels
                                     // The record is saved from a copy, so cardstatus is set on the
                                     // saved record only and Member keeps its other fields for the
                                     // next card.
-                                    var memberInfo = Member.DeepClone() as MemberInfoModel;
+                                    var memberInfo = Member.DeepClone();
                                     memberInfo.cardstatus = 1;
                                     var result = memberBusiness.MemberAdd(memberInfo, null
                                     , null, 0, 0, memberBusiness.GetMemberBillNo(), Member.jscardid);

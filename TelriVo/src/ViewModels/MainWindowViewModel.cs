@@ -796,8 +796,8 @@ namespace TelriVo.ViewModels
                 CMessageBox.Show(offlineResult.Message);
                 return -1;
             }
-            this.LoginStoreInfo = (sys_store_Model)(((object[])offlineResult.ArrayData)[0]);
-            this.LoginUserInfo = (sys_user_Model)(((object[])offlineResult.ArrayData)[1]);
+            this.LoginStoreInfo = (sys_store_Model)offlineResult.ArrayData[0];
+            this.LoginUserInfo = (sys_user_Model)offlineResult.ArrayData[1];
             return 1;
         }
 

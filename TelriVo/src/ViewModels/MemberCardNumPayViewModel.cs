@@ -433,7 +433,7 @@ namespace TelriVo.ViewModels
             }
             // Member is replaced by the returned data. The grid is replaced only when the result
             // carries a card list; otherwise the old rows stay.
-            Member = (MemberInfoModel)(object)result.Data;
+            Member = (MemberInfoModel)result.Data;
             if (Member.CardNumList != null)
             {
                 CardNumList = Member.CardNumList.ToObservableCollection();
@@ -506,7 +506,7 @@ namespace TelriVo.ViewModels
                 CMessageBox.Show(result.Message);
                 return -1;
             }
-            Member = (MemberInfoModel)(object)result.Data;
+            Member = (MemberInfoModel)result.Data;
             if (Member.CardNumList != null)
             {
                 CardNumList = Member.CardNumList.ToObservableCollection();
@@ -631,7 +631,7 @@ namespace TelriVo.ViewModels
                 return;
             }
 
-            MemberInfoModel memberInfo = (MemberInfoModel)(object)result.Data;
+            MemberInfoModel memberInfo = (MemberInfoModel)result.Data;
             if (memberInfo.CardNumList != null)
             {
                 CardNumList = memberInfo.CardNumList.ToObservableCollection();

@@ -219,7 +219,7 @@ namespace TelriVo.ViewModels
                 int TicketWordWidth = int.Parse(CommBusiness.sysPrnParam.PrnWordWidth);
                 List<string> printConent = new List<string>();//打印内容
                 string oneRowString = "";
-                printConent.Add(StringExtensions.SubStringByCharCenter("收款统计", (Int16)Convert.ToInt16(TicketWordWidth / 2), " ", 1));
+                printConent.Add(StringExtensions.SubStringByCharCenter("收款统计", Convert.ToInt16(TicketWordWidth / 2), " ", 1));
                 printConent.Add("门店：" + CommBusiness.systemParam.StoreInfo.name);
                 printConent.Add("开始时间：" + this.PSStartTime.ToString("yyyy-MM-dd HH:mm:ss"));
                 printConent.Add("结束时间：" + this.PSEndTime.ToString("yyyy-MM-dd HH:mm:ss"));

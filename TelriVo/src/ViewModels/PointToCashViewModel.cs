@@ -93,7 +93,7 @@ namespace TelriVo.ViewModels
             if (ret.Success)
             {
                 // 可用积分,抵现金额
-                object[] objs = (object[])(ret.ArrayData);
+                object[] objs = ret.ArrayData;
 
                 usePoint = objs[0].ToString();
                 pointAmt = objs[1].ToString();
@@ -199,7 +199,7 @@ namespace TelriVo.ViewModels
                 if (ret.Success)
                 {
                     // 消耗积分
-                    object[] objs = (object[])(ret.ArrayData);
+                    object[] objs = ret.ArrayData;
                     usePoint = objs[0].ToString();
                 }
             }

@@ -916,7 +916,7 @@ namespace TelriVo.ViewModels
                     return;
                 }
 
-                var dataObject = (object[])returnResult.ArrayData;
+                var dataObject = returnResult.ArrayData;
                 int totalCount = Convert.ToInt32(dataObject[0]);
                 ProductList = BaseHelper.ToObservableCollection((List<t_bi_product_Model>)dataObject[1]);
 

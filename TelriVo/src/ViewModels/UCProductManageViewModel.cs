@@ -422,12 +422,12 @@ namespace TelriVo.ViewModels
                 // 0 while PMindexnum still shows 1.
                 if ((ProductTable.Rows.Count % PMRowCount) == 0)
                 {
-                    this.PMmaxnum = (int)Math.Floor((decimal)(((decimal)ProductTable.Rows.Count) / this.PMRowCount));
+                    this.PMmaxnum = (int)Math.Floor(((decimal)ProductTable.Rows.Count) / this.PMRowCount);
 
                 }
                 else
                 {
-                    this.PMmaxnum = ((int)Math.Floor((decimal)(((decimal)ProductTable.Rows.Count) / this.PMRowCount))) + 1;
+                    this.PMmaxnum = ((int)Math.Floor(((decimal)ProductTable.Rows.Count) / this.PMRowCount)) + 1;
                 }
                 this.PMindex = 0;
                 this.PMindexnum = 1;

@@ -494,8 +494,8 @@ namespace TelriVo.ViewModels
                 {
                     // ArrayData holds the master at index 0 and the payment list at index 1. When
                     // MasterCalc fails, the previous Master and payment list stay in place.
-                    Master = (t_sale_master_Model)((object[])MasterFinanceHandle.ArrayData)[0];
-                    SalePaywaylist = (ObservableCollection<t_sale_payway_Model>)((object[])MasterFinanceHandle.ArrayData)[1];
+                    Master = (t_sale_master_Model)MasterFinanceHandle.ArrayData[0];
+                    SalePaywaylist = (ObservableCollection<t_sale_payway_Model>)MasterFinanceHandle.ArrayData[1];
                 }
                 // With a non-zero amount handling type, the rounding amount is the sum of the
                 // per-line rounding and is also kept as roundamtbydetail.
