@@ -356,8 +356,8 @@ namespace TelriVo.ViewModels
             // or, through its 参数设置 (OK result), opens the settings.
             cashBoxBusiness.PushCashBoxHandle();
             ClientSynBusiness.SynSysLog("PC交班", "操作员 " + Program.systemParam.SysUserModel.name + " 在 " + Program.sysPrnParam.PMHMachineNo + " 机号上 交班");
-            ProgramExit wvw = new ProgramExit(EnumProgramExitType.ByHandOver);
-            if (wvw.ShowDialog() == true)
+            ProgramExit exitWin = new ProgramExit(EnumProgramExitType.ByHandOver);
+            if (exitWin.ShowDialog() == true)
                 Program.zmmainVeiwModel.SetCommand.Execute(null);
         }
 

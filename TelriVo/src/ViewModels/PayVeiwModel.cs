@@ -2616,10 +2616,10 @@ namespace TelriVo.ViewModels
                 {
                     // First() throws when no pay way is selected, so one pay way must be selected
                     // whenever money is still due or the bill is zero.
-                    PaywayinfoModel xxx = bindpaywaylist.Where(a => a.IsSelected).First();
-                    if (xxx != null)
+                    PaywayinfoModel selectedPayway = bindpaywaylist.Where(a => a.IsSelected).First();
+                    if (selectedPayway != null)
                     {
-                        Log4NetService.NotesToFile("有未付金额时结算，币种：" + xxx.name + "，付款：" + PayMoneyText);
+                        Log4NetService.NotesToFile("有未付金额时结算，币种：" + selectedPayway.name + "，付款：" + PayMoneyText);
                     }
                     SalePaywaylist = payBusiness.InsertSalePaywayList(SalePaywaylist, bindpaywaylist.Where(a => a.IsSelected).First(), Master.saleid, string.IsNullOrWhiteSpace(OddPayMoneyText) ? 0 : Convert.ToDecimal(OddPayMoneyText), string.IsNullOrWhiteSpace(PayMoneyText) ? 0 : Convert.ToDecimal(PayMoneyText));
                 }

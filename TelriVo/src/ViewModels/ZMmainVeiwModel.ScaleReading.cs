@@ -530,16 +530,16 @@ namespace TelriVo.ViewModels
                             getweight = new string(chararr);
                             Log4NetService.NotesToFile2("分解后:" + getweight);
 
-                            decimal sTock = 1;
+                            decimal sign = 1;
                             if (getweight.Substring(0, 1) == "-")
                             {
-                                sTock = -1;
+                                sign = -1;
                             }
                             getweight = getweight.Substring(1);
 
                             if (decimal.TryParse(getweight, out weightvalues))
                             {
-                                weight = weightvalues * sTock;
+                                weight = weightvalues * sign;
                                 iDone = 1;
                             }
                         }
