@@ -470,7 +470,7 @@ namespace TelriVo.ViewModels
                 return;
             }
             // Receipts with billflag 1 are refused.
-            if (CurrentModel.billflag == 1)
+            if (CurrentModel.billflag == (int)BillType.退货单)
             {
                 CMessageBox.Show(Constants.RefundBillSelectOther, "", CMessageBoxButton.OK, CMessageBoxImage.None);
                 return;

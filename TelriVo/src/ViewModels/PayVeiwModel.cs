@@ -2308,7 +2308,7 @@ namespace TelriVo.ViewModels
             }
             // billflag 1 takes the return path, which saves through returnBusiness. Every other
             // bill takes the sale path further down.
-            if (Master.billflag == 1)//退货
+            if (Master.billflag == (int)BillType.退货单)//退货
             {
                 if (Master.Dueinamt != 0)
                 {

@@ -2358,7 +2358,7 @@ namespace TelriVo.ViewModels
         {
             // Colour selection is allowed only when colorsizeflag is 1 (colour) or 3 (colour and
             // size).
-            if (ProductInfo.colorsizeflag != 1 && ProductInfo.colorsizeflag != 3)
+            if (ProductInfo.colorsizeflag != (int)ColorSizeFlagEnum.COLOR && ProductInfo.colorsizeflag != (int)ColorSizeFlagEnum.COLORSIZE)
             {
                 CMessageBox.Show("未管理颜色");
                 return;
@@ -2380,7 +2380,7 @@ namespace TelriVo.ViewModels
         {
             // Size selection is allowed only when colorsizeflag is 2 (size) or 3 (colour and
             // size).
-            if (ProductInfo.colorsizeflag != 2 && ProductInfo.colorsizeflag != 3)
+            if (ProductInfo.colorsizeflag != (int)ColorSizeFlagEnum.SIZE && ProductInfo.colorsizeflag != (int)ColorSizeFlagEnum.COLORSIZE)
             {
                 CMessageBox.Show("未管理尺码");
                 return;

@@ -62,11 +62,11 @@ namespace TelriVo.ViewModels
                 // The title is recomputed on every read from colorsizeflag and the current entry,
                 // so a value given to the setter is overwritten. Example: colour "Red", size "M"
                 // gives "...:Red/M". A size-only entry gives "...:M" with no slash.
-                if (DetailModel.colorsizeflag == 1)
+                if (DetailModel.colorsizeflag == (int)ColorSizeFlagEnum.COLOR)
                 {
                     m_Title = "选择颜色";
                 }
-                else if (DetailModel.colorsizeflag == 2)
+                else if (DetailModel.colorsizeflag == (int)ColorSizeFlagEnum.SIZE)
                 {
                     m_Title = "选择尺码";
                 }

@@ -667,7 +667,7 @@ namespace TelriVo.ViewModels
             // A recalculation resets the row before any member or promotion price is applied. Rows
             // marked 1 or 4 go back to their hand-entered price and discount. Other rows go back
             // to the sell price with discount 100. Rows with presentflag 1 are left alone.
-            if (recalulate && detail.presentflag != 1)
+            if (recalulate && detail.presentflag != (int)present_Flag.赠品)
             {
                 if (detail.monitorflag == 1 || detail.monitorflag == 4)
                 {

@@ -257,7 +257,7 @@ namespace TelriVo.ViewModels
             for (int i = 0; i < detailList.Count; i++)
             {
                 t_sale_detail_Model model = detailList[i];
-                if (model.presentflag != 1)// 不是赠品
+                if (model.presentflag != (int)present_Flag.赠品)// 不是赠品
                 {
                     bool isChanged = false;
                     if (model.discount != 100)

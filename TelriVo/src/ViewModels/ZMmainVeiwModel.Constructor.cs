@@ -268,13 +268,13 @@ namespace TelriVo.ViewModels
                     // An empty list never reaches this test and keeps its stored billflag.
                     if (detailList.FirstOrDefault(c => c.presentflag != 2) == null)
                     {
-                        Master.billflag = 1;
+                        Master.billflag = (int)BillType.退货单;
                         EnumTradeType = tradetype.returntype;
-                        DBBusiness.MasterDBBusiness.UpdateBillflagByMasterID(Master.id, 1);
+                        DBBusiness.MasterDBBusiness.UpdateBillflagByMasterID(Master.id, (int)BillType.退货单);
                     }
                 }
                 //@若billflag==1 ，修改ReReturnBtColor值为2
-                if (Master.billflag == 1)
+                if (Master.billflag == (int)BillType.退货单)
                 {
                     ReturnBtColor = "2";
                     EnumTradeType = tradetype.returntype;

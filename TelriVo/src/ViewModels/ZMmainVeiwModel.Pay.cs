@@ -162,7 +162,7 @@ namespace TelriVo.ViewModels
                 );
 
             //库存检查
-            if (CommBusiness.systemParam.OverStockPerSale != "1" && CommBusiness.systemParam.IsOnline && Master.billflag != 1)
+            if (CommBusiness.systemParam.OverStockPerSale != "1" && CommBusiness.systemParam.IsOnline && Master.billflag != (int)BillType.退货单)
             {
                 // Reset before the worker starts, so the wait loop below only reacts to this
                 // bill's stock result. A result left over from an earlier bill would otherwise end

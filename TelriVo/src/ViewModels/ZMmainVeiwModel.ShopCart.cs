@@ -510,7 +510,7 @@ namespace TelriVo.ViewModels
                 return;
             }
             // Gifted lines cannot be repriced.
-            if (Program.zmmainVeiwModel.CurrentDetail.presentflag == 1)
+            if (Program.zmmainVeiwModel.CurrentDetail.presentflag == (int)present_Flag.赠品)
             {
                 CMessageBox.Show(Constants.PresentProductDiscountWarning);
                 return;

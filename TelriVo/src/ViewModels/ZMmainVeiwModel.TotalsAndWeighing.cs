@@ -520,7 +520,7 @@ namespace TelriVo.ViewModels
                 // includes an empty cart.
                 if (detailList.FirstOrDefault(c => c.presentflag != 2) == null)
                 {
-                    Master.billflag = 1;
+                    Master.billflag = (int)BillType.退货单;
                 }
                 else
                 {
