@@ -512,7 +512,7 @@ namespace TelriVo.ViewModels
                         this.ShopAllotMaster.insignid = Program.systemParam.SysUserModel.userid;
                         this.ShopAllotMaster.insignname = Program.systemParam.SysUserModel.name;
                         this.ShopAllotMaster.insigntime = CommBusiness.GetDateTimeNow();
-                        this.ShopAllotMaster.status = 2;
+                        this.ShopAllotMaster.status = (int)shop_allot_master_status_Enum.收货;
                     }
                 }
                 else if (string.IsNullOrWhiteSpace(this.ShopAllotMaster.outsignid) && CommControls.CMessageBox.CMessageBox.Show("是否审核？", "调拨单", CommControls.CMessageBox.CMessageBoxButton.YesNO) == CommControls.CMessageBox.CMessageBoxResult.Yes)
@@ -520,7 +520,7 @@ namespace TelriVo.ViewModels
                     this.ShopAllotMaster.outsignid = Program.systemParam.SysUserModel.userid;
                     this.ShopAllotMaster.outsignname = Program.systemParam.SysUserModel.name;
                     this.ShopAllotMaster.outsigntime = CommBusiness.GetDateTimeNow();
-                    this.ShopAllotMaster.status = 1;
+                    this.ShopAllotMaster.status = (int)shop_allot_master_status_Enum.已发货;
                 }
             }
             // AddProduct and import store an unrounded price * qty, so amounts are rounded to 2
@@ -545,7 +545,7 @@ namespace TelriVo.ViewModels
             // A ticket prints only while the bill stands approved (status 1 or 2). billno is taken
             // first from the saved bill in result.Data, so the ticket carries the number assigned
             // on save.
-            if (billCfg == "1" && (this.ShopAllotMaster.status == 1 || this.ShopAllotMaster.status == 2))
+            if (billCfg == "1" && (this.ShopAllotMaster.status == (int)shop_allot_master_status_Enum.已发货 || this.ShopAllotMaster.status == (int)shop_allot_master_status_Enum.收货))
             {
                 thisModel = (t_shop_allot_master_Model)result.Data;
                 if (thisModel != null)
@@ -878,14 +878,14 @@ namespace TelriVo.ViewModels
                 this.ShopAllotMaster.insignid = Program.systemParam.SysUserModel.userid;
                 this.ShopAllotMaster.insignname = Program.systemParam.SysUserModel.name;
                 this.ShopAllotMaster.insigntime = CommBusiness.GetDateTimeNow();
-                this.ShopAllotMaster.status = 2;
+                this.ShopAllotMaster.status = (int)shop_allot_master_status_Enum.收货;
             }
             else
             {
                 this.ShopAllotMaster.outsignid = Program.systemParam.SysUserModel.userid;
                 this.ShopAllotMaster.outsignname = Program.systemParam.SysUserModel.name;
                 this.ShopAllotMaster.outsigntime = CommBusiness.GetDateTimeNow();
-                this.ShopAllotMaster.status = 1;
+                this.ShopAllotMaster.status = (int)shop_allot_master_status_Enum.已发货;
             }
             foreach (t_shop_allot_detail_Model shopAllotDetailList in this.ShopAllotDetailList)
             {
@@ -909,7 +909,7 @@ namespace TelriVo.ViewModels
             string billCfg = DBBusiness.GetBillShopAllotParam();
             billCfg = (string.IsNullOrWhiteSpace(billCfg) ? "1" : billCfg);
             t_shop_allot_master_Model thisModel = new t_shop_allot_master_Model();
-            if (billCfg == "1" && (this.ShopAllotMaster.status == 1 || this.ShopAllotMaster.status == 2))
+            if (billCfg == "1" && (this.ShopAllotMaster.status == (int)shop_allot_master_status_Enum.已发货 || this.ShopAllotMaster.status == (int)shop_allot_master_status_Enum.收货))
             {
                 thisModel = (t_shop_allot_master_Model)result.Data;
                 if (thisModel != null)
