@@ -200,10 +200,10 @@ namespace TelriVo.CommControls
                 int productColumnCount = (int)(ActualWidth / productWidth);
                 Program.systemParam.ProductColumnCount = productColumnCount;
                 Program.systemParam.ProductRowCount = productRowCount;
-                t_bi_parameter_Model model = new t_bi_parameter_Model(CommBusiness.GetSID(), CommBusiness.GetSID(), "ProductRowCount", (int)productRowCount + "", "SysParam");
+                t_bi_parameter_Model model = new t_bi_parameter_Model(CommBusiness.GetSID(), CommBusiness.GetSID(), "ProductRowCount", productRowCount + "", "SysParam");
                 //更新数据库
                 DBBusiness.ParamBusiness.UpdateParameter(model);
-                t_bi_parameter_Model model2 = new t_bi_parameter_Model(CommBusiness.GetSID(), CommBusiness.GetSID(), "ProductColumnCount", (int)productColumnCount + "", "SysParam");
+                t_bi_parameter_Model model2 = new t_bi_parameter_Model(CommBusiness.GetSID(), CommBusiness.GetSID(), "ProductColumnCount", productColumnCount + "", "SysParam");
                 //更新数据库
                 DBBusiness.ParamBusiness.UpdateParameter(model2);
             }

@@ -58,7 +58,7 @@ namespace TelriVo.CommControls
         /// </summary>
         public object ComboxSelectValue
         {
-            get { return GetValue(ComboxSelectValueProperty) as object; }
+            get { return GetValue(ComboxSelectValueProperty); }
             set { SetValue(ComboxSelectValueProperty, value); }
         }
         /// <summary>
@@ -82,7 +82,7 @@ namespace TelriVo.CommControls
         /// </summary>
         public object ComboxSelectedItem
         {
-            get { return GetValue(ComboxSelectedItemProperty) as object; }
+            get { return GetValue(ComboxSelectedItemProperty); }
             set { SetValue(ComboxSelectedItemProperty, value); }
         }
         #region 文本框

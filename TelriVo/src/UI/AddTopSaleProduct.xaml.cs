@@ -51,7 +51,7 @@ namespace TelriVo.UI
             else
             {
                 // Numbers continue across pages: page 3 with Num 20 gives the first row 41.
-                e.Row.Header = (e.Row.GetIndex() + (int)(PageIndex - 1) * PageSize + 1);
+                e.Row.Header = (e.Row.GetIndex() + (PageIndex - 1) * PageSize + 1);
             }
         }
     }

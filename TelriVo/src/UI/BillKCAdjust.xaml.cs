@@ -38,7 +38,7 @@ namespace TelriVo.UI
             }
             else
             {
-                e.Row.Header = (e.Row.GetIndex() + (int)(PageIndex - 1) * PageSize + 1);
+                e.Row.Header = (e.Row.GetIndex() + (PageIndex - 1) * PageSize + 1);
             }
         }
 

@@ -505,7 +505,7 @@ namespace TelriVo.UI
                     CMessageBox.Show(br.Message);
                     return;
                 }
-                MallStatusFlag = ((int)br.iRetValue == 1) ? true : false;
+                MallStatusFlag = (br.iRetValue == 1) ? true : false;
             }));
         }
         #endregion

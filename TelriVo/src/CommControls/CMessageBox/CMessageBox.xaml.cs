@@ -86,7 +86,7 @@ namespace TelriVo.CommControls.CMessageBox
             };
             if (Application.Current != null && !Application.Current.Dispatcher.CheckAccess())
             {
-                return (CMessageBoxResult)Application.Current.Dispatcher.Invoke(show);
+                return Application.Current.Dispatcher.Invoke(show);
             }
             return show();
         }
