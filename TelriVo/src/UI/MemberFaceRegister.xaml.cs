@@ -217,8 +217,7 @@ namespace TelriVo.UI
             IntPtr pHBitmap = bitmap.GetHbitmap();
             try
             {
-                BitmapSource bitmapSource = Imaging.CreateBitmapSourceFromHBitmap(pHBitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
-                return bitmapSource;
+                return Imaging.CreateBitmapSourceFromHBitmap(pHBitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
             }
             finally
             {

@@ -479,8 +479,7 @@ namespace TelriVo.UI
         /// <returns></returns>
         private BusunessResult getMallStatus()
         {
-            BusunessResult b = CommBusiness.mallOrderBusuness.GetMallStatus();
-            return b;
+            return CommBusiness.mallOrderBusuness.GetMallStatus();
         }
         private void getMallStatusCallBack(IAsyncResult result)
         {
