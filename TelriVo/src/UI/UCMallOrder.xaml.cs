@@ -1400,7 +1400,7 @@ namespace TelriVo.UI
             }
             // After a code "02" payment, the member who paid is attached to the payway stored with
             // the bill.
-            if (Payway.code == "02")
+            if (Payway.code == Constants.PAY_MEMBERCARD)
             {
                 t_vip_info_Model vim = TelriVo.ViewModels.CommViewModel.GetLastMemberPayInfo();
                 if (vim != null)
