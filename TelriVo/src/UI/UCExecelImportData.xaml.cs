@@ -3216,7 +3216,7 @@ namespace TelriVo.UI
         {
             string sResult = sret;
 
-            List<t_dr_product_info> lstEntity_Unit = new List<t_dr_product_info>();
+            List<t_dr_product_info> lstEntity_product = new List<t_dr_product_info>();
             List<t_dr_product_type> lstEntity_type = new List<t_dr_product_type>();
             List<t_dr_member_info> lstEntity_member = new List<t_dr_member_info>();
             List<t_dr_product_vender> lstEntity_vender = new List<t_dr_product_vender>();
@@ -3230,7 +3230,7 @@ namespace TelriVo.UI
                     string strtlist = outresJo["t_product_info"] == null ? "" : outresJo["t_product_info"].ToString();
                     if (!string.IsNullOrWhiteSpace(strtlist))
                     {
-                        lstEntity_Unit = JsonConvert.DeserializeObject<List<t_dr_product_info>>(strtlist).ToList();
+                        lstEntity_product = JsonConvert.DeserializeObject<List<t_dr_product_info>>(strtlist).ToList();
                     }
                     strtlist = outresJo["t_product_type"] == null ? "" : outresJo["t_product_type"].ToString();
                     if (!string.IsNullOrWhiteSpace(strtlist))
@@ -3300,9 +3300,9 @@ namespace TelriVo.UI
                     ErrtabProduct = dsMoveDataProduct.Tables[1];
                     tabProduct.TableName = "商品档案";
 
-                    if (lstEntity_Unit != null)
+                    if (lstEntity_product != null)
                     {
-                        foreach (var item in lstEntity_Unit)
+                        foreach (var item in lstEntity_product)
                         {
                             DataRow nrow = tabProduct.NewRow();
                             DataRow nrowerr = ErrtabProduct.NewRow();
