@@ -638,10 +638,10 @@ namespace TelriVo.CommControls
         #region 电子秤类型切换
         private void ElecDev_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            string test = "";
+            string elecDevName = "";
             if (cbbElecDev.SelectedValue != null)
             {
-                test = cbbElecDev.SelectedValue.ToString();
+                elecDevName = cbbElecDev.SelectedValue.ToString();
             }
             else
             {
@@ -650,7 +650,7 @@ namespace TelriVo.CommControls
             // Matching uses the exact display strings of cbbElecDev, so a renamed item falls to
             // default and hides download. A null selection returns without changing
             // DownLoadVisibility.
-            switch (test)
+            switch (elecDevName)
             {
                 case "大华电子秤TM5位单价格式1":
                 case "大华电子秤TM5位单价格式2":
