@@ -69,7 +69,7 @@ namespace ComBusinessLayer.BaseBusiness
                         }
                         else if (dShu >= 0.3 && dShu < 0.7)//0.3 0.4 0.5 0.6
                         {
-                            amount = (decimal)Math.Truncate(amount) + 0.5M;
+                            amount = Math.Truncate(amount) + 0.5M;
                         }
                         else//0.7 0.8 0.9
                         {

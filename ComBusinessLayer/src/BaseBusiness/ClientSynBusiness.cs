@@ -818,11 +818,11 @@ namespace ComBusinessLayer.BaseBusiness
                                 JObject objItem = (JObject)item;
                                 if (isSuccess(objItem))
                                 {
-                                    successFlows += (successFlows.Length == 0 ? "" : ",") + ((JObject)objItem)["data"].ToString();
+                                    successFlows += (successFlows.Length == 0 ? "" : ",") + objItem["data"].ToString();
                                 }
                                 else
                                 {
-                                    failFlows += (failFlows.Length == 0 ? "" : ",") + ((JObject)objItem)["data"].ToString();
+                                    failFlows += (failFlows.Length == 0 ? "" : ",") + objItem["data"].ToString();
                                 }
                             }
                         }

@@ -542,8 +542,8 @@ namespace ComBusinessLayer.BaseBusiness
                 Models.DBModels.BusunessResult calcResult = payBll.MasterCalc(Master, SalePaywaylist);
                 if (calcResult.Success)
                 {
-                    Master = (t_sale_master_Model)((object[])calcResult.ArrayData)[0];
-                    SalePaywaylist = (ObservableCollection<t_sale_payway_Model>)((object[])calcResult.ArrayData)[1];
+                    Master = (t_sale_master_Model)calcResult.ArrayData[0];
+                    SalePaywaylist = (ObservableCollection<t_sale_payway_Model>)calcResult.ArrayData[1];
                 }
             }
         }

@@ -202,14 +202,14 @@ namespace ComBusinessLayer.BaseBusiness
             {
                 // Integer division truncates, so 32 * 8 / 12 is 21, not 21.33. An iFontSizeNo of 0
                 // throws DivideByZeroException here and in the driver branch.
-                iItemLen = (int)(iPageWidth * 8 / iFontSizeNo);
+                iItemLen = iPageWidth * 8 / iFontSizeNo;
             }
             else if (CommBusiness.sysPrnParam.PrnPortType == "驱动打印" && CommBusiness.sysPrnParam.PrnDrvByUSB != "1") //驱动打印
             {
                 // This branch needs PrnPortType "驱动打印" together with PrnDrvByUSB other than "1".
                 // Driver printing with PrnDrvByUSB "1" falls through to the character-count branch
                 // below.
-                iItemLen = (int)(iPageWidth * 8 / iFontSizeNo);
+                iItemLen = iPageWidth * 8 / iFontSizeNo;
             }
             else
             {
@@ -217,11 +217,11 @@ namespace ComBusinessLayer.BaseBusiness
                 // width is halved: 33 gives 16.
                 if (iFontSizeNo <= 15)
                 {
-                    iItemLen = (int)(iPageWidth);
+                    iItemLen = iPageWidth;
                 }
                 else
                 {
-                    iItemLen = (int)(iPageWidth / 2);
+                    iItemLen = iPageWidth / 2;
                 }
             }
             return iItemLen;
@@ -1966,7 +1966,7 @@ namespace ComBusinessLayer.BaseBusiness
             PrnTicketInfo titlemodel = new PrnTicketInfo();
             // The title width is GetItemLen at font 12 minus 2. On a character printer at 32
             // columns that is 30; under driver printing it is 256 / 12 - 2 = 19.
-            titlemodel.sPrnLineStr = StringExtensions.SubStringByCharCenter(strTicketTitle, (int)GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
+            titlemodel.sPrnLineStr = StringExtensions.SubStringByCharCenter(strTicketTitle, GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
             // The centring width above was computed for font 12, so this font number and the 12
             // passed to GetItemLen change together.
             titlemodel.iPrnFontNo = 12;
@@ -1975,7 +1975,7 @@ namespace ComBusinessLayer.BaseBusiness
             PrintList.Add(titlemodel);
 
             PrnTicketInfo titlemodel1 = new PrnTicketInfo();
-            titlemodel1.sPrnLineStr = StringExtensions.SubStringByCharCenter("要货申请单", (int)GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
+            titlemodel1.sPrnLineStr = StringExtensions.SubStringByCharCenter("要货申请单", GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
             titlemodel1.iPrnFontNo = 12;
             titlemodel1.iSolid = 1;
             titlemodel1.iHeigtTimes = 2;
@@ -2132,14 +2132,14 @@ namespace ComBusinessLayer.BaseBusiness
             }
 
             PrnTicketInfo titlemodel = new PrnTicketInfo();
-            titlemodel.sPrnLineStr = StringExtensions.SubStringByCharCenter(strTicketTitle, (int)GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
+            titlemodel.sPrnLineStr = StringExtensions.SubStringByCharCenter(strTicketTitle, GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
             titlemodel.iPrnFontNo = 12;
             titlemodel.iSolid = 1;
             titlemodel.iHeigtTimes = 2;
             PrintList.Add(titlemodel);
 
             PrnTicketInfo titlemodel1 = new PrnTicketInfo();
-            titlemodel1.sPrnLineStr = StringExtensions.SubStringByCharCenter("配送验收单", (int)GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
+            titlemodel1.sPrnLineStr = StringExtensions.SubStringByCharCenter("配送验收单", GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
             titlemodel1.iPrnFontNo = 12;
             titlemodel1.iSolid = 1;
             titlemodel1.iHeigtTimes = 2;
@@ -2282,14 +2282,14 @@ namespace ComBusinessLayer.BaseBusiness
             }
 
             PrnTicketInfo titlemodel = new PrnTicketInfo();
-            titlemodel.sPrnLineStr = StringExtensions.SubStringByCharCenter(strTicketTitle, (int)GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
+            titlemodel.sPrnLineStr = StringExtensions.SubStringByCharCenter(strTicketTitle, GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
             titlemodel.iPrnFontNo = 12;
             titlemodel.iSolid = 1;
             titlemodel.iHeigtTimes = 2;
             PrintList.Add(titlemodel);
 
             PrnTicketInfo titlemodel1 = new PrnTicketInfo();
-            titlemodel1.sPrnLineStr = StringExtensions.SubStringByCharCenter("预盘单", (int)GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
+            titlemodel1.sPrnLineStr = StringExtensions.SubStringByCharCenter("预盘单", GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
             titlemodel1.iPrnFontNo = 12;
             titlemodel1.iSolid = 1;
             titlemodel1.iHeigtTimes = 2;
@@ -2410,7 +2410,7 @@ namespace ComBusinessLayer.BaseBusiness
             }
 
             PrnTicketInfo titlemodel = new PrnTicketInfo();
-            titlemodel.sPrnLineStr = StringExtensions.SubStringByCharCenter(strTicketTitle, (int)GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
+            titlemodel.sPrnLineStr = StringExtensions.SubStringByCharCenter(strTicketTitle, GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
             titlemodel.iPrnFontNo = 12;
             titlemodel.iSolid = 1;
             titlemodel.iHeigtTimes = 2;
@@ -2421,27 +2421,27 @@ namespace ComBusinessLayer.BaseBusiness
             switch (info.billtype)
             {
                 case 1:
-                    titlemodel1.sPrnLineStr = StringExtensions.SubStringByCharCenter("报损单", (int)GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
+                    titlemodel1.sPrnLineStr = StringExtensions.SubStringByCharCenter("报损单", GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
                     break;
                 case 2:
-                    titlemodel1.sPrnLineStr = StringExtensions.SubStringByCharCenter("领用单", (int)GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
+                    titlemodel1.sPrnLineStr = StringExtensions.SubStringByCharCenter("领用单", GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
                     break;
                 case 3:
-                    titlemodel1.sPrnLineStr = StringExtensions.SubStringByCharCenter("库存调整单", (int)GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
+                    titlemodel1.sPrnLineStr = StringExtensions.SubStringByCharCenter("库存调整单", GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
                     break;
                 case 4:
                     // Any outtype other than 1, including 0, is treated as 入库.
                     if (info.outtype == 1)
                     {
-                        titlemodel1.sPrnLineStr = StringExtensions.SubStringByCharCenter("其它出入库(出库)", (int)GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
+                        titlemodel1.sPrnLineStr = StringExtensions.SubStringByCharCenter("其它出入库(出库)", GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
                     }
                     else
                     {
-                        titlemodel1.sPrnLineStr = StringExtensions.SubStringByCharCenter("其它出入库(入库)", (int)GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
+                        titlemodel1.sPrnLineStr = StringExtensions.SubStringByCharCenter("其它出入库(入库)", GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
                     }
                     break;
                 default:
-                    titlemodel1.sPrnLineStr = StringExtensions.SubStringByCharCenter("报损单", (int)GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
+                    titlemodel1.sPrnLineStr = StringExtensions.SubStringByCharCenter("报损单", GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
                     break;
             }
             titlemodel1.iPrnFontNo = 12;
@@ -2622,14 +2622,14 @@ namespace ComBusinessLayer.BaseBusiness
             }
 
             PrnTicketInfo titlemodel = new PrnTicketInfo();
-            titlemodel.sPrnLineStr = StringExtensions.SubStringByCharCenter(strTicketTitle, (int)GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
+            titlemodel.sPrnLineStr = StringExtensions.SubStringByCharCenter(strTicketTitle, GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
             titlemodel.iPrnFontNo = 12;
             titlemodel.iSolid = 1;
             titlemodel.iHeigtTimes = 2;
             PrintList.Add(titlemodel);
 
             PrnTicketInfo titlemodel1 = new PrnTicketInfo();
-            titlemodel1.sPrnLineStr = StringExtensions.SubStringByCharCenter("入库单", (int)GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
+            titlemodel1.sPrnLineStr = StringExtensions.SubStringByCharCenter("入库单", GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
             titlemodel1.iPrnFontNo = 12;
             titlemodel1.iSolid = 1;
             titlemodel1.iHeigtTimes = 2;
@@ -2772,14 +2772,14 @@ namespace ComBusinessLayer.BaseBusiness
             }
 
             PrnTicketInfo titlemodel = new PrnTicketInfo();
-            titlemodel.sPrnLineStr = StringExtensions.SubStringByCharCenter(strTicketTitle, (int)GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
+            titlemodel.sPrnLineStr = StringExtensions.SubStringByCharCenter(strTicketTitle, GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
             titlemodel.iPrnFontNo = 12;
             titlemodel.iSolid = 1;
             titlemodel.iHeigtTimes = 2;
             PrintList.Add(titlemodel);
 
             PrnTicketInfo titlemodel1 = new PrnTicketInfo();
-            titlemodel1.sPrnLineStr = StringExtensions.SubStringByCharCenter("库存调整单", (int)GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
+            titlemodel1.sPrnLineStr = StringExtensions.SubStringByCharCenter("库存调整单", GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
             titlemodel1.iPrnFontNo = 12;
             titlemodel1.iSolid = 1;
             titlemodel1.iHeigtTimes = 2;
@@ -2880,14 +2880,14 @@ namespace ComBusinessLayer.BaseBusiness
             }
 
             PrnTicketInfo titlemodel = new PrnTicketInfo();
-            titlemodel.sPrnLineStr = StringExtensions.SubStringByCharCenter(strTicketTitle, (int)GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
+            titlemodel.sPrnLineStr = StringExtensions.SubStringByCharCenter(strTicketTitle, GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
             titlemodel.iPrnFontNo = 12;
             titlemodel.iSolid = 1;
             titlemodel.iHeigtTimes = 2;
             PrintList.Add(titlemodel);
 
             PrnTicketInfo titlemodel1 = new PrnTicketInfo();
-            titlemodel1.sPrnLineStr = StringExtensions.SubStringByCharCenter("调价单", (int)GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
+            titlemodel1.sPrnLineStr = StringExtensions.SubStringByCharCenter("调价单", GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
             titlemodel1.iPrnFontNo = 12;
             titlemodel1.iSolid = 1;
             titlemodel1.iHeigtTimes = 2;
@@ -2995,14 +2995,14 @@ namespace ComBusinessLayer.BaseBusiness
             }
 
             PrnTicketInfo titlemodel = new PrnTicketInfo();
-            titlemodel.sPrnLineStr = StringExtensions.SubStringByCharCenter(strTicketTitle, (int)GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
+            titlemodel.sPrnLineStr = StringExtensions.SubStringByCharCenter(strTicketTitle, GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
             titlemodel.iPrnFontNo = 12;
             titlemodel.iSolid = 1;
             titlemodel.iHeigtTimes = 2;
             PrintList.Add(titlemodel);
 
             PrnTicketInfo titlemodel1 = new PrnTicketInfo();
-            titlemodel1.sPrnLineStr = StringExtensions.SubStringByCharCenter("批发销售单", (int)GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
+            titlemodel1.sPrnLineStr = StringExtensions.SubStringByCharCenter("批发销售单", GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
             titlemodel1.iPrnFontNo = 12;
             titlemodel1.iSolid = 1;
             titlemodel1.iHeigtTimes = 2;
@@ -3501,14 +3501,14 @@ namespace ComBusinessLayer.BaseBusiness
             }
 
             PrnTicketInfo titlemodel = new PrnTicketInfo();
-            titlemodel.sPrnLineStr = StringExtensions.SubStringByCharCenter(strTicketTitle, (int)GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
+            titlemodel.sPrnLineStr = StringExtensions.SubStringByCharCenter(strTicketTitle, GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
             titlemodel.iPrnFontNo = 12;
             titlemodel.iSolid = 1;
             titlemodel.iHeigtTimes = 2;
             PrintList.Add(titlemodel);
 
             PrnTicketInfo titlemodel1 = new PrnTicketInfo();
-            titlemodel1.sPrnLineStr = StringExtensions.SubStringByCharCenter("批发退货单", (int)GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
+            titlemodel1.sPrnLineStr = StringExtensions.SubStringByCharCenter("批发退货单", GetItemLen(iWordWidth, 12, false) - 2, " ", 1);
             titlemodel1.iPrnFontNo = 12;
             titlemodel1.iSolid = 1;
             titlemodel1.iHeigtTimes = 2;

@@ -80,8 +80,8 @@ namespace ComBusinessLayer.BaseBusiness
             {
                 // RetStock must be a result from CheckProductStock. Its ArrayData is cast to that
                 // object[] layout.
-                errorStrList = (List<string>)((object[])RetStock.ArrayData)[0];
-                outlList = (List<NegativeStockModel>)((object[])RetStock.ArrayData)[1];
+                errorStrList = (List<string>)RetStock.ArrayData[0];
+                outlList = (List<NegativeStockModel>)RetStock.ArrayData[1];
                 //只要有不够库存就弹出提示,不让选反审核清空销售记录,不保存数据
                 if (errorStrList.Count > 0)
                 {
