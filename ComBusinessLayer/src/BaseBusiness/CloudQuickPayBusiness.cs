@@ -26,8 +26,7 @@ namespace ComBusinessLayer.BaseBusiness
         private static string sCloudPayBillNo = "";
         private static Dictionary<string, string> SortDic(Dictionary<string, string> dic)
         {
-            Dictionary<string, string> dic2 = dic.OrderBy(p => p.Key).ToDictionary(p => p.Key, o => o.Value);
-            return dic2;
+            return dic.OrderBy(p => p.Key).ToDictionary(p => p.Key, o => o.Value);
         }
 
         private static byte[] Encrypt(JObject obj)

@@ -424,8 +424,7 @@ namespace ComBusinessLayer.BaseBusiness
         public Bitmap CreateQRCode(string enCodeString)
         {
             //纠错等级 M，版本自动，每模块 8 像素
-            Bitmap qecodebmp = new QRCode(new QRCodeGenerator().CreateQrCode(enCodeString, QRCodeGenerator.ECCLevel.M, true)).GetGraphic(8);
-            return qecodebmp;
+            return new QRCode(new QRCodeGenerator().CreateQrCode(enCodeString, QRCodeGenerator.ECCLevel.M, true)).GetGraphic(8);
         }
 
         /// <summary>

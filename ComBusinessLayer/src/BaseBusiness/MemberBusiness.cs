@@ -1587,8 +1587,7 @@ namespace ComBusinessLayer.BaseBusiness
                 }
             }
 
-            object[] _ResultRet = new object[] { _RRPRice, _Discount };
-            return _ResultRet;
+            return new object[] { _RRPRice, _Discount };
         }
 
         /// <summary>

@@ -78,15 +78,13 @@ namespace ComBusinessLayer.BaseBusiness
         public T GetPaywayinfolistByCode<T>(string Code)
         {
             string sql = "select * from t_bi_payway where code='" + SqlText(Code) + "' and spid = "+ CommBusiness.systemParam.spid;
-            T paywayinfo = DbHelper.ExecuteObject<T>(sql);
-            return paywayinfo;
+            return DbHelper.ExecuteObject<T>(sql);
         }
 
         public T GetPaywayinfolistByPayID<T>(string payid)
         {
             string sql = "select * from t_bi_payway where payid='" + SqlText(payid) + "' and spid = " + CommBusiness.systemParam.spid;
-            T paywayinfo = DbHelper.ExecuteObject<T>(sql);
-            return paywayinfo;
+            return DbHelper.ExecuteObject<T>(sql);
         }
         #endregion
 
@@ -303,8 +301,7 @@ namespace ComBusinessLayer.BaseBusiness
                 };
                 parmsList.Add(parms);
             }
-            bool ret = DbHelper.ExecuteSql(sql, parmsList);
-            return ret;
+            return DbHelper.ExecuteSql(sql, parmsList);
         }
         /// <summary>
         /// 保存支付方式
