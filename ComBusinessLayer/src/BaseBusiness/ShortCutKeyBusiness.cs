@@ -159,7 +159,7 @@ namespace ComBusinessLayer.BaseBusiness
             {
                 // System keys (0) are matched on sid and code. Other types are matched on sid and
                 // paywaycode, so those two columns are not changed by the payment update.
-                if (keyType == 0)
+                if (keyType == (int)ShortCutKeyType.System)
                 {
                     strSql = "update t_shortcutkey set sid=@sid,seq=@seq,code=@code,name=@name,openflag=@openflag,key=@key,modifierskey=@modifierskey,KeyType=@KeyType, paywayisort=@paywayisort,paywaycode=@paywaycode,defflag=@defflag  where sid=@sid and code=@code";
                 }
