@@ -25,7 +25,7 @@ namespace ElecGetWeight.BaseGetWeight
         {
             string s = "";
             decimal dr;
-            bool bswerig = false;
+            bool bStable = false;
             int count = 0;
             int len = 0;//临时数据长度
             weight = 0;
@@ -58,7 +58,7 @@ namespace ElecGetWeight.BaseGetWeight
 
                             if (SYSElecParam.GetWeightStabilizeMode == "1")//是否判断稳
                             {
-                                bswerig = true;
+                                bStable = true;
                             }
                             else
                             {
@@ -67,15 +67,15 @@ namespace ElecGetWeight.BaseGetWeight
                                 // cleared below without a weight.
                                 if (oldvalues.IndexOf("S") >= 0)
                                 {
-                                    bswerig = true;
+                                    bStable = true;
                                 }
                                 else
-                                    bswerig = false;
+                                    bStable = false;
                             }
                             SeviceLayer.Log4NetService.NotesToFile3("分解数据为:" + s, SYSElecParam.ElecComLog);
                             if (decimal.TryParse(s, out dr))
                             {
-                                if (bswerig)
+                                if (bStable)
                                 {
                                     // Grams are converted only when "g" is present and "k" is
                                     // absent, so "kg" frames pass through unchanged. For example,
@@ -128,15 +128,15 @@ namespace ElecGetWeight.BaseGetWeight
                     {
                         if (SYSElecParam.GetWeightStabilizeMode == "1")//是否判断稳
                         {
-                            bswerig = true;
+                            bStable = true;
                         }
                         else
                         {
-                            // Both branches set bswerig true, so the stability setting has no
+                            // Both branches set bStable true, so the stability setting has no
                             // effect for this model.
-                            bswerig = true;
+                            bStable = true;
                         }
-                        if (bswerig)
+                        if (bStable)
                         {
                             string thisstr = "+";
                             s = oldvalues.Substring(0, 16);
@@ -478,15 +478,15 @@ namespace ElecGetWeight.BaseGetWeight
                         Array.Reverse(weightchars1);
                         s = new string(weightchars1);
                         SeviceLayer.Log4NetService.NotesToFile2("分解后:" + s);
-                        decimal vody = 1;
+                        decimal dSign = 1;
                         if (s.Substring(0, 1) == "-")
                         {
-                            vody = -1;
+                            dSign = -1;
                         }
                         s = s.Substring(1);
                         if (decimal.TryParse(s, out dr))
                         {
-                            weight = dr * vody;
+                            weight = dr * dSign;
                             count = 1;
                         }
                     }
@@ -701,7 +701,7 @@ namespace ElecGetWeight.BaseGetWeight
                 #region 建宇TCS-15
                 case "建宇TCS-15":
                     // The entry test already requires "ST", so both branches below always find it
-                    // and bswerig is always true here.
+                    // and bStable is always true here.
                     if (oldvalues.IndexOf("ST") >= 0 && oldvalues.Length >= 11)
                     {
                         if (SYSElecParam.GetWeightStabilizeMode == "1")//是否判断稳
@@ -713,11 +713,11 @@ namespace ElecGetWeight.BaseGetWeight
                             }
                             if (len >= 0)
                             {
-                                bswerig = true;
+                                bStable = true;
                             }
                             else
                             {
-                                bswerig = false;
+                                bStable = false;
                             }
                         }
                         else
@@ -725,15 +725,15 @@ namespace ElecGetWeight.BaseGetWeight
                             len = oldvalues.IndexOf("ST");
                             if (len >= 0)
                             {
-                                bswerig = true;
+                                bStable = true;
                             }
                             else
                             {
-                                bswerig = false;
+                                bStable = false;
                             }
                         }
 
-                        if (bswerig)
+                        if (bStable)
                         {
                             s = oldvalues.Substring(0, 11);
                             if (!string.IsNullOrWhiteSpace(s))
@@ -775,11 +775,11 @@ namespace ElecGetWeight.BaseGetWeight
                             }
                             if (len >= 0)
                             {
-                                bswerig = true;
+                                bStable = true;
                             }
                             else
                             {
-                                bswerig = false;
+                                bStable = false;
                             }
                         }
                         else
@@ -787,14 +787,14 @@ namespace ElecGetWeight.BaseGetWeight
                             len = oldvalues.IndexOf("ST");
                             if (len >= 0)
                             {
-                                bswerig = true;
+                                bStable = true;
                             }
                             else
                             {
-                                bswerig = false;
+                                bStable = false;
                             }
                         }
-                        if (bswerig)
+                        if (bStable)
                         {
                             s = oldvalues.Substring(0, 16);
                             if (!string.IsNullOrWhiteSpace(s))
