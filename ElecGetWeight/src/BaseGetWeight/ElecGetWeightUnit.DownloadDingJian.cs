@@ -1165,7 +1165,7 @@ namespace ElecGetWeight.BaseGetWeight
                     // Progress is reported through AclasSDK_OnProgressEvent. An invalid address is
                     // recorded only in sAclasSDK_Info and the log, and nothing is returned to the
                     // caller.
-                    AclasSDK_ExecTaskA(info.Addr, info.Port, info.ProtocolType, 0,
+                    AclasSDK_ExecTaskA(info.Addr, info.Port, info.ProtocolType, ASSDK_ProcType_Down,
                         iIsDownTagsInfo, cszDataPath, listener, IntPtr.Zero);
 
 

@@ -262,7 +262,7 @@ namespace ElecGetWeight.BaseGetWeight
                         addr = MakeHostToDWord(sIpAddr);
 
                         //数据下传
-                        nOption = 0;
+                        nOption = ASSDK_DataType_PLU;
                         TASSDKDeviceInfo info = new TASSDKDeviceInfo();
                         // The device is looked up by address, with the other two arguments 0. A
                         // failed lookup skips the data task and records the address as invalid.
@@ -273,7 +273,7 @@ namespace ElecGetWeight.BaseGetWeight
                             // reported back, not the addr passed in. WaitForTask blocks until the
                             // task ends, so the progress callback still sees this scale's sIpAddr
                             // when it writes its messages.
-                            IntPtr nTaskID = AclasSDK_ExecTaskA(info.Addr, info.Port, info.ProtocolType, 0, nOption, file, CallBack, IntPtr.Zero);
+                            IntPtr nTaskID = AclasSDK_ExecTaskA(info.Addr, info.Port, info.ProtocolType, ASSDK_ProcType_Down, nOption, file, CallBack, IntPtr.Zero);
                             AclasSDK_WaitForTask(nTaskID);
                             num++;
                         }
@@ -285,15 +285,15 @@ namespace ElecGetWeight.BaseGetWeight
                         //热键下传
                         if (dev.downhotkey)
                         {
-                            // 0x0003 with HotKey.txt selects the hotkey task. The relative file
+                            // ASSDK_DataType_HotKey with HotKey.txt selects the hotkey task. The relative file
                             // name resolves against the process's current directory. Hotkeys are
                             // tried even when the data download above failed.
-                            nOption = 0x0003;
+                            nOption = ASSDK_DataType_HotKey;
                             info = new TASSDKDeviceInfo();
                             if (AclasSDK_GetDevicesInfo(addr, 0, 0, ref info))
                             {
                                 TASSDKOnProgressEvent CallBack = AclasSDK_OnProgressEvent;
-                                IntPtr nTaskID = AclasSDK_ExecTaskA(info.Addr, info.Port, info.ProtocolType, 0, nOption, "HotKey.txt", CallBack, IntPtr.Zero);
+                                IntPtr nTaskID = AclasSDK_ExecTaskA(info.Addr, info.Port, info.ProtocolType, ASSDK_ProcType_Down, nOption, "HotKey.txt", CallBack, IntPtr.Zero);
                                 AclasSDK_WaitForTask(nTaskID);
                             }
                             else
@@ -349,12 +349,12 @@ namespace ElecGetWeight.BaseGetWeight
                         addr = MakeHostToDWord(sIpAddr);
 
                         //数据下传
-                        nOption = 0;
+                        nOption = ASSDK30_DataType_PLU;
                         TASSDK30DeviceInfo info = new TASSDK30DeviceInfo();
                         if (AclasSDK30_GetDevicesInfo(addr, 0, 0, ref info))
                         {
                             TASSDK30OnProgressEvent CallBack = AclasSDK30_OnProgressEvent;
-                            IntPtr nTaskID = AclasSDK30_ExecTaskA(info.Addr, info.Port, info.ProtocolType, 0, nOption, file, CallBack, IntPtr.Zero);
+                            IntPtr nTaskID = AclasSDK30_ExecTaskA(info.Addr, info.Port, info.ProtocolType, ASSDK30_ProcType_Down, nOption, file, CallBack, IntPtr.Zero);
                             AclasSDK30_WaitForTask(nTaskID);
                             num++;
                         }
@@ -391,13 +391,13 @@ namespace ElecGetWeight.BaseGetWeight
         {
             switch (nErrorCode)
             {
-                case 0:
+                case ASSDK30_Err_Success:
                     sAclasSDK_Info = sAclasSDK_Info + string.Format("{0} 传输成功,共{1}条", sIpAddr, Total) + "\r\n";
                     break;
-                case 0x02:
+                case ASSDK30_Err_Terminate:
                     sAclasSDK_Info = sAclasSDK_Info + string.Format("{0} 传输被中止!", sIpAddr) + ",错误代码：" + nErrorCode + "\r\n";
                     break;
-                case 0x01:
+                case ASSDK30_Err_Progress:
                     break;
                 default:
                     sAclasSDK_Info = sAclasSDK_Info + string.Format("{0} 传输失败!", sIpAddr) + ",错误代码：" + nErrorCode + "\r\n";
@@ -414,13 +414,13 @@ namespace ElecGetWeight.BaseGetWeight
         {
             switch (nErrorCode)
             {
-                case 0:
+                case ASSDK_Err_Success:
                     sAclasSDK_Info = sAclasSDK_Info + string.Format("{0} 传输成功,共{1}条", sIpAddr, Total) + "\r\n";
                     break;
-                case 0x02:
+                case ASSDK_Err_Terminate:
                     sAclasSDK_Info = sAclasSDK_Info + string.Format("{0} 传输被中止!", sIpAddr) + ",错误代码：" + nErrorCode + "\r\n";
                     break;
-                case 0x01:
+                case ASSDK_Err_Progress:
                     break;
                 default:
                     sAclasSDK_Info = sAclasSDK_Info + string.Format("{0} 传输失败!", sIpAddr) + ",错误代码：" + nErrorCode + "\r\n";

@@ -489,24 +489,24 @@ namespace ElecGetWeight.BaseGetWeight
                 Rect r;
                 r = new Rect();
                 GetWindowRect(hWindForm, out r);
-                // Flag 1 is SWP_NOSIZE. The size arguments are ignored and the window is placed at
+                // With SWP_NOSIZE the size arguments are ignored and the window is placed at
                 // its own current position, so only the z-order changes.
                 SetWindowPos(hWindForm, HWND_NOTOPMOST,
-                    Convert.ToInt32(r.Left), Convert.ToInt32(r.Top), Convert.ToInt32(r.Right - r.Left), Convert.ToInt32(r.Bottom - r.Top), 1);
+                    Convert.ToInt32(r.Left), Convert.ToInt32(r.Top), Convert.ToInt32(r.Right - r.Left), Convert.ToInt32(r.Bottom - r.Top), SWP_NOSIZE);
 
                 IntPtr hWindForm1 = FindWindow(null, "设置");
                 Rect r1;
                 r1 = new Rect();
                 GetWindowRect(hWindForm1, out r1);
                 SetWindowPos(hWindForm1, HWND_NOTOPMOST,
-                    Convert.ToInt32(r1.Left), Convert.ToInt32(r1.Top), Convert.ToInt32(r1.Right - r1.Left), Convert.ToInt32(r1.Bottom - r1.Top), 1);
+                    Convert.ToInt32(r1.Left), Convert.ToInt32(r1.Top), Convert.ToInt32(r1.Right - r1.Left), Convert.ToInt32(r1.Bottom - r1.Top), SWP_NOSIZE);
 
                 IntPtr hWindForm2 = FindWindow(null, "条码秤下传");
                 Rect r2;
                 r2 = new Rect();
                 GetWindowRect(hWindForm2, out r2);
                 SetWindowPos(hWindForm2, HWND_NOTOPMOST,
-                    Convert.ToInt32(r2.Left), Convert.ToInt32(r2.Top), Convert.ToInt32(r2.Right - r2.Left), Convert.ToInt32(r2.Bottom - r2.Top), 1);
+                    Convert.ToInt32(r2.Left), Convert.ToInt32(r2.Top), Convert.ToInt32(r2.Right - r2.Left), Convert.ToInt32(r2.Bottom - r2.Top), SWP_NOSIZE);
 
                 //是否存在
                 IntPtr hWind = FindWindow(null, sWinFormName);
@@ -515,10 +515,10 @@ namespace ElecGetWeight.BaseGetWeight
                 Rect r3;
                 r3 = new Rect();
                 GetWindowRect(hWind, out r3);
-                // Flag 3 is SWP_NOSIZE plus SWP_NOMOVE, so the rectangle passed is ignored and
+                // TOPMOST_FLAGS is SWP_NOSIZE plus SWP_NOMOVE, so the rectangle passed is ignored and
                 // only the z-order changes.
                 SetWindowPos(hWind, HWND_TOPMOST, //即窗口总在最上面，直到调用此API关闭为止
-                Convert.ToInt32(r3.Left), Convert.ToInt32(r3.Top), Convert.ToInt32(r3.Right - r3.Left), Convert.ToInt32(r3.Bottom - r3.Top), 3);
+                Convert.ToInt32(r3.Left), Convert.ToInt32(r3.Top), Convert.ToInt32(r3.Right - r3.Left), Convert.ToInt32(r3.Bottom - r3.Top), TOPMOST_FLAGS);
             }
 
 

@@ -120,7 +120,7 @@ namespace ElecGetWeight.BaseGetWeight
             {
                 // A successful call can still report ASSDK_ProtocolType_None (0), meaning no scale
                 // answered at this address.
-                if (tassdkDeviceInfo.ProtocolType == 0)
+                if (tassdkDeviceInfo.ProtocolType == ASSDK_ProtocolType_None)
                 {
                     this.downMessage = this.ipaddress + " 未找到设备，未开始下传";
                     this.downStatus = -1;
@@ -132,10 +132,9 @@ namespace ElecGetWeight.BaseGetWeight
                 // it. A delegate referenced only by native code can be garbage collected, and the
                 // callback would then fail.
                 this.progressEvent = pEvent;
-                // The two zeros equal ASSDK_ProcType_Down and ASSDK_DataType_PLU. The task runs in
-                // the background and its handle is not waited on, so the result arrives only
-                // through the progress callback.
-                AclasSDK_ExecTaskA(tassdkDeviceInfo.Addr, tassdkDeviceInfo.Port, tassdkDeviceInfo.ProtocolType, 0, 0, exportFileName, pEvent, IntPtr.Zero);
+                // The task runs in the background and its handle is not waited on, so the result
+                // arrives only through the progress callback.
+                AclasSDK_ExecTaskA(tassdkDeviceInfo.Addr, tassdkDeviceInfo.Port, tassdkDeviceInfo.ProtocolType, ASSDK_ProcType_Down, ASSDK_DataType_PLU, exportFileName, pEvent, IntPtr.Zero);
                 // 2 marks the transfer as started; the callback later changes it to 1, 3 or -1.
                 this.downStatus = 2;
                 Log4NetService.NotesToFile(this.ipaddress + "已发送下传");
@@ -153,21 +152,20 @@ namespace ElecGetWeight.BaseGetWeight
             Log4NetService.NotesToFile(this.ipaddress + " 进入AclasSDK_OnProgressEvent " 
                 + string.Format(",nErrorCode={0}", nErrorCode) + string.Format(",Index={0}", Index) + string.Format(",Total={0}", Total));
 
-            // The case values equal ASSDK_Err_Success, ASSDK_Err_Progress and ASSDK_Err_Terminate.
             // Progress reports are only logged and leave status and message unchanged.
             switch (nErrorCode)
             {
-                case 0:
+                case ASSDK_Err_Success:
                     this.downMessage = string.Format("{0} 传输成功,共{1}条", this.ipaddress, Total);
                     Log4NetService.NotesToFile(this.ipaddress + " 下传成功");
                     this.downStatus = 1;
                     return;
-                case 2:
+                case ASSDK_Err_Terminate:
                     this.downMessage = string.Format("{0} 传输被中止!", this.ipaddress) + ",错误代码：" + nErrorCode;
                     Log4NetService.NotesToFile(this.ipaddress + " 下传中止,错误代码：" + nErrorCode);
                     this.downStatus = 3;
                     break;
-                case 1:
+                case ASSDK_Err_Progress:
                     break;
                 default:
                     this.downMessage = string.Format("{0} 传输失败!", this.ipaddress) + ",错误代码：" + nErrorCode;
