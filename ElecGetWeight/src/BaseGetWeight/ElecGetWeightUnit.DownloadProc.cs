@@ -678,11 +678,11 @@ namespace ElecGetWeight.BaseGetWeight
 
             char cb = (char)11;
 
-            char lb = (char)'<';
-            char T = (char)'T';
-            char K = (char)'K';
-            char rb = (char)'>';
-            char right = (char)'\t';
+            char lb = '<';
+            char T = 'T';
+            char K = 'K';
+            char rb = '>';
+            char right = '\t';
 
             char cmt = (char)255;
 
@@ -766,11 +766,11 @@ namespace ElecGetWeight.BaseGetWeight
 
             char cb = (char)10;
 
-            char lb = (char)'<';
-            char Z = (char)'Z';
-            char K = (char)'K';
-            char rb = (char)'>';
-            char right = (char)'\t';
+            char lb = '<';
+            char Z = 'Z';
+            char K = 'K';
+            char rb = '>';
+            char right = '\t';
 
             char cmt = (char)255;
 

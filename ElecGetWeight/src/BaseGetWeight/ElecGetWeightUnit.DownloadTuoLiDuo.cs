@@ -928,7 +928,7 @@ namespace ElecGetWeight.BaseGetWeight
         public bool setFilesAction(uint Datatypes, uint Actiontypes, string sDevIP)
         {
             uint ipAddr;
-            uint ADataType = System.Convert.ToUInt32(Datatypes);
+            uint ADataType = Datatypes;
 
             // SDK_GetDevicesInfo must succeed before any task is sent. Otherwise the scale counts
             // as failed.
