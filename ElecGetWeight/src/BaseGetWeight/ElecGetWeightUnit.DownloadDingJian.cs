@@ -1080,8 +1080,7 @@ namespace ElecGetWeight.BaseGetWeight
             string ipaddr = "";
             foreach (ElecDevItem item in DownElecList)
             {
-                var elec = item;
-                ipaddr = elec.ipaddress;
+                ipaddr = item.ipaddress;
                 content += ipaddr + "\r\n";
 
             }
@@ -1135,8 +1134,7 @@ namespace ElecGetWeight.BaseGetWeight
             AclasSDK_Initialize(IntPtr.Zero);
             foreach (ElecDevItem item in DownElecList)
             {
-                var elec = item;
-                sIpAddr = elec.ipaddress;
+                sIpAddr = item.ipaddress;
 
                 if (string.IsNullOrEmpty(sIpAddr))
                 {

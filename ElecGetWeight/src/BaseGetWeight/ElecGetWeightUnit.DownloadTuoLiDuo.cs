@@ -828,8 +828,7 @@ namespace ElecGetWeight.BaseGetWeight
             // This is the process working directory. It can differ from
             // AppDomain.CurrentDomain.BaseDirectory, which the other vendors use, for example when
             // the program is started from another folder.
-            string str = System.Environment.CurrentDirectory;   //应用程序的启动路径
-            return str;
+            return System.Environment.CurrentDirectory;   //应用程序的启动路径
         }
 
         public string getFilePathCase(uint ADataType)

@@ -27,9 +27,8 @@ namespace Models.PrintModels
             deGenerator.Options.Margin = 0;
 
             ZXing.Common.BitMatrix deBitMatrix = deGenerator.Encode(msg);
-            System.Drawing.Bitmap deBarcodeBitmap = deGenerator.Write(deBitMatrix);
 
-            return deBarcodeBitmap;
+            return deGenerator.Write(deBitMatrix);
         }
 
         /// <summary>
@@ -48,8 +47,7 @@ namespace Models.PrintModels
             barcode.Options = Options;
             barcode.Format = BarcodeFormat.CODE_128;
 
-            System.Drawing.Bitmap img = barcode.Write(msg);
-            return img;
+            return barcode.Write(msg);
         }
 
     }
