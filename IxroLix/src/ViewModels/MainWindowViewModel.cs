@@ -415,7 +415,7 @@ namespace IxroLix.ViewModels
                 }
                 // ArrayData is expected to hold the store at index 0 and the user at index 1. The
                 // same layout is read after an offline login.
-                object[] tmpObject = (object[])rt.ArrayData;
+                object[] tmpObject = rt.ArrayData;
                 this.LoginStoreInfo = (sys_store_Model)tmpObject[0];
                 this.LoginUserInfo = (sys_user_Model)tmpObject[1];
             }
@@ -435,8 +435,8 @@ namespace IxroLix.ViewModels
                 return -1;
             }
             CommBusiness.SetLastLoginInputCode(Code);
-            LoginStoreInfo = (sys_store_Model)((object[])rt.ArrayData)[0];
-            LoginUserInfo = (sys_user_Model)((object[])rt.ArrayData)[1];
+            LoginStoreInfo = (sys_store_Model)rt.ArrayData[0];
+            LoginUserInfo = (sys_user_Model)rt.ArrayData[1];
             return 1;
         }
 

@@ -106,7 +106,7 @@ namespace IxroLix.ViewModels
             PromSuper calcSpecPrcieProm = new PromSpecPrice(member, detailCopy);
             // The result array is positional: [0] price flag, [1] price, [2] discount, [3] range,
             // [4] product code. A zero flag or a zero price means no special-price deal applies.
-            object[] specPriceResult = (object[])calcSpecPrcieProm.GetResult(detail, 0, recalculate, detailList);
+            object[] specPriceResult = calcSpecPrcieProm.GetResult(detail, 0, recalculate, detailList);
             priceflag = (int)specPriceResult[0];
             specCalcPrice = (decimal)specPriceResult[1];
             if (priceflag != 0 && specCalcPrice != 0)
@@ -120,7 +120,7 @@ namespace IxroLix.ViewModels
                 promProductCode = specPriceResult[4] == null ? "" : specPriceResult[4].ToString();
             }
             PromSuper calcDiscountProm = new PromDiscount(member, detailCopy);
-            object[] discountResult = (object[])calcDiscountProm.GetResult(detail);
+            object[] discountResult = calcDiscountProm.GetResult(detail);
             specDiscount = (decimal)discountResult[0];
             // The discount deal is tried only when its percent is nonzero and differs from the
             // current one, and it wins only if strictly cheaper. Example: sellprice 20 at 85 gives

@@ -936,8 +936,8 @@ namespace NordeTro.ViewModels
                 var sompany = payBusiness.MasterCalc(Master, SalePaywaylist);
                 if (sompany.Success)
                 {
-                    Master = (t_sale_master_Model)((Object[])sompany.ArrayData)[0];
-                    SalePaywaylist = (ObservableCollection<t_sale_payway_Model>)((Object[])sompany.ArrayData)[1];
+                    Master = (t_sale_master_Model)sompany.ArrayData[0];
+                    SalePaywaylist = (ObservableCollection<t_sale_payway_Model>)sompany.ArrayData[1];
                 }
 
                 // Unless AmountHandleType is "0", the bill's rounding amount is the sum of the
