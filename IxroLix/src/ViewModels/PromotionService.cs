@@ -258,9 +258,9 @@ namespace IxroLix.ViewModels
             }
             #endregion
             List<t_sale_detail_Model> updateCurrentDetailListDetail = new List<t_sale_detail_Model>();
-            List<PromotionInfo> hhs = promList.FindAll(c => c.IsSelected == true);
+            List<PromotionInfo> selectedProms = promList.FindAll(c => c.IsSelected == true);
 
-            foreach (PromotionInfo prom1 in hhs)
+            foreach (PromotionInfo prom1 in selectedProms)
             {
                 switch (prom1.billtype)
                 {

@@ -490,14 +490,14 @@ namespace NordeTro.ViewModels
             // On success, Message carries the server time. It is stored as the last request time
             // and used to set the local clock as yyyyMMddHHmmss. Convert.ToDateTime throws if
             // Message does not parse.
-            BusunessResult _uploadResult = updateDataBusiness.CheckHttpOnline();
-            if (_uploadResult.Success)
+            BusunessResult _onlineResult = updateDataBusiness.CheckHttpOnline();
+            if (_onlineResult.Success)
             {
                 IsOnLine = true;
 
                 string _lastRequestTime = CommBusiness.GetLastRequestTime();
-                ComBusinessLayer.BaseBusiness.DBBusiness.ParamBusiness.UpdateParameter(new t_bi_parameter_Model(CommBusiness.GetSID(), CommBusiness.GetSPID(), Constants.LAST_REQUEST_TIME, _uploadResult.Message, ""));
-                SetLocalTimeBusiness.SetLocalTimeByStr(Convert.ToDateTime(_uploadResult.Message).ToString("yyyyMMddHHmmss"));
+                ComBusinessLayer.BaseBusiness.DBBusiness.ParamBusiness.UpdateParameter(new t_bi_parameter_Model(CommBusiness.GetSID(), CommBusiness.GetSPID(), Constants.LAST_REQUEST_TIME, _onlineResult.Message, ""));
+                SetLocalTimeBusiness.SetLocalTimeByStr(Convert.ToDateTime(_onlineResult.Message).ToString("yyyyMMddHHmmss"));
             }
         }
 

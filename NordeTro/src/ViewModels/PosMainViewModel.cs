@@ -933,11 +933,11 @@ namespace NordeTro.ViewModels
 
                 // When MasterCalc succeeds, its ArrayData holds the recalculated bill at [0] and
                 // the payment list at [1]. Both replace the current objects.
-                var sompany = payBusiness.MasterCalc(Master, SalePaywaylist);
-                if (sompany.Success)
+                var calcResult = payBusiness.MasterCalc(Master, SalePaywaylist);
+                if (calcResult.Success)
                 {
-                    Master = (t_sale_master_Model)sompany.ArrayData[0];
-                    SalePaywaylist = (ObservableCollection<t_sale_payway_Model>)sompany.ArrayData[1];
+                    Master = (t_sale_master_Model)calcResult.ArrayData[0];
+                    SalePaywaylist = (ObservableCollection<t_sale_payway_Model>)calcResult.ArrayData[1];
                 }
 
                 // Unless AmountHandleType is "0", the bill's rounding amount is the sum of the
