@@ -116,7 +116,7 @@ namespace NordeTro.ViewModels
                             var rdetail = detail;
                             rdetail.discount = dcDiscount;
                             rdetail.rrprice = dcDiscount2;
-                            rdetail.specpriceflag = 6;
+                            rdetail.specpriceflag = (int)Constants.PriceAdjustType.Itempromtype;
                             rdetail.monitorflag = 0;
                             Log4NetService.NotesToFile("商品" + rdetail.productname + "已取到商品档案里的促销价");
                             return detailList;
@@ -177,7 +177,7 @@ namespace NordeTro.ViewModels
                         detail.discount = dcDiscount;
                         detail.monitorflag = 0;
                         //适应全场的
-                        if (promPriceSpecBillType == 3)
+                        if (promPriceSpecBillType == (int)Constants.PriceAdjustType.Promtype)
                         {
                             List<t_sale_detail_Model> addlist = new List<t_sale_detail_Model>();
                             switch (saleModel)
@@ -251,7 +251,7 @@ namespace NordeTro.ViewModels
                     {
                         detail.discount = dcDiscount;
                         detail.rrprice = rrpricebefore;
-                        detail.specpriceflag = 4;
+                        detail.specpriceflag = (int)Constants.PriceAdjustType.Discounttype;
                         detail.monitorflag = 0;
                     }
                     break;
@@ -260,7 +260,7 @@ namespace NordeTro.ViewModels
                     {
                         detail.discount = dcDiscount;
                         detail.rrprice = rrpricebefore;
-                        detail.specpriceflag = 6;
+                        detail.specpriceflag = (int)Constants.PriceAdjustType.Itempromtype;
                         detail.monitorflag = 0;
                     }
                     break;
