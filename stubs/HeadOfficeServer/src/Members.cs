@@ -26,7 +26,7 @@ namespace HeadOfficeServer
                 case "/vip/addvip.do": return Issue(r);
                 case "/vip/modify.do":
                     var edit = (JObject)r.Json("data");
-                    foreach (var money in new[] { "nowmoney", "nowpoint", "alladdmoney", "allsalemoney", "cardstatus", "password" }) edit.Remove(money);
+                    foreach (var field in new[] { "nowmoney", "nowpoint", "alladdmoney", "allsalemoney", "cardstatus", "password" }) edit.Remove(field);
                     r.F["vipid"] = (string)edit["vipid"];
                     return WithVip(r, m => { m.Merge(edit); return Show(Keep(m)); });
                 case "/vip/add.do": return WithVip(r, m => Normal(m) ?? Show(Move(r, m, "充值", r.Num("payamt") + r.Num("giveamt"), r.Num("point"))));
