@@ -890,18 +890,18 @@ namespace ElecGetWeight.BaseGetWeight
             foreach (ElecDevItem IPOBJ in DownElecList)
             {
                 //第二级
-                XmlElement book = xDoc.CreateElement("NetMachine");
-                book.InnerText = "";
-                root.AppendChild(book);
+                XmlElement netMachineEl = xDoc.CreateElement("NetMachine");
+                netMachineEl.InnerText = "";
+                root.AppendChild(netMachineEl);
 
                 //第三级
-                XmlElement newspaper = xDoc.CreateElement("IpAddress");
-                newspaper.InnerText = IPOBJ.ipaddress;
-                book.AppendChild(newspaper);
+                XmlElement ipAddressEl = xDoc.CreateElement("IpAddress");
+                ipAddressEl.InnerText = IPOBJ.ipaddress;
+                netMachineEl.AppendChild(ipAddressEl);
 
                 XmlElement Port = xDoc.CreateElement("IpPort");
                 Port.InnerText = IPOBJ.port;
-                book.AppendChild(Port);
+                netMachineEl.AppendChild(Port);
             }
             xDoc.Save(sDir);
             if (!File.Exists(System.AppDomain.CurrentDomain.BaseDirectory + "SDLSync.exe"))

@@ -132,69 +132,69 @@ namespace ElecGetWeight.BaseGetWeight
                             // Each product becomes one PLU element, in list order.
                             foreach (t_bi_product_Model p in DownProductList)
                             {
-                                XmlElement userel = xmlDoc.CreateElement("PLU");
-                                userel.InnerText = "";
-                                rootel.AppendChild(userel);
+                                XmlElement PLUel = xmlDoc.CreateElement("PLU");
+                                PLUel.InnerText = "";
+                                rootel.AppendChild(PLUel);
 
                                 XmlElement idel = xmlDoc.CreateElement("PLUID");
                                 // This format keys each PLU on the product id, while the
                                 // MTScaleKey format below keys on the product code.
                                 idel.InnerText = p.id.ToString();
-                                userel.AppendChild(idel);
+                                PLUel.AppendChild(idel);
 
-                                XmlElement nickel = xmlDoc.CreateElement("Name");
-                                nickel.InnerText = p.name;
-                                userel.AppendChild(nickel);
+                                XmlElement Nameel = xmlDoc.CreateElement("Name");
+                                Nameel.InnerText = p.name;
+                                PLUel.AppendChild(Nameel);
 
                                 XmlElement Remarkel = xmlDoc.CreateElement("Remark");
                                 Remarkel.InnerText = "1";
-                                userel.AppendChild(Remarkel);
+                                PLUel.AppendChild(Remarkel);
 
                                 XmlElement UnitIDel = xmlDoc.CreateElement("UnitID");
                                 UnitIDel.InnerText = "1";
-                                userel.AppendChild(UnitIDel);
+                                PLUel.AppendChild(UnitIDel);
 
                                 XmlElement Tareel = xmlDoc.CreateElement("Tare");
                                 Tareel.InnerText = "0";
-                                userel.AppendChild(Tareel);
+                                PLUel.AppendChild(Tareel);
 
                                 XmlElement Priceel = xmlDoc.CreateElement("Price");
                                 Priceel.InnerText = p.sellprice.ToString();
-                                userel.AppendChild(Priceel);
+                                PLUel.AppendChild(Priceel);
 
                                 XmlElement PC_UDel = xmlDoc.CreateElement("PC_UD");
                                 PC_UDel.InnerText = "0";
-                                userel.AppendChild(PC_UDel);
+                                PLUel.AppendChild(PC_UDel);
 
                                 XmlElement Packtypeel = xmlDoc.CreateElement("Packtype");
                                 Packtypeel.InnerText = "0";
-                                userel.AppendChild(Packtypeel);
+                                PLUel.AppendChild(Packtypeel);
 
                                 XmlElement PackValueel = xmlDoc.CreateElement("PackValue");
                                 PackValueel.InnerText = "0";
-                                userel.AppendChild(PackValueel);
+                                PLUel.AppendChild(PackValueel);
 
                                 XmlElement PackDeviationel = xmlDoc.CreateElement("PackDeviation");
                                 PackDeviationel.InnerText = "0";
-                                userel.AppendChild(PackDeviationel);
+                                PLUel.AppendChild(PackDeviationel);
 
                                 XmlElement BarF1el = xmlDoc.CreateElement("BarF1");
                                 BarF1el.InnerText = "0";
-                                userel.AppendChild(BarF1el);
+                                PLUel.AppendChild(BarF1el);
 
                                 XmlElement Text1el = xmlDoc.CreateElement("Text1");
                                 Text1el.InnerText = "0";
-                                userel.AppendChild(Text1el);
+                                PLUel.AppendChild(Text1el);
 
                                 XmlElement PointConvertel = xmlDoc.CreateElement("PointConvert");
                                 PointConvertel.InnerText = "0";
-                                userel.AppendChild(PointConvertel);
+                                PLUel.AppendChild(PointConvertel);
 
                                 XmlElement VIPpricel = xmlDoc.CreateElement("VIPprice");
                                 // VIPprice comes from mprice1; the other fields in this PLU are
                                 // fixed constants shared by every product.
                                 VIPpricel.InnerText = p.mprice1.ToString();
-                                userel.AppendChild(VIPpricel);
+                                PLUel.AppendChild(VIPpricel);
                             }
                             //保存xml文档
                             xmlDoc.Save(ErrPath);
