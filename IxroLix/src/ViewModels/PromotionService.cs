@@ -73,7 +73,7 @@ namespace IxroLix.ViewModels
         /// <param name="member">会员信息</param>
         public static ObservableCollection<t_sale_detail_Model> GetPrice(ref t_sale_detail_Model detail, MemberInfoModel member, ObservableCollection<t_sale_detail_Model> detailList, bool recalculate)
         {
-            decimal calcPrice = 0;
+            decimal chosenDeal = 0;
             decimal newRrPrice = Convert.ToDecimal(detail.rrprice);
             decimal newDiscount = Convert.ToDecimal(detail.discount);
             decimal specCalcPrice = 0;
@@ -111,9 +111,9 @@ namespace IxroLix.ViewModels
             specCalcPrice = (decimal)specPriceResult[1];
             if (priceflag != 0 && specCalcPrice != 0)
             {
-                // calcPrice is a marker, not a price: 1 means the special-price deal was chosen, 2
-                // the discount deal, and 0 neither.
-                calcPrice = 1; //标记特价金额小于当前计算的价格 适合情况同优惠打折优先规则
+                // chosenDeal: 1 means the special-price deal was chosen, 2 the discount deal, and 0
+                // neither.
+                chosenDeal = 1; //标记特价金额小于当前计算的价格 适合情况同优惠打折优先规则
                 newRrPrice = (decimal)specPriceResult[1];
                 newDiscount = (decimal)specPriceResult[2];
                 specPriceFlag = (int)specPriceResult[3];
@@ -130,12 +130,12 @@ namespace IxroLix.ViewModels
                 specCalcPrice = Math.Round(detail.sellprice * specDiscount / 100, 3);
                 if (specCalcPrice < newRrPrice)
                 {
-                    calcPrice = 2; //标记打折金额小于当前计算的价格 适合情况同特价优先规则
+                    chosenDeal = 2; //标记打折金额小于当前计算的价格 适合情况同特价优先规则
                     newRrPrice = specCalcPrice;
                     newDiscount = specDiscount;
                 }
             }
-            switch ((int)calcPrice)
+            switch ((int)chosenDeal)
             {
                 case 1:
                     detail.specpriceflag = priceflag;
