@@ -8,7 +8,6 @@ using System.ComponentModel;
 using System.Data;
 using System.Linq;
 using System.Runtime.Remoting.Messaging;
-using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -300,9 +299,8 @@ namespace TelriVo.CommControls
             if (!string.IsNullOrWhiteSpace(barCodeOrName))
             {
                 // DataTable.Select treats ' as the string delimiter and * as a LIKE wildcard, so
-                // quotes are doubled and * is bracketed to match literally. Example: a'b becomes
-                // a''b.
-                string value = Regex.Replace(barCodeOrName.Replace("'", "''"), @"[\[\]\*%]", "[$0]");
+                // the text is escaped to match literally. Example: a'b becomes a''b.
+                string value = ViewModels.BaseHelper.EscapeLikeValue(barCodeOrName);
                 filter += string.Format("and ( (code is not null and code like '%{0}%' ) or (name is not null and name like '%{0}%' )  or (shortname is not null and shortname like '%{0}%' ) or (barcode is not null and barcode like '%{0}%')  or (helpcode is not null and helpcode like '%{0}%') ) ", value);
             }
             // Each category and search fragment starts with "and", so " 1=1 " gives the expression
@@ -511,7 +509,7 @@ namespace TelriVo.CommControls
             string barCodeOrName = Program.zmmainVeiwModel.InputProductCode;
             if (!string.IsNullOrWhiteSpace(barCodeOrName))
             {
-                string value = Regex.Replace(barCodeOrName.Replace("'", "''"), @"[\[\]\*%]", "[$0]");
+                string value = ViewModels.BaseHelper.EscapeLikeValue(barCodeOrName);
                 filter += string.Format("and ( (code is not null and code like '%{0}%' ) or (name is not null and name like '%{0}%' )  or (shortname is not null and shortname like '%{0}%' ) or (barcode is not null and barcode like '%{0}%')  or (helpcode is not null and helpcode like '%{0}%') ) ", value);
             }
             // This mode lists only products with pricetype 2 or 3. A level 1 entry filters on

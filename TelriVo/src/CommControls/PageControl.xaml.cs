@@ -328,9 +328,8 @@ namespace TelriVo.CommControls
             string strcode;
             if (!string.IsNullOrWhiteSpace(code))
             {
-                // Quotes are doubled for the DataTable filter's string literal. '*', '%', '[' and
-                // ']' are wrapped in brackets because the filter syntax gives them special meaning.
-                strcode = string.Concat(code.Replace("'", "''").Select(c => (c == '*' || c == '%' || c == '[' || c == ']') ? "[" + c + "]" : c.ToString()));
+                // The text is escaped so the DataTable filter matches it literally.
+                strcode = ViewModels.BaseHelper.EscapeLikeValue(code);
                 wherestr += string.Format("and ( (code is not null and code like '%{0}%' ) or (name is not null and name like '%{0}%' )  or (shortname is not null and shortname like '%{0}%' ) or (barcode is not null and barcode like '%{0}%')  or (helpcode is not null and helpcode like '%{0}%') ) ", strcode);
             }
             // The leading 1=1 lets each clause added above start with "and", whichever of them

@@ -102,6 +102,15 @@ namespace TelriVo.ViewModels
             return list;
         }
 
+        /// <summary>
+        /// Makes text literal in a DataTable LIKE pattern: [, * and % are put in brackets and quotes
+        /// are doubled, so "a*b" becomes "a[*]b". A lone ] is already literal.
+        /// </summary>
+        public static string EscapeLikeValue(string value)
+        {
+            return value.Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]").Replace("'", "''");
+        }
+
         /// <summary>  
         /// 获取指定可视化元素中的特定类型的所有子元素  
         /// ~~~系统自带的list进行了重构类型转换  

@@ -571,10 +571,9 @@ namespace TelriVo.ViewModels
         private DataRow[] searchProduct()
         {
             //在code,name,shortname,helpcode,barcode中查
-            string inputCode = InputCode.Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]").Replace("'", "''");
-            // Brackets make [, * and % literal in a DataTable LIKE pattern, and doubled quotes keep the
-            // input inside the string literal. Empty input gives '%%', which matches every row
-            // with any of the five columns set.
+            string inputCode = BaseHelper.EscapeLikeValue(InputCode);
+            // The input is matched literally. Empty input gives '%%', which matches every row with
+            // any of the five columns set.
             string selectStr = string.Format(" (code is not null and code like '%{0}%') or (name is not null and name like '%{0}%') or (shortname is not null  and shortname like '%{0}%') or (barcode is not null and barcode like '%{0}%') or (helpcode is not null and helpcode like '%{0}%') ", inputCode);
             return Program.zmmainVeiwModel.DTlist.Select(selectStr);
         }

@@ -169,7 +169,7 @@ namespace TelriVo.ViewModels
             }
 
             //查询商品条码、名称（新增、修改商品时，同步更新到缓存前端中）
-            string code2 = code.Replace("[", "[[]").Replace("*", "[*]").Replace("%", "[%]").Replace("'", "''");
+            string code2 = BaseHelper.EscapeLikeValue(code);
             string whereStr = string.Empty;
             //去掉prop_a prop_b linkcode 这三个查询不需要兼容
             whereStr += string.Format("and ( (code is not null and code like '%{0}%' ) or (name is not null and name like '%{0}%' )  or (shortname is not null and shortname like '%{0}%' ) or (barcode is not null and barcode like '%{0}%')  or (helpcode is not null and helpcode like '%{0}%') ) ", code2);

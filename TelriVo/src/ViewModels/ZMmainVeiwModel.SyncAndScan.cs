@@ -745,7 +745,7 @@ namespace TelriVo.ViewModels
             if (Code.Length <= 1) return;
 
             //根据code等几个字段进行模糊查询
-            string codeWithEscape = Code.Replace("[", "[[]").Replace("'", "''").Replace("*", "[*]").Replace("%", "[%]");
+            string codeWithEscape = BaseHelper.EscapeLikeValue(Code);
             string filter = string.Empty;
             filter += string.Format("and ( (code is not null and code like '%{0}%' ) or (name is not null and name like '%{0}%' ) or (shortname is not null and shortname like '%{0}%' ) or (barcode is not null and barcode like '%{0}%') or (helpcode is not null and helpcode like '%{0}%') ) ", codeWithEscape);
             // The leading "1=1" gives the expression a term in front of the "and" built above.
