@@ -70,11 +70,10 @@ namespace ComBusinessLayer.BaseBusiness
         public static List<T> ListmMrge<T>(List<T> list1, List<T> list2)
         {
             List<T> mList = new List<T>();
-            mList.AddRange(list1);
             // Union removes duplicates by default equality, even within one list, and keeps
             // first-seen order. Example: {1,2,2} and {2,3} give {1,2,3}, and list1 is left
             // as it was.
-            mList = mList.Union(list2).ToList();
+            mList = list1.Union(list2).ToList();
             return mList;
         }
 

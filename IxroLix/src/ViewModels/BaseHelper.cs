@@ -67,8 +67,7 @@ namespace IxroLix.ViewModels
         public static List<T> ListmMrge<T>(List<T> list1, List<T> list2)
         {
             List<T> list3 = new List<T>();
-            list3.AddRange(list1);
-            list3 = list3.Union(list2).ToList();
+            list3 = list1.Union(list2).ToList();
             return list3;
         }
 

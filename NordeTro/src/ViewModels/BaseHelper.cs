@@ -87,10 +87,9 @@ namespace NordeTro.ViewModels
         public static List<T> ListmMrge<T>(List<T> list1, List<T> list2)
         {
             List<T> listnew = new List<T>();
-            listnew.AddRange(list1);
             // Union keeps distinct items by the default equality comparer, in first-seen order.
             // For example, [1,2] and [2,3] give [1,2,3].
-            listnew = (listnew.Union(list2)).ToList<T>();
+            listnew = (list1.Union(list2)).ToList<T>();
             return listnew ;
         }
 

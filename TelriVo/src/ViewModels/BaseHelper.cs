@@ -97,8 +97,7 @@ namespace TelriVo.ViewModels
             List<T> list = new List<T>();
             // The returned list is a new one with duplicates removed by Union, and list1 is left
             // as it was. Example: list1 {1,2} and list2 {2,3} return {1,2,3}.
-            list.AddRange(list1);
-            list = list.Union(list2).ToList();
+            list = list1.Union(list2).ToList();
             return list;
         }
 
