@@ -304,14 +304,10 @@ namespace TelriVo.ViewModels
                     CMessageBox.Show("交班金额不能超过" + Constants.MaxPriceNumber);
                     return;
                 }
-                // Rebuilt after payamt is set so the printed slip and the preview show the amount
-                // just entered rather than the one from the constructor.
-                GetJKDPrintInfo(JKDInfo, JKDFlowList.ToList());
             }
-            else
-            {
-                GetJKDPrintInfo(JKDInfo, JKDFlowList.ToList());
-            }
+            // Rebuilt after payamt is set so the printed slip and the preview show the amount
+            // just entered rather than the one from the constructor.
+            GetJKDPrintInfo(JKDInfo, JKDFlowList.ToList());
             if (CMessageBox.Show(Constants.HanvOverWarning,
                         "提示", CMessageBoxButton.YesNO) != CMessageBoxResult.Yes)
             {
