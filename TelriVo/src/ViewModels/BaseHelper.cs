@@ -102,6 +102,15 @@ namespace TelriVo.ViewModels
         }
 
         /// <summary>
+        /// The number in the text, or 0 when the text does not parse.
+        /// </summary>
+        public static decimal ToDecimalOrZero(string text)
+        {
+            decimal value;
+            return decimal.TryParse(text, out value) ? value : 0;
+        }
+
+        /// <summary>
         /// Makes text literal in a DataTable LIKE pattern: [, * and % are put in brackets and quotes
         /// are doubled, so "a*b" becomes "a[*]b". A lone ] is already literal.
         /// </summary>

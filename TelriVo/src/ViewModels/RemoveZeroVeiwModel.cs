@@ -48,12 +48,6 @@ namespace TelriVo.ViewModels
         {
             FocusType = 1;
         }
-        private static decimal ParseOrZero(string text)
-        {
-            decimal value;
-            decimal.TryParse(text, out value);
-            return value;
-        }
         private void TextChangecommand(object obj)
         {
             switch (FocusType)
@@ -61,12 +55,12 @@ namespace TelriVo.ViewModels
                 case 1:
                     // Focus on the write-off box recomputes the paid amount from the original
                     // total, with blank counting as 0: 123.45 minus 0.45 gives "123.00".
-                    SSText = ((ParseOrZero(string.IsNullOrWhiteSpace(MaxSSText) ? "0" : MaxSSText)) - (ParseOrZero(string.IsNullOrWhiteSpace(RemoveZeroText) ? "0" : RemoveZeroText))).ToString("#0.00");
+                    SSText = ((BaseHelper.ToDecimalOrZero(string.IsNullOrWhiteSpace(MaxSSText) ? "0" : MaxSSText)) - (BaseHelper.ToDecimalOrZero(string.IsNullOrWhiteSpace(RemoveZeroText) ? "0" : RemoveZeroText))).ToString("#0.00");
                     break;
                 case 2:
                     // Focus on the paid box works the other way and derives the write-off from the
                     // original total.
-                    RemoveZeroText = ((ParseOrZero(string.IsNullOrWhiteSpace(MaxSSText) ? "0" : MaxSSText)) - (ParseOrZero(string.IsNullOrWhiteSpace(SSText) ? "0" : SSText))).ToString("#0.00");
+                    RemoveZeroText = ((BaseHelper.ToDecimalOrZero(string.IsNullOrWhiteSpace(MaxSSText) ? "0" : MaxSSText)) - (BaseHelper.ToDecimalOrZero(string.IsNullOrWhiteSpace(SSText) ? "0" : SSText))).ToString("#0.00");
                     break;
                 default:
                     break;

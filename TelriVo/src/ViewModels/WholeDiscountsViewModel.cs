@@ -220,7 +220,7 @@ namespace TelriVo.ViewModels
                     case 1:
                         if (!string.IsNullOrWhiteSpace(zl))
                         {
-                            decimal tmpzl = ToDecimalOrZero(string.IsNullOrWhiteSpace(zl) ? "0" : zl);//
+                            decimal tmpzl = BaseHelper.ToDecimalOrZero(string.IsNullOrWhiteSpace(zl) ? "0" : zl);//
                             if (tmpzl > 100)//超过100 就是输入错误的
                             {
                                 zl = oldzl;
@@ -238,7 +238,7 @@ namespace TelriVo.ViewModels
                         else
                         {
                             // A blank rate counts as 0, which also makes zr equal to je.
-                            decimal tmpzls = ToDecimalOrZero(string.IsNullOrWhiteSpace(zl) ? "0" : zl) / 100;//
+                            decimal tmpzls = BaseHelper.ToDecimalOrZero(string.IsNullOrWhiteSpace(zl) ? "0" : zl) / 100;//
                             zr = (je - je * tmpzls).ToString();
                             // Leading zeros are stripped after the calculation, so "090" shows as
                             // "90".
@@ -250,7 +250,7 @@ namespace TelriVo.ViewModels
                     case 2:
                         if (!string.IsNullOrWhiteSpace(zr))
                         {
-                            decimal tmpzr = ToDecimalOrZero(string.IsNullOrWhiteSpace(zr) ? "0" : zr);//
+                            decimal tmpzr = BaseHelper.ToDecimalOrZero(string.IsNullOrWhiteSpace(zr) ? "0" : zr);//
                             if (tmpzr > je)//超过总金额 就是输入错误的
                             {
                                 zr = oldzr;
@@ -271,7 +271,7 @@ namespace TelriVo.ViewModels
                         }
                         else
                         {
-                            decimal tmpzrTol = je - ToDecimalOrZero(string.IsNullOrWhiteSpace(zr) ? "0" : zr);//转换之后的差异
+                            decimal tmpzrTol = je - BaseHelper.ToDecimalOrZero(string.IsNullOrWhiteSpace(zr) ? "0" : zr);//转换之后的差异
                             // je must not be zero here, since decimal division by zero throws. The
                             // rate is not rounded: je 300 with zr 100 gives 66.666…
                             zl = (tmpzrTol / je * 100).ToString();
@@ -287,12 +287,6 @@ namespace TelriVo.ViewModels
                 // events they raise are ignored.
                 TchangeLock = true;//必须在布局更新之后进行解锁
             }
-        }
-
-        private static decimal ToDecimalOrZero(string s)
-        {
-            decimal d;
-            return decimal.TryParse(s, out d) ? d : 0;
         }
 
         /// <summary>
