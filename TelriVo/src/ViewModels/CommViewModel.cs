@@ -34,7 +34,7 @@ namespace TelriVo.ViewModels
         private static extern IntPtr FindWindow(string lpClassName, string lpWindowName);
         [DllImport("user32.dll", EntryPoint = "GetWindowRect")]
         private static extern bool GetWindowRectNative(IntPtr hwnd, out RECT rect);
-        private static bool GetWindowRect(IntPtr hwnd, out Rect rect)
+        internal static bool GetWindowRect(IntPtr hwnd, out Rect rect)
         {
             RECT native;
             bool ok = GetWindowRectNative(hwnd, out native);

@@ -43,23 +43,6 @@ namespace TelriVo.ViewModels
         public static extern bool SetForegroundWindow(IntPtr hWnd);
         [DllImport("User32.dll")]
         static extern IntPtr FindWindow(string lpClassName, string lpWindowName);
-        [DllImport("user32.dll", EntryPoint = "GetWindowRect")]
-        static extern bool GetWindowRectNative(IntPtr hwnd, out RECT rect);
-        static bool GetWindowRect(IntPtr hwnd, out Rect rect)
-        {
-            RECT native;
-            bool ok = GetWindowRectNative(hwnd, out native);
-            rect = new Rect(new Point(native.Left, native.Top), new Point(native.Right, native.Bottom));
-            return ok;
-        }
-        [StructLayout(LayoutKind.Sequential)]
-        struct RECT
-        {
-            public int Left;
-            public int Top;
-            public int Right;
-            public int Bottom;
-        }
         [DllImport("user32.dll", SetLastError = true)]
         static extern bool SetWindowPos(IntPtr hWnd, IntPtr hWndlnsertAfter, int X, int Y, int cx, int cy, uint Flags);
         #endregion
@@ -371,7 +354,7 @@ namespace TelriVo.ViewModels
                 // the designer can appear above it.
                 IntPtr zn = FindWindow(null, "新增打印机杯贴方案");
                 Rect rect;
-                GetWindowRect(zn, out rect);
+                CommViewModel.GetWindowRect(zn, out rect);
                 // SWP_NOSIZE makes SetWindowPos ignore the width and height passed; only the
                 // position and z-order apply.
                 SetWindowPos(zn, HWND_NOTOPMOST, Convert.ToInt32(rect.Left), Convert.ToInt32(rect.Top),
