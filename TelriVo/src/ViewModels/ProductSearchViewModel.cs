@@ -908,7 +908,7 @@ namespace TelriVo.ViewModels
             if (getFromServer)
             {
                 // The result holds the total count at index 0 and the product list at index 1.
-                BusunessResult returnResult = productBusiness.GetStockProductList(serverSearchCode, 0, pageSize);
+                BusunessResult returnResult = productBusiness.GetStockProductList(serverSearchCode, currentSize, pageSize);
                 if (!returnResult.Success)
                 {
                     CMessageBox.Show("服务器查找数据失败:\r\n" + returnResult.Message);
