@@ -491,9 +491,9 @@ namespace TelriVo.ViewModels
                             return;
                         }
                         TopBillVisibility = Visibility.Visible;
-                        // Opens code 6 even when the 要货申请 right hid that button, since ShowNavPage
-                        // ignores visibility.
-                        ShowNavPage(6);//显示顶部菜单，加载相应页面
+                        // Opens the first document button the rights left visible. Code 14 has no
+                        // right check, so there is always one.
+                        ShowNavPage(SettingTopbtList.First(a => a.code >= 6 && a.isVisibility == Visibility.Visible).code);//显示顶部菜单，加载相应页面
                         break;
                     }
             }
