@@ -328,7 +328,7 @@ namespace TelriVo.ViewModels
                 return;
             }
 
-            PermissionResult isper = CommViewModel.CheckPermission(EnumPermission.btn删除门店直送单);
+            PermissionResult isper = CommViewModel.CheckPermission(EnumPermission.DeleteApply);
             if (!isper.permission)
             {
                 return;
