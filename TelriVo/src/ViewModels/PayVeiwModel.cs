@@ -2404,6 +2404,7 @@ namespace TelriVo.ViewModels
                     }
                     else
                     {
+                        MemberOnlineUnPay();
                         CMessageBox.Show((string)result[4], "");//退货支付失败提示
                         return;
                     }
@@ -2653,7 +2654,9 @@ namespace TelriVo.ViewModels
                 {
                     // Server steps run in this order: coupons are verified, then points,
                     // on-account, stored value and city card, then the small-change debit. A
-                    // failure stops at that step and returns without saving the sale.
+                    // failure stops at that step and returns without saving the sale. If the
+                    // small-change debit or the save fails, the stored-value and city-card charges
+                    // are reversed.
                     if (FinalFavourablePay() < 0)
                     {
                         return;
@@ -2670,6 +2673,7 @@ namespace TelriVo.ViewModels
                     }
                     if (smallChangeAmt > 0 && !LQZF())//smallChange
                     {
+                        MemberOnlineUnPay();
                         return;
                     }
                     Master.payment = SalePaywaylist.Where(c => c.paycode != "05" && c.paycode != "08").Sum(a => a.payamt); //小额零钱是用于给客户找回零钱使用，不是门店收款，故不能作为门店收入
@@ -2710,6 +2714,10 @@ namespace TelriVo.ViewModels
                             }
                         }
                         BaseOkClose();
+                    }
+                    else
+                    {
+                        MemberOnlineUnPay();
                     }
                 }
                 else
@@ -2945,6 +2953,32 @@ namespace TelriVo.ViewModels
                 }
             }
             return 1;
+        }
+
+        /// <summary>
+        /// Reverses the stored-value and city-card charges that CheckMemberOnlinePay sent, with the
+        /// same arguments and seq, when the bill is then not saved, so a retry does not charge the
+        /// card twice. Points, on-account and coupons have no reversal call and stay charged.
+        /// </summary>
+        private void MemberOnlineUnPay()
+        {
+            if (CommBusiness.GlobalTestGetMoney)
+            {
+                return;
+            }
+            MemberBusiness unPayBusiness = new MemberBusiness();
+            int i = 0;
+            foreach (t_sale_payway_Model payway in SalePaywaylist.ToList().FindAll(c => c.paycode == "02" && !string.IsNullOrWhiteSpace(c.vipid)))
+            {
+                i++;
+                unPayBusiness.MemberUnPay(payway.vipid, payway.vipno, payway.payid, payway.payname, payway.payamt, payway.vipnowmoney + payway.payamt, Master.billno, i);
+            }
+            int k = 0;
+            foreach (t_sale_payway_Model payway in SalePaywaylist.ToList().FindAll(c => c.paycode == Constants.PAY_ONECARD && !string.IsNullOrWhiteSpace(c.vipid)))
+            {
+                k++;
+                unPayBusiness.OneCardMemberUnPay(payway.vipid, payway.vipno, payway.payid, payway.payname, payway.payamt - payway.subsidyamt, payway.vipnowmoney + payway.payamt, Master.billno, k);
+            }
         }
         #endregion
 
