@@ -2345,16 +2345,17 @@ namespace TelriVo.ViewModels
                     return;
                 }
 
-                //调用会员服务
-                if (CheckMemberOnlinePay() < 0)
-                {
-                    return;
-                }
-
                 // The return is written only once the bill amount is zero or negative and nothing
-                // is left due. Otherwise the window stays open for another refund entry.
+                // is left due. Otherwise the window stays open for another refund entry. Member
+                // refunds are sent only here, so an earlier entry is not sent again with each
+                // later one.
                 if (Master.amt <= 0 && Master.Dueinamt == 0)
                 {
+                    //调用会员服务
+                    if (CheckMemberOnlinePay() < 0)
+                    {
+                        return;
+                    }
                     Master.memo = Remarks;
                     Master.payment = SalePaywaylist.Where(c => c.paycode != "05").Sum(a => a.payamt);
                     Master.change = 0;
