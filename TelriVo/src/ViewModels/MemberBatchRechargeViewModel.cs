@@ -464,6 +464,14 @@ namespace TelriVo.ViewModels
 
             if (!rsult.Success)
             {
+                // A member-card payment taken above is reversed with the arguments CommMemberPay
+                // sent, so a retry does not charge the card twice. A card or app payment (03/04)
+                // stays charged: CommWechatPay returns no trade number to refund it with.
+                if (Payway.code == "02")
+                {
+                    MemberInfoModel payer = CommViewModel.GetLastMemberPayInfo();
+                    new MemberBusiness().MemberUnPay(payer.vipid, payer.vipno, Payway.payid, Payway.name, PayAmt, payer.nowmoney, BillNo, 1);
+                }
                 CMessageBox.Show(rsult.Message);
                 return -1;
             }
