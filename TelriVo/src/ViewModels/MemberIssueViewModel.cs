@@ -586,6 +586,14 @@ namespace TelriVo.ViewModels
             var result = memberBusiness.MemberAdd(this.Member, this.Payway, this.SalesMan, this.PayAmt, CardAmt, BillNo, this.Introducer.vipid);
             if (!result.Success)
             {
+                // A member-card payment taken above is reversed with the arguments CommMemberPay
+                // sent, so a retry does not charge the card twice. A card or app payment (03/04)
+                // stays charged: CommWechatPay returns no trade number to refund it with.
+                if (this.PayAmt > 0 && this.Payway.code == "02")
+                {
+                    MemberInfoModel payer = CommViewModel.GetLastMemberPayInfo();
+                    new MemberBusiness().MemberUnPay(payer.vipid, payer.vipno, this.Payway.payid, this.Payway.name, this.PayAmt, payer.nowmoney, BillNo, 1);
+                }
                 CMessageBox.Show(result.Message);
                 return -1;
             }
