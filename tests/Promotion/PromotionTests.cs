@@ -109,6 +109,18 @@ namespace Tests.Promotion
         }
 
         [Fact]
+        public void QuantityTierIsJudgedOnItsOwnPrice()
+        {
+            // P1 sells at 10: one at 10, three or more at 8 each
+            Save(Bill("QP", 3, 0), new t_mp_pt_detail_Model { productid = "P1", beginnum = 1m, dcprice = 10m }, new t_mp_pt_detail_Model { productid = "P1", beginnum = 3m, dcprice = 8m });
+            PromotionService.LoadPromotion();
+            var sale = Sale("P1", 3);
+            object[] p1 = new PromSpecPrice(null, sale).GetResult(sale[0], 0, false, new ObservableCollection<t_sale_detail_Model>(sale));
+            Assert.Equal(3, (int)p1[0]);
+            Assert.Equal(8m, (decimal)p1[1]);
+        }
+
+        [Fact]
         public void BuyXGetXGivesTheSelectedGiftOnceTheLinesReachBeginnum()
         {
             Save(Bill("X2X", 5, 0), new t_mp_pt_detail_Model { productid = "P1", beginnum = 2m, presentspid = "G1", presentnum = 1m });

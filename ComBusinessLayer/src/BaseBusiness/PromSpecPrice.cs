@@ -273,10 +273,10 @@ namespace ComBusinessLayer.BaseBusiness
                             {
                                 foreach (var c in query3)
                                 {
-                                    // This is the special price as a whole percent of sellprice. 8
+                                    // This is the tier's special price as a whole percent of sellprice. 8
                                     // over 10 gives 0.80, then 80. The tier applies only when this
                                     // is below limitDiscount, which starts at 100.
-                                    decimal lastdisPrice = Math.Round(pprice / detail.sellprice, 2) * 100;
+                                    decimal lastdisPrice = Math.Round(c.dcprice / detail.sellprice, 2) * 100;
                                     if (lastdisPrice >= limitDiscount) break;
                                     actPrice = c.dcprice;
                                     resultFlag = 3;
