@@ -92,7 +92,7 @@ namespace ComBusinessLayer.BaseBusiness
             var temp = "";
             try
             {
-                HttpUtils.request(url, Keys, Values, 100);
+                temp = HttpUtils.request(url, Keys, Values, 100);
             }
             catch (Exception e)
             {
