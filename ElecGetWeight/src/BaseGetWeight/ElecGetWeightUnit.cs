@@ -334,7 +334,7 @@ namespace ElecGetWeight.BaseGetWeight
         [DllImport("lf_pos_dll.dll", EntryPoint = "read_standard", CallingConvention = CallingConvention.StdCall)]
         public static extern int LFread_standard(byte[] buf);
         [DllImport("ElectronBalance.dll")]
-        public static extern bool OpenDevice(long APort, long ABaudRate);
+        public static extern bool OpenDevice(int APort, int ABaudRate);
         [DllImport("ElectronBalance.dll")]
         public static extern bool CloseDevice();
         [DllImport("ElectronBalance.dll")]
