@@ -48,7 +48,7 @@ namespace ElecGetWeight.BaseGetWeight
 
                     try
                     {
-                        sAllWeight = ElecGetWeight.BaseGetWeight.ElecGetWeightUnit.GetAllValue();
+                        sAllWeight = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(ElecGetWeight.BaseGetWeight.ElecGetWeightUnit.GetAllValue());
 
                         sWeight = "";
                         curr_weight = "";

@@ -284,10 +284,14 @@ namespace ElecGetWeight.BaseGetWeight
         public static extern void closePS1Port();
         [DllImport("PS1DLL.dll", EntryPoint = "destoryComm")]
         public static extern void destoryPS1Comm();
+        /// <summary>
+        /// The DLL keeps the text it returns, so it comes back as a pointer to be copied with
+        /// Marshal.PtrToStringAnsi; a string return would have the marshaler free it.
+        /// </summary>
         [DllImport("PS1DLL.dll", EntryPoint = "GetWeight")]
-        public static extern string getPS1Weight();
+        public static extern IntPtr getPS1Weight();
         [DllImport("PS1DLL.dll")]
-        public static extern string GetAllValue();
+        public static extern IntPtr GetAllValue();
         [DllImport("PS1DLL.dll", EntryPoint = "openport")]
         public static extern bool openPS1Port(string iCom, int iBaud);
         [DllImport("ZQEBSDK.dll", EntryPoint = "Connect")]
