@@ -132,11 +132,12 @@ namespace ElecGetWeight.BaseGetWeight
                 // it. A delegate referenced only by native code can be garbage collected, and the
                 // callback would then fail.
                 this.progressEvent = pEvent;
+                // 2 marks the transfer as started; the callback later changes it to 1, 3 or -1.
+                // It is set before the task starts, so a quick callback is not overwritten.
+                this.downStatus = 2;
                 // The task runs in the background and its handle is not waited on, so the result
                 // arrives only through the progress callback.
                 AclasSDK_ExecTaskA(tassdkDeviceInfo.Addr, tassdkDeviceInfo.Port, tassdkDeviceInfo.ProtocolType, ASSDK_ProcType_Down, ASSDK_DataType_PLU, exportFileName, pEvent, IntPtr.Zero);
-                // 2 marks the transfer as started; the callback later changes it to 1, 3 or -1.
-                this.downStatus = 2;
                 Log4NetService.NotesToFile(this.ipaddress + "已发送下传");
             }
             else
