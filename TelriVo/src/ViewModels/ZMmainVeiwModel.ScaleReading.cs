@@ -1234,8 +1234,9 @@ namespace TelriVo.ViewModels
                     {
                         // A chunk with neither the marker nor a 0x03 byte is a middle piece. Bytes
                         // left over after the previous end byte go in front of it so they are not
-                        // lost.
+                        // lost, and only once: they are cleared after use.
                         sGlobalMidHexStr = sGlobalNextPackHexStr + sGlobalMidHexStr + sRetHex;
+                        sGlobalNextPackHexStr = "";
                     }
                 }
 
