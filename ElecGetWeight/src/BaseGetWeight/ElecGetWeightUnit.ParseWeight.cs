@@ -1059,7 +1059,7 @@ namespace ElecGetWeight.BaseGetWeight
                                 }
                             case "安仕达3代":
                                 {
-                                    if (!ib_OpenPort)
+                                    if (ib_OpenPort)
                                     {
                                         ib_ClosePort = CloseDevice();
                                         ib_OpenPort = false;
