@@ -1068,7 +1068,7 @@ namespace ElecGetWeight.BaseGetWeight
                                 }
                             case "中科英泰S系列":
                                 {
-                                    if (!ib_OpenPort)
+                                    if (ib_OpenPort)
                                     {
                                         CloseACSSCom();
                                         ib_OpenPort = false;
@@ -1078,7 +1078,7 @@ namespace ElecGetWeight.BaseGetWeight
                                 }
                             case "托利多iSmart-Evo":
                                 {
-                                    if (!ib_OpenPort)
+                                    if (ib_OpenPort)
                                     {
                                         ib_OpenPort = false;
                                         ib_ClosePort = true;
