@@ -1087,7 +1087,7 @@ namespace ElecGetWeight.BaseGetWeight
                                 }
                             case "中科英泰ACS-S373":
                                 {
-                                    if (!ib_OpenPort)
+                                    if (ib_OpenPort)
                                     {
                                         CloseACS373Com();
                                         ib_OpenPort = false;
