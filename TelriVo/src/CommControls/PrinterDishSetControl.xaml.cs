@@ -131,8 +131,9 @@ namespace TelriVo.CommControls
             CurritemModel.SID = (long)Program.systemParam.sid;
             DishPrinterSet dps = new DishPrinterSet(CurritemModel, 1);
             dps.ShowDialog();
-            // The list is reloaded however the dialog was closed.
+            // The lists are reloaded however the dialog was closed.
             PrinterCDDList = DBBusiness.GetPrintInfoList((long)Program.systemParam.sid);
+            PrinterCDDListAddNONE = DBBusiness.GetPrintInfoListAddNONE((long)Program.systemParam.sid);
         }
         /// <summary>
         /// 编辑菜式打印机设置
@@ -150,6 +151,7 @@ namespace TelriVo.CommControls
             DishPrinterSet dps = new DishPrinterSet(CurritemModel, 2);
             dps.ShowDialog();
             PrinterCDDList = DBBusiness.GetPrintInfoList((long)Program.systemParam.sid);
+            PrinterCDDListAddNONE = DBBusiness.GetPrintInfoListAddNONE((long)Program.systemParam.sid);
         }
 
         private void SavePrnTypeSignCommandEvent(object obj)
@@ -219,6 +221,7 @@ namespace TelriVo.CommControls
             CurritemModel = SelectedPrinter.DeepClone();
             DBBusiness.DelPrintInfo(CurritemModel);
             PrinterCDDList = DBBusiness.GetPrintInfoList((long)Program.systemParam.sid);
+            PrinterCDDListAddNONE = DBBusiness.GetPrintInfoListAddNONE((long)Program.systemParam.sid);
             CMessageBox.CMessageBox.ShowOK("删除成功！", "", 0);
         }
 
