@@ -99,10 +99,10 @@ namespace ElecGetWeight.BaseGetWeight
 
                                     if (!ib_OpenPort)
                                     {
-                                        // Only the last character of ElecPort is read. "COM3"
-                                        // gives 3, but "COM12" gives 2. If the last character is
-                                        // not a digit, TryParse leaves iPort at 0.
-                                        int.TryParse(SYSElecParam.ElecPort.Substring(SYSElecParam.ElecPort.Length - 1), out iPort);
+                                        // ElecPort without "COM" is read as the port, so "COM3"
+                                        // gives 3 and "COM12" gives 12. If the rest is not a
+                                        // number, TryParse leaves iPort at 0.
+                                        int.TryParse(SYSElecParam.ElecPort.Replace("COM", ""), out iPort);
                                         // Only this model takes its baud from ElecBaud; the other
                                         // models here use a fixed 9600. A non-numeric ElecBaud
                                         // throws here, and the catch below turns that into a false
@@ -114,7 +114,7 @@ namespace ElecGetWeight.BaseGetWeight
 
                                     if (!ib_OpenPort)
                                     {
-                                        int.TryParse(SYSElecParam.ElecPort.Substring(SYSElecParam.ElecPort.Length - 1), out iPort);
+                                        int.TryParse(SYSElecParam.ElecPort.Replace("COM", ""), out iPort);
                                         ib_OpenPort = OpenADCom(iPort, 9600);
                                     }
                                     break;
@@ -122,7 +122,7 @@ namespace ElecGetWeight.BaseGetWeight
 
                                     if (!ib_OpenPort)
                                     {
-                                        int.TryParse(SYSElecParam.ElecPort.Substring(SYSElecParam.ElecPort.Length - 1), out iPort);
+                                        int.TryParse(SYSElecParam.ElecPort.Replace("COM", ""), out iPort);
                                         ib_OpenPort = Connect_pc(SYSElecParam.ElecPort, 9600);
                                     }
                                     break;
@@ -130,7 +130,7 @@ namespace ElecGetWeight.BaseGetWeight
 
                                     if (!ib_OpenPort)
                                     {
-                                        int.TryParse(SYSElecParam.ElecPort.Substring(SYSElecParam.ElecPort.Length - 1), out iPort);
+                                        int.TryParse(SYSElecParam.ElecPort.Replace("COM", ""), out iPort);
                                         ib_OpenPort = ZhiQiConnect_pc(SYSElecParam.ElecPort, 9600);
                                     }
                                     break;
@@ -138,7 +138,7 @@ namespace ElecGetWeight.BaseGetWeight
 
                                     if (!ib_OpenPort)
                                     {
-                                        int.TryParse(SYSElecParam.ElecPort.Substring(SYSElecParam.ElecPort.Length - 1), out iPort);
+                                        int.TryParse(SYSElecParam.ElecPort.Replace("COM", ""), out iPort);
                                         ib_OpenPort = OpenADCom(iPort, 9600);
                                     }
                                     break;
@@ -146,7 +146,7 @@ namespace ElecGetWeight.BaseGetWeight
 
                                     if (!ib_OpenPort)
                                     {
-                                        int.TryParse(SYSElecParam.ElecPort.Substring(SYSElecParam.ElecPort.Length - 1), out iPort);
+                                        int.TryParse(SYSElecParam.ElecPort.Replace("COM", ""), out iPort);
                                         ib_OpenPort = OpenDevice(iPort, 9600);
                                         if (ib_OpenPort)
                                         {
@@ -160,7 +160,7 @@ namespace ElecGetWeight.BaseGetWeight
                                 case "中科英泰S系列":
                                     if (!ib_OpenPort)
                                     {
-                                        int.TryParse(SYSElecParam.ElecPort.Substring(SYSElecParam.ElecPort.Length - 1), out iPort);
+                                        int.TryParse(SYSElecParam.ElecPort.Replace("COM", ""), out iPort);
                                         ib_OpenPort = OpenACSSCom((uint)iPort, (uint)9600);
                                     }
                                     break;
@@ -176,7 +176,7 @@ namespace ElecGetWeight.BaseGetWeight
 
                                     if (!ib_OpenPort)
                                     {
-                                        int.TryParse(SYSElecParam.ElecPort.Substring(SYSElecParam.ElecPort.Length - 1), out iPort);
+                                        int.TryParse(SYSElecParam.ElecPort.Replace("COM", ""), out iPort);
                                         ib_OpenPort = OpenACS373Com((uint)iPort, (uint)9600);
                                     }
                                     break;
@@ -259,7 +259,7 @@ namespace ElecGetWeight.BaseGetWeight
 
                                     if (!ib_OpenPort)
                                     {
-                                        int.TryParse(SYSElecParam.ElecPort.Substring(SYSElecParam.ElecPort.Length - 1), out iPort);
+                                        int.TryParse(SYSElecParam.ElecPort.Replace("COM", ""), out iPort);
                                         ib_OpenPort = pcbox_OpenComm(iPort, int.Parse(SYSElecParam.ElecBaud)) == 1;
                                     }
                                     break;
@@ -267,7 +267,7 @@ namespace ElecGetWeight.BaseGetWeight
 
                                     if (!ib_OpenPort)
                                     {
-                                        int.TryParse(SYSElecParam.ElecPort.Substring(SYSElecParam.ElecPort.Length - 1), out iPort);
+                                        int.TryParse(SYSElecParam.ElecPort.Replace("COM", ""), out iPort);
                                         ib_OpenPort = OpenADCom(iPort, 9600);
                                     }
                                     break;
@@ -275,7 +275,7 @@ namespace ElecGetWeight.BaseGetWeight
 
                                     if (!ib_OpenPort)
                                     {
-                                        int.TryParse(SYSElecParam.ElecPort.Substring(SYSElecParam.ElecPort.Length - 1), out iPort);
+                                        int.TryParse(SYSElecParam.ElecPort.Replace("COM", ""), out iPort);
                                         ib_OpenPort = Connect_pc(SYSElecParam.ElecPort, 9600);
                                     }
                                     break;
@@ -283,7 +283,7 @@ namespace ElecGetWeight.BaseGetWeight
 
                                     if (!ib_OpenPort)
                                     {
-                                        int.TryParse(SYSElecParam.ElecPort.Substring(SYSElecParam.ElecPort.Length - 1), out iPort);
+                                        int.TryParse(SYSElecParam.ElecPort.Replace("COM", ""), out iPort);
                                         ib_OpenPort = ZhiQiConnect_pc(SYSElecParam.ElecPort, 9600);
                                     }
                                     break;
@@ -291,7 +291,7 @@ namespace ElecGetWeight.BaseGetWeight
 
                                     if (!ib_OpenPort)
                                     {
-                                        int.TryParse(SYSElecParam.ElecPort.Substring(SYSElecParam.ElecPort.Length - 1), out iPort);
+                                        int.TryParse(SYSElecParam.ElecPort.Replace("COM", ""), out iPort);
                                         ib_OpenPort = OpenADCom(iPort, 9600);
                                     }
                                     break;
@@ -299,7 +299,7 @@ namespace ElecGetWeight.BaseGetWeight
 
                                     if (!ib_OpenPort)
                                     {
-                                        int.TryParse(SYSElecParam.ElecPort.Substring(SYSElecParam.ElecPort.Length - 1), out iPort);
+                                        int.TryParse(SYSElecParam.ElecPort.Replace("COM", ""), out iPort);
                                         ib_OpenPort = OpenDevice(iPort, 9600);
                                         if (ib_OpenPort)
                                         {
@@ -310,7 +310,7 @@ namespace ElecGetWeight.BaseGetWeight
                                 case "中科英泰S系列":
                                     if (!ib_OpenPort)
                                     {
-                                        int.TryParse(SYSElecParam.ElecPort.Substring(SYSElecParam.ElecPort.Length - 1), out iPort);
+                                        int.TryParse(SYSElecParam.ElecPort.Replace("COM", ""), out iPort);
                                         ib_OpenPort = OpenACSSCom((uint)iPort, (uint)9600);
                                     }
                                     break;
@@ -324,7 +324,7 @@ namespace ElecGetWeight.BaseGetWeight
 
                                     if (!ib_OpenPort)
                                     {
-                                        int.TryParse(SYSElecParam.ElecPort.Substring(SYSElecParam.ElecPort.Length - 1), out iPort);
+                                        int.TryParse(SYSElecParam.ElecPort.Replace("COM", ""), out iPort);
                                         ib_OpenPort = OpenACS373Com((uint)iPort, (uint)9600);
                                     }
                                     break;
