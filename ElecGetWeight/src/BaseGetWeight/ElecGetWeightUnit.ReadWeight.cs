@@ -98,7 +98,9 @@ namespace ElecGetWeight.BaseGetWeight
                     decWeight = 0;
                     try
                     {
-                        ret = ElecGetWeight.BaseGetWeight.ElecGetWeightUnit.read_standard(ref sWeight);
+                        StringBuilder sbWeight = new StringBuilder(256);
+                        ret = ElecGetWeight.BaseGetWeight.ElecGetWeightUnit.read_standard(sbWeight);
+                        sWeight = sbWeight.ToString();
                         SeviceLayer.Log4NetService.NotesToFile2("返回结果：" + sWeight);
                         if (decimal.TryParse(sWeight, out decWeight))
                         {
@@ -240,7 +242,9 @@ namespace ElecGetWeight.BaseGetWeight
                     decWeight = 0;
                     try
                     {
-                        ret = ElecGetWeight.BaseGetWeight.ElecGetWeightUnit.read_standard(ref sWeight);
+                        StringBuilder sbWeight = new StringBuilder(256);
+                        ret = ElecGetWeight.BaseGetWeight.ElecGetWeightUnit.read_standard(sbWeight);
+                        sWeight = sbWeight.ToString();
                         //；244：十六进制数值为：F4
                         //；240：十六进制数值为：F0
                         SeviceLayer.Log4NetService.NotesToFile2("返回结果：" + sWeight);

@@ -327,7 +327,7 @@ namespace ElecGetWeight.BaseGetWeight
         [DllImport("pos_th_dll.dll")]
         public static extern bool CloseADCom();
         [DllImport("pos_th_dll.dll")]
-        public static extern int read_standard(ref string buf);
+        public static extern int read_standard(StringBuilder buf);
         [DllImport("lf_pos_dll.dll", EntryPoint = "send_zero", CallingConvention = CallingConvention.StdCall)]
         public static extern int LFsend_zero();
         [DllImport("lf_pos_dll.dll", EntryPoint = "clear_tare", CallingConvention = CallingConvention.StdCall)]
