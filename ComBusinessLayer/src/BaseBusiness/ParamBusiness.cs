@@ -76,9 +76,9 @@ namespace ComBusinessLayer.BaseBusiness
         /// 批量更新本地参数
         /// </summary>
         /// <param name="list">参数配置集合</param>
-        public void UpdateParameter(List<t_bi_parameter_Model> list)
+        public bool UpdateParameter(List<t_bi_parameter_Model> list)
         {
-            if (list.Count <= 0) { return; }
+            if (list.Count <= 0) { return true; }
             try
             {
                 string sql = "replace into t_bi_parameter ( sid,spid,code,value,createtime,updatetime,operid,opername,type,baktype) values ( @sid,@spid,@code,@value,@createtime,@updatetime,@operid,@opername,@type,@baktype)";
@@ -104,10 +104,12 @@ namespace ComBusinessLayer.BaseBusiness
                 }
                 // Unlike UpdateSpecParameter, each row keeps its own model.type.
                 DbHelper.ExecuteSql(sql, pamList);
+                return true;
             }
             catch (Exception ex)
             {
                 Log4NetService.NotesToFile("ParamBusiness.UpdateParameter.异常:" + ex.Message);
+                return false;
             }
 
            
@@ -952,6 +954,8 @@ namespace ComBusinessLayer.BaseBusiness
             string retMsg = "";
             //清空本地数据
             string sql = string.Format("delete from t_bi_parameter where spid = {0} and sid = {1} and ifnull(baktype,'') = '{2}'", CommBusiness.GetSPID(), CommBusiness.GetSID(), SqlEscape(bakType));
+            // 删除前先读出这些行, 重新写入失败时放回
+            List<t_bi_parameter_Model> old = DbHelper.ExecuteList<t_bi_parameter_Model>("select * from t_bi_parameter where spid = @spid and sid = @sid and ifnull(baktype,'') = @baktype", new { spid = CommBusiness.GetSPID(), sid = CommBusiness.GetSID(), baktype = bakType ?? "" });
 
             // This removes every local row of this backup type for the current spid and sid before
             // the restored rows are written. ifnull makes a NULL baktype match the same way as an
@@ -965,13 +969,16 @@ namespace ComBusinessLayer.BaseBusiness
             else
             {
                 
-                // This skips StoreInfo and SysUserModel rows and logs its own exceptions without
-                // reporting them. isSuccess therefore reflects only the delete. The delete and the
-                // reinsert are separate statements, so a failure here leaves the backup type with
-                // no rows. An empty list also leaves it empty, and a null list throws on Count in
-                // the log line.
-                this.UpdateParameter(list);
-                isSuccess = true;
+                // This skips StoreInfo and SysUserModel rows. The delete and the reinsert are
+                // separate statements, so when the reinsert fails the rows read before the delete
+                // are written back and the restore reports failure. An empty list leaves the
+                // backup type with no rows, and a null list throws on Count.
+                isSuccess = this.UpdateParameter(list);
+                if (!isSuccess)
+                {
+                    retMsg = "还原本地参数失败";
+                    this.UpdateParameter(old);
+                }
                 Log4NetService.NotesToFile("还原参数，已更新本地参数 bakType = " + bakType + ", 参数个数：" + list.Count());
             }
             return new BusunessResult(isSuccess, retMsg);

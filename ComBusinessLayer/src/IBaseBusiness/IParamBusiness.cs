@@ -18,7 +18,7 @@ namespace ComBusinessLayer.IBaseBusiness {
         /// UpdateParameter has two overloads, one taking the whole list and one taking a single
         /// t_bi_parameter_Model.
         /// </summary>
-        void UpdateParameter(List<t_bi_parameter_Model> list);
+        bool UpdateParameter(List<t_bi_parameter_Model> list);
         /// <summary>
         /// 载入普通打印机参数
         /// </summary>
