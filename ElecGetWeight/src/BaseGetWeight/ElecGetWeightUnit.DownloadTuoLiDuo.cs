@@ -731,8 +731,9 @@ namespace ElecGetWeight.BaseGetWeight
                 }
                 else
                 {
-                    string str = String.Empty;
-                    DB_GetError(str);
+                    StringBuilder sbError = new StringBuilder(1024);
+                    DB_GetError(sbError);
+                    string str = sbError.ToString();
                     sVREMMARK = sVREMMARK + ObjItem.weigher_no + "号秤,导入失败:" + str + "\r\n";
                 }
                 DB_Close(ObjItem.ipaddress);

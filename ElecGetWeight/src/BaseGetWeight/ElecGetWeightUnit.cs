@@ -160,7 +160,7 @@ namespace ElecGetWeight.BaseGetWeight
         private static extern int DB_Close(string ip);
 
         [DllImport("DBAPI.dll", SetLastError = true, CharSet = CharSet.Auto, CallingConvention = CallingConvention.StdCall)]
-        private static extern int DB_GetError(string buffer);
+        private static extern int DB_GetError(StringBuilder buffer);
 
         [DllImport("DBAPI.dll", SetLastError = true, CharSet = CharSet.Auto, CallingConvention = CallingConvention.StdCall)]
         private static extern int DB_Delete_Plu_Record(string ip, int Plu);
