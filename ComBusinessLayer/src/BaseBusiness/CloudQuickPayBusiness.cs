@@ -67,6 +67,7 @@ namespace ComBusinessLayer.BaseBusiness
             PaymentResult pay = new PaymentResult();
             pay.Success = false;
             pay.Message = "";
+            string sReturn = null;
             try
 
             {
@@ -88,7 +89,7 @@ namespace ComBusinessLayer.BaseBusiness
                 obj.Add("devId", "YOUR_DEV_ID");
                 obj.Add("content", Convert.ToBase64String(dataEncryptStr));
                 obj.Add("signature", Convert.ToBase64String(signature));
-                string sReturn = HttpUtils.HttpPostRaw(CloudQuickPayURI + "/open/v2/pay", obj.ToString());
+                sReturn = HttpUtils.HttpPostRaw(CloudQuickPayURI + "/open/v2/pay", obj.ToString());
                 if (sReturn == null)
                 {
                     pay.Success = false;
@@ -147,6 +148,14 @@ namespace ComBusinessLayer.BaseBusiness
             catch (Exception ex)
             {
                Log4NetService.NotesToFile("云闪付出现异常：" + ex.Message);
+               // 已有应答时扣款可能已成功, 按状态未知处理, 由调用方查询
+               if (sReturn != null)
+               {
+                   pay.Success = true;
+                   pay.Message = "交易状态未知";
+               }
+               else
+                   pay.Message = ex.Message;
             }
             pay.PaymentNo = sCloudPayBillNo;
             return pay;
