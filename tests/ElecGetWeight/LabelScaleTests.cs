@@ -61,5 +61,17 @@ namespace Tests.ElecGetWeight
             Assert.False(ret.DownloadSuccess);
             Assert.Contains("TransferEth", ret.DownloadRetStr);
         }
+
+        [Fact]
+        public void DownloadStopsWhenTheExportFails()
+        {
+            // an empty logpath fails the export; the unsupported-brand default must not overwrite that
+            var param = new ElectronicParam { DigitalScaleName = "未知秤" };
+            var scales = new ObservableCollection<ElecDevItem> { new ElecDevItem("未知秤") { weigher_no = "01", ipaddress = "127.0.0.1", logpath = "" } };
+
+            ElecDownloadRet ret = new ElecGetWeightUnit(param).ElecDownLoadProc(param.DigitalScaleName, new ObservableCollection<t_bi_product_Model>(), scales);
+            Assert.False(ret.DownloadSuccess);
+            Assert.Equal("生成条码称导入文档失败！", ret.DownloadRetStr);
+        }
     }
 }

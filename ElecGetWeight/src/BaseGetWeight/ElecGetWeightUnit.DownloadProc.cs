@@ -537,14 +537,15 @@ namespace ElecGetWeight.BaseGetWeight
                 {
                     retobj.DownloadRetStr = "生成条码称导入文档失败！";
                     retobj.DownloadSuccess = false;
+                    return retobj;
                 }
                 else if (sTranElecName.Contains("顶尖"))
                 {
                     retobj.DownloadSuccess = true;
                 }
 
-                // Every case below, default included, replaces retobj or sets its fields, so the
-                // export result and message set above are overwritten by the download result.
+                // Only a successful export gets here. Every case below, default included,
+                // replaces retobj or sets its fields, so the download result is what is returned.
                 switch (elecDoc)
                 {
                     case "大华电子秤TM5位单价":
