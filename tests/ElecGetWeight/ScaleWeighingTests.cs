@@ -72,6 +72,12 @@ namespace Tests.ElecGetWeight
             Assert.Null(Read(SerialScale("大华ACS-30AB5位秤"), "0x,50 kg\r\n"));
         }
 
+        [Fact]
+        public void ShortOrShiftedChunksAreReadOrRefusedWithoutThrowing()
+        {
+            Assert.Null(Read(SerialScale("大华ACS"), "12"));
+        }
+
         static ElecGetWeightUnit DllScale()
         {
             var scale = new ElecGetWeightUnit(new ElectronicParam { ElecName = "容大S1/Y系列", ElecPort = "COM3", ElecBaud = "9600", ElecInitDLL = "1", WeightUnit = "斤" });

@@ -256,8 +256,12 @@ namespace ElecGetWeight.BaseGetWeight
                 #region 大华ACS
                 case "大华ACS":
                     // Inserts a decimal point before the last three characters, so "01250" becomes
-                    // "01.250" = 1.25. The chunk must be at least 3 characters long, and it is
-                    // never buffered.
+                    // "01.250" = 1.25. A chunk shorter than 3 characters gives no reading, and no
+                    // chunk is ever buffered.
+                    if (balanceinput.Length < 3)
+                    {
+                        break;
+                    }
                     s = balanceinput.Substring(0, balanceinput.Length - 3) + "." + balanceinput.Substring(balanceinput.Length - 3);
                     SeviceLayer.Log4NetService.NotesToFile2("分解后:" + s);
                     if (!decimal.TryParse(s, out dr))

@@ -248,8 +248,10 @@ namespace TelriVo.ViewModels
                 case "大华ACS":
                     {
                         #region 大华ACS判断处理
-                        // No buffering here: each chunk is one reading, and a point goes before
-                        // its last three digits, so 12500 becomes 12.500.
+                        // No buffering here: each chunk of three characters or more is one reading,
+                        // and a point goes before its last three digits, so 12500 becomes 12.500.
+                        if (balanceinput.Length < 3)
+                            break;
                         getweight = balanceinput.Substring(0, balanceinput.Length - 3) + "." + balanceinput.Substring(balanceinput.Length - 3);
                         Log4NetService.NotesToFile2("分解后:" + getweight);
                         if (!decimal.TryParse(getweight, out weightvalues))
