@@ -76,6 +76,10 @@ namespace Tests.ElecGetWeight
         public void ShortOrShiftedChunksAreReadOrRefusedWithoutThrowing()
         {
             Assert.Null(Read(SerialScale("大华ACS"), "12"));
+            // 友声 sends =05.2100 (12.5 reversed) and 建宇 =05.21000; "=" need not come first
+            Assert.Equal(12.5m, Read(SerialScale("友声ACS15A"), "\x02=05.2100"));
+            Assert.Null(Read(SerialScale("友声ACS15A"), "=05.2"));
+            Assert.Null(Read(SerialScale("建宇XK3190"), "=05.21"));
         }
 
         static ElecGetWeightUnit DllScale()

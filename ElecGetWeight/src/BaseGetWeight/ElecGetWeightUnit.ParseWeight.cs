@@ -446,18 +446,18 @@ namespace ElecGetWeight.BaseGetWeight
                 #region ===================友声===================
                 case "友声ACS15A":
                     len = balanceinput.IndexOf("=");
-                    if (len < 0)
+                    if (len < 0 || balanceinput.Length - len < 8)
                     {
                         break;
                     }
-                    // The 7 weight characters after "=" arrive reversed. The character at index 7
-                    // is put in front after reversal. For example, "=05.2100" reverses to
-                    // "0012.50", gets "0" in front and parses as 12.5. The "=" is assumed to sit
-                    // at index 0.
-                    char[] weightchars = balanceinput.Substring(1, 7).Trim().ToCharArray();
+                    // The 7 weight characters after "=" arrive reversed. The 7th of them is put in
+                    // front after reversal. For example, "=05.2100" reverses to "0012.50", gets
+                    // "0" in front and parses as 12.5. Fewer than 8 characters from "=" give no
+                    // reading.
+                    char[] weightchars = balanceinput.Substring(len + 1, 7).Trim().ToCharArray();
                     Array.Reverse(weightchars);
                     s = new string(weightchars);
-                    string trg = balanceinput.Substring(7, 1);
+                    string trg = balanceinput.Substring(len + 7, 1);
                     s = trg + s;
                     SeviceLayer.Log4NetService.NotesToFile2("分解后:" + s);
                     if (!decimal.TryParse(s, out dr))
@@ -472,7 +472,7 @@ namespace ElecGetWeight.BaseGetWeight
                 #region ===================建宇===================
                 case "建宇XK3190":
                     len = balanceinput.IndexOf("=");
-                    if (len >= 0)
+                    if (len >= 0 && balanceinput.Length - len >= 9)
                     {
                         // The 8 characters after "=" are reversed, and the first character of the
                         // result is the sign, which is then dropped. For example, "05.2100-"

@@ -493,18 +493,18 @@ namespace TelriVo.ViewModels
                     {
                         #region 友声
                         int i = balanceinput.IndexOf("=");
-                        if (i < 0)
+                        if (i < 0 || balanceinput.Length - i < 8)
                             break;
 
-                        // Characters 1 to 7 are trimmed and reversed. The character at index 7 is
+                        // The 7 characters after "=" are trimmed and reversed. The 7th of them is
                         // then put in front of them.
-                        char[] s = balanceinput.Substring(1, 7).Trim().ToCharArray();
+                        char[] s = balanceinput.Substring(i + 1, 7).Trim().ToCharArray();
 
                         Array.Reverse(s);
 
                         getweight = new string(s);
 
-                        string ss = balanceinput.Substring(7, 1);
+                        string ss = balanceinput.Substring(i + 7, 1);
 
                         getweight = ss + getweight;
 
@@ -521,7 +521,7 @@ namespace TelriVo.ViewModels
                     {
                         #region/*建宇XK3190称重禁止使用这种方法*/
                         int i = balanceinput.IndexOf("=");
-                        if (i >= 0)
+                        if (i >= 0 && balanceinput.Length - i >= 9)
                         {
                             // The eight characters after "=" arrive in reverse order, and once
                             // reversed the first one is the sign. "05.2100-" becomes "-0012.50",
