@@ -549,13 +549,17 @@ namespace ElecGetWeight.BaseGetWeight
                         break;
                     }
                     // Completion is detected in the current chunk, but the weight is read after
-                    // the first marker in the whole buffer. The 8 characters after that marker
-                    // must already be present.
+                    // the first marker in the whole buffer. With fewer than 8 characters after
+                    // that marker, the buffer is kept and read again when a later chunk has one.
                     len = balanceinput.IndexOf(((char)10).ToString() + ((char)13).ToString());
                     if (len >= 0)
                     {
                         oldvalues += balanceinput;
                         len = oldvalues.IndexOf(((char)10).ToString() + ((char)13).ToString());
+                        if (oldvalues.Length - len - 2 < 8)
+                        {
+                            break;
+                        }
                         s = oldvalues.Substring(len + 2, 8);
                         SeviceLayer.Log4NetService.NotesToFile3("分解后:" + s, SYSElecParam.ElecComLog);
                         if (decimal.TryParse(s, out dr))

@@ -598,12 +598,14 @@ namespace TelriVo.ViewModels
                     {
                         #region 凯士CAS8判断处理
                         // The LF CR pair must be in this chunk itself. Eight characters after the
-                        // first pair in the buffer are read, and text that does not parse leaves
-                        // the buffer as it is.
+                        // first pair in the buffer are read, and text that does not parse, or
+                        // fewer than eight characters, leaves the buffer as it is.
                         if (balanceinput.IndexOf(((char)10).ToString() + ((char)13).ToString()) >= 0)
                         {
                             oldvalues += balanceinput;
                             int casEight = oldvalues.IndexOf(((char)10).ToString() + ((char)13).ToString());
+                            if (oldvalues.Length - casEight - 2 < 8)
+                                break;
                             string ss = oldvalues.Substring(casEight + 2, 8);
                             Log4NetService.NotesToFile2("分解后:" + ss);
                             if (!decimal.TryParse(ss, out weightvalues))
