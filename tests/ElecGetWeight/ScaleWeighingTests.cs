@@ -80,6 +80,8 @@ namespace Tests.ElecGetWeight
             Assert.Equal(12.5m, Read(SerialScale("友声ACS15A"), "\x02=05.2100"));
             Assert.Null(Read(SerialScale("友声ACS15A"), "=05.2"));
             Assert.Null(Read(SerialScale("建宇XK3190"), "=05.21"));
+            // AMPT sends ST,GS,+001.250kg; a chunk cut short is no reading
+            Assert.Null(Read(SerialScale("AMPT安普特"), "ST,GS,+001"));
             // CAS8 sends grams after LF CR; the 8 digits may come in the next chunk
             Assert.Equal(1.25m, Read(SerialScale("凯士CAS8"), "\n\r", "00001250"));
         }

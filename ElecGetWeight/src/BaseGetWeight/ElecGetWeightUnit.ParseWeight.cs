@@ -696,7 +696,7 @@ namespace ElecGetWeight.BaseGetWeight
                     }
                     // The weight is the 8 characters starting 6 after the marker, taken from the
                     // current chunk only.
-                    s = s.Substring(6, 8);
+                    s = s.Length >= 14 ? s.Substring(6, 8) : "";
                     SeviceLayer.Log4NetService.NotesToFile2("2分解后:" + s);
                     if (s.Length != 8 || !decimal.TryParse(s, out dr))
                     {//不规范

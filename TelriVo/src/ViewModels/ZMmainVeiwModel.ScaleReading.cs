@@ -721,7 +721,7 @@ namespace TelriVo.ViewModels
                         if (string.IsNullOrWhiteSpace(getweight))
                             break;
                         // The weight is the eight characters starting six after the marker.
-                        getweight = getweight.Substring(6, 8);
+                        getweight = getweight.Length >= 14 ? getweight.Substring(6, 8) : "";
 
                         Log4NetService.NotesToFile2("2分解后:" + getweight);
 
