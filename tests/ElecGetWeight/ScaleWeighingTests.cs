@@ -84,6 +84,9 @@ namespace Tests.ElecGetWeight
             Assert.Null(Read(SerialScale("AMPT安普特"), "ST,GS,+001"));
             // CAS8 sends grams after LF CR; the 8 digits may come in the next chunk
             Assert.Equal(1.25m, Read(SerialScale("凯士CAS8"), "\n\r", "00001250"));
+            // VIVA: status "0" at index 4, weight at 6 to 10, then ETX, which may come in a short chunk
+            // (the buffer, shared by all units, was emptied by CAS8's reading)
+            Assert.Equal(1.25m, Read(SerialScale("托利多VIVA"), "\u000202\u001b0\u001b1.25", "0\x03"));
         }
 
         static ElecGetWeightUnit DllScale()

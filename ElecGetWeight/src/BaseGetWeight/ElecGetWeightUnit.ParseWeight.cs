@@ -936,9 +936,9 @@ namespace ElecGetWeight.BaseGetWeight
                     if (len >= 0)
                     {
                         oldvalues += balanceinput;
-                        // Only chunks with "0" at index 4 are read, and the value is used without
-                        // dividing. Other frames still consume the buffer.
-                        if (balanceinput.Substring(4, 1) == "0")
+                        // Only frames with "0" at index 4 of the buffer are read, and the value is
+                        // used without dividing. Other frames still consume the buffer.
+                        if (oldvalues.Substring(4, 1) == "0")
                         {
                             s = oldvalues.Substring(6, 5);
                             SeviceLayer.Log4NetService.NotesToFile2("分解后:" + s);

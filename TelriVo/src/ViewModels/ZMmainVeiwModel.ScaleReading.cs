@@ -964,9 +964,9 @@ namespace TelriVo.ViewModels
                         {
                             oldvalues += balanceinput;
 
-                            // Only chunks with "0" at index 4 are parsed, and the value is not
+                            // Only buffers with "0" at index 4 are parsed, and the value is not
                             // divided by 1000.
-                            if (balanceinput.Substring(4, 1) == "0")
+                            if (oldvalues.Substring(4, 1) == "0")
                             {
                                 getweight = oldvalues.Substring(6, 5);
                                 Log4NetService.NotesToFile2("分解后:" + getweight);
